@@ -1,0 +1,31 @@
+/*
+ * Download operation that writes the fetched bundle bytes to a file path given at construction.
+ */
+using System.IO;
+using UnityEngine;
+
+namespace Asset.Operation
+{
+	/// Handles the downloading and storing of Mobile asset bundles.
+	public sealed class DownloadMobileBundleOperation : DownloadAssetBundleOperation
+	{
+		private readonly string bundlePath;
+
+		public DownloadMobileBundleOperation( string url, string path, CompletionHandler callback ) :
+			base( url, callback )
+		{
+			bundlePath = path;
+		} // DownloadBundleOperation
+
+		/// Writes the bundle to the persistent data path.
+		protected override void HandleDownloadedBundle( WWW bundle )
+		{
+			// FileMode.Create replaces any existing file at the path, and only the bytesDownloaded
+			// count of bytes is written.
+			using( FileStream stream = File.Open( bundlePath, FileMode.Create, FileAccess.Write, FileShare.Write ) )
+			{
+				stream.Write( bundle.bytes, 0, bundle.bytesDownloaded );
+			}
+		} // HandleDownloadedBundle
+	} // DownloadMobileBundleOperation
+} // Asset.Operation

@@ -1,0 +1,10 @@
+namespace Asset.Operation
+{
+    /// <summary>
+    /// AssetOperation extends this interface, so operations can hold and chain further operations.
+    /// </summary>
+    public interface IAssetOperationContainer
+    {
+        void Add(AssetOperation operation);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BubbleWallTouchEvent : PooledEvent<BubbleWallTouchEvent>
+{
+    public GameObject bubble;
+
+    public static void Dispatch(GameObject bubble)
+    {
+        // Only the bubble GameObject is set on the pooled instance.
+        DispatchPooled(e => e.bubble = bubble);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Caldevan.BossMode {
+	/// <summary>
+	/// Carries no data; the event type alone is the signal.
+	/// </summary>
+	public sealed class NextPuzzleLoadedEvent : GameEvent {}
+}

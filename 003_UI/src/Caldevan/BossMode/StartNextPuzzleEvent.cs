@@ -1,0 +1,3 @@
+namespace Caldevan.BossMode {
+	public sealed class StartNextPuzzleEvent : GameEvent {}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ChangeTVColorEvent : GameEvent {
+    public BubbleColor color;
+
+    public ChangeTVColorEvent(BubbleColor color) {
+        // The color is fixed at construction.
+        this.color = color;
+    }
+}

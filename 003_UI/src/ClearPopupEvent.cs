@@ -1,0 +1,6 @@
+/// <summary>
+/// Carries no data; the event type alone is the signal.
+/// </summary>
+public class ClearPopupEvent : GameEvent {
+
+}

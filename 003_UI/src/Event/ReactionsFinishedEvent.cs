@@ -1,0 +1,9 @@
+namespace Event {
+    
+    /// <summary>
+    /// Carries no data; listeners react to the type alone.
+    /// </summary>
+    public class ReactionsFinishedEvent : GameEvent {
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace FTUE {
+
+    /// <summary>
+    /// Carries no data; listeners react to the type alone.
+    /// </summary>
+    public class TutorialCompleteEvent : GameEvent {
+    }
+}

@@ -1,0 +1,9 @@
+namespace FTUE {
+
+    /// <summary>
+    /// Carries no data; listeners react to the type alone.
+    /// </summary>
+    public sealed class TutorialPreloadEvent : GameEvent {
+    }
+
+}

@@ -1,0 +1,6 @@
+public class FirePartyBubbleEvent : GameEvent
+{
+    public FirePartyBubbleEvent()
+    {
+    }
+}

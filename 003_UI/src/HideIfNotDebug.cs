@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HideIfNotDebug : MonoBehaviour {
+
+	private void Start ()
+	{
+		// Start runs once per component, so reactivating later leaves it visible.
+		gameObject.SetActive(false);
+	}
+}

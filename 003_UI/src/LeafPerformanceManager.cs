@@ -1,0 +1,10 @@
+public class LeafPerformanceManager : BubblePerformanceManager
+{
+    /// <summary>
+    /// Empty, so this manager never changes the bubble's layer.
+    /// </summary>
+    public override void UpdateLayer()
+    {
+        return;
+    }
+}

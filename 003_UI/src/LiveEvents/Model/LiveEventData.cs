@@ -1,0 +1,12 @@
+namespace LiveEvents.Model {
+    using System.Collections.Generic;
+    using Assets.Scripts.Utils;
+
+    /// <summary>
+    /// Maps event IDs to definitions as loaded from config data.
+    /// </summary>
+    public sealed class LiveEventData
+    {
+        public Dictionary<string, LiveEventDefinition> events;
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Carries no data; only the event type signals the step.
+/// </summary>
+public class PowerUpPrepareForReturnEvent : GameEvent {
+}

@@ -1,0 +1,18 @@
+namespace Sound
+{
+  /// <summary>
+  /// Values are implicit, from General = 0 to VO = 7; inserting a member shifts every value after
+  /// it.
+  /// </summary>
+  public enum SoundCategory
+  {
+    General,
+    Music,
+    Game,
+    Obstacle,
+    Goal,
+    Powerup,
+    UI,
+    VO,
+  }
+}

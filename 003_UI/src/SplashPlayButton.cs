@@ -1,0 +1,6 @@
+using UnityEngine;
+using UnityEngine.UI;
+public sealed class SplashPlayButton : MonoBehaviour
+{
+   Button button;
+}

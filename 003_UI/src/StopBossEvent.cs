@@ -1,0 +1,5 @@
+/// <summary>
+/// Carries no data; listeners react to the type alone.
+/// </summary>
+public class StopBossEvent : GameEvent {
+}

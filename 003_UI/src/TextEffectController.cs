@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public sealed class TextEffectController : MonoBehaviour
+{
+    private Shadow shadow;
+    private Outline outline;
+
+    public void Show()
+    {
+        SetEnabled(shadow, true);
+        SetEnabled(outline, true);
+    }
+
+    public void Hide()
+    {
+        SetEnabled(shadow, false);
+        SetEnabled(outline, false);
+    }
+
+    void Awake()
+    {
+        // Either may be missing, and SetEnabled skips null. Outline derives from Shadow, so one
+        // setter serves both.
+        shadow = GetComponent<Shadow>();
+        outline = GetComponent<Outline>();
+    }
+    
+    void SetEnabled(Shadow component, bool enable)
+    {
+        if (component != null)
+        {
+            component.enabled = enable;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UI;
+using UI.Popup;
+using UnityEngine;
+using Analytics.Events;
+using UnityEngine.UI;
+using CRM.Event;
+using CRM.Placement;
+using Util;
+using FTUE;
+using FBPayloads;
+
+namespace UI.Map
+{
+    /// <summary>
+    /// Carries the id of the world to go to.
+    /// </summary>
+    public class GoToWorldEvent : GameEvent
+    {
+        public readonly int worldID;
+        public GoToWorldEvent(int worldID)
+        {
+            this.worldID = worldID;
+        }
+    }
+
+    public class VerticalMapEvent : GameEvent {}
+}

@@ -1,0 +1,23 @@
+using Sequence;
+using UnityEngine;
+
+public class WinSequenceListener : MonoBehaviour {
+
+    private Animator animator;
+
+	protected void Start () {
+		animator = GetComponent<Animator>();
+		GlobalState.EventService.AddEventHandler<StartWinAnimationsEvent>(OnStartWinAnimations);
+	}
+
+    /// <summary>
+    /// Unsubscribes only when an Animator was found. Without one, the handler stays registered.
+    /// </summary>
+    private void OnStartWinAnimations() {
+		if (animator != null) {
+        	animator.SetBool("WonLevel", true);
+			GlobalState.EventService.RemoveEventHandler<StartWinAnimationsEvent>(OnStartWinAnimations);
+		}
+    }
+
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Inherits mapChunkIDs; adds nothing beyond its type.
+/// </summary>
+public class LoadMapChunksEvent : BaseMapChunkEvent {
+
+}
