@@ -17,7 +17,7 @@ public class TimeSpanTracker : MonoBehaviour
     {
         // Whichever of the two events comes first ends the play-to-scene timer.
         GlobalState.EventService.Persistent.AddEventHandler<LoadMapChunksEvent>(LoadMapChunks);
-        GlobalState.EventService.Persistent.AddEventHandler<gs.ui.Slideout.SlideoutCompleteEvent>(LoadMapChunks);
+        GlobalState.EventService.Persistent.AddEventHandler<Slideout.SlideoutCompleteEvent>(LoadMapChunks);
         // Not Persistent, unlike the two above.
         GlobalState.EventService.AddEventHandler<EnableSplashButtonsEvent>(EnableSplashButtons);
 
@@ -48,7 +48,7 @@ public class TimeSpanTracker : MonoBehaviour
     {
 		// Removing existing handlers
 		GlobalState.EventService.RemoveEventHandler<LoadMapChunksEvent>(LoadMapChunks);
-		GlobalState.EventService.RemoveEventHandler<gs.ui.Slideout.SlideoutCompleteEvent>(LoadMapChunks);
+		GlobalState.EventService.RemoveEventHandler<Slideout.SlideoutCompleteEvent>(LoadMapChunks);
 
 		// Tracking finish
 		GlobalState.EventService.Dispatch(new Events.LoadingTimesTrackingEvent("HitPlay_FirstScene", hitPlayFirstSceneTime.ElapsedMilliseconds));

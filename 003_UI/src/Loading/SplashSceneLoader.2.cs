@@ -11,6 +11,14 @@ namespace Loading
         private System.Action loadCallback;
 
         /// <summary>
+        /// Runs the choice SetupScene made, as a play button would.
+        /// </summary>
+        public void Load()
+        {
+            loadCallback();
+        }
+
+        /// <summary>
         /// SetupScene must have set loadCallback first; if it is still null, this throws.
         /// </summary>
         public void EnableButtons()

@@ -5,7 +5,6 @@ using UnityEngine;
 using gs;
 using gs.data;
 using gs.data.helpers;
-using gs.data.web.CDN;
 
 using Res;
 using Persist;

@@ -1,4 +1,3 @@
-using Utility;
 
 /// <summary>
 /// Handles all game settings, usually these are needed by large sections of the game, and need to be easy to modify

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using gs;
-using Observable = State.Observable;
 
 namespace State
 {

@@ -7,15 +7,10 @@ using gs.data;
 using State;
 using Util;
 using Analytics.Events;
-using LevelData.Editor;
 using Service;
-using Persist;
 using UI;
 using Model;
-using UI.Buttons;
-using Analytics.Value;
 using gs.data.web;
-using State.Savers;
 using LiveEvents.State;
 
 namespace State

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using gs.log;
-using GameConfig;
+using static GameConfig;
 using Store.Payment;
 using Util;
 

@@ -1,4 +1,4 @@
-using GameConfig;
+using static GameConfig;
 
 namespace Store {
     public class PurchaseSuccessEvent : GameEvent {

@@ -1,6 +1,6 @@
 using Happy;
 using Cache;
-using GameConfig;
+using static GameConfig;
 using Service;
 using UI.Popup;
 using System;

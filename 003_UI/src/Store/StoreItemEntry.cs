@@ -1,4 +1,4 @@
-using GameConfig;
+using static GameConfig;
 using Localization;
 using Service;
 using System;

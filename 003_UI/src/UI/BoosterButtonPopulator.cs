@@ -3,7 +3,7 @@ using Slideout;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameConfig;
+using static GameConfig;
 using Model;
 using Model.Boosters;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using GameConfig;
+using static GameConfig;
 using Model.Boosters;
 using System.Linq;
 using UnityEngine;

@@ -14,7 +14,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Util;
 using System.Collections.Generic;
-using GameConfig;
+using static GameConfig;
 using DG.Tweening;
 using I2.Loc;
 

@@ -1,5 +1,4 @@
 using Analytics.Events;
-using GameEvent = Analytics.Events.GameEvent;
 
 namespace Analytics.Data
 {

@@ -1,8 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using gs;
-using gs.Util;
-using GameEvent = Analytics.Events.GameEvent;
+using Util;
 using Service;
 using Events = Analytics.Events;
 

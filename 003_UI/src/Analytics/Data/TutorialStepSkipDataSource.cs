@@ -1,4 +1,3 @@
-using GameEvent = Analytics.Events.GameEvent;
 
 namespace Analytics.Data
 {

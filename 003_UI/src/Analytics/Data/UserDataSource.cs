@@ -1,11 +1,9 @@
 using gs;
-using gs.Commons;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using EqualityComparer = System.Collections.Generic.EqualityComparer<int>;
-using GameEvent = Analytics.Events.GameEvent;
-using UserState = gs.Service.UserStateService;
+using UserState = Service.UserStateService;
 
 namespace Analytics.Data
 {

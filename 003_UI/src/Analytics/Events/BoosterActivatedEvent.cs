@@ -1,4 +1,4 @@
-using Boosters = gs.Model.Boosters;
+using Boosters = Model.Boosters;
 
 namespace Analytics.Events
 {

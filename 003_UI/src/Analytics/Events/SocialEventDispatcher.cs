@@ -1,7 +1,6 @@
 using gs;
 using Social;
 using UnityEngine;
-using GSEvent = gs.GSEvent;
 
 namespace Analytics.Events
 {

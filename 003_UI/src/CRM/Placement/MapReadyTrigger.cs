@@ -1,7 +1,6 @@
 using Registry;
 using UnityEngine;
 using System.Collections;
-using gs.api.messages;
 
 namespace CRM.Placement 
 {

@@ -7,7 +7,7 @@ using Induction;
 using UnityCore.VFX;
 using Sequence;
 using Events;
-using GameConfig;
+using static GameConfig;
 using Util;
 using UnityEngine.Events;
 

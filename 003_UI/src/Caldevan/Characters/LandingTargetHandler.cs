@@ -2,7 +2,7 @@ namespace Caldevan.Characters {
 	using UnityEngine;
 	using System.Collections.Generic;
 	using Util;
-	using GameConfig;
+	using static GameConfig;
 	using Events;
 
 	public class LandingTargetHandler : MonoBehaviour {

@@ -1,4 +1,4 @@
-using GameConfig;
+using static GameConfig;
 using Questing;
 using UI.Popup;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameConfig;
+using static GameConfig;
 using LiveEvents.Events;
 using Questing;
 using Store;

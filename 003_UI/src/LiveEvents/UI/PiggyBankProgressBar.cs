@@ -1,4 +1,4 @@
-using GameConfig;
+using static GameConfig;
 using UnityEngine;
 using UnityEngine.UI;
 using Util;

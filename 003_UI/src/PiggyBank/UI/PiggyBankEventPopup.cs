@@ -1,5 +1,5 @@
 using System;
-using GameConfig;
+using static GameConfig;
 using LiveEvents;
 using LiveEvents.Events;
 using LiveEvents.UI;

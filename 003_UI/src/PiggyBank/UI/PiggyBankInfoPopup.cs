@@ -1,5 +1,5 @@
 using System.Linq;
-using GameConfig;
+using static GameConfig;
 using Localization;
 using UI.Popup;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameConfig;
+using static GameConfig;
 using LiveEvents;
 using Localization;
 using Questing;

@@ -1,5 +1,5 @@
 using Analytics.Events;
-using GameConfig;
+using static GameConfig;
 using UnityEngine;
 using Util;
 

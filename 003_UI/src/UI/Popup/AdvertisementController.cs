@@ -6,7 +6,7 @@ using Boosters;
 using Service;
 using Model.Boosters;
 using System.Collections.Generic;
-using GameConfig;
+using static GameConfig;
 using UnityCore.Math.Randomization;
 using Util;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DeviceOrientation;
-using GameConfig;
+using static GameConfig;
 using gs;
 using Questing;
 using State;

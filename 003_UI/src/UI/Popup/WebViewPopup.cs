@@ -40,7 +40,7 @@ namespace UI.Popup
                     },
                     true);
 
-            if (gs.GPXL.runningOnGooglePixel)
+            if (GPXL.runningOnGooglePixel)
             {
                 // The bottom margin is one twelfth of the screen height. For example, 1920 pixels
                 // gives 160.

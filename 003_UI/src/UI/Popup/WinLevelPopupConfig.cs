@@ -1,5 +1,5 @@
 using DeviceOrientation;
-using GameConfig;
+using static GameConfig;
 using State;
 using Store;
 using UI.Mobile;

@@ -1,0 +1,45 @@
+// The start: does the engine's part of opening the splash scene. Scene files do not exist, so the
+// splash scene's start objects are made here, then the player loop runs for a number of frames
+// (first argument, default 600) or until Ctrl+C. What happens is printed through Debug.Log.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+internal static class Program
+{
+    private static int Main(string[] args)
+    {
+        int frames;
+        if (args.Length == 0 || !int.TryParse(args[0], out frames))
+        {
+            frames = 600;
+        }
+        Player.DataPath = AppContext.BaseDirectory;
+        Player.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+        Player.PersistentDataPath = Environment.GetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".bubble-game");
+        Directory.CreateDirectory(Player.PersistentDataPath);
+
+        bool stop = false;
+        Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop = true; };
+
+        StartSplashScene();
+        GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(
+            () => Debug.Log("[host] GSInitializedEvent at frame " + Time.frameCount));
+
+        Player.RunUntil(() => stop, frames);
+        Debug.Log("[host] stopped after frame " + Time.frameCount);
+        return 0;
+    }
+
+    /// <summary>
+    /// The objects the splash scene holds: GlobalState (which creates the services and starts gs).
+    /// Loading.SplashSceneLoader joins here once GlobalState has its SceneService and User.
+    /// </summary>
+    private static void StartSplashScene()
+    {
+        Player.CurrentSceneName = StringConstants.Scenes.SPLASH_NAME;
+        new GameObject("GlobalState").AddComponent<GlobalState>();
+    }
+}

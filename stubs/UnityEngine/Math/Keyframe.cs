@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine: Keyframe.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>A key of an AnimationCurve: time, value and the slopes coming in and going out.</summary>
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value)
+            : this(time, value, 0f, 0f)
+        {
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+}
