@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Util;
 
-public sealed class GlobalState : SingletonBehaviour<GlobalState>
+public sealed partial class GlobalState : SingletonBehaviour<GlobalState>
 {
     /// <summary>
     /// On WebGL, keeps the staging server address from the gs descriptor.
@@ -57,7 +57,26 @@ public sealed class GlobalState : SingletonBehaviour<GlobalState>
         }
         this.services.SetInstance<Service.EventService>(new Event.EventDispatcher());
         SceneManager.sceneUnloaded += this.OnSceneUnloaded;
+        this.RegisterStateServices();
+        this.RegisterCoreServices();
+        this.RegisterSceneServices();
+        this.RegisterLevelServices();
+        this.RegisterEconomyServices();
+        this.RegisterLiveOpsServices();
+        this.RegisterPlatformServices();
     }
+
+    // Each area creates and registers its services in its own part of this class.
+    partial void RegisterStateServices();
+    partial void RegisterCoreServices();
+    partial void RegisterSceneServices();
+    partial void RegisterLevelServices();
+    partial void RegisterEconomyServices();
+    partial void RegisterLiveOpsServices();
+    partial void RegisterPlatformServices();
+
+    // Runs once gs has started, before GSInitializedEvent goes out.
+    partial void OnGSStarted();
 
     /// <summary>
     /// gs starts a frame later, once every start object of the first scene has added its handlers.
@@ -70,7 +89,11 @@ public sealed class GlobalState : SingletonBehaviour<GlobalState>
     private IEnumerator InitializeGS()
     {
         yield return null;
-        gs.GS.Api.Initialize(() => EventService.Dispatch(new GSInitializedEvent()));
+        gs.GS.Api.Initialize(() =>
+        {
+            this.OnGSStarted();
+            EventService.Dispatch(new GSInitializedEvent());
+        });
     }
 
     private void OnDestroy()
