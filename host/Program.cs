@@ -3,7 +3,9 @@
 // (first argument, default 600) or until Ctrl+C. What happens is printed through Debug.Log.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
 internal static class Program
@@ -34,12 +36,22 @@ internal static class Program
     }
 
     /// <summary>
-    /// The objects the splash scene holds: GlobalState (which creates the services and starts gs).
-    /// Loading.SplashSceneLoader joins here once GlobalState has its SceneService and User.
+    /// The objects the splash scene holds: GlobalState (which creates the services and starts gs) and
+    /// the splash loader, which sends a new player into level 1 and a returning one to the map.
     /// </summary>
     private static void StartSplashScene()
     {
         Player.CurrentSceneName = StringConstants.Scenes.SPLASH_NAME;
         new GameObject("GlobalState").AddComponent<GlobalState>();
+        var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
+
+        // The scene wires the loader's onReady to the splash animator, whose intro state
+        // (EnableIntroButtons) enables the buttons and so runs the loader's choice.
+        var onReady = (UnityEngine.Events.UnityEvent)typeof(Loading.SceneLoadNotifier)
+            .GetField("onReady", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loader);
+        onReady.AddListener(() => ScriptableObject.CreateInstance<EnableIntroButtons>()
+            .OnStateEnter(null, default(AnimatorStateInfo), 0));
+        SceneManager.activeSceneChanged += (previous, loaded) => Debug.Log("[host] scene " + loaded.name
+            + " (level " + GlobalState.SceneService.LevelNumber + ") at frame " + Time.frameCount);
     }
 }

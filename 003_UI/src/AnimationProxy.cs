@@ -21,6 +21,15 @@ public class AnimationProxy : MonoBehaviour, AnimationService, SharedService {
 		this.animationFactory.Preload(type, count);
 	}
 
+	/// <summary>
+	/// Without a factory set on the object, the one in Resources is used.
+	/// </summary>
+	protected void Awake() {
+		if (this.animationFactory == null) {
+			this.animationFactory = Resources.Load<AnimationFactory>("AnimationFactory");
+		}
+	}
+
 	protected void Start() {
 		SingletonBehaviour<GlobalState>.Instance.Services.SetInstance<AnimationService>(this);
 	}

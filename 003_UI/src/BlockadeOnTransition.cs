@@ -1,5 +1,5 @@
 using UnityEngine;
-using static Registry;
+using Registry;
 
 public class BlockadeOnTransition : SelectableTransitionBehaviour
 {

@@ -1,7 +1,6 @@
 using Sound;
 using Service;
 using UnityEngine;
-using Task;
 
 public class BubbleDeath : BaseBubbleDeath
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameScene;
 
 /// <summary>
 /// Adds a reference to its Bubble model, to be used both by the model and it's component's classes.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameScene;
 using Event;
 
 public class BubbleScore : BubbleModelBehaviour

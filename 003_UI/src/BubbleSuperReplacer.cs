@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using UnityEngine;
 using PowerUps;
-using Tags;
 using Util;
 using Reaction;
 

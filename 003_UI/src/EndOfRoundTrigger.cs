@@ -1,5 +1,5 @@
 using UnityEngine;
-using static Registry;
+using Registry;
 
 /// <summary>
 /// Blocks input while its activities run, and holds the animator until the end-of-round blockade

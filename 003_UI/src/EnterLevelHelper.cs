@@ -1,6 +1,4 @@
 using Analytics.Events;
-using Analytics.Logging;
-using Analytics.Logging.Events;
 using Model;
 using UI.Popup;
 using UnityEngine;

@@ -78,7 +78,7 @@ public class GameConfig : ScriptableObject
     public class BoosterConfig
     {
         public int maxBoosters;
-        public int rainbowColors;
+        public Color[] rainbowColors;
         public BoosterPurchaseInfo[] purchaseInfo;
 
         [Serializable]
@@ -87,6 +87,7 @@ public class GameConfig : ScriptableObject
             public string boosterName;
             public int purchasePrice;
             public int purchaseAmount;
+            public Model.Boosters.BoosterUsage isPreLevel;
         }
     }
 
@@ -132,6 +133,10 @@ public class GameConfig : ScriptableObject
         {
             public string storeName;
             public StoreItem[] skus;
+            /// <summary>
+            /// Added to the prefab names of this list's entries (empty for the plain ones).
+            /// </summary>
+            public string entryPostfix;
         }
 
         [Serializable]
@@ -303,6 +308,12 @@ public class GameConfig : ScriptableObject
             public bool active;
             public string PlacementName;
             public int minLevelUnlocked;
+            public int maxLevelUnlocked;
+            public float completionPercent;
+            public float completionPercentMax;
+            public float completionPercentRedBaron;
+            public float completionPercentMaxRedBaron;
+            public int minBirdsAmount;
             public float payerProbability;
             public float nonPayerProbability;
             public int timesMustLost;
@@ -316,7 +327,7 @@ public class GameConfig : ScriptableObject
     public class SocialConfig
     {
         public int connectRewardCoins;
-        public bool userAnalyticsData;
+        public string[] userAnalyticsData;
     }
 
     [Serializable]

@@ -5,11 +5,9 @@ using UI.Popup;
 using UnityEngine;
 using Analytics.Events;
 using UnityEngine.UI;
-using CRM.Event;
 using CRM.Placement;
 using Util;
 using FTUE;
-using FBPayloads;
 
 public class GameMap : MonoBehaviour
 {
@@ -53,7 +51,7 @@ public class GameMap : MonoBehaviour
 
     private void OnTaskProgress(TaskProgressEvent gameEvent)
     {
-        if (gameEvent.taskType == TaskProgressEvent.TaskType.QUEST)
+        if (gameEvent.taskType == TaskType.Quest)
         {
             // Once set, the flag stays true, so one completed quest is enough to show the quest
             // popup later.

@@ -55,7 +55,7 @@ public class LevelGoalMonitor : MonoBehaviour
         {
             // VFX plays only while the monitor is shown, only for currency-goal moves, and never
             // for a boss-mode monitor.
-            if (this.goalType != GoalType.BossMode && moveEvent.usage == TuneEngine.VIPController.GoalUsage.CurrencyGoal)
+            if (this.goalType != GoalType.BossMode && moveEvent.usage == Registry.TransformUsage.CurrencyGoal)
             {
                 this.animator.SetTrigger("PlayVFX");
             }

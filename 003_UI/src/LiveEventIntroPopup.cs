@@ -37,7 +37,7 @@ public class LiveEventIntroPopup : Popup {
 
   protected virtual void SetupText() {
     var definition = currentEvent.Definition;
-    if (currentEvent.Definition.type == LiveEvents.LiveEventType.EndGoal) {
+    if (currentEvent.Definition.type == Questing.QuestType.Pop) {
       // Needs at least one restriction; its type string becomes translated text through GetColor.
       SetupTextAndHeader(definition.translations.intro, currentEvent.Target, GetColor(definition.restrictions[0]));
       return;

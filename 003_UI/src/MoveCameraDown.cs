@@ -1,7 +1,6 @@
 using System.Collections;
 using Event;
 using UI;
-using UI.Icon;
 using UnityEngine;
 
 public class MoveCameraDown : BaseMoveCamera

@@ -1,5 +1,5 @@
 using UnityEngine;
-using static Registry;
+using Registry;
 
 /// <summary>
 /// Moves the animator's object along a parabola toward the transform registered for usage, paced by

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static Registry;
+using Registry;
 
 /// <summary>
 /// A prefab template: SpawnAtLocation clones it, and each clone flies a trail to its powerup jar

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Linq;
-using FTUE.TutorialConfig;
 using Localization;
 using UnityEngine;
 using UnityEngine.UI;

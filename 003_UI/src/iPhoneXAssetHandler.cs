@@ -1,6 +1,6 @@
 /*
  * At Start on a 1125x2436 screen in either orientation, places this object and shows or hides the
- * listed GameObjects; on other screens the component removes itself. The static runningOnIphoneX
+ * listed GameObjects; on other screens the component removes itself. The static runningOnIphoneXFamily
  * check is wider and also accepts 828x1792 and 1242x2688, so the two checks can give different
  * answers.
  */
@@ -59,7 +59,7 @@ public class iPhoneXAssetHandler : MonoBehaviour
     }
   }
 
-  public static bool runningOnIphoneX
+  public static bool runningOnIphoneXFamily
   {
     get {
             // Each size is accepted in portrait or in landscape.

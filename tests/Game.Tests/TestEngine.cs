@@ -12,7 +12,12 @@ namespace Game.Tests
         public static GlobalState Start()
         {
             Player.Reset();
+            Player.ResourcesPath = Path.Combine(System.AppContext.BaseDirectory, "Resources");
             Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-data");
+            if (Directory.Exists(Player.PersistentDataPath))
+            {
+                Directory.Delete(Player.PersistentDataPath, true);
+            }
             Directory.CreateDirectory(Player.PersistentDataPath);
             Player.CurrentSceneName = StringConstants.Scenes.SPLASH_NAME;
             return new GameObject("GlobalState").AddComponent<GlobalState>();

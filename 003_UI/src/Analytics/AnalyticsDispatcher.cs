@@ -1,4 +1,3 @@
-using Core;
 using Event.Dynamic;
 using gs;
 using gs.analytics;
@@ -31,8 +30,8 @@ namespace Analytics
             new ObjectPool<System.Collections.Generic.Dictionary<string, object>>();
         private readonly List<System.Collections.Generic.Dictionary<string, object>> liveEventValues =
             new List<System.Collections.Generic.Dictionary<string, object>>();
-        private readonly Queue<Core.Tuple<AnalyticsEvent, GameEvent>> eventBuffer =
-            new Queue<Core.Tuple<AnalyticsEvent, GameEvent>>();
+        private readonly Queue<Tuple<AnalyticsEvent, GameEvent>> eventBuffer =
+            new Queue<Tuple<AnalyticsEvent, GameEvent>>();
         private bool flushing;
 
         /// <summary>
@@ -56,7 +55,7 @@ namespace Analytics
             }
             else
             {
-                this.eventBuffer.Enqueue(new Core.Tuple<AnalyticsEvent, GameEvent>(analyticsEvent, gameEvent));
+                this.eventBuffer.Enqueue(new Tuple<AnalyticsEvent, GameEvent>(analyticsEvent, gameEvent));
             }
         }
 

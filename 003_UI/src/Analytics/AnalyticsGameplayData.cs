@@ -64,11 +64,8 @@ namespace Analytics
 
 		private void OnBoosterEquipped(Analytics.Events.BoosterActivatedEvent gameEvent)
 		{
-			// Powerup-type boosters are recorded through the ActivatePowerUpEvent instead.
-			if (gameEvent.type != Analytics.Events.BoosterActivatedEvent.Type.POWERUP)
-			{
-				this.turnBooster = gameEvent.name;
-			}
+			// Power-ups come through ActivatePowerUpEvent; no booster type stands for one.
+			this.turnBooster = gameEvent.name;
 		}
 
 		private void OnPowerupApplied(PowerUps.ActivatePowerUpEvent gameEvent)

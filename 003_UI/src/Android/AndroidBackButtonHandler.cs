@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 using Service;
 using CRM;
 using FTUE;
+using Util;
 
 
 namespace Android

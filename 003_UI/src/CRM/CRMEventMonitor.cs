@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Registry;
 using Util;
-using Gameplay;
 using gs;
 using gs.log;
 using gs.popup;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameView;
 using UI.Popup;
 
 namespace DailyChallenge

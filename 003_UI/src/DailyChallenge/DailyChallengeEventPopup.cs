@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DailyChallenge;
 using LiveEvents.DailyChallenge.UI;
 using CRM.Placement;
-using DailyChallenge.UI;
 using Android;
 using UI.Popup;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using GameView;
 using UnityEngine;
 using UnityEngine.Events;
 

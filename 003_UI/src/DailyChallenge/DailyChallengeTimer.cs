@@ -1,4 +1,3 @@
-using GameView;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

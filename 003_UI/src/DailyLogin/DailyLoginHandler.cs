@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
 using DailyLogin.UI;
 using Rewards.Model;
 using Service;

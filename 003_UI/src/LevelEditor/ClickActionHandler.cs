@@ -110,7 +110,7 @@ namespace LevelEditor {
     /// processor.
     /// </summary>
     private ActionProcessor GetApplicableProcessor() {
-      bool isSelecting = Input.GetKey(KeyCode.LeftCommand) || Input.GetKey(KeyCode.RightCommand);
+      bool isSelecting = UnityEngine.Input.GetKey(KeyCode.LeftCommand) || UnityEngine.Input.GetKey(KeyCode.RightCommand);
       return isSelecting ? selectionProcessor : defaultProcessor;
     }
   }

@@ -54,7 +54,7 @@ namespace LevelEditor
 			foreach (EditorPrimaryCategory category in categories.Where(c => c != EditorPrimaryCategory.Basic))
 			{
 				// Don't include Modes bubbles because they are on a separate panel
-				CreateButtonPanel(category.ToString(), bubbles.Where(b => b.primaryCategory == EditorPrimaryCategory.Basic ||
+				CreateButtonPanel<BubbleDefinition, BubbleType>(category.ToString(), bubbles.Where(b => b.primaryCategory == EditorPrimaryCategory.Basic ||
 																  b.primaryCategory == category &&
 																  category != EditorPrimaryCategory.Modes), SetBubbleType);
 			}

@@ -51,7 +51,7 @@ namespace LevelEditor
 			{
 				// Each category panel holds that category's bubbles, followed by the modifiers of
 				// the same category.
-				GameObject panel = CreateButtonPanel(category.ToString(), bubbles.Where(b => b.secondaryCategory == category), SetBubbleType);
+				GameObject panel = CreateButtonPanel<BubbleDefinition, BubbleType>(category.ToString(), bubbles.Where(b => b.secondaryCategory == category), SetBubbleType);
 				foreach (var modifier in modifierList.Items.Where(m => m.Category == category))
 				{
 					CreateModifierButton(modifier, panel.transform);

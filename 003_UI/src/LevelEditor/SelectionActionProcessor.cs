@@ -45,7 +45,7 @@ namespace LevelEditor {
       Rect bounds = GetSelectionBounds(dragStart, GetCursorPositionInLevel(eventData));
       selectionBox.gameObject.SetActive(false);
       // Holding Shift keeps the existing selection and adds the boxed bubbles to it.
-      bool isAdding = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+      bool isAdding = UnityEngine.Input.GetKey(KeyCode.LeftShift) || UnityEngine.Input.GetKey(KeyCode.RightShift);
       if (!isAdding) {
         context.Selection.Clear();
       }

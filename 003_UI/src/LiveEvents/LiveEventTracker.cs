@@ -1,5 +1,4 @@
 namespace LiveEvents {
-    using LevelMode;
     using LiveEvents.Events;
     using LiveEvents.LevelUpChallenge.Events;
     using LiveEvents.LevelUpChallenge.UI;

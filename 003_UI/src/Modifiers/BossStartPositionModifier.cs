@@ -4,13 +4,9 @@ using gs;
 using gs.data;
 using gs.data.helpers;
 
-using Res;
-using Persist;
 using Model;
-using Analytics.Value;
 using Analytics.Events;
 using Util;
-using LevelData.Editor;
 using UI;
 
 namespace Modifiers

@@ -49,8 +49,8 @@ namespace Modifiers {
         }
 
         private void RotateBoxingGlove(GameObject boxingGlove, BubbleDirection bubbleDirection) {
-            // North gets no scale or rotation, so the prefab's default pose must face north.
-            if (bubbleDirection != BubbleDirection.North) {
+            // East (0 degrees) gets no scale or rotation: it is the prefab's default pose.
+            if (bubbleDirection != BubbleDirection.East) {
                 // Enum values are used as angles in degrees: a direction from 120 to 240 faces
                 // downward, so the glove is mirrored on Y to keep its art upright before rotating.
                 if ((int)bubbleDirection >= 120 && (int)bubbleDirection <= 240) {

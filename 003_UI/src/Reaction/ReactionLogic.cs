@@ -12,7 +12,7 @@ namespace Reaction {
   /// </summary>
   public class ReactionLogic : MonoBehaviour, Blockade {
     #region Blockade
-    public BlockadeType BlockadeType { get { return BlockadeType.ReactionLogic; } }
+    public BlockadeType BlockadeType { get { return BlockadeType.Reactions; } }
     #endregion
 
     private readonly List<GameReaction> pending  = new List<GameReaction>();

@@ -35,5 +35,9 @@ namespace Registry {
       // This is null when nothing is registered for the usage.
       return t;
     }
+
+    public T Get<T>(TransformUsage usage) where T : Transform {
+      return Get(usage) as T;
+    }
   }
 }

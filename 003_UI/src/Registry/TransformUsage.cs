@@ -10,7 +10,7 @@ namespace Registry
     public enum TransformUsage
     {
         /// <summary>
-        /// Values are implicit, from RescueGoalIcon = 0 to ScoreCullContainer = 25. Unity
+        /// Values are implicit, from RescueGoalIcon = 0 to CurrencyGoal = 26. Unity
         /// serialises enum fields by number, so inserting a member would remap any setter that
         /// stores one.
         /// </summary>
@@ -40,5 +40,6 @@ namespace Registry
         WinStreakPopupCharacter,
         Umbrella,
         ScoreCullContainer,
+        CurrencyGoal,
     }
 }

@@ -34,6 +34,7 @@ namespace Rewards
 			rewards.Add("unlimited_lives", new UnlimitedHeartsReward());
 			// Needs GlobalState.User to be loaded before this factory is built.
 			AddBoosterRewards();
+			AddCollectionRewards();
 		}
 		#endregion
 

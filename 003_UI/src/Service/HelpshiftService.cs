@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using Helpshift;
-using MiniJSON;
-using Utility;
 
 namespace Service
 {

@@ -1,5 +1,4 @@
 using Helpshift;
-using Social.Email;
 using Social.Inbox;
 using System;
 using System.Collections.Generic;

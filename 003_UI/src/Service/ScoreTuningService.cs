@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Service;
 using UnityEngine;
 
-using Decrees;
 using Util;
 
 namespace Service {

@@ -4,6 +4,7 @@ using LiveEvents.Events;
 using UI.Map;
 using UI.Popup;
 using UnityEngine;
+using Util;
 
 namespace SideContent {
     /// <summary>
@@ -95,7 +96,7 @@ namespace SideContent {
         public static void ReturnToMainMap() {
             SingletonBehaviour<GlobalState>.Instance.CurrentGameSection = GameSection.Normal;
             GlobalState.PopupService.RemoveTheme();
-            int newWorld = MapUtil.WorldForLevel(GlobalState.User.maxLevel);
+            int newWorld = MapUtil.WorldForLevel((int)GlobalState.User.maxLevel);
             GlobalState.EventService.Dispatch<GoToWorldEvent>(new GoToWorldEvent(newWorld));
             GlobalState.PopupService.RestorePopup();
         }

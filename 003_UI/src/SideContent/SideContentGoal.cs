@@ -4,6 +4,7 @@ using Analytics;
 using Analytics.Events;
 using Questing.Goals;
 using UnityEngine;
+using Util;
 
 namespace SideContent {
 	public class SideContentGoal : QuestGoal {

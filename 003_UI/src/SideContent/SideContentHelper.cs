@@ -1,4 +1,5 @@
 using UnityEngine;
+using Util;
 
 namespace SideContent {
 	public static class SideContentHelper {

@@ -5,7 +5,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UI;
-using UI.Popup.FB;
 using Util;
 
 namespace Social

@@ -14,5 +14,14 @@ namespace State
         {
             return GetValue<bool>(key, false);
         }
+
+        /// <summary>
+        /// Forgets every completed key.
+        /// </summary>
+        public void WipeProgress()
+        {
+            state.Clear();
+            NotifyListenersCallback(this);
+        }
     }
 }

@@ -80,6 +80,26 @@ namespace Store
             AwardPurchase(null, CurrentRequest);
         }
 
+        /// <summary>
+        /// The head request failed: the player is told (a cancel charges nothing), listeners hear
+        /// the reason and the next request starts.
+        /// </summary>
+        private void OnPurchaseFailure(Velvovik.Storekit.api.StorekitFailureReason reason)
+        {
+            PurchaseRequest request = CurrentRequest;
+            logger.Info(string.Format(PURCHASE_FAILED, request == null ? string.Empty : request.SKU, reason));
+            if (reason == Velvovik.Storekit.api.StorekitFailureReason.UserCancelled)
+            {
+                StoreHelper.ShowGenericPopup(CANCELED_TITLE, CANCELED_TEXT);
+            }
+            else
+            {
+                StoreHelper.ShowGenericPopup(FAILED_TITLE, FAILED_TEXT);
+            }
+            GlobalState.EventService.Dispatch(new PurchaseFailureEvent(reason));
+            CompletePurchase();
+        }
+
         private void OnRestorePending(StorekitProduct product)
         {
             // Restores have no local request, so the SKU comes from the product.

@@ -1,5 +1,3 @@
-using Happy;
-using Cache;
 using static GameConfig;
 using Service;
 using UI.Popup;

@@ -1,4 +1,3 @@
-using Happy;
 using Service;
 using Store.Payment;
 using System;

@@ -1,12 +1,10 @@
 using Analytics;
 using Booster;
-using GS.Analytics;
 using Model.Boosters;
 using Registry;
 using System;
 using UI.Popup;
 using Store;
-using UI.HUD;
 using Sound;
 using UnityEngine;
 using UnityEngine.Events;
@@ -15,8 +13,6 @@ using UnityEngine.SceneManagement;
 using Util;
 using System.Collections.Generic;
 using static GameConfig;
-using DG.Tweening;
-using I2.Loc;
 
 namespace UI
 {

@@ -6,7 +6,6 @@ using UI.Map;
 using UI.Popup;
 using Util;
 using CRM.Placement;
-using CRM.Event;
 using Analytics.Events;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Util
 {
@@ -23,6 +24,26 @@ namespace Util
             float dx = x2 - x1;
             float dy = y2 - y1;
             return dx * dx + dy * dy;
+        }
+
+        /// <summary>
+        /// Vertical distance between two rows of the hex grid: rows nest, so it is sqrt(3)/2 of a
+        /// bubble's size.
+        /// </summary>
+        public static float GetRowHeight()
+        {
+            return GlobalState.Instance.Config.bubbles.size * 0.8660254f;
+        }
+
+        /// <summary>
+        /// Whether the transform's position lies inside the main camera's view, the part of the
+        /// board that is in play.
+        /// </summary>
+        public static bool IsInActivePlayArea(Transform transform)
+        {
+            Camera camera = Level.MainCamera;
+            Vector3 screen = camera.WorldToScreenPoint(transform.position);
+            return screen.x >= 0f && screen.x <= camera.pixelWidth && screen.y >= 0f && screen.y <= camera.pixelHeight;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Util
 {
     public static class SerializeUtil
     {
-        public static T FromGenericObject<T>(IDictionary<string, object> genericObject) where T : class
+        public static T FromGenericObject<T>(this IDictionary<string, object> genericObject) where T : class
         {
             var jsonString = JsonConvert.SerializeObject(genericObject);
             return JsonConvert.DeserializeObject<T>(jsonString);

@@ -1,8 +1,7 @@
 /*
  * Opens the VIP intro popup from the badge, ignoring clicks while the global input blockade is on.
  */
-using AssetBundles;
-using UI.SideContent;
+using SideContent;
 using UnityEngine;
 using UnityEngine.Events;
 

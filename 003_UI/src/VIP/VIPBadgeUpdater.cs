@@ -1,8 +1,7 @@
 /*
  * Shows the local VIP user's ordinal position on the badge once, at Start.
  */
-using AssetBundles;
-using UI.SideContent;
+using SideContent;
 using UnityEngine;
 using UnityEngine.UI;
 

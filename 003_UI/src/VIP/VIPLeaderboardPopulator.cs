@@ -199,7 +199,7 @@ namespace VIP
         {
           if (SingletonBehaviour<GlobalState>.Instance.CurrentGameSection == GameSection.Vip)
           {
-            UI.SideContent.OpenSideContentMap.ReturnToMainMap();
+            SideContent.OpenSideContentMap.ReturnToMainMap();
           }
           else
           {

@@ -3,7 +3,7 @@
  * static ones.
  */
 using Model;
-using Services;
+using Service;
 using System;
 using UI;
 using UI.Map;

@@ -14,9 +14,10 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>The host runs the game as a release build.</summary>
         public static bool isDebugBuild
         {
-            get { return true; }
+            get { return false; }
         }
 
         public static void Log(object message)

@@ -17,5 +17,11 @@ namespace UnityEngine.StandIn
         public static readonly HashSet<KeyCode> PressedKeys = new HashSet<KeyCode>();
 
         public static int TouchCount;
+
+        /// <summary>The pointer (mouse or first touch) in screen pixels; Input.mousePosition reads it.</summary>
+        public static Vector3 PointerPosition;
+
+        /// <summary>True while the pointer is held down; Input.GetMouseButton(0) reads it.</summary>
+        public static bool PointerHeld;
     }
 }

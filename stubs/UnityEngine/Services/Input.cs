@@ -23,6 +23,17 @@ namespace UnityEngine
             get { return StandIn.Device.TouchCount; }
         }
 
+        public static Vector3 mousePosition
+        {
+            get { return StandIn.Device.PointerPosition; }
+        }
+
+        /// <summary>Only button 0 (the pointer) is held, never the others.</summary>
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && StandIn.Device.PointerHeld;
+        }
+
         public static bool GetKey(KeyCode key)
         {
             return StandIn.Device.HeldKeys.Contains(key);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.JsonUtility with the engine's rules (serialized fields only).
+// Stand-in for the Unity engine: UnityEngine.JsonUtility with the engine's rules (serialized fields only; an asset reference is its Resources path).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -92,13 +92,46 @@ namespace UnityEngine
             {
                 return true;
             }
-            if (typeof(Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                return true;
+            }
+            if (typeof(Delegate).IsAssignableFrom(type)
                 || typeof(IDictionary).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface
                 || type == typeof(object) || type.IsGenericTypeDefinition)
             {
                 return false;
             }
             return type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        /// <summary>
+        /// A reference to another asset: in an asset file it is written as its Resources path and read with
+        /// Resources.Load; other objects are written as null.
+        /// </summary>
+        private sealed class ObjectReference : JsonConverter
+        {
+            public static readonly ObjectReference Instance = new ObjectReference();
+
+            public override bool CanConvert(Type objectType)
+            {
+                return typeof(Object).IsAssignableFrom(objectType);
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                if (reader.TokenType == JsonToken.String)
+                {
+                    return Resources.Load((string)reader.Value, objectType);
+                }
+                reader.Skip();
+                return null;
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteNull();
+            }
         }
 
         private sealed class FieldResolver : DefaultContractResolver
@@ -126,6 +159,19 @@ namespace UnityEngine
                         property.Writable = true;
                         property.Ignored = false;
                         property.Converter = null;
+                        Type element = field.FieldType.IsArray ? field.FieldType.GetElementType()
+                            : field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+                        if (typeof(Object).IsAssignableFrom(element))
+                        {
+                            if (element == field.FieldType)
+                            {
+                                property.Converter = ObjectReference.Instance;
+                            }
+                            else
+                            {
+                                property.ItemConverter = ObjectReference.Instance;
+                            }
+                        }
                         properties.Add(property);
                     }
                 }

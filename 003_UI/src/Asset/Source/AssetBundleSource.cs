@@ -1,8 +1,5 @@
-using Asset.DataBase;
 using Asset.Operation;
 using UnityEngine;
-using HSMiniJSON;
-using Utility;
 
 namespace Asset.Source
 {

@@ -1,4 +1,4 @@
-using Caldevan.GridLogic.Animation;
+using Animation;
 using UnityEngine;
 
 namespace Caldevan.BossMode {

@@ -1,4 +1,4 @@
-using Caldevan.GridLogic.Goal;
+using Goal;
 using DeviceOrientation;
 using System;
 using UnityEngine;

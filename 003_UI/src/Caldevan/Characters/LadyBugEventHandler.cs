@@ -2,7 +2,6 @@ namespace Caldevan.Characters {
 	using System.Collections.Generic;
 	using UnityEngine;
 	using Sound;
-	using UnityCore.Context;
 	using Graph;
 	using Reaction;
 	using Registry;

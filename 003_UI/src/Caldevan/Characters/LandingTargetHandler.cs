@@ -3,7 +3,6 @@ namespace Caldevan.Characters {
 	using System.Collections.Generic;
 	using Util;
 	using static GameConfig;
-	using Events;
 
 	public class LandingTargetHandler : MonoBehaviour {
 

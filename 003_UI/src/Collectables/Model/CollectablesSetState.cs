@@ -26,6 +26,10 @@ namespace Collectables.Model
         /// <summary>
         /// The set is no longer visible, and all items have been collected.
         /// </summary>
-        Collected
+        Collected,
+        /// <summary>
+        /// The set is unknown or broken; it is shown but never selected.
+        /// </summary>
+        Invalid
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Collectables;
 using Collectables.Model;
-using Party;
 using System;
 using Util;
 using Service;

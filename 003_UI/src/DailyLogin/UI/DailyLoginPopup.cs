@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Sound;
 using Util;
-using DailyLogin.UI.Animation;
 using DailyLogin;
 using Localization;
 

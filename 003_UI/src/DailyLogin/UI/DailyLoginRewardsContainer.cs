@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Rewards.Model;
 using UnityEngine;
 using Util;

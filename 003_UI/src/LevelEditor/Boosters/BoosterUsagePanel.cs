@@ -1,5 +1,4 @@
 using Model.Boosters;
-using Model.LevelData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

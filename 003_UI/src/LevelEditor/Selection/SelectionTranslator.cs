@@ -1,6 +1,5 @@
 using System.Linq;
 using Model;
-using Caldevan.GridLogic;
 using UnityEngine;
 
 namespace LevelEditor.Selection {

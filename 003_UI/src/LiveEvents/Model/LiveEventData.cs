@@ -1,6 +1,5 @@
 namespace LiveEvents.Model {
     using System.Collections.Generic;
-    using Assets.Scripts.Utils;
 
     /// <summary>
     /// Maps event IDs to definitions as loaded from config data.

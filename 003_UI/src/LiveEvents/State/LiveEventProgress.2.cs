@@ -182,7 +182,7 @@ namespace LiveEvents.State {
             UniversalCounterOp.Update(eventKey, score, (gs.data.AsyncOpResponse response) => {
                 if(response.ok) {
                     SetValue(PROGRESS, Convert.ToInt64((response.result as IDictionary<string, object>)["a"]));
-                    NotifyListenersCallback();
+                    NotifyListenersCallback(null);
                     if(callback != null) {
                         callback(eventKey);
                     }

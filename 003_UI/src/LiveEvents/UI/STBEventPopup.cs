@@ -1,5 +1,4 @@
 using System;
-using Logging;
 using Sound;
 using UI.Popup;
 using UnityEngine;

@@ -13,7 +13,7 @@ namespace Questing.Goals
         /// </summary>
         protected override void MakeProgress(RoundEndEvent gameEvent)
         {
-            if (gameEvent.Result == Analytics.RoundResult.Win && Level.levelState != null)
+            if (gameEvent.Result == LevelResult.Win && Level.levelState != null)
             {
                 // Replaying an older level adds nothing unless the player is in the Vip section.
                 if (Level.levelState.levelNumber >= GlobalState.User.maxLevel || 

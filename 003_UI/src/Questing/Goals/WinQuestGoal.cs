@@ -7,7 +7,7 @@ namespace Questing.Goals
         protected override void MakeProgress(RoundEndEvent gameEvent)
         {
             // Only rounds that end in a win reach the restriction checks.
-            if (gameEvent.Result == Service.WellezoResult.Win)
+            if (gameEvent.Result == LevelResult.Win)
             {
                 base.MakeProgress(gameEvent);
             }

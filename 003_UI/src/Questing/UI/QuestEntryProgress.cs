@@ -1,4 +1,3 @@
-using Registry = Services.Service;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

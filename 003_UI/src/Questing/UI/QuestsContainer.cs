@@ -1,4 +1,4 @@
-using Services.Service;
+using Service;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -159,7 +159,7 @@ namespace Questing.UI
 				}
 			}
 
-			topBar = topBar ?? PopupHelper.GetTopBarInstance(gameObject);
+			topBar = topBar ?? PopupHelper.GetTopBarInstance(gameObject, true);
 		}
 
 		public void EnableTimeoutPurchase()
@@ -193,7 +193,7 @@ namespace Questing.UI
 					}
 				}
 
-				topBar = topBar ?? PopupHelper.GetTopBarInstance(gameObject);
+				topBar = topBar ?? PopupHelper.GetTopBarInstance(gameObject, true);
 			}
 		}
 

@@ -1,6 +1,5 @@
 using LiveEvents;
 using LiveEvents.UI;
-using Pooling;
 using Questing;
 using SideContent;
 using System;

@@ -2,7 +2,6 @@ namespace UI.Callbacks
 {
 	using UnityEngine;
 	using Popup;
-	using Idle;
 	using Service;
 
 	using Map;

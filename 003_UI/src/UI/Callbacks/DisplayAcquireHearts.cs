@@ -42,8 +42,8 @@ namespace UI.Callbacks
             
             long hearts = GlobalState.User.purchasables.hearts.quantity;
 
-            // Zero hearts opens OutOfHearts, and any other count opens GetMoreHearts.
-            var popupType = hearts == 0 ? PopupType.OutOfHearts : PopupType.GetMoreHearts;
+            // Zero hearts opens OutOfHearts, and any other count opens FullHearts.
+            var popupType = hearts == 0 ? PopupType.OutOfHearts : PopupType.FullHearts;
             
 			PopupHelper.Enqueue(popupType);
         }

@@ -3,8 +3,6 @@ namespace UI.Callbacks
     using Service;
     using State;
     using Popup;
-    using Glossary;
-    using Unlockable;
     using Analytics.Events;
     using CRM.Placement;
 

@@ -3,11 +3,9 @@ using UI.Popup;
 using UnityEngine;
 using Analytics.Events;
 using UnityEngine.UI;
-using CRM.Event;
 using CRM.Placement;
 using Util;
 using FTUE;
-using FBPayloads;
 
 namespace UI.Map
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Localization;
 using Util;
-using Unity;
-using loC = Loot.Controller;
 
 namespace UI.Popup
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UI.Popup;
 using Advertisements;
-using Boosters;
 using Service;
 using Model.Boosters;
 using System.Collections.Generic;

@@ -168,7 +168,7 @@ namespace UI.Popup
                     inviteMessage = string.Format(inviteMessage, FriendService.UserName);
                     AppRequestHelper.SendInviteAppRequest(
                         message: inviteMessage,
-                        friendIDs: FriendIDsToRequestFrom,
+                        ids: FriendIDsToRequestFrom,
                         callback: (result) => {
                             EventService eventService = GlobalState.EventService;
                             // One invite event per friend, all sharing the single request ID.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Boosters;
-using loC = Loot.Controller;
 using DeviceOrientation;
 using Util;
 
@@ -10,8 +8,6 @@ namespace UI.Popup
 {
     using Localization;
     using Registry;
-    using Gameplay;
-    using Integration.TagItem;
 
     // Highlights the pressed booster withn an overlay until the user presses it.
     public class BoosterHintsPopup : Popup, Blockade

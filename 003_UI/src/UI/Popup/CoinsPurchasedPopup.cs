@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UI.Buttons;
 using Localization;
 
 namespace UI.Popup
@@ -56,6 +55,11 @@ namespace UI.Popup
         void Awake()
         {
             this.Animator = GetComponent<Animator>();
+        }
+
+        public void Show(int coinAmount)
+        {
+            Show(coinAmount, false);
         }
 
         public void Show(int coinAmount, bool hasUnlimtedLives)

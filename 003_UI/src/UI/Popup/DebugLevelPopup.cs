@@ -6,6 +6,7 @@ using State;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using Util;
 
 using Caldevan.BossMode;
 

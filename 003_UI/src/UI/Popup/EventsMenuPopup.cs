@@ -1,12 +1,7 @@
-using Session;
-using SLOTS;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Util;
-using Middleware;
-using Quests.UI;
-using UI.GoldCircuit;
 
 namespace UI.Popup
 {

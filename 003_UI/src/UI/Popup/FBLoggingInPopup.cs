@@ -1,4 +1,3 @@
-using UI.Buttons;
 using UI.Popup;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,7 +28,7 @@ namespace UI.Popup
         public void Start()
         {
             Service.EventService service = GlobalState.EventService;
-            service.AddEventHandler<Social.FBLoginEvent>(OnLogin);
+            service.AddEventHandler<FBLoginEvent>(OnLogin);
 
             // Fallback in case no login event arrives within DELAY_TIME seconds.
             delayedCheckRoutine = StartCoroutine(DelayedLoginCheck());

@@ -1,3 +1,5 @@
+using Social;
+
 namespace UI.Popup
 {
     using Social;

@@ -1,11 +1,9 @@
 using Analytics.Events;
 using DeviceOrientation;
-using GameLogic;
 using Service;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;
-using UI.Hud;
 using UI.Map;
 using UI.Popup;
 using UI.Popup.Help.Animation;

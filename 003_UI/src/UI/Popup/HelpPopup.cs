@@ -1,4 +1,3 @@
-using GameLogic;
 using Model.Help;
 using Service;
 using UnityEngine;

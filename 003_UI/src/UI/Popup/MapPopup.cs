@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using Service;
 using Social;
-using UI.Options;
 using UI.Popup;
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Map;
-using UI.Widget;
 using Util;
 
 namespace UI.Popup 

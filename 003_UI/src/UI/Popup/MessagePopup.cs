@@ -1,4 +1,3 @@
-using UI.Options;
 using UI.Popup;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using GameLogic;
 using System;
 using Model.Help;
 using UnityEngine;

@@ -50,7 +50,7 @@ namespace UI.Popup
 				// confirmed, and nothing is queued if the player is not logged in.
 				Close();
 
-				PopupType popupType = isAsk ? PopupType.AskForLivesPopup : PopupType.SendLivesPopup;
+				PopupType popupType = isAsk ? PopupType.AskFriendsForHearts : PopupType.SendHearts;
 
 				FBHelper.VerifyLogin(base.gameObject, delegate(bool isLoggedIn)
 				{

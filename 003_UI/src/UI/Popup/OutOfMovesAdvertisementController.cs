@@ -1,4 +1,3 @@
-using GS.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Audio;
 using Localization;
-using Score;
 using UnityEngine;
 using UI.Popup;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 namespace UI.Popup
 {
-    using Animation.Tween;
-    using Common;
     using Localization;
     using LiveEvents;
     using Service;
@@ -193,6 +191,28 @@ namespace UI.Popup
         public void RemoveTheme()
         {
             this.themeFactory = null;
+        }
+
+        /// <summary>
+        /// Builds what the popup canvas prefab holds: the manager, the parent popups go under and the
+        /// overlay behind them.
+        /// </summary>
+        public static PopupManager Create(Transform parent)
+        {
+            GameObject root = new GameObject("PopupManager", typeof(RectTransform));
+            root.transform.SetParent(parent, false);
+            GameObject overlay = new GameObject("Overlay", typeof(RectTransform));
+            overlay.transform.SetParent(root.transform, false);
+            overlay.SetActive(false);
+            GameObject popupParent = new GameObject("Popups", typeof(RectTransform));
+            popupParent.transform.SetParent(root.transform, false);
+
+            PopupManager manager = root.AddComponent<PopupManager>();
+            manager.popupOverlay = overlay.AddComponent<Image>();
+            manager.popupParent = (RectTransform)popupParent.transform;
+            manager.overlayColor = new Color(0f, 0f, 0f, 0.7f);
+            manager.fadeTime = 0.25f;
+            return manager;
         }
 
         private void Start()

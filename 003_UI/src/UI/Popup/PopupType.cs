@@ -143,6 +143,7 @@ namespace UI.Popup
     VIPPreLevel = 202,
     VIPLeaderboard = 203,
     GlobalLeaderboard = 250,
+    LeaderboardReward = 251,
     /// <summary>
     /// 1000 sits above every other value.
     /// </summary>

@@ -9,7 +9,6 @@ using Localization;
 using UI.Popup;
 using UnityEngine.UI;
 using Util;
-using Quest;
 using SideContent;
 
 namespace UI.Popup

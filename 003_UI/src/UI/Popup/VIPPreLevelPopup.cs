@@ -3,13 +3,8 @@
  * base Start, and shows the VIP stage in the banner instead of the level number.
  */
 using Localization;
-using Services;
 using TMPro;
-using UI.Analytic;
-using UI.Dailies;
-using UI.Images;
 using UI.Map;
-using UI.Popup.Boosters;
 using UnityEngine;
 using UnityEngine.UI;
 

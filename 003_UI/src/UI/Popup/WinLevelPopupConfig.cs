@@ -2,11 +2,9 @@ using DeviceOrientation;
 using static GameConfig;
 using State;
 using Store;
-using UI.Mobile;
 using UnityEngine;
 using UnityEngine.UI;
 using Util;
-using UI.Screens;
 using Service;
 using Analytics.Events;
 

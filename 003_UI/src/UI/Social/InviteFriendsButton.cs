@@ -35,7 +35,7 @@ namespace UI.Social
             // failed login or a lost connection does nothing here.
             if (success)
             {
-                GlobalState.EventService.Dispatch(new AppPopupClickedEvent(popupName, INVITE_CLICK, taskID: null, entryClicked: null));
+                GlobalState.EventService.Dispatch(new AppPopupClickedEvent(popupName, INVITE_CLICK, taskID: null));
                 GlobalState.PopupService.EnqueueInFront(new GenericPopupConfig(){Type = PopupType.InviteFriends});
             }
         }

@@ -2,7 +2,6 @@ using LiveEvents;
 using System;
 using System.Collections.Generic;
 using UI.Popup;
-using UI.Score;
 
 namespace WinStreak.UI {
     public class WinStreakOutOfMovesPopup : OutOfMovesPopup {

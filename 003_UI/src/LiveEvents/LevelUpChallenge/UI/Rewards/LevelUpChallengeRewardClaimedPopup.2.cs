@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using FTUE;
 using LiveEvents.UI;
-using Render;
-using UI.Map.Setup;
 using UI.Popup;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LiveEvents.UI;
-using Render;
 using UI.Popup;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,7 +7,6 @@ using Localization;
 using Rewards.Model;
 using Spine;
 using TMPro;
-using UI.Map.Setup;
 
 namespace LiveEvents.LevelUpChallenge.UI.Rewards
 {

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Analytics.Events;
-using Bonus;
 using Questing;
-using Render;
 using UnityEngine;
+using Util;
 using UnityEngine.UI;
 using UI.Popup;
 

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Event;
+using Goal;
+using Model;
+using Modifiers;
+using Sequence;
+using UnityEngine;
+
+/// <summary>
+/// The Level scene's core. On start it builds the board of the level the scene service holds,
+/// creates the level state and the goal, and then follows the round: each shot fired uses a move,
+/// bubbles cleared score, and when the board has settled the goal met wins and no moves left
+/// loses.
+/// </summary>
+public class Level : MonoBehaviour
+{
+    /// <summary>
+    /// The state of the level being played.
+    /// </summary>
+    public static LevelState levelState;
+
+    private static Camera mainCamera;
+
+    [SerializeField]
+    private Camera levelCamera;
+
+    [SerializeField]
+    private LevelLoader loader;
+
+    [SerializeField]
+    private WinLevel winSequence;
+
+    [SerializeField]
+    private LoseLevel loseSequence;
+
+    private readonly List<LevelModifier> modifiers = new List<LevelModifier>();
+
+    private bool ended;
+
+    public static Camera MainCamera
+    {
+        get
+        {
+            if (mainCamera == null)
+            {
+                mainCamera = Camera.main;
+            }
+            return mainCamera;
+        }
+    }
+
+    public LevelLoader Loader
+    {
+        get { return this.loader; }
+    }
+
+    public LevelGoal Goal { get; private set; }
+
+    protected void Awake()
+    {
+        if (this.levelCamera != null)
+        {
+            mainCamera = this.levelCamera;
+        }
+        if (this.loader == null)
+        {
+            this.loader = this.GetComponent<LevelLoader>() ?? this.gameObject.AddComponent<LevelLoader>();
+        }
+        GlobalState.Instance.Services.SetInstance<Level>(this);
+        levelState = new LevelState();
+    }
+
+    protected void Start()
+    {
+        Service.EventService events = GlobalState.EventService;
+        events.AddEventHandler<BubbleFiredEvent>(this.OnBubbleFired);
+        events.AddEventHandler<BubbleScoreEvent>(this.OnBubbleScore);
+        events.AddEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
+        this.Load(GlobalState.SceneService.LevelNumber, GlobalState.SceneService.NextLevelData);
+    }
+
+    protected void OnDestroy()
+    {
+        if (ReferenceEquals(GlobalState.Instance.Services.Get<Level>(), this))
+        {
+            GlobalState.Instance.Services.SetInstance<Level>(null);
+        }
+        Service.EventService events = GlobalState.EventService;
+        events.RemoveEventHandler<BubbleFiredEvent>(this.OnBubbleFired);
+        events.RemoveEventHandler<BubbleScoreEvent>(this.OnBubbleScore);
+        events.RemoveEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
+    }
+
+    /// <summary>
+    /// Builds the board and the goal of the level from its JSON.
+    /// </summary>
+    public void Load(int number, string json)
+    {
+        GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(number));
+        this.loader.LoadLevel(json);
+        LevelData data = this.loader.LevelData;
+        PuzzleData puzzle = this.loader.CurrentPuzzle;
+
+        levelState.levelNumber = number;
+        levelState.isHardLevel = data.IsHardLevel;
+        levelState.initialShotCount = puzzle.Queue.buckets.Sum(bucket => bucket.length);
+        levelState.remainingBubbles = levelState.initialShotCount;
+        levelState.timesLost = GlobalState.User != null ? GlobalState.User.levels[number].timesLost : 0;
+
+        foreach (LevelModifierData modifier in data.Modifiers)
+        {
+            this.AddModifier(modifier.Type, modifier.Data);
+        }
+
+        this.Goal = CreateGoal(data.Type);
+        this.Goal.Initialize(data);
+        GlobalState.EventService.Dispatch(new GoalCreatedEvent(this.Goal));
+        levelState.NotifyListeners();
+        GlobalState.EventService.Dispatch(new LevelLoadedEvent(number));
+    }
+
+    private static LevelGoal CreateGoal(LevelType type)
+    {
+        if (type == LevelType.Rope)
+        {
+            return new Caldevan.Model.Goal.RopeModeGoal();
+        }
+        if (type == LevelType.Boss)
+        {
+            return new BossModeGoal();
+        }
+        return new RescueTargetGoal();
+    }
+
+    /// <summary>
+    /// Starts the level modifier bound to the type (see LevelModifierAttribute).
+    /// </summary>
+    public void AddModifier(LevelModifierType type, string data = null)
+    {
+        LevelModifier modifier = Modifiers.BubbleModifierFactory.CreateLevelModifier(type, data);
+        if (modifier == null)
+        {
+            return;
+        }
+        this.modifiers.Add(modifier);
+        GlobalState.EventService.Dispatch(new AddLevelModifierEvent(type, data));
+    }
+
+    public IList<LevelModifier> GetActiveModifiers()
+    {
+        return this.modifiers;
+    }
+
+    public bool IsUmbrellaActive()
+    {
+        return this.modifiers.Any(modifier => modifier is UmbrellaModifier);
+    }
+
+    private void OnBubbleFired()
+    {
+        levelState.DecrementRemainingBubbles();
+    }
+
+    private void OnBubbleScore(BubbleScoreEvent gameEvent)
+    {
+        levelState.AddScore(gameEvent.score);
+    }
+
+    /// <summary>
+    /// When the board has settled after a shot, the goal met wins and no moves left loses.
+    /// </summary>
+    private void OnReactionsFinished()
+    {
+        if (this.ended)
+        {
+            return;
+        }
+        if (this.Goal != null && this.Goal.Complete)
+        {
+            this.ended = true;
+            WinLevel sequence = this.winSequence != null ? this.winSequence : FindObjectOfType<WinLevel>();
+            sequence.Begin(levelState);
+        }
+        else if (levelState.remainingBubbles <= 0)
+        {
+            this.ended = true;
+            LoseLevel sequence = this.loseSequence != null ? this.loseSequence : FindObjectOfType<LoseLevel>();
+            sequence.Begin(levelState);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using Service;
+
+namespace Sequence
+{
+    /// <summary>
+    /// The level is won: the stars earned by the score and the best score are saved, the next
+    /// level opens, and the win plays (the animator's "Win"; with none, straight back to the map).
+    /// </summary>
+    public class WinLevel : LevelEndSequence
+    {
+        public override void Begin(LevelState parameters)
+        {
+            base.Begin(parameters);
+            Service.UserStateService user = GlobalState.User;
+            int number = parameters.levelNumber;
+            State.LevelRecord record = user.levels[number];
+            record.stars = Math.Max(record.stars, GetStars(parameters));
+            record.score = Math.Max(record.score, parameters.score);
+            if (number >= user.maxLevel)
+            {
+                user.maxLevel = number + 1;
+                GlobalState.EventService.Dispatch(new MaxLevelIncreasedEvent());
+            }
+            gs.GS.Api.Update();
+            GlobalState.EventService.Dispatch(new LevelCompleteEvent(number, LevelResult.Win));
+            if (this.animator != null)
+            {
+                this.animator.SetTrigger("Win");
+            }
+            else
+            {
+                this.ReturnToMap();
+            }
+        }
+
+        /// <summary>
+        /// One star for the win, two and three at the level's tuned scores.
+        /// </summary>
+        public static int GetStars(LevelState state)
+        {
+            ScoreTuningService tuning = GlobalState.ScoreTuningService;
+            ScoreStarTuning stars = tuning == null ? null : tuning.GetTuningForLevel("level_" + state.levelNumber);
+            if (stars == null)
+            {
+                return 1;
+            }
+            int two = stars.override2star > 0 ? stars.override2star : stars.tuned2star;
+            int three = stars.override3star > 0 ? stars.override3star : stars.tuned3star;
+            return state.score >= three ? 3 : state.score >= two ? 2 : 1;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Service
+{
+    /// <summary>
+    /// Service marker of the performance helper (PerformanceUtil).
+    /// </summary>
+    public interface PerformanceService : SharedService
+    {
+    }
+}
