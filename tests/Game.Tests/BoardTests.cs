@@ -1,0 +1,99 @@
+using System.Linq;
+using Model;
+using Reaction;
+using Sequence;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BoardTests
+    {
+        /// <summary>
+        /// Builds what the Level scene holds (no scene files exist): a camera, the reaction logic,
+        /// the end sequences and the Level with its loader, and enters level 1.
+        /// </summary>
+        private static Level EnterLevel()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            new GameObject("Reactions").AddComponent<ReactionLogic>();
+            var view = new GameObject("GameView");
+            view.AddComponent<WinLevel>();
+            view.AddComponent<LoseLevel>();
+            GlobalState.SceneService.LevelNumber = 1;
+            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
+            var level = new GameObject("Level").AddComponent<Level>();
+            Player.Run(2);
+            return level;
+        }
+
+        private static Bubble At(Level level, int x, int y)
+        {
+            return level.Loader.bubbleMap[BubbleData.GetKey(x, y)].model;
+        }
+
+        private static Bubble Shoot(Level level, BubbleType type, int x, int y)
+        {
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+            Bubble shot = level.Loader.PlaceShot(type, BubbleData.GetWorldPosition(x, y));
+            shot.CheckForMatches();
+            GlobalState.EventService.Dispatch(new BubbleSettledEvent());
+            Player.Run(10);
+            return shot;
+        }
+
+        [Fact]
+        public void MatchOfThreePopsAndOfTwoDoesNot()
+        {
+            Level level = EnterLevel();
+            Bubble yellow = At(level, 4, 1);
+
+            Bubble two = Shoot(level, BubbleType.Yellow, 3, 1);
+            Assert.True(two.IsAlive);
+            Assert.True(yellow.IsAlive);
+
+            Bubble blue = At(level, 3, 0);
+            Shoot(level, BubbleType.Blue, 2, 0);
+            Assert.Equal(BubbleState.Dead, blue.State);
+            Assert.True(At(level, 5, 0).IsAlive);
+            Assert.True(Level.levelState.score > 0);
+        }
+
+        [Fact]
+        public void BubbleCutFromCeilingFallsAndMeetingGoalWinsAndSavesStars()
+        {
+            Level level = EnterLevel();
+            Bubble yellow = At(level, 4, 1);
+            Shoot(level, BubbleType.Blue, 2, 0);
+            Assert.True(yellow.IsAlive);
+
+            // The yellow hangs only from the reds now; popping them drops it and frees its target.
+            Shoot(level, BubbleType.Red, 7, 0);
+            Player.Run(10);
+
+            Assert.Equal(BubbleState.Dead, yellow.State);
+            Assert.True(level.Goal.Complete);
+            Assert.True(GlobalState.User.levels[1].stars >= 1);
+            Assert.Equal(2, GlobalState.User.maxLevel);
+        }
+
+        [Fact]
+        public void NoMovesLeftLoses()
+        {
+            Level level = EnterLevel();
+            LevelResult? result = null;
+            GlobalState.EventService.AddEventHandler<LevelCompleteEvent>(e => result = e.Result);
+            Level.levelState.remainingBubbles = 1;
+
+            Shoot(level, BubbleType.Green, 0, 0);
+
+            Assert.Equal(LevelResult.Lose, result);
+            Assert.Equal(1, GlobalState.User.levels[1].timesLost);
+        }
+    }
+}

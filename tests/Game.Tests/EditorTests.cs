@@ -1,0 +1,109 @@
+using System.Reflection;
+using LevelEditor;
+using LevelEditor.Manipulator;
+using LevelEditor.Selection;
+using Model;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EditorTests
+    {
+        /// <summary>
+        /// Builds what the level editor scene holds (no scene files exist): the manipulator, and
+        /// the selection and rotator wired to it as the inspector would.
+        /// </summary>
+        private static LevelManipulator StartEditor(out EditorSelection selection, out SelectionRotator rotator)
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            var editor = new GameObject("LevelEditor", typeof(RectTransform));
+            var manipulator = editor.AddComponent<LevelManipulator>();
+            selection = editor.AddComponent<EditorSelection>();
+            Set(selection, "manipulator", manipulator);
+            Set(selection, "highlightPrefab", new GameObject("Highlight", typeof(RectTransform)));
+            rotator = editor.AddComponent<SelectionRotator>();
+            Set(rotator, "selection", selection);
+            return manipulator;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().BaseType.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(target, value);
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(target, value);
+        }
+
+        private static void Paint(LevelManipulator manipulator, BubbleType type, int x, int y)
+        {
+            manipulator.SetBubbleType(type);
+            manipulator.SetActionType(ManipulatorActionType.PlaceBubble);
+            manipulator.BeginNewAction();
+            manipulator.PerformAction(new GridPosition(x, y));
+        }
+
+        [Fact]
+        public void PaintThenUndoRestoresTheBoard()
+        {
+            EditorSelection selection;
+            SelectionRotator rotator;
+            LevelManipulator manipulator = StartEditor(out selection, out rotator);
+            Paint(manipulator, BubbleType.Blue, 2, 1);
+            Paint(manipulator, BubbleType.Red, 2, 1);
+            Assert.Equal(BubbleType.Red, manipulator.Models[BubbleData.GetKey(2, 1)].Type);
+
+            manipulator.Undo();
+            Assert.Equal(BubbleType.Blue, manipulator.Models[BubbleData.GetKey(2, 1)].Type);
+            manipulator.Undo();
+            Assert.Empty(manipulator.Models);
+            Assert.Empty(manipulator.Views);
+        }
+
+        [Fact]
+        public void RotatedSelectionTurnsSixtyDegreesAboutItsFirstBubble()
+        {
+            EditorSelection selection;
+            SelectionRotator rotator;
+            LevelManipulator manipulator = StartEditor(out selection, out rotator);
+            Paint(manipulator, BubbleType.Blue, 2, 2);
+            Paint(manipulator, BubbleType.Red, 3, 2);
+            selection.Add(2, 2);
+            selection.Add(3, 2);
+
+            // The right neighbour (offset 1, 0) turned by 60 degrees lands one row down, half a
+            // bubble left: cell (2, 3) on that odd row.
+            rotator.RotateClockwise();
+
+            Assert.Equal(BubbleType.Blue, manipulator.Models[BubbleData.GetKey(2, 2)].Type);
+            Assert.Equal(BubbleType.Red, manipulator.Models[BubbleData.GetKey(2, 3)].Type);
+            Assert.False(manipulator.Models.ContainsKey(BubbleData.GetKey(3, 2)));
+        }
+
+        [Fact]
+        public void SavedLevelLoadsBackIntoTheSameBoard()
+        {
+            EditorSelection selection;
+            SelectionRotator rotator;
+            LevelManipulator manipulator = StartEditor(out selection, out rotator);
+            Paint(manipulator, BubbleType.Blue, 0, 0);
+            Paint(manipulator, BubbleType.Red, 1, 0);
+            Paint(manipulator, BubbleType.Yellow, 0, 1);
+            string json = manipulator.GetLevelJSON();
+
+            // The game's loader builds the board from it (its scene holds a camera).
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            var loader = new GameObject("Loader").AddComponent<LevelLoader>();
+            loader.LoadLevel(json);
+            Assert.Equal(BubbleType.Blue, loader.bubbleMap[BubbleData.GetKey(0, 0)].Type);
+            Assert.Equal(BubbleType.Red, loader.bubbleMap[BubbleData.GetKey(1, 0)].Type);
+            Assert.Equal(BubbleType.Yellow, loader.bubbleMap[BubbleData.GetKey(0, 1)].Type);
+
+            manipulator.LoadLevel(json);
+            Assert.Equal(3, manipulator.Models.Count);
+            Assert.Equal(BubbleType.Yellow, manipulator.Models[BubbleData.GetKey(0, 1)].Type);
+        }
+    }
+}

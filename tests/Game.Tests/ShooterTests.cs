@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using Aiming;
+using Caldevan.Model;
+using Model;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The shot, the snap and the launcher queue. No scene exists: each test builds what the level
+    /// scene would hold (camera, loader, launcher) on plain objects.
+    /// </summary>
+    public class ShooterTests
+    {
+        /// <summary>
+        /// A board bubble view, as a bubble prefab would carry.
+        /// </summary>
+        private sealed class View : BubbleModelBehaviour
+        {
+        }
+
+        private static LevelLoader StartLevel()
+        {
+            TestEngine.Start();
+            Player.Run(3);
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.orthographicSize = 8f;
+            camera.tag = "MainCamera";
+            Level.levelState = new LevelState { remainingBubbles = 10 };
+            return new GameObject("Bubbles").AddComponent<LevelLoader>();
+        }
+
+        private static Bubble AddBoardBubble(LevelLoader loader, int x, int y, BubbleColor color)
+        {
+            var data = new BubbleData(x, y, BubbleType.Red);
+            var view = new GameObject("Bubble").AddComponent<View>();
+            view.transform.position = data.WorldPosition;
+            var model = new Bubble(view.gameObject, data.Type, color) { IsRoot = y == 0 };
+            view.SetModel(model);
+            data.model = model;
+            loader.bubbleMap[data.Key] = data;
+            return model;
+        }
+
+        [Fact]
+        public void ShotOffTheWallLandsWhereTheReflectedPathSays()
+        {
+            StartLevel();
+            float halfWidth = GlobalState.Instance.Config.bubbles.numPerRow * GlobalState.Instance.Config.bubbles.size / 2f;
+            Vector3 origin = new Vector3(0f, -6f);
+            Vector2 direction = new Vector2(1f, 1.5f);
+
+            ShotPath path = ShotPath.Trace(origin, direction, (x, y) => false);
+
+            // Unfolded, the straight line meets the ceiling past the right wall; the bounce mirrors it.
+            float ceiling = BubbleData.GetWorldPosition(0, 0).y;
+            float unfolded = origin.x + direction.x / direction.y * (ceiling - origin.y);
+            float mirrored = 2f * halfWidth - unfolded;
+            Assert.Equal(3, path.Points.Count);
+            Assert.Equal(halfWidth, path.Points[1].x, 2);
+            Assert.Equal(0, path.CellY);
+            Assert.Equal(BubbleData.GetWorldPosition(path.CellX, 0).x, mirrored, 0);
+        }
+
+        [Fact]
+        public void ShotThatMakesAGroupOfThreePopsIt()
+        {
+            LevelLoader loader = StartLevel();
+            new GameObject("Reactions").AddComponent<Reaction.ReactionLogic>();
+            Bubble left = AddBoardBubble(loader, 4, 0, BubbleColor.Red);
+            Bubble right = AddBoardBubble(loader, 5, 0, BubbleColor.Red);
+            Bubble other = AddBoardBubble(loader, 7, 0, BubbleColor.Blue);
+
+            var shot = new GameObject("Shot").AddComponent<View>();
+            shot.SetModel(new Bubble(shot.gameObject, BubbleType.Red, BubbleColor.Red));
+            shot.transform.position = new Vector3(BubbleData.GetWorldPosition(4, 1).x, -6f);
+            ShotPath path = ShotPath.Trace(shot.transform.position, Vector2.up, ShotPath.Occupancy(loader));
+            shot.gameObject.AddComponent<BubbleSnap>().Launch(path);
+
+            Assert.True(Player.RunUntil(() => !left.IsAlive, 300));
+            Assert.False(right.IsAlive);
+            Assert.False(shot.Model.IsAlive);
+            Assert.True(other.IsAlive);
+        }
+
+        [Fact]
+        public void QueueGivesTheLevelsNextBubbleAndSwapExchangesThem()
+        {
+            StartLevel();
+            var launcher = new GameObject("Launcher");
+            var queue = launcher.AddComponent<BucketBubbleQueue>();
+            var dispenser = launcher.AddComponent<BubbleDispenser>();
+            dispenser.AddLocation(new GameObject("Shooter").transform);
+            dispenser.AddLocation(new GameObject("Next").transform);
+            var definition = new BubbleQueueDefinition();
+            definition.buckets.Add(new BubbleQueueDefinition.Bucket(0, 0, 1, 0, 0, 0));
+            definition.buckets.Add(new BubbleQueueDefinition.Bucket(1, 0, 0, 0, 0, 0));
+            Player.Run(1);
+            int swaps = 0;
+            GlobalState.EventService.AddEventHandler<SwapBubblesEvent>(() => swaps++);
+
+            dispenser.StartQueue(definition);
+            GameObject red = dispenser.Shooter;
+            GameObject blue = dispenser.Next;
+            Assert.Equal(BubbleColor.Red, red.GetComponent<BubbleModelBehaviour>().Model.Color);
+            Assert.Equal(BubbleColor.Blue, blue.GetComponent<BubbleModelBehaviour>().Model.Color);
+
+            dispenser.Swap();
+            Assert.Same(blue, dispenser.Shooter);
+            Assert.Same(red, dispenser.Next);
+            Assert.Equal(1, swaps);
+        }
+    }
+}
