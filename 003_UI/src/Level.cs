@@ -78,6 +78,7 @@ public class Level : MonoBehaviour
         events.AddEventHandler<BubbleFiredEvent>(this.OnBubbleFired);
         events.AddEventHandler<BubbleScoreEvent>(this.OnBubbleScore);
         events.AddEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
+        events.AddEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
         this.Load(GlobalState.SceneService.LevelNumber, GlobalState.SceneService.NextLevelData);
     }
 
@@ -91,6 +92,16 @@ public class Level : MonoBehaviour
         events.RemoveEventHandler<BubbleFiredEvent>(this.OnBubbleFired);
         events.RemoveEventHandler<BubbleScoreEvent>(this.OnBubbleScore);
         events.RemoveEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
+        events.RemoveEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
+    }
+
+    /// <summary>
+    /// Leaves the level for the scene it was entered from (e.g. the editor's test play).
+    /// </summary>
+    private void OnTransitionToReturnScene()
+    {
+        Service.SceneService scenes = GlobalState.SceneService;
+        scenes.TransitionToScene(string.IsNullOrEmpty(scenes.ReturnScene) ? "Scenes/Map" : scenes.ReturnScene);
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ public class LevelSimulation : MonoBehaviour
         GlobalState.Instance.Services.SetInstance<EventService>(new EventDispatcher());
         loader.LoadLevel(levelData);
         var hasRope = loader.LevelData.Bubbles
-            .Any(b => b.modifiers.Any(m => m.type == BubbleModifierType.Rope));
+            .Any(b => b.modifiers != null && b.modifiers.Any(m => m.type == BubbleModifierType.Rope));
         if (hasRope)
         {
             // One frame passes after loading before the loaded and rope activation events are

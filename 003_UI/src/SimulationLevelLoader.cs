@@ -22,7 +22,7 @@ public class SimulationLevelLoader : LevelLoader
 		// live level data.
 		this.originalLevel = JsonUtility.FromJson<LevelData>(levelData);
 		GeneratePuzzleConfigurations();
-		bubbleFactory.Configuration = CurrentConfiguration;
+		Factory.Configuration = CurrentConfiguration;
 		CreateLevel();
 	}
 
@@ -33,7 +33,7 @@ public class SimulationLevelLoader : LevelLoader
 			// Throws if a bubble in the original level has no entry in bubbleMap under the same
 			// key.
 			BubbleData bubbleData = bubbleMap[bubble.Key];
-			BubbleData.ModifierData modifierData = bubble.modifiers.FirstOrDefault((BubbleData.ModifierData m) => m.type == BubbleModifierType.Rope);
+			BubbleData.ModifierData modifierData = bubble.modifiers?.FirstOrDefault((BubbleData.ModifierData m) => m.type == BubbleModifierType.Rope);
 			if (modifierData != null)
 			{
 				// Offset is the simulated local position minus the authored position, stored as

@@ -51,16 +51,17 @@ namespace Game.Tests
         public void MatchOfThreePopsAndOfTwoDoesNot()
         {
             Level level = EnterLevel();
-            Bubble yellow = At(level, 4, 1);
+            // Level 1 fills rows 0 to 3; the yellow at (8,3) has no yellow neighbour.
+            Bubble yellow = At(level, 8, 3);
 
-            Bubble two = Shoot(level, BubbleType.Yellow, 3, 1);
+            Bubble two = Shoot(level, BubbleType.Yellow, 9, 3);
             Assert.True(two.IsAlive);
             Assert.True(yellow.IsAlive);
 
-            Bubble blue = At(level, 3, 0);
-            Shoot(level, BubbleType.Blue, 2, 0);
-            Assert.Equal(BubbleState.Dead, blue.State);
-            Assert.True(At(level, 5, 0).IsAlive);
+            Shoot(level, BubbleType.Yellow, 8, 4);
+            Assert.Equal(BubbleState.Dead, yellow.State);
+            Assert.Equal(BubbleState.Dead, two.State);
+            Assert.True(At(level, 7, 3).IsAlive);
             Assert.True(Level.levelState.score > 0);
         }
 
@@ -68,12 +69,12 @@ namespace Game.Tests
         public void BubbleCutFromCeilingFallsAndMeetingGoalWinsAndSavesStars()
         {
             Level level = EnterLevel();
-            Bubble yellow = At(level, 4, 1);
-            Shoot(level, BubbleType.Blue, 2, 0);
+            Bubble yellow = At(level, 8, 3);
+            Shoot(level, BubbleType.Yellow, 9, 3);
             Assert.True(yellow.IsAlive);
 
-            // The yellow hangs only from the reds now; popping them drops it and frees its target.
-            Shoot(level, BubbleType.Red, 7, 0);
+            // The yellows hang only from the blues; popping them drops the yellows and frees the target.
+            Shoot(level, BubbleType.Blue, 7, 4);
             Player.Run(10);
 
             Assert.Equal(BubbleState.Dead, yellow.State);

@@ -1,7 +1,14 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using Chests;
+using Model;
 using Questing;
+using Reaction;
+using Sequence;
 using Store;
+using UI.Popup;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Velvovik.Storekit.native;
 using Xunit;
@@ -19,6 +26,38 @@ namespace Game.Tests
             Player.Run(5);
         }
 
+        /// <summary>
+        /// Popup prefabs (art) do not exist, so the test builds what one holds at the least: the
+        /// popup's component, inactive until shown. A purchase shows the store's loading popup and
+        /// a failure the generic popup.
+        /// </summary>
+        private static void GivePrefab<T>(PopupType type) where T : Popup
+        {
+            var prefab = new GameObject(type + "Popup");
+            prefab.AddComponent<T>();
+            prefab.SetActive(false);
+            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(type).Prefab = prefab);
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        /// <summary>
+        /// Opens the out-of-hearts popup as the game does when a level is entered with no hearts.
+        /// Its prefab holds the popup's component only (the cost text is optional).
+        /// </summary>
+        private static Popup OpenOutOfHearts()
+        {
+            GivePrefab<OutOfHeartsPopup>(PopupType.OutOfHearts);
+            GlobalState.User.purchasables.hearts.quantity = 0;
+            EnterLevelHelper.GoToLevel(1, LevelType.Rescue);
+            Popup popup = GlobalState.PopupService.CurrentPopup;
+            Assert.IsType<OutOfHeartsPopup>(popup);
+            return popup;
+        }
+
         private static long Coins
         {
             get { return GlobalState.User.purchasables.coins.quantity; }
@@ -29,6 +68,8 @@ namespace Game.Tests
         public void BuyingFromTheStoreEndsUnpaid()
         {
             StartGame();
+            GivePrefab<LoadingPopup>(PopupType.GenericLoading);
+            GivePrefab<Popup>(PopupType.Generic);
             Assert.True(GlobalState.Store.CheckSKU("coins_1"));
             long before = Coins;
             int failures = 0;
@@ -42,6 +83,7 @@ namespace Game.Tests
         public void PaidPurchaseAddsCoinsAndBundleOnce()
         {
             StartGame();
+            GivePrefab<LoadingPopup>(PopupType.GenericLoading);
             NativeStorekit.Paid = true;
             try
             {
@@ -115,6 +157,128 @@ namespace Game.Tests
                 // The booster group needs level 10, so a level-1 player only gets coins.
                 Assert.All(GlobalState.ChestService.GetRewards("chest_gold"), reward => Assert.Equal("coins", reward.ItemID));
             }
+        }
+
+        [Fact]
+        public void HeartsRefillTakesCoinsAndGivesHearts()
+        {
+            StartGame();
+            int cost = GlobalState.Instance.Config.purchasables.heartBuyCost;
+            Coins = cost + 10;
+            OpenOutOfHearts().Affirmative();
+            Assert.Equal(10, Coins);
+            Assert.Equal(GlobalState.Instance.Config.purchasables.maxHearts, GlobalState.User.purchasables.hearts.quantity);
+        }
+
+        [Fact]
+        public void TooFewCoinsForHeartsOpensTheStore()
+        {
+            StartGame();
+            Coins = GlobalState.Instance.Config.purchasables.heartBuyCost - 1;
+            OpenOutOfHearts().Affirmative();
+            Assert.Equal(GlobalState.Instance.Config.purchasables.heartBuyCost - 1, Coins);
+            Assert.Equal(0, GlobalState.User.purchasables.hearts.quantity);
+            Assert.Equal(PopupType.DefaultStore, GlobalState.PopupService.Queue.First().Type);
+        }
+
+        [Fact]
+        public void BoosterPurchaseTakesCoinsAndGivesBoosters()
+        {
+            StartGame();
+            // The purchase popup's prefab holds its texts and header image; the booster's
+            // definition asset holds its name.
+            var prefab = new GameObject("PurchaseBoosterPopup");
+            var popup = prefab.AddComponent<PurchaseBoosterPopup>();
+            SetField(popup, "titleText", new GameObject("Title").AddComponent<Localization.LocalizedText>());
+            SetField(popup, "descriptionText", new GameObject("Description").AddComponent<Localization.LocalizedText>());
+            SetField(popup, "buyCostText", new GameObject("Cost").AddComponent<UnityEngine.UI.Text>());
+            SetField(popup, "topImage", new GameObject("Top").AddComponent<UnityEngine.UI.Image>());
+            prefab.SetActive(false);
+            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.PurchaseBooster).Prefab = prefab);
+            var booster = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
+            SetField(booster, "boosterName", "fireworks");
+
+            GlobalState.User.purchasables.boosters["fireworks"] = 0;
+            Coins = 300;
+            GlobalState.PopupService.Enqueue(new BoosterPopupConfig { Type = PopupType.PurchaseBooster, booster = booster, levelID = -1 });
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+
+            Assert.Equal(0, Coins);
+            Assert.Equal(3, GlobalState.User.purchasables.boosters["fireworks"]);
+        }
+
+        [Fact]
+        public void WonLevelMovesQuestProgressAndTheChestGivesItsLoot()
+        {
+            StartGame();
+            // The quest tutorial's quests: winning levels at every rating.
+            GlobalState.QuestService.ForceTutorialQuests();
+            Quest bronze = GlobalState.QuestService.Quests.Values.Single(quest => quest.Type == QuestType.Win);
+
+            // What the Level scene holds (no scene files exist), as in BoardTests; then the two
+            // shots that win level 1.
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            new GameObject("Reactions").AddComponent<ReactionLogic>();
+            var view = new GameObject("GameView");
+            view.AddComponent<WinLevel>();
+            view.AddComponent<LoseLevel>();
+            GlobalState.SceneService.LevelNumber = 1;
+            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
+            var level = new GameObject("Level").AddComponent<Level>();
+            Player.Run(2);
+            // The loading screen (art) lets the load
+            // finish once it is ready, through its AsyncSceneTransition.
+            var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();
+            UnityEngine.Object.DontDestroyOnLoad(loading.gameObject);
+            GlobalState.SceneService.OnSceneReady += loading.TriggerSceneTransition;
+            foreach (var shot in new[] { Tuple.Create(BubbleType.Yellow, 9, 3), Tuple.Create(BubbleType.Blue, 7, 4) })
+            {
+                GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+                level.Loader.PlaceShot(shot.Item1, BubbleData.GetWorldPosition(shot.Item2, shot.Item3)).CheckForMatches();
+                GlobalState.EventService.Dispatch(new BubbleSettledEvent());
+                Player.Run(10);
+            }
+
+            // The win counts once the map has loaded.
+            Assert.True(Player.RunUntil(() => bronze.Progress == 1, 600));
+            Assert.True(bronze.Complete);
+            long before = Coins;
+            var loot = bronze.Collect();
+            Assert.NotEmpty(loot);
+            long coins = loot.Where(reward => reward.ItemID == "coins").Sum(reward => (long)reward.Quantity);
+            Assert.Equal(before + coins, Coins);
+            Assert.Empty(bronze.Collect());
+        }
+
+        [Fact]
+        public void DailyLoginMovesToTheNextDayOnlyOnTheNextDay()
+        {
+            StartGame();
+            var user = GlobalState.User;
+            user.maxLevel = GlobalState.Instance.Config.dailyLoginConfig.unlockAtLevel;
+            DateTime pacific = DateTime.UtcNow.AddHours(-8.0).Date;
+            user.dailyLoginDay = 2;
+            user.lastLoginDate = pacific.Ticks;
+            user.hasClaimedCurrentDailyLoginReward = true;
+
+            int loaded = 0;
+            GlobalState.SceneService.OnFinishedLoading += () => loaded++;
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME, true);
+            Assert.True(Player.RunUntil(() => loaded == 1, 600));
+            Player.Run(5);
+            Assert.Equal(2, user.dailyLoginDay);
+            Assert.True(user.hasClaimedCurrentDailyLoginReward);
+
+            // The last login was yesterday.
+            user.lastLoginDate = pacific.AddDays(-1).Ticks;
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME, true);
+            Assert.True(Player.RunUntil(() => loaded == 2, 600));
+            Player.Run(5);
+            Assert.Equal(3, user.dailyLoginDay);
+            Assert.False(user.hasClaimedCurrentDailyLoginReward);
         }
     }
 }

@@ -3,8 +3,11 @@ using LevelEditor;
 using LevelEditor.Manipulator;
 using LevelEditor.Selection;
 using Model;
+using Sequence;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -104,6 +107,69 @@ namespace Game.Tests
             manipulator.LoadLevel(json);
             Assert.Equal(3, manipulator.Models.Count);
             Assert.Equal(BubbleType.Yellow, manipulator.Models[BubbleData.GetKey(0, 1)].Type);
+        }
+    
+
+        /// <summary>
+        /// Builds what the LevelEditor scene holds: a camera and the editor with its manipulator,
+        /// rope pre-simulation (loader, bubble container, progress bar) and confirm panel.
+        /// </summary>
+        private static LevelManipulator BuildEditorScene(out LevelEditor.LevelEditor editor)
+        {
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            var root = new GameObject("LevelEditor", typeof(RectTransform));
+            var manipulator = root.AddComponent<LevelManipulator>();
+            var simulation = root.AddComponent<LevelSimulation>();
+            Set(simulation, "loader", new GameObject("SimulationLoader").AddComponent<SimulationLevelLoader>());
+            Set(simulation, "bubbles", new GameObject("Bubbles"));
+            Set(simulation, "progressBar", new GameObject("Progress", typeof(RectTransform)).AddComponent<Image>());
+            Set(simulation, "scale", 4);
+            Set(simulation, "runTime", 8);
+            editor = root.AddComponent<LevelEditor.LevelEditor>();
+            Set(editor, "manipulator", manipulator);
+            Set(editor, "simulation", simulation);
+            Set(editor, "confirmPanel", new GameObject("Confirm"));
+            Player.Run(1);
+            return manipulator;
+        }
+
+        [Fact]
+        public void TestPlayLoadsTheEditedLevelAndReturnBringsItBack()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            Player.Run(2);
+            new GameObject("LevelEditorState").AddComponent<LevelEditorState>().LevelData =
+                Resources.Load<TextAsset>("Level_1").text;
+            LevelEditor.LevelEditor editor;
+            LevelManipulator manipulator = BuildEditorScene(out editor);
+            Paint(manipulator, BubbleType.Purple, 0, 0);
+
+            editor.TestPlay();
+            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Level", 600));
+            // What the Level scene holds (see BoardTests).
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            var view = new GameObject("GameView");
+            view.AddComponent<WinLevel>();
+            view.AddComponent<LoseLevel>();
+            var level = new GameObject("Level").AddComponent<Level>();
+            Player.Run(2);
+            Assert.Equal(BubbleType.Purple, level.Loader.bubbleMap[BubbleData.GetKey(0, 0)].Type);
+
+            // The loading screen (art) lets the return load finish (see EconomyTests).
+            var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();
+            Object.DontDestroyOnLoad(loading.gameObject);
+            GlobalState.SceneService.OnSceneReady += loading.TriggerSceneTransition;
+            Object.FindObjectOfType<ReturnToEditor>().Return();
+            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "LevelEditor", 600));
+            manipulator = BuildEditorScene(out editor);
+            Assert.Equal(BubbleType.Purple, manipulator.Models[BubbleData.GetKey(0, 0)].Type);
+            Player.Run(1);
+            Assert.Null(Object.FindObjectOfType<ReturnToEditor>());
         }
     }
 }

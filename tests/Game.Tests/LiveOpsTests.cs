@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using DailyChallenge;
 using System.Linq;
 using LiveEvents;
 using LiveEvents.UI;
@@ -98,6 +100,132 @@ namespace Game.Tests
             Assert.Equal(0, goal.Progress);
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(2 + SideContentLevel.levelOffset, LevelResult.Win));
             Assert.Equal(1, goal.Progress);
+        }
+
+        private static long NowMs => Util.DateTimeUtil.GetUnixTimeInMilliseconds();
+
+        private static object Rewards(int coins)
+        {
+            return new[] { new { from = 1, to = 1, rewards = new[] { new { type = "coins", amount = coins } } } };
+        }
+
+        [Fact]
+        public void DailyChallengeEnrolsSendsWonLevelScoreRanksTheGroupAndPaysOnce()
+        {
+            StartWithServer(new
+            {
+                pvp = new Dictionary<string, object>
+                {
+                    ["dc1"] = new
+                    {
+                        type = "tournament",
+                        minLevel = 0,
+                        endTime = NowMs + 3600000,
+                        playCooldown = 0,
+                        levels = new Dictionary<string, string> { ["1"] = "Level_DC_1", ["2"] = "Level_DC_2", ["3"] = "Level_DC_3" },
+                        finalRewards = new Dictionary<string, object> { ["1"] = Rewards(50) },
+                        scoreKey = "dailyChallenge.{event}.levelScores.{level}",
+                        players = new { rival = new { display = new { name = "Rival" }, levelScores = new Dictionary<string, int> { ["1"] = 1 } } }
+                    }
+                }
+            });
+            var service = GlobalState.DailyChallengeService;
+            Assert.Equal("dc1", GlobalState.User.dailyChallengeAuxHandler.currentEventID);
+            Assert.True(service.Enabled);
+
+            // Level 1 is played as DailyChallengePreLevelPopup starts it; the level scene would hold
+            // Level.levelState, and two rescued birds are counted by the goal's increment events.
+            service.IsPlayingDailyChallenge = true;
+            service.CurrentLevel = 1;
+            GlobalState.EventService.Dispatch(new LevelLoadedEvent(1));
+            Level.levelState = new LevelState();
+            var goal = new Goal.RescueTargetGoal();
+            GlobalState.EventService.Dispatch(new GoalIncrementEvent(goal, null, 1));
+            GlobalState.EventService.Dispatch(new GoalIncrementEvent(goal, null, 1));
+            GlobalState.EventService.Dispatch(new DailyChallengeLevelCompleteEvent());
+
+            var serverScores = (IDictionary<string, object>)((IDictionary<string, object>)((IDictionary<string, object>)gs.GS.Api.Server.Groups["dc1"])["levelScores"])["1"];
+            string me = gs.GS.Api.ClientId;
+            Assert.Equal(2L, ((IDictionary<string, object>)serverScores[me])["score"]);
+            Assert.Equal(new[] { service.User, service.Group.users["rival"] }, service.Positions[0]);
+
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            service.CalculateFinalRewards();
+            service.ClaimFinalReward();
+            service.ClaimFinalReward();
+            Assert.Equal(coins + 50, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
+        public void PvpRaceEnrolsGroupsUpdatesScoreAfterAWonLevelAndPaysRewardsOnce()
+        {
+            StartWithServer(new
+            {
+                pvp = new Dictionary<string, object>
+                {
+                    ["race"] = new
+                    {
+                        minLevel = 0,
+                        endTime = NowMs + 3600000,
+                        groupSize = 3,
+                        scoreKey = "maxLevel",
+                        finalRewards = new[] { new { from = 1, to = 1, rewards = new[] { new { type = "coins", amount = 100 } } } },
+                        intermediateRewards = new[] { new { score = 2, rewards = new[] { new { type = "coins", amount = 5 } } } },
+                        players = new { a = new { initialVal = 10, currentVal = 12 }, b = new { initialVal = 3, currentVal = 3 } }
+                    }
+                }
+            });
+            var service = GlobalState.PVPService;
+            Assert.Equal("race", service.EventID);
+            Assert.Equal(new[] { service.Group.users["a"], service.User, service.Group.users["b"] }, service.Positions);
+
+            // Levels won, as WinLevel raises maxLevel (none saved yet) and saves; a level-up sends the score.
+            GlobalState.User.maxLevel = 3;
+            gs.GS.Api.Update();
+            GlobalState.EventService.Dispatch(new Analytics.Events.LevelUpEvent());
+            Assert.Equal(3, service.User.Progress);
+            Assert.Equal(service.User, service.Positions[0]);
+
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            GlobalState.EventService.Dispatch(new AvatarDoneMovingEvent(null));
+            GlobalState.EventService.Dispatch(new AvatarDoneMovingEvent(null));
+            Assert.Equal(coins + 5, GlobalState.User.purchasables.coins.quantity);
+
+            bool claimed = false;
+            service.ClaimFinalReward(ok => claimed = ok);
+            Assert.True(claimed);
+            Assert.Equal(coins + 105, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
+        public void LeaderboardEventListsItsUsersSortedAndFallsBackToTheCachedEventsWhenTheServerFails()
+        {
+            StartWithServer(new
+            {
+                leaderboards = new Dictionary<string, object>
+                {
+                    ["event-1"] = new
+                    {
+                        rewardTime = NowMs + 3600000,
+                        scoreKey = "vipTrophies",
+                        users = new { a = new { score = 5 }, b = new { score = 9 }, c = new { score = 1 } }
+                    },
+                    ["event-0"] = new { rewardTime = NowMs - 1000 }
+                }
+            });
+            var service = GlobalState.LeaderboardService;
+            Assert.Equal(new[] { "event-1" }, service.Events.leaderboards.Keys.ToArray());
+
+            Leaderboard.LeaderboardData board = null;
+            service.UpdateUserInLeaderboard("event-1", data => board = data);
+            Assert.Equal(new[] { "b", "a", "c", gs.GS.Api.ClientId }, board.users.Select(u => u.id).ToArray());
+            Assert.Equal(new long[] { 0, 1, 2, 3 }, board.users.Select(u => u.rank).ToArray());
+
+            Leaderboard.LeaderboardEvents updated = null;
+            service.OnUpdateEvents += events => updated = events;
+            gs.GS.Api.Offline = true;
+            service.ForceUpdateEvents();
+            Assert.Equal(new[] { "event-1" }, updated.leaderboards.Keys.ToArray());
         }
     }
 }

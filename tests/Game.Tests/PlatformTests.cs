@@ -13,9 +13,13 @@ namespace Game.Tests
 {
     public sealed class PlatformTests
     {
-        private static GlobalState StartGame()
+        /// <summary>
+        /// Starts the game; sceneObjects adds what the scene would hold, after the engine reset that clears the scene.
+        /// </summary>
+        private static GlobalState StartGame(Action sceneObjects = null)
         {
             var globalState = TestEngine.Start();
+            sceneObjects?.Invoke();
             bool ready = false;
             GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(() => ready = true);
             Assert.True(Player.RunUntil(() => ready, 600));
@@ -26,22 +30,86 @@ namespace Game.Tests
         public void FacebookLoginPaysTheConnectRewardOnce()
         {
             // The login handler is a scene object in the game.
-            new GameObject("FBLogin").AddComponent<UserFBLoginHandler>();
-            StartGame();
+            StartGame(() => new GameObject("FBLogin").AddComponent<UserFBLoginHandler>());
             var fb = GlobalState.Instance.Services.Get<FBService>();
             long coins = GlobalState.User.purchasables.coins.quantity;
             int reward = GlobalState.Instance.Config.social.connectRewardCoins;
 
-            for (int i = 0; i < 2; i++)
+            int stateChanges = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<FinishUserStateChangeEvent>(() => stateChanges++);
+            for (int i = 1; i <= 2; i++)
             {
                 fb.LoginWithReadPermissions();
-                // gs swaps in the linked account's state after a login.
-                GlobalState.EventService.Dispatch(new FinishUserStateChangeEvent(null));
+                // gs links the account a frame later and swaps in its state.
+                Assert.True(Player.RunUntil(() => stateChanges == i, 60));
                 fb.LogOut();
             }
 
             Assert.Equal(coins + reward, GlobalState.User.purchasables.coins.quantity);
             Assert.True(GlobalState.User.hasConnectedFacebook);
+        }
+
+        [Fact]
+        public void BackClosesTheTopPopupOrAsksToQuit()
+        {
+            // The scene holds the back-button handler and the CRM monitor it asks (tagged CRM, with its hidden
+            // blocker); the generic popup's prefab holds its Popup component.
+            StartGame(() =>
+            {
+                var crm = new GameObject("CRM") { tag = "CRM" };
+                var blocker = new GameObject("CRMBlocker").AddComponent<RectTransform>();
+                blocker.gameObject.SetActive(false);
+                typeof(CRM.CRMEventMonitor).GetField("crmBlockerTransform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(crm.AddComponent<CRM.CRMEventMonitor>(), blocker);
+                crm.AddComponent<Android.AndroidBackButtonHandler>();
+            });
+            var prefab = new GameObject("GenericPopup");
+            prefab.AddComponent<UI.Popup.Popup>();
+            prefab.SetActive(false);
+            UI.Popup.PopupFactory.GetFactory(factory => factory.GetDefinitionByType(UI.Popup.PopupType.Generic).Prefab = prefab);
+            var popups = GlobalState.PopupService;
+            popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "first" });
+            Assert.Equal("first", popups.CurrentPopup.Config.title);
+
+            PressBack();
+            Assert.Null(popups.CurrentPopup);
+            Assert.True(Player.RunUntil(() => !popups.Showing, 600));
+
+            PressBack();
+            string quitTitle = GlobalState.TranslationService.GetTranslationForKey("popup_appquit_title");
+            Assert.Equal(quitTitle, ((UI.Popup.GenericPopupConfig)popups.CurrentPopup.Config).title);
+        }
+
+        private static void PressBack()
+        {
+            Device.PressedKeys.Add(KeyCode.Escape);
+            Player.Frame();
+            Device.PressedKeys.Clear();
+            Player.Frame();
+        }
+
+        [Fact]
+        public void ANewMaxLevelUnlocksItsGooglePlayAchievement()
+        {
+            SocialPlatform.SignInSucceeds = true;
+            try
+            {
+                StartGame();
+                SocialPlatform.Achievements.Clear();
+                var achievement = GlobalState.Instance.Config.googlePlayAchievements.achievementEntries[0];
+                // Nothing in the game signs in yet (InitializeAfterGS leaves its attempt empty): the test does.
+                GlobalState.Instance.Services.Get<GooglePlayGameServices>().Authenticate(null);
+                Assert.Equal(0.0, SocialPlatform.Achievements[achievement.id]);
+
+                // A won level raises the max level as WinLevel does.
+                GlobalState.User.maxLevel = achievement.unlockLevel + 1;
+                GlobalState.EventService.Dispatch(new MaxLevelIncreasedEvent());
+                Assert.Equal(100.0, SocialPlatform.Achievements[achievement.id]);
+            }
+            finally
+            {
+                SocialPlatform.SignInSucceeds = false;
+            }
         }
 
         [Fact]
@@ -74,10 +142,12 @@ namespace Game.Tests
         public void MappedGameEventReachesAnalyticsWithItsKeys()
         {
             // The dispatcher is a scene object holding the event map.
-            var dispatcher = new GameObject("Analytics").AddComponent<Analytics.AnalyticsDispatcher>();
-            typeof(Analytics.AnalyticsDispatcher).GetField("eventDefinitions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(dispatcher, Resources.Load<TextAsset>("Analytics/EventDefinitions"));
-            StartGame();
+            StartGame(() =>
+            {
+                var dispatcher = new GameObject("Analytics").AddComponent<Analytics.AnalyticsDispatcher>();
+                typeof(Analytics.AnalyticsDispatcher).GetField("eventDefinitions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(dispatcher, Resources.Load<TextAsset>("Analytics/EventDefinitions"));
+            });
             GlobalState.EventService.Dispatch(new Analytics.Events.VolumeChangedEvent("sfx", "0"));
 
             var sent = gs.GS.Api.Analytics.Recorded.Last(r => (string)r["id"] == "CONFIG_CHANGE");

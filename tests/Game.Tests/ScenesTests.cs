@@ -42,7 +42,7 @@ namespace Game.Tests
         public void NewPlayerStartsInLevelOne()
         {
             StartSplash();
-            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Scenes/Level", 600));
+            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Level", 600));
             Assert.Equal(1, GlobalState.SceneService.LevelNumber);
             Assert.Equal(Resources.Load<TextAsset>("Level_1").text, GlobalState.SceneService.NextLevelData);
             Assert.Equal("Scenes/Map", GlobalState.SceneService.ReturnScene);
@@ -54,7 +54,7 @@ namespace Game.Tests
             StartSplash();
             File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-state.json"),
                 "{\"state\":{\"levels\":{\"1\":{\"score\":1200}}}}");
-            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Scenes/Map", 600));
+            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 600));
             Assert.Equal("Splash", GlobalState.SceneService.PreviousScene);
         }
 

@@ -1,8 +1,14 @@
+using System.Collections.Generic;
 using System.Reflection;
 using Caldevan.BossMode;
 using Model;
 using Modifiers;
+using PowerUps;
+using Reaction;
+using Sequence;
+using UI.Popup;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -33,6 +39,167 @@ namespace Game.Tests
             var data = new BubbleData(0, 0, BubbleType.Blue);
             view = BubbleFactory.GetFactory().Create(data);
             return data.model;
+        }
+
+
+        /// <summary>
+        /// Gives each named serialized field what the prefab would hold: a child object for a
+        /// GameObject field, a child carrying the component for a component field.
+        /// </summary>
+        private static void Wire(Component owner, params string[] names)
+        {
+            foreach (string name in names)
+            {
+                FieldInfo field = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                var child = new GameObject(name);
+                child.transform.SetParent(owner.transform, false);
+                if (field.FieldType == typeof(GameObject))
+                {
+                    field.SetValue(owner, child);
+                }
+                else
+                {
+                    if (field.FieldType == typeof(UnityCore.VFX.ParticleMutatorListener) || field.FieldType == typeof(ParticleSystem))
+                    {
+                        child.AddComponent<ParticleSystem>();
+                        child.AddComponent<ParticleSystemRenderer>();
+                    }
+                    field.SetValue(owner, child.GetComponent(field.FieldType) ?? child.AddComponent(field.FieldType));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Builds what the Level scene holds (no scene files exist), as the board tests do, and
+        /// enters level 1.
+        /// </summary>
+        private static Level EnterLevel()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            new GameObject("Reactions").AddComponent<ReactionLogic>();
+            var view = new GameObject("GameView");
+            view.AddComponent<WinLevel>();
+            view.AddComponent<LoseLevel>();
+            GlobalState.SceneService.LevelNumber = 1;
+            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
+            var level = new GameObject("Level").AddComponent<Level>();
+            Player.Run(2);
+            return level;
+        }
+
+        /// <summary>
+        /// The blue kid's power-up button as the Level scene holds it: the button, its appearance
+        /// and the appearance's parts. Max is the meter's size, set before Start.
+        /// </summary>
+        private static PowerUpButton CreatePowerUpButton()
+        {
+            var buttonObject = new GameObject("PowerUpButtonBlue");
+            buttonObject.AddComponent<Animator>();
+            var appearance = buttonObject.AddComponent<PowerUpButtonAppearance>();
+            Wire(appearance, "filledIcon", "fillImage", "fillParticleTrail", "mutatorListener");
+            SetField(appearance, "drainParticleAmount", AnimationCurve.Linear(0, 0, 1, 10));
+            SetField(appearance, "hideCurve", AnimationCurve.Linear(0, 1, 1, 0));
+            SetField(appearance, "showCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            SetField(appearance, "onPowerUpDrainEvent", new UnityEngine.Events.UnityEvent());
+            var button = buttonObject.AddComponent<PowerUpButton>();
+            SetField(button, "color", BubbleColor.Blue);
+            SetField(button, "bubbleType", BubbleType.Blue);
+            SetField(button, "definition", ScriptableObject.CreateInstance<PowerUpComboDefinition>());
+            button.Max = 1;
+            Player.Frame();
+            return button;
+        }
+
+        /// <summary>
+        /// The fill popup's prefab: the popup with its texts, images and buttons, and the top bar
+        /// whose coin animation confirms the purchase.
+        /// </summary>
+        private static void GiveFillPowerPrefab()
+        {
+            var prefab = new GameObject("FillPowerPopup");
+            var popup = prefab.AddComponent<FillPowerPopup>();
+            Wire(popup, "titleText", "descriptionText", "buyCostText", "bottomText", "topImage", "middleImage",
+                "backlightImage", "headerParticle", "purchaseButton", "closeButton");
+            SetField(popup, "assetNameKeys", new List<string> { "red", "blue", "green", "yellow", "purple", "pink" });
+            SetField(popup, "characterColors", new List<Color> { Color.red, Color.blue, Color.green, Color.yellow, Color.magenta, Color.white });
+            var topBar = new GameObject("TopBar", typeof(RectTransform), typeof(Animator));
+            topBar.transform.SetParent(prefab.transform, false);
+            topBar.AddComponent<TopBar>();
+            prefab.SetActive(false);
+            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.FillPower).Prefab = prefab);
+            var store = new GameObject("DefaultStorePopup");
+            store.AddComponent<Popup>();
+            store.SetActive(false);
+            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.DefaultStore).Prefab = store);
+        }
+
+        [Fact]
+        public void AFullPowerUpMeterActivatesAndAnEmptyOneSellsTheFill()
+        {
+            EnterLevel();
+            GiveFillPowerPrefab();
+            PowerUpButton button = CreatePowerUpButton();
+            FillPowerPopup shown = null;
+            GlobalState.EventService.AddEventHandler<PopupDisplayedEvent>(e => shown = shown ?? e.Popup as FillPowerPopup);
+            int activations = 0;
+            GlobalState.EventService.AddEventHandler<ActivatePowerUpEvent>(() => activations++);
+            int cost = GlobalState.Instance.Config.purchasables.powerUpCost;
+            GlobalState.User.purchasables.coins.quantity = cost + 10;
+
+            button.Activate();
+            Player.Run(2);
+            Assert.Equal(0, activations);
+            Assert.NotNull(shown);
+
+            shown.BuyPowerFill();
+            Assert.Equal(10, GlobalState.User.purchasables.coins.quantity);
+            // The top bar's coin animation ends with this animation event.
+            shown.GetComponentInChildren<TopBar>().CoinSpendComplete();
+            Player.Run(200);
+            button.Activate();
+            Assert.Equal(1, activations);
+
+            // Spent: the meter is empty again, and with too few coins the popup opens the store.
+            shown = null;
+            button.Activate();
+            Player.Run(2);
+            Assert.Equal(1, activations);
+            shown.BuyPowerFill();
+            Assert.Equal(10, GlobalState.User.purchasables.coins.quantity);
+            Assert.True(GlobalState.PopupService.Exists(PopupType.DefaultStore) || GlobalState.PopupService.CurrentPopup.Config.Type == PopupType.DefaultStore);
+        }
+
+        [Fact]
+        public void AWhirlwindAtZeroDrainsThePowerUp()
+        {
+            Level level = EnterLevel();
+            GiveFillPowerPrefab();
+            PowerUpButton button = CreatePowerUpButton();
+            GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Blue));
+            int activations = 0;
+            GlobalState.EventService.AddEventHandler<ActivatePowerUpEvent>(() => activations++);
+            // The whirlwind obstacle as its prefab holds it, riding on a board bubble.
+            Bubble bubble = level.Loader.bubbleMap[BubbleData.GetKey(8, 3)].model;
+            GameObject view = bubble.gameObject;
+            var whirlwind = view.AddComponent<WhirlwindObstacle>();
+            Wire(whirlwind, "attachedAnimator", "textField", "gravityWell");
+            whirlwind.SetModel(bubble);
+            whirlwind.SetTurnCount(1);
+            Player.Frame();
+
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+            EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Whirlwind);
+            GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(view));
+            Player.Run(10);
+
+            button.Activate();
+            Player.Run(2);
+            Assert.Equal(0, activations);
+            Assert.IsType<FillPowerPopup>(GlobalState.PopupService.CurrentPopup);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace Game.Tests
         {
             Player.Reset();
             Player.ResourcesPath = Path.Combine(System.AppContext.BaseDirectory, "Resources");
-            Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-data");
+            Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-data-" + System.Environment.ProcessId);
             if (Directory.Exists(Player.PersistentDataPath))
             {
                 Directory.Delete(Player.PersistentDataPath, true);

@@ -60,6 +60,27 @@ namespace LevelEditor
         /// </summary>
         public void Save()
         {
+            this.Save(null);
+        }
+
+        /// <summary>
+        /// Saves, then plays the level in the Level scene; ReturnToEditor, kept across the loads,
+        /// brings the player back to this scene, which opens the saved level again.
+        /// </summary>
+        public void TestPlay()
+        {
+            this.Save(() =>
+            {
+                Service.SceneService scenes = GlobalState.SceneService;
+                scenes.NextLevelData = LevelEditorState.Instance.LevelData;
+                scenes.ReturnScene = nameof(LevelEditor);
+                DontDestroyOnLoad(new GameObject(nameof(ReturnToEditor), typeof(ReturnToEditor)));
+                scenes.TransitionToScene(StringConstants.Scenes.LEVEL, true);
+            });
+        }
+
+        private void Save(Action then)
+        {
             this.simulation.Run(this.manipulator.GetLevelJSON(), json =>
             {
                 LevelEditorState state = LevelEditorState.Instance;
@@ -67,6 +88,10 @@ namespace LevelEditor
                 if (!string.IsNullOrEmpty(state.LevelFilename))
                 {
                     File.WriteAllText(state.LevelFilename, json);
+                }
+                if (then != null)
+                {
+                    then();
                 }
             });
         }

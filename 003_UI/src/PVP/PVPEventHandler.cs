@@ -274,7 +274,7 @@ namespace PVP
                     string userID = entry.Key;
                     User user = entry.Value;
                     userIDMap[user] = userID;
-                    if (!portraits.ContainsKey(userID)) {
+                    if (!portraits.ContainsKey(userID) && portraitList != null) {
                         portraits[userID] = portraitList.Next();
                         if (userID.StartsWith(SOCIAL_PREFIX)) {
                             // Portrait for social friends

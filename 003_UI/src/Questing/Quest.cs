@@ -164,6 +164,7 @@ public class Quest
 			Collected = true;
 
 			rewards = GlobalState.QuestService.RollReward ( collectRating );
+			rewards.ForEach ( reward => reward.Collect () );
 
 			// Collecting above the quest's own rating counts as a paid upgrade and is reported as
 			// a purchase.

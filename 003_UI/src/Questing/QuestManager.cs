@@ -17,6 +17,11 @@ namespace Questing
     /// </summary>
     public sealed class QuestManager : QuestService
     {
+        /// <summary>
+        /// The ratings a quest is given for; None is no rating.
+        /// </summary>
+        private static readonly QuestRatingType[] RATINGS = { QuestRatingType.Bronze, QuestRatingType.Silver, QuestRatingType.Gold };
+
         public const string QUEST_DATA_PATH = "QuestData";
         public const string RESTRICTIONS_PATH = "QuestRestrictionFactory";
         public const long QUEST_DURATION_SECONDS = 24 * 60 * 60;
@@ -139,7 +144,7 @@ namespace Questing
             state.rerolls = 0;
             state.secondsTilReset = QUEST_DURATION_SECONDS;
             this.timedOut = false;
-            foreach (QuestRatingType rating in System.Enum.GetValues(typeof(QuestRatingType)))
+            foreach (QuestRatingType rating in RATINGS)
             {
                 Quest old;
                 if (this.quests.TryGetValue(rating, out old))
@@ -158,7 +163,7 @@ namespace Questing
         {
             State.Quests state = GlobalState.User.quests;
             state.secondsTilReset = QUEST_DURATION_SECONDS;
-            foreach (QuestRatingType rating in System.Enum.GetValues(typeof(QuestRatingType)))
+            foreach (QuestRatingType rating in RATINGS)
             {
                 Quest old;
                 if (this.quests.TryGetValue(rating, out old))
@@ -190,14 +195,14 @@ namespace Questing
         private void LoadQuests()
         {
             State.Quests state = GlobalState.User.quests;
-            bool saved = System.Enum.GetValues(typeof(QuestRatingType)).Cast<QuestRatingType>()
+            bool saved = RATINGS
                 .All(rating => this.data.quests.Any(definition => definition.id == state[rating].questID));
             if (!saved)
             {
                 this.ForceReset();
                 return;
             }
-            foreach (QuestRatingType rating in System.Enum.GetValues(typeof(QuestRatingType)))
+            foreach (QuestRatingType rating in RATINGS)
             {
                 string id = state[rating].questID;
                 this.quests[rating] = new Quest(this.data.quests.First(definition => definition.id == id), rating);

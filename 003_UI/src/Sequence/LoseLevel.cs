@@ -20,6 +20,7 @@ namespace Sequence
             State.LevelRecord record = GlobalState.User.levels[parameters.levelNumber];
             record.timesLost = record.timesLost + 1;
             gs.GS.Api.Update();
+            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Lose, parameters.score, parameters.levelNumber));
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(parameters.levelNumber, LevelResult.Lose));
             if (this.animator != null)
             {

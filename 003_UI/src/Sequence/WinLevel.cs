@@ -23,6 +23,7 @@ namespace Sequence
                 GlobalState.EventService.Dispatch(new MaxLevelIncreasedEvent());
             }
             gs.GS.Api.Update();
+            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Win, parameters.score, number));
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(number, LevelResult.Win));
             if (this.animator != null)
             {

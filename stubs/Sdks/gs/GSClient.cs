@@ -7,6 +7,7 @@ using gs.analytics;
 using gs.api;
 using gs.crm;
 using gs.data;
+using gs.data.helpers;
 using gs.data.web;
 using gs.log;
 using gs.model;
@@ -63,6 +64,9 @@ namespace gs
 
         public bool Initialized { get; private set; }
 
+        /// <summary>Set by tests: while true, every leaderboard and pvp call fails as with no connection.</summary>
+        public bool Offline { get; set; }
+
         /// <summary>The id the server files the player under.</summary>
         internal string UserId
         {
@@ -116,6 +120,29 @@ namespace gs
                 { "identifiers", this.identifiers },
                 { "state", this.State }
             });
+        }
+
+        /// <summary>Raised when the player's state is replaced, as when a social account is linked.</summary>
+        public event Action<StateEventArgs> StateChanged;
+
+        /// <summary>
+        /// Files the player under a social account: a state the server keeps for that account (the seed's
+        /// "accounts") replaces the current one, else the current one is kept under it.
+        /// </summary>
+        public void LinkSocialId(string socialId)
+        {
+            this.SocialId = socialId;
+            var saved = ServerModel.Section(this.Server.Seed, "accounts").Opt(socialId, (IDictionary<string, object>)null);
+            if (saved != null)
+            {
+                this.State = (IDictionary<string, object>)JsonValues.Clone(saved);
+            }
+            this.Update();
+            this.logger.Info("linked {0}", socialId);
+            if (this.StateChanged != null)
+            {
+                this.StateChanged(new StateEventArgs(this.State));
+            }
         }
 
         public void SetIdentifier<T>(string key, T value)

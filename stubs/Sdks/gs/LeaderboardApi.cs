@@ -24,6 +24,11 @@ namespace gs.api
         /// <summary>Every leaderboard's timing and rewards, without its users.</summary>
         public void getLeaderboards(Action<IDictionary<string, object>> success, Action<APIError> failure)
         {
+            if (this.client.Offline)
+            {
+                failure(new APIError("offline", "no connection"));
+                return;
+            }
             var leaderboards = new Dictionary<string, object>();
             foreach (var pair in this.Server.Leaderboards)
             {
@@ -94,6 +99,11 @@ namespace gs.api
 
         private IDictionary<string, object> Find(string leaderboardId, Action<APIError> failure)
         {
+            if (this.client.Offline)
+            {
+                failure(new APIError("offline", "no connection"));
+                return null;
+            }
             object board;
             if (leaderboardId != null && this.Server.Leaderboards.TryGetValue(leaderboardId, out board))
             {

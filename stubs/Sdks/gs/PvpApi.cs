@@ -24,6 +24,11 @@ namespace gs.api
         /// <summary>The events that have not ended yet.</summary>
         public IDictionary<string, object> getEvents(Action<IDictionary<string, object>> success, Action<APIError> failure)
         {
+            if (this.client.Offline)
+            {
+                failure(new APIError("offline", "no connection"));
+                return null;
+            }
             long now = ServerModel.Now();
             var events = new Dictionary<string, object>();
             foreach (var pair in this.Server.PvpEvents)
@@ -156,6 +161,11 @@ namespace gs.api
 
         private IDictionary<string, object> Group(string eventId, Action<APIError> failure)
         {
+            if (this.client.Offline)
+            {
+                failure(new APIError("offline", "no connection"));
+                return null;
+            }
             if (eventId == null || !this.Server.PvpEvents.ContainsKey(eventId) || this.client.UserId == null)
             {
                 failure(new APIError("not_found", "no event " + eventId));
@@ -186,6 +196,18 @@ namespace gs.api
                 { "currentVal", score },
                 { "display", new Dictionary<string, object> { { "name", display.Opt("name", (string)null) }, { "image", display.Opt("img", (string)null) } } }
             };
+            var levelScores = new Dictionary<string, object>();
+            foreach (string level in this.Event(eventId).Opt("levels", new Dictionary<string, object>()).Keys)
+            {
+                var scores = new Dictionary<string, object>();
+                foreach (string id in users.Keys)
+                {
+                    var seeded = this.Event(eventId).Opt("players", new Dictionary<string, object>()).Opt(id, new Dictionary<string, object>());
+                    long value = id == this.client.UserId ? this.Score(eventId, level) : seeded.Opt("levelScores", new Dictionary<string, object>()).Opt(level, 0L);
+                    scores[id] = new Dictionary<string, object> { { "score", value }, { "playedAt", 0L } };
+                }
+                levelScores[level] = scores;
+            }
             var group = new Dictionary<string, object>
             {
                 { "id", eventId + "-" + this.client.UserId },
@@ -194,7 +216,7 @@ namespace gs.api
                 { "users", users },
                 { "finalRewards", new Dictionary<string, object>() },
                 { "intermediateRewards", new Dictionary<string, object>() },
-                { "levelScores", new Dictionary<string, object>() },
+                { "levelScores", levelScores },
                 { "timezone", "UTC" },
                 { "ackedAt", 0L }
             };

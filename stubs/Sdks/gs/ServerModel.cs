@@ -12,11 +12,13 @@ namespace gs.model
     /// { "config": {remote config overlay},
     ///   "leaderboards": { id: { "startTime", "endTime", "rewardTime", "rewards", "scoreRewards",
     ///                           "scoreKey": state path, "users": { id: { "score", "display" } } } },
-    ///   "pvp": { eventId: { event fields, "scoreKey": state path, "players": { id: { "currentVal", "display" } } } },
+    ///   "pvp": { eventId: { event fields, "scoreKey": state path, "players": { id: { "currentVal", "display", "levelScores": { level: score } } } } },
     ///   "inbox": [ { "id", "to", "fromId", "type", "subject", "timestamp", "data" } ],
     ///   "crm": [ { "eventId", "trigger", "type", "data", "popup": { "width", "height", "url" }, "expireAt", "times" } ],
-    ///   "counters": { key: total } }
+    ///   "counters": { key: total },
+    ///   "accounts": { socialId: {the state saved under that social account} } }
     /// A state path is keys joined by '.', where "{event}" and "{level}" stand for the call's ids.
+    /// A pvp group holds a level score per member for each key of the event's "levels".
     /// </summary>
     public class ServerModel
     {

@@ -44,18 +44,33 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The wait starts at its first check and starts over once done, so one instance can be yielded again.</summary>
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        private readonly float until;
+        private float until = -1f;
 
         public WaitForSecondsRealtime(float time)
         {
-            until = Time.realtimeSinceStartup + time;
+            waitTime = time;
         }
+
+        public float waitTime { get; set; }
 
         public override bool keepWaiting
         {
-            get { return Time.realtimeSinceStartup < until; }
+            get
+            {
+                if (until < 0f)
+                {
+                    until = Time.realtimeSinceStartup + waitTime;
+                }
+                bool waiting = Time.realtimeSinceStartup < until;
+                if (!waiting)
+                {
+                    until = -1f;
+                }
+                return waiting;
+            }
         }
     }
 

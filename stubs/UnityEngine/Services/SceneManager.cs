@@ -56,8 +56,10 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        private static IEnumerator Load(string sceneName, LoadSceneMode mode, AsyncOperation operation)
+        private static IEnumerator Load(string scenePath, LoadSceneMode mode, AsyncOperation operation)
         {
+            // A scene is loaded by its path ("Scenes/Map") and named by its file ("Map").
+            string sceneName = System.IO.Path.GetFileName(scenePath);
             operation.progress = 0.9f;
             do
             {

@@ -1,5 +1,22 @@
-// Stand-in for the Unity engine: UnityEngine.Social and UnityEngine.SocialPlatforms (no platform: sign-in fails).
+// Stand-in for the Unity engine: UnityEngine.Social and UnityEngine.SocialPlatforms (sign-in fails unless a test
+// allows it with StandIn.SocialPlatform.SignInSucceeds).
 using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>
+    /// The device's games platform: off by default; a restart of the player signs out.
+    /// </summary>
+    public static class SocialPlatform
+    {
+        public static bool SignInSucceeds;
+
+        /// <summary>The progress reported for each achievement id while signed in.</summary>
+        public static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+    }
+}
 
 namespace UnityEngine.SocialPlatforms
 {
@@ -33,12 +50,19 @@ namespace UnityEngine
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            callback?.Invoke(false);
+            if (user.authenticated)
+            {
+                StandIn.SocialPlatform.Achievements[achievementID] = progress;
+            }
+            callback?.Invoke(user.authenticated);
         }
 
         public static void LoadAchievements(Action<IAchievement[]> callback)
         {
-            callback?.Invoke(new IAchievement[0]);
+            IAchievement[] achievements = user.authenticated
+                ? StandIn.SocialPlatform.Achievements.Select(a => (IAchievement)new Achievement(a.Key, a.Value >= 100.0)).ToArray()
+                : new IAchievement[0];
+            callback?.Invoke(achievements);
         }
 
         public static void ShowAchievementsUI()
@@ -48,15 +72,36 @@ namespace UnityEngine
 
         private sealed class LocalUser : ILocalUser
         {
+            private bool signedIn;
+
+            public LocalUser()
+            {
+                StandIn.Player.OnReset += () => this.signedIn = false;
+            }
+
             public bool authenticated
             {
-                get { return false; }
+                get { return this.signedIn; }
             }
 
             public void Authenticate(Action<bool> callback)
             {
-                callback?.Invoke(false);
+                this.signedIn = StandIn.SocialPlatform.SignInSucceeds;
+                callback?.Invoke(this.signedIn);
             }
+        }
+
+        private sealed class Achievement : IAchievement
+        {
+            public Achievement(string id, bool completed)
+            {
+                this.id = id;
+                this.completed = completed;
+            }
+
+            public string id { get; set; }
+
+            public bool completed { get; private set; }
         }
     }
 }

@@ -57,6 +57,8 @@ namespace UI.Popup
                 this.animator.SetBool(START_OUTRO, false);
             }
 
+            // The device back button closes the popup on display.
+            GlobalState.EventService.AddEventHandler<Android.AndroidBackButtonEvent>(Close);
             GlobalState.EventService.Dispatch(new PopupDisplayedEvent(this));
         }
 
@@ -146,6 +148,7 @@ namespace UI.Popup
             }
 
             this.closed = true;
+            GlobalState.EventService.RemoveEventHandler<Android.AndroidBackButtonEvent>(Close);
             if (this.genericConfig != null)
             {
                 List<Action> actions = this.affirmativeClick ? this.genericConfig.affirmativeActions : this.genericConfig.closeActions;

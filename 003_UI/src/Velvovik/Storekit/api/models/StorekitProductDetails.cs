@@ -1,3 +1,4 @@
+// Stand-in for the Storekit billing plugin's C# layer (beside the plugin interfaces this tree holds); its native side is stubs/Sdks/Storekit.
 using System.Collections.Generic;
 
 namespace Velvovik.Storekit.api.models
