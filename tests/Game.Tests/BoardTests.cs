@@ -10,27 +10,6 @@ namespace Game.Tests
 {
     public class BoardTests
     {
-        /// <summary>
-        /// Builds what the Level scene holds (no scene files exist): a camera, the reaction logic,
-        /// the end sequences and the Level with its loader, and enters level 1.
-        /// </summary>
-        private static Level EnterLevel()
-        {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
-            var camera = new GameObject("Main Camera").AddComponent<Camera>();
-            camera.tag = "MainCamera";
-            camera.orthographicSize = 8;
-            new GameObject("Reactions").AddComponent<ReactionLogic>();
-            var view = new GameObject("GameView");
-            view.AddComponent<WinLevel>();
-            view.AddComponent<LoseLevel>();
-            GlobalState.SceneService.LevelNumber = 1;
-            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
-            var level = new GameObject("Level").AddComponent<Level>();
-            Player.Run(2);
-            return level;
-        }
 
         private static Bubble At(Level level, int x, int y)
         {
@@ -50,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void MatchOfThreePopsAndOfTwoDoesNot()
         {
-            Level level = EnterLevel();
+            Level level = TestEngine.EnterLevel();
             // Level 1 fills rows 0 to 3; the yellow at (8,3) has no yellow neighbour.
             Bubble yellow = At(level, 8, 3);
 
@@ -68,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void BubbleCutFromCeilingFallsAndMeetingGoalWinsAndSavesStars()
         {
-            Level level = EnterLevel();
+            Level level = TestEngine.EnterLevel();
             Bubble yellow = At(level, 8, 3);
             Shoot(level, BubbleType.Yellow, 9, 3);
             Assert.True(yellow.IsAlive);
@@ -86,7 +65,7 @@ namespace Game.Tests
         [Fact]
         public void NoMovesLeftLoses()
         {
-            Level level = EnterLevel();
+            Level level = TestEngine.EnterLevel();
             LevelResult? result = null;
             GlobalState.EventService.AddEventHandler<LevelCompleteEvent>(e => result = e.Result);
             Level.levelState.remainingBubbles = 1;

@@ -216,19 +216,8 @@ namespace Game.Tests
             GlobalState.QuestService.ForceTutorialQuests();
             Quest bronze = GlobalState.QuestService.Quests.Values.Single(quest => quest.Type == QuestType.Win);
 
-            // What the Level scene holds (no scene files exist), as in BoardTests; then the two
-            // shots that win level 1.
-            var camera = new GameObject("Main Camera").AddComponent<Camera>();
-            camera.tag = "MainCamera";
-            camera.orthographicSize = 8;
-            new GameObject("Reactions").AddComponent<ReactionLogic>();
-            var view = new GameObject("GameView");
-            view.AddComponent<WinLevel>();
-            view.AddComponent<LoseLevel>();
-            GlobalState.SceneService.LevelNumber = 1;
-            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
-            var level = new GameObject("Level").AddComponent<Level>();
-            Player.Run(2);
+            // What the Level scene holds; then the two shots that win level 1.
+            var level = TestEngine.BuildLevelScene();
             // The loading screen (art) lets the load
             // finish once it is ready, through its AsyncSceneTransition.
             var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();

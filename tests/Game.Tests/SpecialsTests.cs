@@ -69,27 +69,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// Builds what the Level scene holds (no scene files exist), as the board tests do, and
-        /// enters level 1.
-        /// </summary>
-        private static Level EnterLevel()
-        {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
-            var camera = new GameObject("Main Camera").AddComponent<Camera>();
-            camera.tag = "MainCamera";
-            camera.orthographicSize = 8;
-            new GameObject("Reactions").AddComponent<ReactionLogic>();
-            var view = new GameObject("GameView");
-            view.AddComponent<WinLevel>();
-            view.AddComponent<LoseLevel>();
-            GlobalState.SceneService.LevelNumber = 1;
-            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
-            var level = new GameObject("Level").AddComponent<Level>();
-            Player.Run(2);
-            return level;
-        }
 
         /// <summary>
         /// The blue kid's power-up button as the Level scene holds it: the button, its appearance
@@ -140,7 +119,7 @@ namespace Game.Tests
         [Fact]
         public void AFullPowerUpMeterActivatesAndAnEmptyOneSellsTheFill()
         {
-            EnterLevel();
+            TestEngine.EnterLevel();
             GiveFillPowerPrefab();
             PowerUpButton button = CreatePowerUpButton();
             FillPowerPopup shown = null;
@@ -176,7 +155,7 @@ namespace Game.Tests
         [Fact]
         public void AWhirlwindAtZeroDrainsThePowerUp()
         {
-            Level level = EnterLevel();
+            Level level = TestEngine.EnterLevel();
             GiveFillPowerPrefab();
             PowerUpButton button = CreatePowerUpButton();
             GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Blue));
