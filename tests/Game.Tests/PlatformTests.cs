@@ -186,5 +186,19 @@ namespace Game.Tests
             var scheduled = notifications.api.Notifications.Scheduled.Single();
             Assert.InRange((scheduled.FireDate - DateTime.Now).TotalSeconds, 3590, 3600);
         }
+
+        /// <summary>
+        /// The splash scene's crash-reporter start-up object (built here: no scene files exist)
+        /// starts Traceback, which takes in the AppLovin and AdColony integrations of parts 001 and 002.
+        /// </summary>
+        [Fact]
+        public void CrashReporterStartsWithTheAppLovinAndAdColonyIntegrations()
+        {
+            StartGame();
+            new GameObject("Soomla").AddComponent<SoomlaStartup>();
+            var names = Soomla.Traceback.SoomlaTraceback.Integrations.Select(i => i.GetIntegrationName()).ToList();
+            Assert.Contains("applovin", names);
+            Assert.Contains("adcolony", names);
+        }
     }
 }
