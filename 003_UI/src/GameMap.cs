@@ -155,6 +155,8 @@ public class GameMap : MonoBehaviour
             {
                 if (!GlobalState.TutorialService.TutorialActive)
                 {
+                    // AppRater asks only after a qualifying win, once the avatar has moved.
+                    EventService.Dispatch(new CheckAppRaterEvent());
                     var liveEventService = GlobalState.LiveEventService;
                     if (liveEventService.CanShowEvents())
                     {

@@ -79,6 +79,7 @@ public class Level : MonoBehaviour
         events.AddEventHandler<BubbleScoreEvent>(this.OnBubbleScore);
         events.AddEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
         events.AddEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
+        events.AddEventHandler<PurchasedExtraMovesEvent>(this.OnPurchasedExtraMoves);
         this.Load(GlobalState.SceneService.LevelNumber, GlobalState.SceneService.NextLevelData);
     }
 
@@ -93,6 +94,7 @@ public class Level : MonoBehaviour
         events.RemoveEventHandler<BubbleScoreEvent>(this.OnBubbleScore);
         events.RemoveEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
         events.RemoveEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
+        events.RemoveEventHandler<PurchasedExtraMovesEvent>(this.OnPurchasedExtraMoves);
     }
 
     /// <summary>
@@ -180,7 +182,19 @@ public class Level : MonoBehaviour
     }
 
     /// <summary>
-    /// When the board has settled after a shot, the goal met wins and no moves left loses.
+    /// Moves bought (coins or an ad) after running out: quantity 0 means the configured award.
+    /// </summary>
+    private void OnPurchasedExtraMoves(PurchasedExtraMovesEvent gameEvent)
+    {
+        levelState.remainingBubbles += gameEvent.quantity > 0 ? gameEvent.quantity : GlobalState.Instance.Config.purchasables.boughtMovesAwarded;
+        levelState.NotifyListeners();
+        GlobalState.EventService.Dispatch(new ShotsRemainingEvent(levelState.remainingBubbles));
+        this.ended = false;
+    }
+
+    /// <summary>
+    /// When the board has settled after a shot, the goal met wins; with no moves left the
+    /// out-of-moves popup offers more, and closing it without them loses.
     /// </summary>
     private void OnReactionsFinished()
     {
@@ -197,6 +211,17 @@ public class Level : MonoBehaviour
         else if (levelState.remainingBubbles <= 0)
         {
             this.ended = true;
+            int cost = GlobalState.Instance.Config.purchasables.movesBuyCost;
+            var offer = new UI.Popup.OutOfMovesPopupConfig(cost, 0f, cost, null, 0) { Type = UI.Popup.PopupType.OutOfMoves };
+            offer.closeActions.Add(this.LoseIfNoMoves);
+            GlobalState.PopupService.Enqueue(offer);
+        }
+    }
+
+    private void LoseIfNoMoves()
+    {
+        if (levelState.remainingBubbles <= 0)
+        {
             LoseLevel sequence = this.loseSequence != null ? this.loseSequence : FindObjectOfType<LoseLevel>();
             sequence.Begin(levelState);
         }

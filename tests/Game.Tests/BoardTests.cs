@@ -66,11 +66,15 @@ namespace Game.Tests
         public void NoMovesLeftLoses()
         {
             Level level = TestEngine.EnterLevel();
+            EconomyTests.GiveOutOfMovesPrefab();
             LevelResult? result = null;
             GlobalState.EventService.AddEventHandler<LevelCompleteEvent>(e => result = e.Result);
             Level.levelState.remainingBubbles = 1;
 
             Shoot(level, BubbleType.Green, 0, 0);
+            // Declining the extra moves loses.
+            Assert.Null(result);
+            GlobalState.PopupService.CurrentPopup.Close();
 
             Assert.Equal(LevelResult.Lose, result);
             Assert.Equal(1, GlobalState.User.levels[1].timesLost);

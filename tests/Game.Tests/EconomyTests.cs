@@ -58,6 +58,22 @@ namespace Game.Tests
             return popup;
         }
 
+        /// <summary>
+        /// The out-of-moves popup's prefab (art) does not exist either: the test builds what it
+        /// holds at the least, the popup's component with its cost text and its localized body.
+        /// </summary>
+        internal static void GiveOutOfMovesPrefab()
+        {
+            var prefab = new GameObject("OutOfMovesPopup");
+            var popup = prefab.AddComponent<OutOfMovesPopup>();
+            var body = new GameObject("Body").AddComponent<Localization.LocalizedText>();
+            SetField(body, "localizationKey", "out_of_moves_body");
+            SetField(popup, "costText", new GameObject("Cost").AddComponent<UnityEngine.UI.Text>());
+            SetField(popup, "bodyText", body);
+            prefab.SetActive(false);
+            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.OutOfMoves).Prefab = prefab);
+        }
+
         private static long Coins
         {
             get { return GlobalState.User.purchasables.coins.quantity; }
@@ -240,6 +256,26 @@ namespace Game.Tests
             long coins = loot.Where(reward => reward.ItemID == "coins").Sum(reward => (long)reward.Quantity);
             Assert.Equal(before + coins, Coins);
             Assert.Empty(bronze.Collect());
+        }
+
+        [Fact]
+        public void OutOfMovesBuysMovesWithCoins()
+        {
+            TestEngine.EnterLevel();
+            GiveOutOfMovesPrefab();
+            GameConfig.PurchasableConfig config = GlobalState.Instance.Config.purchasables;
+            Coins = config.movesBuyCost + 10;
+            Level.levelState.remainingBubbles = 0;
+            GlobalState.EventService.Dispatch(new Event.ReactionsFinishedEvent());
+            Player.Run(2);
+            Popup popup = GlobalState.PopupService.CurrentPopup;
+            Assert.IsType<OutOfMovesPopup>(popup);
+
+            popup.Affirmative();
+            Player.Run(2);
+            Assert.Equal(10, Coins);
+            Assert.Equal(config.boughtMovesAwarded, Level.levelState.remainingBubbles);
+            Assert.Equal(0, GlobalState.User.levels[1].timesLost);
         }
 
         [Fact]

@@ -179,10 +179,9 @@ namespace Game.Tests
             Assert.Equal("race", service.EventID);
             Assert.Equal(new[] { service.Group.users["a"], service.User, service.Group.users["b"] }, service.Positions);
 
-            // Levels won, as WinLevel raises maxLevel (none saved yet) and saves; a level-up sends the score.
-            GlobalState.User.maxLevel = 3;
-            gs.GS.Api.Update();
-            GlobalState.EventService.Dispatch(new Analytics.Events.LevelUpEvent());
+            // Level 2 won as a new level: WinLevel raises maxLevel to 3, saves, and the level-up sends the score.
+            GlobalState.User.maxLevel = 2;
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 2 });
             Assert.Equal(3, service.User.Progress);
             Assert.Equal(service.User, service.Positions[0]);
 

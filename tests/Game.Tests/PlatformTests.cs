@@ -113,6 +113,62 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRatingPromptIsAskedOnTheMapAfterAQualifyingWin()
+        {
+            // The start scene holds the app rater, kept through loads (its handlers are persistent); the map
+            // scene's GameMap is built here and kept through the load, as no scene files exist.
+            StartGame(() =>
+            {
+                var rater = new GameObject("AppRater");
+                UnityEngine.Object.DontDestroyOnLoad(rater);
+                rater.AddComponent<AppRater>();
+            });
+            var popups = GlobalState.PopupService;
+            Func<bool> asked = () => popups.Queue.Any(c => c.Type == UI.Popup.PopupType.RateUs)
+                || (popups.CurrentPopup != null && popups.CurrentPopup.Config.Type == UI.Popup.PopupType.RateUs);
+            var config = GlobalState.Instance.Config.appRater;
+
+            // The rater asks only with a connection: the connectivity check answers from this machine.
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new System.Net.HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                while (server.IsListening)
+                {
+                    var context = await server.GetContextAsync();
+                    context.Response.Close();
+                }
+            });
+            WebSettings.HostRedirects["connectivity.example"] = "http://127.0.0.1:" + port;
+            try
+            {
+                // A replayed win at startLevel (the max level is past it, so the map fakes the avatar's move).
+                GlobalState.User.maxLevel = config.startLevel + 5;
+                GlobalState.EventService.Dispatch(new LevelCompleteEvent(config.startLevel, LevelResult.Win));
+                Player.Run(120);
+                Assert.False(asked());
+
+                var map = new GameObject("Map");
+                UnityEngine.Object.DontDestroyOnLoad(map);
+                map.AddComponent<GameMap>();
+                Player.Run(1);
+                GlobalState.SceneService.TransitionToScene("Scenes/Map", true);
+                // Frames wait a little real time, for the check's request to come back.
+                Assert.True(Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return asked(); }, 600));
+            }
+            finally
+            {
+                WebSettings.HostRedirects.Remove("connectivity.example");
+                server.Close();
+            }
+        }
+
+        [Fact]
         public void SendingLivesRecordsTheRequestAndAGiftAddsAHeart()
         {
             StartGame();

@@ -50,6 +50,7 @@ namespace LiveEvents {
                 eventService.Persistent.AddEventHandler<PreLevelLoadedEvent>(OnLevelLoaded);
                 eventService.Persistent.AddEventHandler<RoundEndEvent>(OnRoundEnd);
                 eventService.Persistent.AddEventHandler<FinishUserStateChangeEvent>(OnUserStateChange);
+                eventService.Persistent.AddEventHandler<LevelUpEvent>(OnLevelUp);
             }
             if (!string.IsNullOrEmpty(definition.eventPrefab))
             {

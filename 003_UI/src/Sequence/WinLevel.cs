@@ -17,12 +17,19 @@ namespace Sequence
             State.LevelRecord record = user.levels[number];
             record.stars = Math.Max(record.stars, GetStars(parameters));
             record.score = Math.Max(record.score, parameters.score);
-            if (number >= user.maxLevel)
+            bool levelUp = number >= user.maxLevel;
+            if (levelUp)
             {
                 user.maxLevel = number + 1;
                 GlobalState.EventService.Dispatch(new MaxLevelIncreasedEvent());
             }
             gs.GS.Api.Update();
+            if (levelUp)
+            {
+                // After the save: PVP sends the saved max level as its score, and live events read
+                // the raised maxLevel.
+                GlobalState.EventService.Dispatch(new Analytics.Events.LevelUpEvent());
+            }
             GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Win, parameters.score, number));
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(number, LevelResult.Win));
             if (this.animator != null)

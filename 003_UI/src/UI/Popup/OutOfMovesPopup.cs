@@ -75,6 +75,7 @@ namespace UI.Popup
 			if (discount > 0f)
 			{
 				specialOfferActions.Invoke();
+				cost = config.cost;
 
 				costText.text = config.basePrice.ToString();
 				specialOfferBody.ReformatText(purchasables.boughtMovesAwarded);
@@ -102,6 +103,35 @@ namespace UI.Popup
 				// used.
 				Cost = purchasables.movesBuyCost;
 			}
+		}
+
+		/// <summary>
+		/// Buys the moves for Cost coins. Short of coins, nothing is taken and the store opens
+		/// with this popup after it (an affirmative close, so the level is not lost).
+		/// </summary>
+		public override void Affirmative()
+		{
+			if (GlobalState.Blockade.PopupInputBlocked)
+			{
+				return;
+			}
+
+			State.Coins coins = GlobalState.User.purchasables.coins;
+			if (coins.quantity < cost)
+			{
+				NextPopup = new GenericPopupConfig
+				{
+					Type = PopupType.DefaultStore,
+					Priority = PopupPriority.High,
+					Next = Config
+				};
+			}
+			else
+			{
+				coins.quantity -= cost;
+				GlobalState.EventService.Dispatch(new PurchasedExtraMovesEvent());
+			}
+			base.Affirmative();
 		}
 
 		private void UpdateButton()
