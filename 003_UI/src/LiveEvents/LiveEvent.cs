@@ -310,6 +310,7 @@ namespace LiveEvents {
             var eventService = GlobalState.EventService;
             eventService.RemoveEventHandler<PreLevelLoadedEvent>(this.OnLevelLoaded);
             eventService.RemoveEventHandler<RoundEndEvent>(this.OnRoundEnd);
+            eventService.RemoveEventHandler<LevelUpEvent>(this.OnLevelUp);
         }
 
         private void IncrementThreshold() {
