@@ -279,6 +279,59 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StoreListsTheSkusOfTheConfig()
+        {
+            StartGame();
+            // The store's prefab (art) does not exist: the test builds what it holds at the least,
+            // the popup's component, its scrolling content and its entry prefab with the entry's
+            // texts, labels and buttons.
+            var prefab = new GameObject("StorePopup");
+            var popup = prefab.AddComponent<StorePopup>();
+            var content = new GameObject("Content");
+            content.transform.SetParent(prefab.transform, false);
+            var entryPrefab = new GameObject("StoreItem");
+            var entry = entryPrefab.AddComponent<StoreItemEntry>();
+            Func<GameObject, GameObject> child = part =>
+            {
+                part.transform.SetParent(entryPrefab.transform, false);
+                return part;
+            };
+            foreach (string text in new[] { "coinText", "greenButtonText", "yellowButtonText" })
+            {
+                SetField(entry, text, child(new GameObject(text)).AddComponent<UnityEngine.UI.Text>());
+            }
+            foreach (string label in new[] { "popularLabel", "bestDealLabel", "goldenHeartDisplay" })
+            {
+                SetField(entry, label, child(new GameObject(label)));
+            }
+            foreach (string button in new[] { "greenButton", "yellowButton" })
+            {
+                SetField(entry, button, child(new GameObject(button, typeof(UnityEngine.UI.Button))));
+            }
+            var lives = child(new GameObject("Lives")).AddComponent<UnlimitedLivesStoreEntryDisplay>();
+            var count = new GameObject("Count");
+            count.transform.SetParent(lives.transform, false);
+            SetField(lives, "countText", count.AddComponent<UnityEngine.UI.Text>());
+            SetField(entry, "unlimitedLivesDisplay", lives.gameObject);
+            SetField(popup, "scrollingContent", content.transform);
+            SetField(popup, "storeEntryPrefab", entryPrefab);
+            prefab.SetActive(false);
+            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.DefaultStore).Prefab = prefab);
+
+            GlobalState.PopupService.Enqueue(new PopupConfig { Type = PopupType.DefaultStore });
+            Player.Run(2);
+            var store = Assert.IsType<StorePopup>(GlobalState.PopupService.CurrentPopup);
+            var listed = store.GetComponentsInChildren<StoreItemEntry>(true)
+                    .Select(item => item.GetType().GetField("coinText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item))
+                    .Cast<UnityEngine.UI.Text>()
+                    .Select(text => text.text.Trim())
+                    .ToArray();
+            var skus = GlobalState.Instance.Config.stores.entries[0].skus;
+            Assert.Equal(new[] { "coins_1", "coins_2" }, skus.Select(item => item.sku).ToArray());
+            Assert.Equal(skus.Select(item => item.coins.ToString()).ToArray(), listed);
+        }
+
+        [Fact]
         public void DailyLoginMovesToTheNextDayOnlyOnTheNextDay()
         {
             StartGame();

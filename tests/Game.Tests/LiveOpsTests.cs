@@ -89,6 +89,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ActiveEventEndsWhenItsTimeRunsOut()
+        {
+            // The remaining time is counted down by the event state's coroutine against the real
+            // UTC clock, so this waits about two real seconds for the end date to pass.
+            long end = Now + 2;
+            StartWithServer(LiveEventSeed(Schedule(Now - 60, end)));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(5);
+
+            var service = GlobalState.LiveEventService;
+            string key = "pop_red_" + end;
+            LiveEvent liveEvent = service.Events[key];
+            service.ShowEvents();
+            Assert.True(liveEvent.TimeRemaining > 0);
+
+            Assert.True(Player.RunUntil(() =>
+            {
+                System.Threading.Thread.Sleep(20);
+                return liveEvent.TimeRemaining <= 0;
+            }, 500));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(5);
+            service.ShowEvents();
+
+            Assert.Empty(service.Events);
+            Assert.True(GlobalState.User.events.IsComplete(liveEvent.ScheduleData));
+        }
+
+        [Fact]
         public void SideContentGoalCountsOnlyItsOwnLevels()
         {
             StartWithServer(LiveEventSeed());
@@ -225,6 +254,30 @@ namespace Game.Tests
             gs.GS.Api.Offline = true;
             service.ForceUpdateEvents();
             Assert.Equal(new[] { "event-1" }, updated.leaderboards.Keys.ToArray());
+        }
+
+        [Fact]
+        public void GlobalLeaderboardAdoptsTheGlobalEventAndListsItsUsersSorted()
+        {
+            StartWithServer(new
+            {
+                leaderboards = new Dictionary<string, object>
+                {
+                    ["weekly-global-1"] = new
+                    {
+                        rewardTime = NowMs + 3600000,
+                        scoreKey = "globalLevels",
+                        users = new { a = new { score = 4 }, b = new { score = 30 }, c = new { score = 12 } }
+                    }
+                }
+            });
+            Player.Run(5);
+
+            var service = GlobalState.GlobalLeaderboardService;
+            Assert.True(service.Enabled);
+            Assert.Equal("weekly-global-1", GlobalState.User.globalLeaderboard.eventID);
+            Assert.Equal(new[] { "b", "c", "a", gs.GS.Api.ClientId }, service.CurrentLeaderboardPositions.users.Select(u => u.id).ToArray());
+            Assert.Equal(gs.GS.Api.ClientId, service.User.id);
         }
     }
 }

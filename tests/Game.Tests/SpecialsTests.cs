@@ -31,7 +31,20 @@ namespace Game.Tests
 
         private static void SetField(object target, string name, object value)
         {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+            FindField(target.GetType(), name).SetValue(target, value);
+        }
+
+        /// <summary>
+        /// A serialized field of the type or of a base class (private ones included).
+        /// </summary>
+        private static FieldInfo FindField(System.Type type, string name)
+        {
+            FieldInfo field = null;
+            for (; field == null && type != null; type = type.BaseType)
+            {
+                field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            }
+            return field;
         }
 
         private static Bubble CreateBubble(out GameObject view)
@@ -50,7 +63,7 @@ namespace Game.Tests
         {
             foreach (string name in names)
             {
-                FieldInfo field = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                FieldInfo field = FindField(owner.GetType(), name);
                 var child = new GameObject(name);
                 child.transform.SetParent(owner.transform, false);
                 if (field.FieldType == typeof(GameObject))
@@ -237,6 +250,120 @@ namespace Game.Tests
 
             Assert.Equal(2, damage);
             Assert.Equal(2, animator.GetInteger("DamageLevel"));
+        }
+
+        [Fact]
+        public void AFireworksBoosterPopsItsPatternAndIsSpent()
+        {
+            Level level = TestEngine.EnterLevel();
+            float size = GlobalState.Instance.Config.bubbles.size;
+            // What the bubble prefab holds for blasts: its tag, a hit receiver, and a solid collider
+            // on the hittable layer that scans find.
+            foreach (BubbleData data in level.Loader.bubbleMap.Values)
+            {
+                if (data.model != null && data.model.IsAlive)
+                {
+                    var body = data.model.gameObject.AddComponent<CircleCollider2D>();
+                    body.radius = size / 2f;
+                    data.model.gameObject.layer = 25;
+                    data.model.gameObject.tag = "Bubble";
+                    data.model.gameObject.AddComponent<BubbleHit>();
+                }
+            }
+
+            // The fireworks definition as its asset would hold it: one scan group covering the
+            // shot's cell and the six cells around it.
+            var pattern = new List<Model.Scan.ScanBubbleLocation>();
+            foreach (Vector2 location in new[] { new Vector2(-0.5f, -1f), new Vector2(0.5f, -1f), new Vector2(-1f, 0f), new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(-0.5f, 1f), new Vector2(0.5f, 1f) })
+            {
+                pattern.Add(new Model.Scan.ScanBubbleLocation(location, 0));
+            }
+            var group = new Model.Scan.ScanGroup(0) { BubbleLocations = pattern };
+            var scan = ScriptableObject.CreateInstance<Model.Scan.PowerUpScanDefinition>();
+            SetField(scan, "scanShapeJSON", new TextAsset("[{\"x\":-1,\"y\":-1},{\"x\":1,\"y\":1}]"));
+            SetField(scan, "scanGroups", new[] { group });
+            var fireworks = ScriptableObject.CreateInstance<PowerUpComboDefinition>();
+            SetField(fireworks, "powerupScanDefinition", scan);
+            SetField(fireworks, "explosionEffectType", Animation.AnimationType.None);
+            SetField(fireworks, "deathEffectType", Animation.AnimationType.None);
+
+            // The prefabs sit under an inactive holder, as assets that never run themselves.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var display = new GameObject("FireworksDisplay");
+            display.transform.SetParent(prefabs.transform, false);
+            display.AddComponent<Animator>();
+            var overlay = new GameObject("FireworksOverlay");
+            overlay.transform.SetParent(prefabs.transform, false);
+            var trigger = overlay.AddComponent<Booster.FireworksTrigger>();
+            SetField(trigger, "fireworksDisplay", display);
+            SetField(trigger, "definition", fireworks);
+
+            // The fireworks booster button as the Level scene holds it, with its booster factory.
+            var boosterDefinition = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
+            SetField(boosterDefinition, "type", Model.Boosters.BoosterType.Fireworks);
+            SetField(boosterDefinition, "boosterName", StringConstants.Boosters.FIREWORKS);
+            var boosterFactory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
+            SetField(boosterFactory, "definitions", new[] { boosterDefinition });
+            new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
+            var populatorObject = new GameObject("BoosterButtons");
+            populatorObject.SetActive(false);
+            var populator = populatorObject.AddComponent<UI.BoosterButtonPopulator>();
+            populator.aimLine = populatorObject.AddComponent<AimLine>();
+            var buttonObject = new GameObject("FireworksBoosterButton");
+            buttonObject.SetActive(false);
+            var toggle = buttonObject.AddComponent<UnityEngine.UI.Toggle>();
+            var button = buttonObject.AddComponent<Booster.InGameBoosterButton>();
+            Wire(button, "animator", "icon", "textUpdater", "inputBlocker");
+            var updater = button.GetComponentInChildren<BoostersTextUpdater>(true);
+            Wire(updater, "buyButton", "boosterCountDisplay");
+            // The count text's key slot, which the button fills with the booster's name.
+            SetField(updater, "fields", new List<string> { string.Empty });
+            SetField(button, "toggle", toggle);
+            SetField(button, "boosterFactory", boosterFactory);
+            SetField(button, "boosterType", Model.Boosters.BoosterType.Fireworks);
+            SetField(button, "modifierType", ShotModifierType.FireworksBooster);
+            SetField(button, "overlay", overlay);
+            SetField(button, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(BubbleType.Fireworks));
+            var onActivate = new UnityEngine.Events.UnityEvent();
+            onActivate.AddListener(button.Activate);
+            SetField(button, "onActivate", onActivate);
+            button.SetBoosterButtonPopulator(populator);
+            buttonObject.SetActive(true);
+            GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS] = 2;
+            Player.Frame();
+
+            // The shot, aimed straight up at the board, and the bubbles the pattern reaches there.
+            GameObject shot;
+            CreateBubble(out shot);
+            Aiming.ShotPath path = null;
+            List<Bubble> reached = null;
+            for (int column = 0; reached == null || reached.Count < 2; column++)
+            {
+                shot.transform.position = new Vector3(BubbleData.GetWorldPosition(column, 0).x, -6f);
+                path = Aiming.ShotPath.Trace(shot.transform.position, Vector2.up, Aiming.ShotPath.Occupancy(level.Loader));
+                Vector3 cell = BubbleData.GetWorldPosition(path.CellX, path.CellY);
+                reached = new List<Bubble>();
+                foreach (BubbleData data in level.Loader.bubbleMap.Values)
+                {
+                    if (data.model != null && data.model.IsAlive && Vector2.Distance(data.model.gameObject.transform.position, cell) < size * 1.1f)
+                    {
+                        reached.Add(data.model);
+                    }
+                }
+            }
+            SetShooterBubbleEvent.Dispatch(shot);
+
+            button.Toggle(true);
+            // Fired as the aim line fires it.
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
+            shot.AddComponent<BubbleSnap>().Launch(path);
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(shot));
+
+            Assert.Equal(1, GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS]);
+            Assert.Equal(BubbleType.Fireworks, shot.GetComponent<BubbleModelBehaviour>().Model.type);
+            Assert.True(Player.RunUntil(() => reached.TrueForAll(bubble => !bubble.IsAlive), 600));
+            Assert.Contains(level.Loader.bubbleMap.Values, data => data.model != null && data.model.IsAlive);
         }
     }
 }
