@@ -33,15 +33,7 @@ namespace Game.Tests
         /// </summary>
         private static void GivePrefab<T>(PopupType type) where T : Popup
         {
-            var prefab = new GameObject(type + "Popup");
-            prefab.AddComponent<T>();
-            prefab.SetActive(false);
-            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(type).Prefab = prefab);
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+            TestEngine.GivePopupPrefab<T>(type);
         }
 
         /// <summary>
@@ -67,11 +59,10 @@ namespace Game.Tests
             var prefab = new GameObject("OutOfMovesPopup");
             var popup = prefab.AddComponent<OutOfMovesPopup>();
             var body = new GameObject("Body").AddComponent<Localization.LocalizedText>();
-            SetField(body, "localizationKey", "out_of_moves_body");
-            SetField(popup, "costText", new GameObject("Cost").AddComponent<UnityEngine.UI.Text>());
-            SetField(popup, "bodyText", body);
-            prefab.SetActive(false);
-            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.OutOfMoves).Prefab = prefab);
+            TestEngine.SetField(body, "localizationKey", "out_of_moves_body");
+            TestEngine.SetField(popup, "costText", new GameObject("Cost").AddComponent<UnityEngine.UI.Text>());
+            TestEngine.SetField(popup, "bodyText", body);
+            TestEngine.GivePopupPrefab(PopupType.OutOfMoves, prefab);
         }
 
         private static long Coins
@@ -205,14 +196,13 @@ namespace Game.Tests
             // definition asset holds its name.
             var prefab = new GameObject("PurchaseBoosterPopup");
             var popup = prefab.AddComponent<PurchaseBoosterPopup>();
-            SetField(popup, "titleText", new GameObject("Title").AddComponent<Localization.LocalizedText>());
-            SetField(popup, "descriptionText", new GameObject("Description").AddComponent<Localization.LocalizedText>());
-            SetField(popup, "buyCostText", new GameObject("Cost").AddComponent<UnityEngine.UI.Text>());
-            SetField(popup, "topImage", new GameObject("Top").AddComponent<UnityEngine.UI.Image>());
-            prefab.SetActive(false);
-            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.PurchaseBooster).Prefab = prefab);
+            TestEngine.SetField(popup, "titleText", new GameObject("Title").AddComponent<Localization.LocalizedText>());
+            TestEngine.SetField(popup, "descriptionText", new GameObject("Description").AddComponent<Localization.LocalizedText>());
+            TestEngine.SetField(popup, "buyCostText", new GameObject("Cost").AddComponent<UnityEngine.UI.Text>());
+            TestEngine.SetField(popup, "topImage", new GameObject("Top").AddComponent<UnityEngine.UI.Image>());
+            TestEngine.GivePopupPrefab(PopupType.PurchaseBooster, prefab);
             var booster = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
-            SetField(booster, "boosterName", "fireworks");
+            TestEngine.SetField(booster, "boosterName", "fireworks");
 
             GlobalState.User.purchasables.boosters["fireworks"] = 0;
             Coins = 300;
@@ -298,25 +288,24 @@ namespace Game.Tests
             };
             foreach (string text in new[] { "coinText", "greenButtonText", "yellowButtonText" })
             {
-                SetField(entry, text, child(new GameObject(text)).AddComponent<UnityEngine.UI.Text>());
+                TestEngine.SetField(entry, text, child(new GameObject(text)).AddComponent<UnityEngine.UI.Text>());
             }
             foreach (string label in new[] { "popularLabel", "bestDealLabel", "goldenHeartDisplay" })
             {
-                SetField(entry, label, child(new GameObject(label)));
+                TestEngine.SetField(entry, label, child(new GameObject(label)));
             }
             foreach (string button in new[] { "greenButton", "yellowButton" })
             {
-                SetField(entry, button, child(new GameObject(button, typeof(UnityEngine.UI.Button))));
+                TestEngine.SetField(entry, button, child(new GameObject(button, typeof(UnityEngine.UI.Button))));
             }
             var lives = child(new GameObject("Lives")).AddComponent<UnlimitedLivesStoreEntryDisplay>();
             var count = new GameObject("Count");
             count.transform.SetParent(lives.transform, false);
-            SetField(lives, "countText", count.AddComponent<UnityEngine.UI.Text>());
-            SetField(entry, "unlimitedLivesDisplay", lives.gameObject);
-            SetField(popup, "scrollingContent", content.transform);
-            SetField(popup, "storeEntryPrefab", entryPrefab);
-            prefab.SetActive(false);
-            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.DefaultStore).Prefab = prefab);
+            TestEngine.SetField(lives, "countText", count.AddComponent<UnityEngine.UI.Text>());
+            TestEngine.SetField(entry, "unlimitedLivesDisplay", lives.gameObject);
+            TestEngine.SetField(popup, "scrollingContent", content.transform);
+            TestEngine.SetField(popup, "storeEntryPrefab", entryPrefab);
+            TestEngine.GivePopupPrefab(PopupType.DefaultStore, prefab);
 
             GlobalState.PopupService.Enqueue(new PopupConfig { Type = PopupType.DefaultStore });
             Player.Run(2);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using LevelEditor;
 using LevelEditor.Manipulator;
 using LevelEditor.Selection;
@@ -25,17 +24,11 @@ namespace Game.Tests
             var editor = new GameObject("LevelEditor", typeof(RectTransform));
             var manipulator = editor.AddComponent<LevelManipulator>();
             selection = editor.AddComponent<EditorSelection>();
-            Set(selection, "manipulator", manipulator);
-            Set(selection, "highlightPrefab", new GameObject("Highlight", typeof(RectTransform)));
+            TestEngine.SetField(selection, "manipulator", manipulator);
+            TestEngine.SetField(selection, "highlightPrefab", new GameObject("Highlight", typeof(RectTransform)));
             rotator = editor.AddComponent<SelectionRotator>();
-            Set(rotator, "selection", selection);
+            TestEngine.SetField(rotator, "selection", selection);
             return manipulator;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().BaseType.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(target, value);
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(target, value);
         }
 
         private static void Paint(LevelManipulator manipulator, BubbleType type, int x, int y)
@@ -122,15 +115,15 @@ namespace Game.Tests
             var root = new GameObject("LevelEditor", typeof(RectTransform));
             var manipulator = root.AddComponent<LevelManipulator>();
             var simulation = root.AddComponent<LevelSimulation>();
-            Set(simulation, "loader", new GameObject("SimulationLoader").AddComponent<SimulationLevelLoader>());
-            Set(simulation, "bubbles", new GameObject("Bubbles"));
-            Set(simulation, "progressBar", new GameObject("Progress", typeof(RectTransform)).AddComponent<Image>());
-            Set(simulation, "scale", 4);
-            Set(simulation, "runTime", 8);
+            TestEngine.SetField(simulation, "loader", new GameObject("SimulationLoader").AddComponent<SimulationLevelLoader>());
+            TestEngine.SetField(simulation, "bubbles", new GameObject("Bubbles"));
+            TestEngine.SetField(simulation, "progressBar", new GameObject("Progress", typeof(RectTransform)).AddComponent<Image>());
+            TestEngine.SetField(simulation, "scale", 4);
+            TestEngine.SetField(simulation, "runTime", 8);
             editor = root.AddComponent<LevelEditor.LevelEditor>();
-            Set(editor, "manipulator", manipulator);
-            Set(editor, "simulation", simulation);
-            Set(editor, "confirmPanel", new GameObject("Confirm"));
+            TestEngine.SetField(editor, "manipulator", manipulator);
+            TestEngine.SetField(editor, "simulation", simulation);
+            TestEngine.SetField(editor, "confirmPanel", new GameObject("Confirm"));
             Player.Run(1);
             return manipulator;
         }

@@ -59,14 +59,10 @@ namespace Game.Tests
                 var crm = new GameObject("CRM") { tag = "CRM" };
                 var blocker = new GameObject("CRMBlocker").AddComponent<RectTransform>();
                 blocker.gameObject.SetActive(false);
-                typeof(CRM.CRMEventMonitor).GetField("crmBlockerTransform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(crm.AddComponent<CRM.CRMEventMonitor>(), blocker);
+                TestEngine.SetField(crm.AddComponent<CRM.CRMEventMonitor>(), "crmBlockerTransform", blocker);
                 crm.AddComponent<Android.AndroidBackButtonHandler>();
             });
-            var prefab = new GameObject("GenericPopup");
-            prefab.AddComponent<UI.Popup.Popup>();
-            prefab.SetActive(false);
-            UI.Popup.PopupFactory.GetFactory(factory => factory.GetDefinitionByType(UI.Popup.PopupType.Generic).Prefab = prefab);
+            TestEngine.GivePopupPrefab<UI.Popup.Popup>(UI.Popup.PopupType.Generic);
             var popups = GlobalState.PopupService;
             popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "first" });
             Assert.Equal("first", popups.CurrentPopup.Config.title);
@@ -201,8 +197,7 @@ namespace Game.Tests
             StartGame(() =>
             {
                 var dispatcher = new GameObject("Analytics").AddComponent<Analytics.AnalyticsDispatcher>();
-                typeof(Analytics.AnalyticsDispatcher).GetField("eventDefinitions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(dispatcher, Resources.Load<TextAsset>("Analytics/EventDefinitions"));
+                TestEngine.SetField(dispatcher, "eventDefinitions", Resources.Load<TextAsset>("Analytics/EventDefinitions"));
             });
             GlobalState.EventService.Dispatch(new Analytics.Events.VolumeChangedEvent("sfx", "0"));
 

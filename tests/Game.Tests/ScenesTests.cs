@@ -32,10 +32,7 @@ namespace Game.Tests
         /// </summary>
         private static void GivePrefab(PopupType type)
         {
-            var prefab = new GameObject(type + "Popup");
-            prefab.AddComponent<Popup>();
-            prefab.SetActive(false);
-            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(type).Prefab = prefab);
+            TestEngine.GivePopupPrefab<Popup>(type);
         }
 
         [Fact]

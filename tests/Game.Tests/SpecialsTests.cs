@@ -29,24 +29,6 @@ namespace Game.Tests
             }
         }
 
-        private static void SetField(object target, string name, object value)
-        {
-            FindField(target.GetType(), name).SetValue(target, value);
-        }
-
-        /// <summary>
-        /// A serialized field of the type or of a base class (private ones included).
-        /// </summary>
-        private static FieldInfo FindField(System.Type type, string name)
-        {
-            FieldInfo field = null;
-            for (; field == null && type != null; type = type.BaseType)
-            {
-                field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            }
-            return field;
-        }
-
         private static Bubble CreateBubble(out GameObject view)
         {
             var data = new BubbleData(0, 0, BubbleType.Blue);
@@ -63,7 +45,7 @@ namespace Game.Tests
         {
             foreach (string name in names)
             {
-                FieldInfo field = FindField(owner.GetType(), name);
+                FieldInfo field = TestEngine.FindField(owner.GetType(), name);
                 var child = new GameObject(name);
                 child.transform.SetParent(owner.transform, false);
                 if (field.FieldType == typeof(GameObject))
@@ -93,14 +75,14 @@ namespace Game.Tests
             buttonObject.AddComponent<Animator>();
             var appearance = buttonObject.AddComponent<PowerUpButtonAppearance>();
             Wire(appearance, "filledIcon", "fillImage", "fillParticleTrail", "mutatorListener");
-            SetField(appearance, "drainParticleAmount", AnimationCurve.Linear(0, 0, 1, 10));
-            SetField(appearance, "hideCurve", AnimationCurve.Linear(0, 1, 1, 0));
-            SetField(appearance, "showCurve", AnimationCurve.Linear(0, 0, 1, 1));
-            SetField(appearance, "onPowerUpDrainEvent", new UnityEngine.Events.UnityEvent());
+            TestEngine.SetField(appearance, "drainParticleAmount", AnimationCurve.Linear(0, 0, 1, 10));
+            TestEngine.SetField(appearance, "hideCurve", AnimationCurve.Linear(0, 1, 1, 0));
+            TestEngine.SetField(appearance, "showCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            TestEngine.SetField(appearance, "onPowerUpDrainEvent", new UnityEngine.Events.UnityEvent());
             var button = buttonObject.AddComponent<PowerUpButton>();
-            SetField(button, "color", BubbleColor.Blue);
-            SetField(button, "bubbleType", BubbleType.Blue);
-            SetField(button, "definition", ScriptableObject.CreateInstance<PowerUpComboDefinition>());
+            TestEngine.SetField(button, "color", BubbleColor.Blue);
+            TestEngine.SetField(button, "bubbleType", BubbleType.Blue);
+            TestEngine.SetField(button, "definition", ScriptableObject.CreateInstance<PowerUpComboDefinition>());
             button.Max = 1;
             Player.Frame();
             return button;
@@ -116,17 +98,13 @@ namespace Game.Tests
             var popup = prefab.AddComponent<FillPowerPopup>();
             Wire(popup, "titleText", "descriptionText", "buyCostText", "bottomText", "topImage", "middleImage",
                 "backlightImage", "headerParticle", "purchaseButton", "closeButton");
-            SetField(popup, "assetNameKeys", new List<string> { "red", "blue", "green", "yellow", "purple", "pink" });
-            SetField(popup, "characterColors", new List<Color> { Color.red, Color.blue, Color.green, Color.yellow, Color.magenta, Color.white });
+            TestEngine.SetField(popup, "assetNameKeys", new List<string> { "red", "blue", "green", "yellow", "purple", "pink" });
+            TestEngine.SetField(popup, "characterColors", new List<Color> { Color.red, Color.blue, Color.green, Color.yellow, Color.magenta, Color.white });
             var topBar = new GameObject("TopBar", typeof(RectTransform), typeof(Animator));
             topBar.transform.SetParent(prefab.transform, false);
             topBar.AddComponent<TopBar>();
-            prefab.SetActive(false);
-            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.FillPower).Prefab = prefab);
-            var store = new GameObject("DefaultStorePopup");
-            store.AddComponent<Popup>();
-            store.SetActive(false);
-            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(PopupType.DefaultStore).Prefab = store);
+            TestEngine.GivePopupPrefab(PopupType.FillPower, prefab);
+            TestEngine.GivePopupPrefab<Popup>(PopupType.DefaultStore);
         }
 
         [Fact]
@@ -218,7 +196,7 @@ namespace Game.Tests
             var shellObject = new GameObject("Shell Modifier");
             shellObject.transform.SetParent(view.transform, false);
             var shell = shellObject.AddComponent<ShellEventHandler>();
-            SetField(shell, "animator", shellObject.AddComponent<Animator>());
+            TestEngine.SetField(shell, "animator", shellObject.AddComponent<Animator>());
             shell.initialState = ShellState.Closed;
             UnityEngine.StandIn.Player.Frame();
 
@@ -280,12 +258,12 @@ namespace Game.Tests
             }
             var group = new Model.Scan.ScanGroup(0) { BubbleLocations = pattern };
             var scan = ScriptableObject.CreateInstance<Model.Scan.PowerUpScanDefinition>();
-            SetField(scan, "scanShapeJSON", new TextAsset("[{\"x\":-1,\"y\":-1},{\"x\":1,\"y\":1}]"));
-            SetField(scan, "scanGroups", new[] { group });
+            TestEngine.SetField(scan, "scanShapeJSON", new TextAsset("[{\"x\":-1,\"y\":-1},{\"x\":1,\"y\":1}]"));
+            TestEngine.SetField(scan, "scanGroups", new[] { group });
             var fireworks = ScriptableObject.CreateInstance<PowerUpComboDefinition>();
-            SetField(fireworks, "powerupScanDefinition", scan);
-            SetField(fireworks, "explosionEffectType", Animation.AnimationType.None);
-            SetField(fireworks, "deathEffectType", Animation.AnimationType.None);
+            TestEngine.SetField(fireworks, "powerupScanDefinition", scan);
+            TestEngine.SetField(fireworks, "explosionEffectType", Animation.AnimationType.None);
+            TestEngine.SetField(fireworks, "deathEffectType", Animation.AnimationType.None);
 
             // The prefabs sit under an inactive holder, as assets that never run themselves.
             var prefabs = new GameObject("Prefabs");
@@ -296,15 +274,15 @@ namespace Game.Tests
             var overlay = new GameObject("FireworksOverlay");
             overlay.transform.SetParent(prefabs.transform, false);
             var trigger = overlay.AddComponent<Booster.FireworksTrigger>();
-            SetField(trigger, "fireworksDisplay", display);
-            SetField(trigger, "definition", fireworks);
+            TestEngine.SetField(trigger, "fireworksDisplay", display);
+            TestEngine.SetField(trigger, "definition", fireworks);
 
             // The fireworks booster button as the Level scene holds it, with its booster factory.
             var boosterDefinition = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
-            SetField(boosterDefinition, "type", Model.Boosters.BoosterType.Fireworks);
-            SetField(boosterDefinition, "boosterName", StringConstants.Boosters.FIREWORKS);
+            TestEngine.SetField(boosterDefinition, "type", Model.Boosters.BoosterType.Fireworks);
+            TestEngine.SetField(boosterDefinition, "boosterName", StringConstants.Boosters.FIREWORKS);
             var boosterFactory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
-            SetField(boosterFactory, "definitions", new[] { boosterDefinition });
+            TestEngine.SetField(boosterFactory, "definitions", new[] { boosterDefinition });
             new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
             var populatorObject = new GameObject("BoosterButtons");
             populatorObject.SetActive(false);
@@ -318,16 +296,16 @@ namespace Game.Tests
             var updater = button.GetComponentInChildren<BoostersTextUpdater>(true);
             Wire(updater, "buyButton", "boosterCountDisplay");
             // The count text's key slot, which the button fills with the booster's name.
-            SetField(updater, "fields", new List<string> { string.Empty });
-            SetField(button, "toggle", toggle);
-            SetField(button, "boosterFactory", boosterFactory);
-            SetField(button, "boosterType", Model.Boosters.BoosterType.Fireworks);
-            SetField(button, "modifierType", ShotModifierType.FireworksBooster);
-            SetField(button, "overlay", overlay);
-            SetField(button, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(BubbleType.Fireworks));
+            TestEngine.SetField(updater, "fields", new List<string> { string.Empty });
+            TestEngine.SetField(button, "toggle", toggle);
+            TestEngine.SetField(button, "boosterFactory", boosterFactory);
+            TestEngine.SetField(button, "boosterType", Model.Boosters.BoosterType.Fireworks);
+            TestEngine.SetField(button, "modifierType", ShotModifierType.FireworksBooster);
+            TestEngine.SetField(button, "overlay", overlay);
+            TestEngine.SetField(button, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(BubbleType.Fireworks));
             var onActivate = new UnityEngine.Events.UnityEvent();
             onActivate.AddListener(button.Activate);
-            SetField(button, "onActivate", onActivate);
+            TestEngine.SetField(button, "onActivate", onActivate);
             button.SetBoosterButtonPopulator(populator);
             buttonObject.SetActive(true);
             GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS] = 2;

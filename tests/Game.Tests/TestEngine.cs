@@ -1,4 +1,6 @@
 using System.IO;
+using System.Reflection;
+using UI.Popup;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -52,6 +54,46 @@ namespace Game.Tests
             var level = new GameObject("Level").AddComponent<Level>();
             Player.Run(2);
             return level;
+        }
+
+        /// <summary>
+        /// Popup prefabs (art) do not exist: gives the popup's definition what the test built in
+        /// the prefab's place, inactive until shown.
+        /// </summary>
+        public static void GivePopupPrefab(PopupType type, GameObject prefab)
+        {
+            prefab.SetActive(false);
+            PopupFactory.GetFactory(factory => factory.GetDefinitionByType(type).Prefab = prefab);
+        }
+
+        /// <summary>
+        /// What a popup prefab holds at the least: the popup's component.
+        /// </summary>
+        public static T GivePopupPrefab<T>(PopupType type) where T : Popup
+        {
+            var prefab = new GameObject(type + "Popup");
+            T popup = prefab.AddComponent<T>();
+            GivePopupPrefab(type, prefab);
+            return popup;
+        }
+
+        /// <summary>
+        /// Sets a serialized field of the target's type or of a base class (private ones included),
+        /// as a scene or prefab would hold it.
+        /// </summary>
+        public static void SetField(object target, string name, object value)
+        {
+            FindField(target.GetType(), name).SetValue(target, value);
+        }
+
+        public static FieldInfo FindField(System.Type type, string name)
+        {
+            FieldInfo field = null;
+            for (; field == null && type != null; type = type.BaseType)
+            {
+                field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            }
+            return field;
         }
     }
 }
