@@ -1,6 +1,7 @@
 // The start: does the engine's part of opening the splash scene. Scene files do not exist, so the
-// splash scene's start objects are made here, then the player loop runs for a number of frames
-// (first argument, default 600) or until Ctrl+C. What happens is printed through Debug.Log.
+// splash scene's start objects are made here (and the Level scene's when it loads), then the player
+// loop runs for a number of frames (first argument, default 600) or until Ctrl+C. With `play` as the
+// second argument, the AutoPlayer aims and fires in levels. What happens is printed through Debug.Log.
 using System;
 using System.IO;
 using System.Reflection;
@@ -26,9 +27,11 @@ internal static class Program
         bool stop = false;
         Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop = true; };
 
-        StartSplashScene();
+        StartSplashScene(args.Length > 1 && args[1] == "play");
         GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(
             () => Debug.Log("[host] GSInitializedEvent at frame " + Time.frameCount));
+        GlobalState.EventService.Persistent.AddEventHandler<LevelCompleteEvent>(gameEvent => Debug.Log("[host] level "
+            + gameEvent.number + " " + gameEvent.Result + " with " + Level.levelState.remainingBubbles + " moves left"));
 
         Player.RunUntil(() => stop, frames);
         Debug.Log("[host] stopped after frame " + Time.frameCount);
@@ -39,11 +42,17 @@ internal static class Program
     /// The objects the splash scene holds: GlobalState (which creates the services and starts gs) and
     /// the splash loader, which sends a new player into level 1 and a returning one to the map.
     /// </summary>
-    private static void StartSplashScene()
+    private static void StartSplashScene(bool play)
     {
         Player.CurrentSceneName = StringConstants.Scenes.SPLASH_NAME;
         new GameObject("GlobalState").AddComponent<GlobalState>();
         var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
+
+        // The loading screen, kept across scenes: its fade-in ends in TriggerSceneTransition, which
+        // lets a held-back scene load finish.
+        var transition = new GameObject("SceneTransition").AddComponent<AsyncSceneTransition>();
+        UnityEngine.Object.DontDestroyOnLoad(transition.gameObject);
+        GlobalState.SceneService.OnSceneReady += transition.TriggerSceneTransition;
 
         // The scene wires the loader's onReady to the splash animator, whose intro state
         // (EnableIntroButtons) enables the buttons and so runs the loader's choice.
@@ -51,7 +60,17 @@ internal static class Program
             .GetField("onReady", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loader);
         onReady.AddListener(() => ScriptableObject.CreateInstance<EnableIntroButtons>()
             .OnStateEnter(null, default(AnimatorStateInfo), 0));
-        SceneManager.activeSceneChanged += (previous, loaded) => Debug.Log("[host] scene " + loaded.name
-            + " (level " + GlobalState.SceneService.LevelNumber + ") at frame " + Time.frameCount);
+        SceneManager.activeSceneChanged += (previous, loaded) =>
+        {
+            Debug.Log("[host] scene " + loaded.name + " (level " + GlobalState.SceneService.LevelNumber + ") at frame " + Time.frameCount);
+            if (loaded.name == StringConstants.Scenes.LEVEL_NAME)
+            {
+                Level level = LevelScene.Build();
+                if (play)
+                {
+                    level.gameObject.AddComponent<AutoPlayer>();
+                }
+            }
+        };
     }
 }

@@ -163,12 +163,12 @@ public class AimLine : MonoBehaviour
         }
 
         this.shooterBubble = null;
-        this.dispenser.TakeShooter();
-
         BubbleSnap snap = bubble.AddComponent<BubbleSnap>();
         snap.Launch(path);
 
+        // The fired event uses the move first, so the launcher refills for the shots left.
         GlobalState.EventService.Dispatch(new BubbleFiredEvent(bubble));
+        this.dispenser.TakeShooter();
     }
 
     private void OnSetShooterBubble(SetShooterBubbleEvent gameEvent)

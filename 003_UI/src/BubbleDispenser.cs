@@ -33,11 +33,13 @@ public class BubbleDispenser : MonoBehaviour
             this.queue = GetComponent<BaseBubbleQueue>();
         }
         GlobalState.EventService.AddEventHandler<LevelLoadedEvent>(this.OnLevelLoaded);
+        GlobalState.EventService.AddEventHandler<ShotsRemainingEvent>(this.Fill);
     }
 
     protected void OnDestroy()
     {
         GlobalState.EventService.RemoveEventHandler<LevelLoadedEvent>(this.OnLevelLoaded);
+        GlobalState.EventService.RemoveEventHandler<ShotsRemainingEvent>(this.Fill);
     }
 
     /// <summary>
@@ -79,11 +81,12 @@ public class BubbleDispenser : MonoBehaviour
         }
         this.bubbles[0].transform.SetParent(null, true);
         this.bubbles.RemoveAt(0);
-        if (Level.levelState != null)
-        {
-            Level.levelState.DecrementRemainingBubbles();
-        }
+        GameObject next = this.Shooter;
         this.Fill();
+        if (next != null)
+        {
+            SetShooterBubbleEvent.Dispatch(next);
+        }
     }
 
     /// <summary>

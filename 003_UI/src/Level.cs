@@ -35,6 +35,9 @@ public class Level : MonoBehaviour
     [SerializeField]
     private LoseLevel loseSequence;
 
+    [SerializeField]
+    private EndOfRoundSequence endOfRound;
+
     private readonly List<LevelModifier> modifiers = new List<LevelModifier>();
 
     private bool ended;
@@ -67,6 +70,10 @@ public class Level : MonoBehaviour
         if (this.loader == null)
         {
             this.loader = this.GetComponent<LevelLoader>() ?? this.gameObject.AddComponent<LevelLoader>();
+        }
+        if (this.endOfRound == null)
+        {
+            this.endOfRound = this.GetComponent<EndOfRoundSequence>() ?? this.gameObject.AddComponent<EndOfRoundSequence>();
         }
         GlobalState.Instance.Services.SetInstance<Level>(this);
         levelState = new LevelState();
@@ -190,11 +197,13 @@ public class Level : MonoBehaviour
         levelState.NotifyListeners();
         GlobalState.EventService.Dispatch(new ShotsRemainingEvent(levelState.remainingBubbles));
         this.ended = false;
+        this.endOfRound.Begin();
     }
 
     /// <summary>
     /// When the board has settled after a shot, the goal met wins; with no moves left the
-    /// out-of-moves popup offers more, and closing it without them loses.
+    /// out-of-moves popup offers more, and closing it without them loses; else the round ends and
+    /// the next bubble gets ready.
     /// </summary>
     private void OnReactionsFinished()
     {
@@ -215,6 +224,10 @@ public class Level : MonoBehaviour
             var offer = new UI.Popup.OutOfMovesPopupConfig(cost, 0f, cost, null, 0) { Type = UI.Popup.PopupType.OutOfMoves };
             offer.closeActions.Add(this.LoseIfNoMoves);
             GlobalState.PopupService.Enqueue(offer);
+        }
+        else
+        {
+            this.endOfRound.Begin();
         }
     }
 

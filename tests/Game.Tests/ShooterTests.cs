@@ -112,5 +112,63 @@ namespace Game.Tests
             Assert.Same(red, dispenser.Next);
             Assert.Equal(1, swaps);
         }
+
+        [Fact]
+        public void LevelOnePlaysToAResultByAimingAndFiring()
+        {
+            Level level = TestEngine.EnterLevel();
+            int fired = 0;
+            int ready = 0;
+            LevelCompleteEvent result = null;
+            GlobalState.EventService.AddEventHandler<BubbleFiredEvent>(() => fired++);
+            GlobalState.EventService.AddEventHandler<ReadyForNextBubbleEvent>(() => ready++);
+            GlobalState.EventService.AddEventHandler<LevelCompleteEvent>(gameEvent => result = gameEvent);
+
+            level.gameObject.AddComponent<AutoPlayer>();
+
+            Assert.True(Player.RunUntil(() => result != null, 5000));
+            Assert.True(fired > 0);
+            Assert.Equal(Level.levelState.initialShotCount - fired, Level.levelState.remainingBubbles);
+            // Every turn but the last ended with the next bubble ready.
+            Assert.Equal(fired - 1, ready);
+        }
+
+        /// <summary>
+        /// An end-of-round activity that holds the round (as a whirlwind's animation does).
+        /// </summary>
+        private sealed class HeldRound : Registry.Blockade
+        {
+            public Registry.BlockadeType BlockadeType { get { return Registry.BlockadeType.EndOfRound; } }
+        }
+
+        [Fact]
+        public void TheNextBubbleWaitsForTheEndOfRoundActivities()
+        {
+            TestEngine.EnterLevel();
+            var held = new HeldRound();
+            var activities = new List<EndOfRoundActivity>();
+            GlobalState.EventService.AddEventHandler<EndOfRoundPhaseEvent>(gameEvent =>
+            {
+                activities.Add(gameEvent.Activity);
+                if (gameEvent.Activity == EndOfRoundActivity.Whirlwind)
+                {
+                    GlobalState.Blockade.Add(held);
+                }
+            });
+            int ready = 0;
+            GlobalState.EventService.AddEventHandler<ReadyForNextBubbleEvent>(() => ready++);
+
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+            GlobalState.EventService.Dispatch(new BubbleSettledEvent());
+            Player.Run(10);
+            Assert.Equal(new[] { EndOfRoundActivity.Whirlwind, EndOfRoundActivity.Nondestructive, EndOfRoundActivity.Dice, EndOfRoundActivity.Shell }, activities);
+            Assert.Equal(0, ready);
+            Assert.True(GlobalState.Blockade.TurnActive);
+
+            GlobalState.Blockade.Remove(held);
+            Player.Run(5);
+            Assert.Equal(1, ready);
+            Assert.False(GlobalState.Blockade.TurnActive);
+        }
     }
 }

@@ -164,6 +164,7 @@ namespace Game.Tests
             GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
             EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Whirlwind);
             GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(view));
+            GlobalState.EventService.Dispatch(new ReadyForNextBubbleEvent());
             Player.Run(10);
 
             button.Activate();

@@ -37,21 +37,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Builds what the Level scene holds (no scene files exist): a camera, the reaction logic,
-        /// the end sequences and the Level with its loader, and enters level 1.
+        /// Builds what the Level scene holds (no scene files exist, see host/LevelScene.cs) and
+        /// enters level 1.
         /// </summary>
         public static Level BuildLevelScene()
         {
-            var camera = new GameObject("Main Camera").AddComponent<Camera>();
-            camera.tag = "MainCamera";
-            camera.orthographicSize = 8;
-            new GameObject("Reactions").AddComponent<Reaction.ReactionLogic>();
-            var view = new GameObject("GameView");
-            view.AddComponent<Sequence.WinLevel>();
-            view.AddComponent<Sequence.LoseLevel>();
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
-            var level = new GameObject("Level").AddComponent<Level>();
+            Level level = LevelScene.Build();
             Player.Run(2);
             return level;
         }

@@ -1,0 +1,56 @@
+// The player's hand in a run (`play`): between turns it presses the pointer at the lowest board
+// bubble of the shooter's colour (or the lowest one), holds it while the aim line follows, and lets
+// go to fire. It goes through the engine stand-in's input, as a touch would.
+using Model;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+internal sealed class AutoPlayer : MonoBehaviour
+{
+    /// <summary>
+    /// Frames the pointer is held before it is let go.
+    /// </summary>
+    private const int HOLD_FRAMES = 3;
+
+    private int held;
+
+    private void Update()
+    {
+        AimLine aimLine = FindObjectOfType<AimLine>();
+        LevelLoader loader = FindObjectOfType<LevelLoader>();
+        bool ready = aimLine != null && aimLine.shooterBubble != null && loader != null
+            && !GlobalState.Blockade.InputBlocked && !GlobalState.Blockade.TurnActive;
+        if (!ready || this.held >= HOLD_FRAMES)
+        {
+            Device.PointerHeld = false;
+            this.held = 0;
+            return;
+        }
+
+        if (this.held == 0)
+        {
+            BubbleColor color = aimLine.shooterBubble.GetComponent<BubbleModelBehaviour>().Model.Color;
+            Vector3 target = Vector3.zero;
+            bool matched = false;
+            bool found = false;
+            foreach (BubbleData data in loader.bubbleMap.Values)
+            {
+                if (data.model == null || !data.model.IsAlive)
+                {
+                    continue;
+                }
+                bool match = data.model.Color == color;
+                Vector3 position = data.model.gameObject.transform.position;
+                if (!found || (match && !matched) || (match == matched && position.y < target.y))
+                {
+                    target = position;
+                    matched = match;
+                    found = true;
+                }
+            }
+            Device.PointerPosition = Level.MainCamera.WorldToScreenPoint(target);
+        }
+        Device.PointerHeld = true;
+        this.held++;
+    }
+}

@@ -1,0 +1,42 @@
+// What the Level scene holds (scene files do not exist): the objects and components its scene file
+// would place. The host builds it when the Level scene loads; the tests build it the same way.
+using UnityEngine;
+
+internal static class LevelScene
+{
+    /// <summary>
+    /// The game view (camera and launcher), the reaction logic, the end sequences and the Level,
+    /// which loads the level the scene service holds.
+    /// </summary>
+    public static Level Build()
+    {
+        var view = new GameObject("GameView");
+        var camera = new GameObject("Main Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.orthographicSize = 8;
+        camera.transform.SetParent(view.transform, false);
+        new GameObject("Reactions").AddComponent<Reaction.ReactionLogic>();
+        view.AddComponent<Sequence.WinLevel>();
+        view.AddComponent<Sequence.LoseLevel>();
+
+        var launcher = new GameObject("Launcher");
+        launcher.transform.SetParent(view.transform, false);
+        launcher.AddComponent<BucketBubbleQueue>();
+        var dispenser = launcher.AddComponent<BubbleDispenser>();
+        dispenser.AddLocation(Slot(launcher, "Shooter", new Vector3(0f, -6f)));
+        dispenser.AddLocation(Slot(launcher, "Next", new Vector3(-1.5f, -6.8f)));
+        launcher.AddComponent<ShooterController>();
+        launcher.AddComponent<AimLine>();
+        launcher.AddComponent<TurnStatusMonitor>();
+
+        return new GameObject("Level").AddComponent<Level>();
+    }
+
+    private static Transform Slot(GameObject launcher, string name, Vector3 position)
+    {
+        var slot = new GameObject(name).transform;
+        slot.SetParent(launcher.transform, false);
+        slot.localPosition = position;
+        return slot;
+    }
+}
