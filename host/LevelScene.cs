@@ -1,5 +1,6 @@
 // What the Level scene holds (scene files do not exist): the objects and components its scene file
 // would place. The host builds it when the Level scene loads; the tests build it the same way.
+using System.Reflection;
 using UnityEngine;
 
 internal static class LevelScene
@@ -29,14 +30,41 @@ internal static class LevelScene
         launcher.AddComponent<AimLine>();
         launcher.AddComponent<TurnStatusMonitor>();
 
+        // The view pans down while the board hangs below the touch line, and back up (no higher
+        // than where it starts) as the board empties.
+        var touchLine = Slot(view, "TouchLine", new Vector3(0f, -3f));
+        var top = new GameObject("ViewBoundary").transform;
+        foreach (BaseMoveCamera pan in new BaseMoveCamera[] { view.AddComponent<MoveCameraDown>(), view.AddComponent<MoveCameraUp>() })
+        {
+            SetField(pan, "gameView", view);
+            SetField(pan, "touchLine", touchLine);
+            SetField(pan, "viewBoundary", top);
+        }
+
         return new GameObject("Level").AddComponent<Level>();
     }
 
-    private static Transform Slot(GameObject launcher, string name, Vector3 position)
+    private static Transform Slot(GameObject parent, string name, Vector3 position)
     {
         var slot = new GameObject(name).transform;
-        slot.SetParent(launcher.transform, false);
+        slot.SetParent(parent.transform, false);
         slot.localPosition = position;
         return slot;
+    }
+
+    /// <summary>
+    /// Sets a serialized field as the scene file would (base classes' fields included).
+    /// </summary>
+    private static void SetField(object target, string name, object value)
+    {
+        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
+        {
+            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (field != null)
+            {
+                field.SetValue(target, value);
+                return;
+            }
+        }
     }
 }

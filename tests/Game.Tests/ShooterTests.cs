@@ -170,5 +170,24 @@ namespace Game.Tests
             Assert.Equal(1, ready);
             Assert.False(GlobalState.Blockade.TurnActive);
         }
+
+        [Fact]
+        public void TheViewPansDownToTheLowBoardAndBackUpAsItEmpties()
+        {
+            Level level = TestEngine.EnterLevel();
+            Transform view = GameObject.Find("GameView").transform;
+            // A bubble hanging in row 14 reaches below the touch line (3 units under the view's centre).
+            Bubble low = AddBoardBubble(level.Loader, 4, 14, BubbleColor.Red);
+            float lowest = low.gameObject.transform.position.y - 0.5f;
+
+            GlobalState.EventService.Dispatch(new ReadyForNextBubbleEvent());
+            Player.Run(300);
+            Assert.InRange(view.position.y, lowest + 3f - 0.2f, lowest + 3f);
+
+            level.Loader.bubbleMap.Remove(BubbleData.GetKey(4, 14));
+            GlobalState.EventService.Dispatch(new ReadyForNextBubbleEvent());
+            Player.Run(300);
+            Assert.Equal(0f, view.position.y, 3);
+        }
     }
 }
