@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Facebook.Unity;
 using Service;
 using Social;
 using Social.Inbox;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -250,6 +252,246 @@ namespace Game.Tests
             var names = Soomla.Traceback.SoomlaTraceback.Integrations.Select(i => i.GetIntegrationName()).ToList();
             Assert.Contains("applovin", names);
             Assert.Contains("adcolony", names);
+        }
+        /// <summary>
+        /// A popup prefab as its art would hold it: the popup's component and, for each serialized
+        /// UI field, a child object of that name holding that component.
+        /// </summary>
+        private static T GiveFilledPopupPrefab<T>(UI.Popup.PopupType type) where T : UI.Popup.Popup
+        {
+            T popup = TestEngine.GivePopupPrefab<T>(type);
+            for (var t = typeof(T); t != typeof(UI.Popup.Popup); t = t.BaseType)
+            {
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
+                    bool ui = typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(GameObject);
+                    if (serialized && ui)
+                    {
+                        var child = new GameObject(field.Name, typeof(RectTransform));
+                        child.transform.SetParent(popup.transform);
+                        field.SetValue(popup, field.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(field.FieldType));
+                    }
+                }
+            }
+            return popup;
+        }
+
+        private static T Child<T>(Component popup, string name) where T : Component
+        {
+            return popup.transform.Find(name).GetComponent<T>();
+        }
+
+        [Fact]
+        public void SettingsAndPauseTogglesTurnMusicEffectsAndPushOff()
+        {
+            StartGame();
+            GiveFilledPopupPrefab<UI.Popup.SettingsPopup>(UI.Popup.PopupType.Settings);
+            var pausePrefab = GiveFilledPopupPrefab<UI.Popup.PausePopup>(UI.Popup.PopupType.Pause);
+            TestEngine.SetField(Child<Localization.LocalizedText>(pausePrefab, "levelText"), "localizationKey", "Level {0}");
+            var popups = GlobalState.PopupService;
+            var music = Resources.Load<AudioClip>("Sound/MapMusic");
+            GlobalState.EventService.Dispatch(new Sound.PlayMusicEvent(music, true));
+            var musicSource = GlobalState.Instance.GetComponents<AudioSource>().Single(s => s.clip == music);
+
+            // The map's settings button and the level's pause button open their popups.
+            popups.Enqueue(new UI.Popup.SettingsPopupConfig { title = "Settings" });
+            popups.Enqueue(new UI.Popup.PopupConfig { Type = UI.Popup.PopupType.Pause });
+            Player.Run(2);
+            var settings = popups.CurrentPopup;
+            var push = GlobalState.Instance.Services.Get<Notifier.Remote.RemoteNotificationService>();
+            Assert.False(musicSource.mute);
+            Assert.True(push.Enabled);
+            Child<Toggle>(settings, "musicToggle").isOn = false;
+            Child<Toggle>(settings, "notificationsToggle").isOn = false;
+            Player.Run(1);
+            Assert.True(musicSource.mute);
+            Assert.False(push.Enabled);
+
+            settings.Close();
+            Assert.True(Player.RunUntil(() => popups.CurrentPopup is UI.Popup.PausePopup, 120));
+            Player.Run(2);
+            var pause = popups.CurrentPopup;
+            Assert.False(Child<Toggle>(pause, "musicToggle").isOn);
+            var pop = Resources.Load<AudioClip>("Sound/Pop");
+            var swap = Resources.Load<AudioClip>("Sound/Swap");
+            Sound.PlaySoundEvent.Dispatch(pop);
+            Child<Toggle>(pause, "sfxToggle").isOn = false;
+            Sound.PlaySoundEvent.Dispatch(swap);
+            var sources = GlobalState.Instance.GetComponents<AudioSource>();
+            Assert.Contains(sources, s => s.clip == pop);
+            Assert.DoesNotContain(sources, s => s.clip == swap);
+        }
+
+        [Fact]
+        public void SupportOpensTheFaqsOrTheWebPageWithThePlayersIdsThenSettingsAgain()
+        {
+            StartGame();
+            var prefab = GiveFilledPopupPrefab<UI.Popup.SettingsPopup>(UI.Popup.PopupType.Settings);
+            TestEngine.SetField(Child<ShowCSWebView>(prefab, "showCSWebView"), "BaseURL", "https://support.example/cs");
+            // The web view popup's prefab holds the plugin's view object.
+            var webPrefab = new GameObject("WebViewPopup");
+            webPrefab.AddComponent<WebViewObject>();
+            webPrefab.AddComponent<UI.Popup.WebViewPopup>();
+            TestEngine.GivePopupPrefab(UI.Popup.PopupType.WebView, webPrefab);
+            var popups = GlobalState.PopupService;
+            popups.Enqueue(new UI.Popup.SettingsPopupConfig { title = "Settings" });
+            var settings = (UI.Popup.SettingsPopup)popups.CurrentPopup;
+
+            int faqs = Helpshift.HelpshiftSdk.getInstance().FaqsShown;
+            settings.OnSupport();
+            Assert.Equal(faqs + 1, Helpshift.HelpshiftSdk.getInstance().FaqsShown);
+
+            settings.GetComponentInChildren<ShowCSWebView>().ShowPage();
+            Assert.True(Player.RunUntil(() => popups.CurrentPopup is UI.Popup.WebViewPopup, 120));
+            var page = popups.CurrentPopup.GetComponent<WebViewObject>();
+            Assert.True(page.Visible);
+            Assert.StartsWith("https://support.example/cs?version=", page.Url);
+            Assert.Contains("&fbid=Guest&clientId=" + gs.GS.Api.ClientId + "&", page.Url);
+
+            popups.CurrentPopup.Close();
+            Assert.True(Player.RunUntil(() => popups.CurrentPopup is UI.Popup.SettingsPopup, 120));
+        }
+
+        [Fact]
+        public void CrashReportsCarryThePlayersIdTheSceneAndTheBlockades()
+        {
+            // The splash scene holds the Crashlytics info setter.
+            StartGame(() => new GameObject("Crashlytics").AddComponent<CrashlyticsInfoSetter>());
+            Assert.True(Player.RunUntil(() => Fabric.Crashlytics.Crashlytics.UserIdentifier == gs.GS.Api.ClientId, 120));
+
+            // Two scene objects registered for the same use: the registry reports it.
+            int reports = Fabric.Crashlytics.Crashlytics.Reports.Count;
+            new GameObject("ViewA").AddComponent<RegisteredTransform>();
+            new GameObject("ViewB").AddComponent<RegisteredTransform>();
+            Player.Run(1);
+            Assert.StartsWith("Duplicate Transform Registration", Fabric.Crashlytics.Crashlytics.Reports.Last());
+            Assert.Equal(reports + 1, Fabric.Crashlytics.Crashlytics.Reports.Count);
+            Assert.Equal(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, Fabric.Crashlytics.Crashlytics.Keys["Scene Name"]);
+            Assert.StartsWith("BlockadeList:", Fabric.Crashlytics.Crashlytics.Keys["Blockades"]);
+        }
+
+        /// <summary>
+        /// Moves the device to a time zone. The game reads TimeZone.CurrentTimeZone, which keeps the
+        /// zone it first saw: that copy is dropped so the next read takes the new zone.
+        /// </summary>
+        private static void UseTimeZone(string zone)
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            foreach (var field in typeof(TimeZone).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(TimeZone)))
+            {
+                field.SetValue(null, null);
+            }
+        }
+
+        [Fact]
+        public void AFirstPlayAsksForConsentByTimeZoneAndLocaleBeforeTheIntroGoesOn()
+        {
+            StartGame();
+            TestEngine.GivePopupPrefab<UI.Popup.GDPRPopup>(UI.Popup.PopupType.GDPR);
+            TestEngine.GivePopupPrefab<UI.Popup.KoreanTOSPopup>(UI.Popup.PopupType.KoreanTOS);
+            var popups = GlobalState.PopupService;
+            // The splash intro's animator state holds the check (built here: no scene files exist).
+            var intro = new GameObject("Intro").AddComponent<Animator>();
+            var check = ScriptableObject.CreateInstance<KoreanTOSGDPRCheck>();
+            string original = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                foreach (var place in new[] { ("Europe/Berlin", "en", UI.Popup.PopupType.GDPR), ("Asia/Seoul", "ko-KR", UI.Popup.PopupType.KoreanTOS) })
+                {
+                    UseTimeZone(place.Item1);
+                    GlobalState.TranslationService.DebugSetCurrentLocale(place.Item2);
+                    intro.ResetTrigger("Advance");
+                    check.OnStateEnter(intro, default(AnimatorStateInfo), 0);
+                    Assert.Equal(place.Item3, popups.CurrentPopup.Config.Type);
+                    Assert.False(intro.GetBool("Advance"));
+                    popups.CurrentPopup.Affirmative();
+                    Assert.True(intro.GetBool("Advance"));
+                    Assert.True(Player.RunUntil(() => !popups.Showing, 120));
+                }
+
+                // A player who has scored on level 1 goes on at once.
+                intro.ResetTrigger("Advance");
+                GlobalState.User.levels[1].score = 100;
+                check.OnStateEnter(intro, default(AnimatorStateInfo), 0);
+                Assert.True(intro.GetBool("Advance"));
+                Assert.Null(popups.CurrentPopup);
+            }
+            finally
+            {
+                UseTimeZone(original);
+            }
+        }
+
+        [Fact]
+        public void TheDebugMenuStaysHiddenAndTheWinCheatNeedsTheCheatConfig()
+        {
+            TestEngine.EnterLevel();
+            // The level scene's debug menu and hidden cheat button, and its game view registered for them.
+            var menu = new GameObject("DebugMenu");
+            menu.AddComponent<UI.Callbacks.DebugMenuPopup>();
+            menu.AddComponent<HideIfNotDebug>();
+            TestEngine.SetField(GameObject.Find("GameView").AddComponent<RegisteredTransform>(), "usage", Registry.TransformUsage.GameView);
+            var cheat = new GameObject("WinCheat").AddComponent<WinCheatButton>();
+            Player.Run(2);
+            Assert.False(menu.activeSelf);
+
+            for (int i = 0; i < 5; i++)
+            {
+                cheat.OnTouch();
+            }
+            Assert.Equal(1, GlobalState.User.maxLevel);
+
+            // The remote config turns cheats on: the next touch wins the level.
+            GlobalState.Instance.Config.cheatConfig.enabled = true;
+            cheat.OnTouch();
+            Assert.Equal(2, GlobalState.User.maxLevel);
+        }
+
+        [Fact]
+        public void AttributionStartsAfterTheBackendAndTracksInstallPurchaseAndFirstFacebookLogin()
+        {
+            com.adjust.sdk.Adjust.SessionParameters.Clear();
+            com.adjust.sdk.Adjust.TrackedEvents.Clear();
+            Loading.SplashSceneLoader splash = null;
+            // The splash scene holds the Adjust start-up and dispatcher, and the splash loader.
+            StartGame(() =>
+            {
+                var adjust = new GameObject("Adjust");
+                adjust.AddComponent<AdjustPlugin.AdjustStartup>();
+                adjust.AddComponent<AdjustPlugin.AdjustDispatcher>();
+                splash = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
+            });
+            Assert.Equal("APPLICATION_CODE", com.adjust.sdk.Adjust.SessionParameters["application_cd"]);
+            Assert.Equal(com.adjust.sdk.AdjustEnvironment.Production, com.adjust.sdk.Adjust.StartedWith.Environment);
+            Func<string, int> tracked = token => com.adjust.sdk.Adjust.TrackedEvents.Count(e => e.EventToken == token);
+
+            // The intro enables the play buttons.
+            splash.EnableButtons();
+            Assert.Equal(1, tracked("_Install"));
+
+            TestEngine.GivePopupPrefab<UI.Popup.LoadingPopup>(UI.Popup.PopupType.GenericLoading);
+            Velvovik.Storekit.native.NativeStorekit.Paid = true;
+            try
+            {
+                GlobalState.Store.BuySKU("coins_2");
+                Assert.True(Player.RunUntil(() => tracked("ADJUST_PURCHASE_EVENT_TOKEN") == 1, 600));
+            }
+            finally
+            {
+                Velvovik.Storekit.native.NativeStorekit.Paid = false;
+            }
+            Assert.False(string.IsNullOrEmpty(com.adjust.sdk.Adjust.TrackedEvents.Last().TransactionId));
+
+            var fb = GlobalState.Instance.Services.Get<FBService>();
+            for (int i = 0; i < 2; i++)
+            {
+                fb.LoginWithReadPermissions();
+                Player.Run(5);
+                fb.LogOut();
+            }
+            Assert.Equal(1, tracked("ADJUST_FACEBOOK_EVENT_TOKEN"));
         }
     }
 }

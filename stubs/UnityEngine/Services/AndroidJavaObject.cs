@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.AndroidJavaObject/AndroidJavaClass (no Android: calls return defaults).
+// Stand-in for the Unity engine: UnityEngine.AndroidJavaObject/AndroidJavaClass (no Android: calls return defaults; a Java object asked for is a blank one, as a running player always has its activity).
 using System;
 
 namespace UnityEngine
@@ -18,7 +18,7 @@ namespace UnityEngine
 
         public T Call<T>(string methodName, params object[] args)
         {
-            return default(T);
+            return Blank<T>(methodName);
         }
 
         public void CallStatic(string methodName, params object[] args)
@@ -27,17 +27,22 @@ namespace UnityEngine
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            return default(T);
+            return Blank<T>(methodName);
         }
 
         public T Get<T>(string fieldName)
         {
-            return default(T);
+            return Blank<T>(fieldName);
         }
 
         public T GetStatic<T>(string fieldName)
         {
-            return default(T);
+            return Blank<T>(fieldName);
+        }
+
+        private static T Blank<T>(string name)
+        {
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T);
         }
 
         public void Dispose()
