@@ -124,6 +124,7 @@ public class Level : MonoBehaviour
         PuzzleData puzzle = this.loader.CurrentPuzzle;
 
         levelState.levelNumber = number;
+        LogHelper.LogCurrentLevel(number, data.GUID);
         levelState.isHardLevel = data.IsHardLevel;
         levelState.initialShotCount = puzzle.Queue.buckets.Sum(bucket => bucket.length);
         levelState.remainingBubbles = levelState.initialShotCount;
