@@ -214,6 +214,72 @@ namespace Game.Tests
             Assert.Equal(3, GlobalState.User.purchasables.boosters["fireworks"]);
         }
 
+        /// <summary>
+        /// The two shots that win level 1.
+        /// </summary>
+        private static void WinLevelOne(Level level)
+        {
+            foreach (var shot in new[] { Tuple.Create(BubbleType.Yellow, 9, 3), Tuple.Create(BubbleType.Blue, 7, 4) })
+            {
+                GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+                level.Loader.PlaceShot(shot.Item1, BubbleData.GetWorldPosition(shot.Item2, shot.Item3)).CheckForMatches();
+                GlobalState.EventService.Dispatch(new BubbleSettledEvent());
+                Player.Run(10);
+            }
+        }
+
+        /// <summary>
+        /// Starts the game with a piggy-bank live event scheduled on the server, and goes to the
+        /// map, where the tracker builds it.
+        /// </summary>
+        private static LiveEvents.LiveEvent StartWithPiggyBank()
+        {
+            TestEngine.Start();
+            long now = Util.DateTimeUtil.GetUnixTime();
+            var seed = new
+            {
+                config = new
+                {
+                    liveEvent = new
+                    {
+                        enabled = true,
+                        scheduledEvents = new[]
+                        {
+                            new
+                            {
+                                eventID = "piggy_bank", startDate = now - 60, endDate = now + 3600, minimumLevel = 0, maximumLevel = 10000,
+                                thresholds = new[] { new { amount = 5000, rewards = new object[0] } }
+                            }
+                        },
+                        piggyBankConfig = new
+                        {
+                            bankThreshold = new[] { new { offerName = "default", sku = "piggybank_1", minCoins = 20, maxCoins = 5000, daysSinceLastLogin = -1, daysSinceLastOffer = -1 } },
+                            normalLevelsCoins = new[] { new { stars = 3, coins = 30 } }
+                        }
+                    },
+                    liveEventData = new { events = new[] { new { id = "piggy_bank", definition = new { type = (int)QuestType.Bank, restrictions = new string[0] } } } }
+                }
+            };
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Player.PersistentDataPath, "gs-server.json"), Newtonsoft.Json.JsonConvert.SerializeObject(seed));
+            bool initialised = false;
+            GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(() => initialised = true);
+            Assert.True(Player.RunUntil(() => initialised, 600));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(5);
+            return GlobalState.LiveEventService.GetEventByType(QuestType.Bank);
+        }
+
+        [Fact]
+        public void WonLevelPutsCoinsInThePiggyBank()
+        {
+            LiveEvents.LiveEvent bank = StartWithPiggyBank();
+            Assert.NotNull(bank);
+            int before = bank.Progress;
+            WinLevelOne(TestEngine.BuildLevelScene());
+            // A won level pays the three-star rate of a normal level.
+            Assert.Equal(before + 30, bank.Progress);
+        }
+
         [Fact]
         public void WonLevelMovesQuestProgressAndTheChestGivesItsLoot()
         {
@@ -229,13 +295,7 @@ namespace Game.Tests
             var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();
             UnityEngine.Object.DontDestroyOnLoad(loading.gameObject);
             GlobalState.SceneService.OnSceneReady += loading.TriggerSceneTransition;
-            foreach (var shot in new[] { Tuple.Create(BubbleType.Yellow, 9, 3), Tuple.Create(BubbleType.Blue, 7, 4) })
-            {
-                GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
-                level.Loader.PlaceShot(shot.Item1, BubbleData.GetWorldPosition(shot.Item2, shot.Item3)).CheckForMatches();
-                GlobalState.EventService.Dispatch(new BubbleSettledEvent());
-                Player.Run(10);
-            }
+            WinLevelOne(level);
 
             // The win counts once the map has loaded.
             Assert.True(Player.RunUntil(() => bronze.Progress == 1, 600));

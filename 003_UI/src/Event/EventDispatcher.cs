@@ -5,7 +5,8 @@ namespace Event
 {
     /// <summary>
     /// The EventService: handlers added directly live in the Transient channel (GlobalState clears
-    /// it when a scene unloads), those added through Persistent stay. Persistent handlers run first.
+    /// it when a scene unloads), those added through Persistent stay. Transient handlers run first: a live
+    /// event's goal (transient) counts a round before the event's own persistent handler reads it.
     /// </summary>
     public sealed class EventDispatcher : Service.EventService
     {
@@ -47,8 +48,8 @@ namespace Event
 
         public void Dispatch<T>(T gameEvent) where T : GameEvent
         {
-            this.persistent.Dispatch(gameEvent);
             this.transient.Dispatch(gameEvent);
+            this.persistent.Dispatch(gameEvent);
         }
 
         public T GetPooledEvent<T>() where T : GameEvent

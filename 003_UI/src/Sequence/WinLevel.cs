@@ -17,6 +17,9 @@ namespace Sequence
             State.LevelRecord record = user.levels[number];
             record.stars = Math.Max(record.stars, GetStars(parameters));
             record.score = Math.Max(record.score, parameters.score);
+            // Before maxLevel rises: the bank, new-level quests and level-up events count a win
+            // of the player's highest level.
+            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Win, parameters.score, number));
             bool levelUp = number >= user.maxLevel;
             if (levelUp)
             {
@@ -30,7 +33,6 @@ namespace Sequence
                 // the raised maxLevel.
                 GlobalState.EventService.Dispatch(new Analytics.Events.LevelUpEvent());
             }
-            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Win, parameters.score, number));
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(number, LevelResult.Win));
             if (this.animator != null)
             {
