@@ -188,12 +188,12 @@ namespace Game.Tests
             Assert.Equal(PopupType.DefaultStore, GlobalState.PopupService.Queue.First().Type);
         }
 
-        [Fact]
-        public void BoosterPurchaseTakesCoinsAndGivesBoosters()
+        /// <summary>
+        /// The booster purchase popup's prefab holds its texts and header image; the booster's
+        /// definition asset holds its name. Returns the popup's config for the fireworks booster.
+        /// </summary>
+        private static BoosterPopupConfig GiveBoosterPrefab()
         {
-            StartGame();
-            // The purchase popup's prefab holds its texts and header image; the booster's
-            // definition asset holds its name.
             var prefab = new GameObject("PurchaseBoosterPopup");
             var popup = prefab.AddComponent<PurchaseBoosterPopup>();
             TestEngine.SetField(popup, "titleText", new GameObject("Title").AddComponent<Localization.LocalizedText>());
@@ -203,13 +203,47 @@ namespace Game.Tests
             TestEngine.GivePopupPrefab(PopupType.PurchaseBooster, prefab);
             var booster = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
             TestEngine.SetField(booster, "boosterName", "fireworks");
+            return new BoosterPopupConfig { Type = PopupType.PurchaseBooster, booster = booster, levelID = -1 };
+        }
 
+        [Fact]
+        public void BoosterPurchaseTakesCoinsAndGivesBoosters()
+        {
+            StartGame();
+            BoosterPopupConfig config = GiveBoosterPrefab();
             GlobalState.User.purchasables.boosters["fireworks"] = 0;
             Coins = 300;
-            GlobalState.PopupService.Enqueue(new BoosterPopupConfig { Type = PopupType.PurchaseBooster, booster = booster, levelID = -1 });
+            GlobalState.PopupService.Enqueue(config);
             Player.Run(2);
             GlobalState.PopupService.CurrentPopup.Affirmative();
 
+            Assert.Equal(0, Coins);
+            Assert.Equal(3, GlobalState.User.purchasables.boosters["fireworks"]);
+        }
+
+        [Fact]
+        public void TooFewCoinsForABoosterOpensTheStoreAndTheOfferComesBack()
+        {
+            StartGame();
+            BoosterPopupConfig config = GiveBoosterPrefab();
+            GivePrefab<Popup>(PopupType.DefaultStore);
+            GlobalState.User.purchasables.boosters["fireworks"] = 0;
+            Coins = 299;
+            GlobalState.PopupService.Enqueue(config);
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(2);
+            Assert.Equal(299, Coins);
+            Assert.Equal(0, GlobalState.User.purchasables.boosters["fireworks"]);
+            Popup store = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.DefaultStore, store.Config.Type);
+
+            // Coins bought in the store; the offer, shown again with the same config, buys once.
+            Coins = 300;
+            store.Close();
+            Player.Run(2);
+            Assert.IsType<PurchaseBoosterPopup>(GlobalState.PopupService.CurrentPopup);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
             Assert.Equal(0, Coins);
             Assert.Equal(3, GlobalState.User.purchasables.boosters["fireworks"]);
         }
@@ -284,7 +318,7 @@ namespace Game.Tests
         public void WonLevelMovesQuestProgressAndTheChestGivesItsLoot()
         {
             StartGame();
-            // The quest tutorial's quests: winning levels at every rating.
+            // The quest tutorial's quests: the bronze one is winning a level.
             GlobalState.QuestService.ForceTutorialQuests();
             Quest bronze = GlobalState.QuestService.Quests.Values.Single(quest => quest.Type == QuestType.Win);
 
@@ -309,6 +343,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TutorialQuestsAreTheSameWhateverQuestsRanBefore()
+        {
+            StartGame();
+            Service.QuestService quests = GlobalState.QuestService;
+            for (int i = 0; i < 5; i++)
+            {
+                // New random quests, as a quest reset gives them.
+                quests.ForceReset();
+                quests.ForceTutorialQuests();
+                Assert.Equal(new[] { "win_levels", "pop_bubbles", "match_blue" },
+                    new[] { QuestRatingType.Bronze, QuestRatingType.Silver, QuestRatingType.Gold }.Select(rating => quests.Quests[rating].ID));
+            }
+        }
+
+        [Fact]
         public void OutOfMovesBuysMovesWithCoins()
         {
             TestEngine.EnterLevel();
@@ -326,6 +375,34 @@ namespace Game.Tests
             Assert.Equal(10, Coins);
             Assert.Equal(config.boughtMovesAwarded, Level.levelState.remainingBubbles);
             Assert.Equal(0, GlobalState.User.levels[1].timesLost);
+        }
+
+        [Fact]
+        public void TooFewCoinsForMovesOpensTheStoreWithoutLosingTheLevel()
+        {
+            TestEngine.EnterLevel();
+            GiveOutOfMovesPrefab();
+            GivePrefab<Popup>(PopupType.DefaultStore);
+            Coins = GlobalState.Instance.Config.purchasables.movesBuyCost - 1;
+            Level.levelState.remainingBubbles = 0;
+            GlobalState.EventService.Dispatch(new Event.ReactionsFinishedEvent());
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(2);
+            Assert.Equal(GlobalState.Instance.Config.purchasables.movesBuyCost - 1, Coins);
+            Assert.Equal(0, Level.levelState.remainingBubbles);
+            Popup store = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.DefaultStore, store.Config.Type);
+            Assert.Equal(0, GlobalState.User.levels[1].timesLost);
+
+            // Back from the store the offer stands again; turning it down loses the level.
+            store.Close();
+            Player.Run(2);
+            Popup offer = GlobalState.PopupService.CurrentPopup;
+            Assert.IsType<OutOfMovesPopup>(offer);
+            offer.Close();
+            Player.Run(2);
+            Assert.Equal(1, GlobalState.User.levels[1].timesLost);
         }
 
         [Fact]

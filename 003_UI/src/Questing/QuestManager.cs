@@ -163,13 +163,15 @@ namespace Questing
         {
             State.Quests state = GlobalState.User.quests;
             state.secondsTilReset = QUEST_DURATION_SECONDS;
+            // All old quests go first: the random ones of the later ratings must not be kept out
+            // of the earlier ratings' choice.
+            foreach (Quest old in this.quests.Values)
+            {
+                old.Reset();
+            }
+            this.quests.Clear();
             foreach (QuestRatingType rating in RATINGS)
             {
-                Quest old;
-                if (this.quests.TryGetValue(rating, out old))
-                {
-                    old.Reset();
-                }
                 this.StartQuest(rating, this.Candidates(rating).FirstOrDefault());
             }
             GlobalState.EventService.Dispatch(new UpdateQuestsEvent());
