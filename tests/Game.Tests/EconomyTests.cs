@@ -291,7 +291,7 @@ namespace Game.Tests
                             normalLevelsCoins = new[] { new { stars = 3, coins = 30 } }
                         }
                     },
-                    liveEventData = new { events = new[] { new { id = "piggy_bank", definition = new { type = (int)QuestType.Bank, restrictions = new string[0] } } } }
+                    liveEventData = new { events = new[] { new { id = "piggy_bank", definition = new { type = (int)QuestType.Bank, restrictions = new string[0], translations = new { }, headers = new { } } } } }
                 }
             };
             System.IO.File.WriteAllText(System.IO.Path.Combine(Player.PersistentDataPath, "gs-server.json"), Newtonsoft.Json.JsonConvert.SerializeObject(seed));
@@ -312,6 +312,103 @@ namespace Game.Tests
             WinLevelOne(TestEngine.BuildLevelScene());
             // A won level pays the three-star rate of a normal level.
             Assert.Equal(before + 30, bank.Progress);
+        }
+
+        /// <summary>
+        /// The piggy-bank popup's prefab (art) does not exist: the test builds what it holds at
+        /// the least, its texts, buttons, timer, the piggy with its animator and the coins-bought
+        /// panel with its texts.
+        /// </summary>
+        private static void GivePiggyBankPrefab()
+        {
+            var prefab = new GameObject("PiggyBankEventPopup");
+            var popup = prefab.AddComponent<PiggyBank.UI.PiggyBankEventPopup>();
+            foreach (string text in new[] { "coinsText", "coinsTextRenderer" })
+            {
+                TestEngine.SetField(popup, text, new GameObject(text).AddComponent<UnityEngine.UI.Text>());
+            }
+            foreach (string text in new[] { "priceText", "mainText" })
+            {
+                TestEngine.SetField(popup, text, new GameObject(text).AddComponent<Localization.LocalizedText>());
+            }
+            foreach (string part in new[] { "buyButton", "disabledbuyButton", "progressBarAnchor" })
+            {
+                TestEngine.SetField(popup, part, new GameObject(part));
+            }
+            var timer = new GameObject("Timer").AddComponent<LiveEvents.UI.LiveEventUITimer>();
+            timer.timerText = timer.gameObject.AddComponent<UnityEngine.UI.Text>();
+            TestEngine.SetField(popup, "timer", timer);
+            var piggy = new GameObject("Piggy");
+            piggy.transform.SetParent(prefab.transform, false);
+            new GameObject("Animator", typeof(Animator)).transform.SetParent(piggy.transform, false);
+            TestEngine.SetField(popup, "piggyContainer", piggy);
+            var bought = new GameObject("CoinsPurchased");
+            bought.transform.SetParent(prefab.transform, false);
+            var coinsPopup = bought.AddComponent<CoinsPurchasedPopup>();
+            foreach (string text in new[] { "bodyLabelField", "bannerText" })
+            {
+                var label = new GameObject(text).AddComponent<Localization.LocalizedText>();
+                TestEngine.SetField(label, "localizationKey", "popup_coins_purchased_" + text);
+                TestEngine.SetField(coinsPopup, text, label);
+            }
+            foreach (string part in new[] { "UnlimitedLivesCutout", "purchaseItemContent" })
+            {
+                TestEngine.SetField(coinsPopup, part, new GameObject(part));
+            }
+            TestEngine.SetField(popup, "coinsPopup", coinsPopup);
+            TestEngine.GivePopupPrefab(PopupType.PiggyBankEventPopup, prefab);
+        }
+
+        [Fact]
+        public void BreakingThePiggyBankEndsUnpaid()
+        {
+            LiveEvents.LiveEvent bank = StartWithPiggyBank();
+            GivePiggyBankPrefab();
+            GivePrefab<LoadingPopup>(PopupType.GenericLoading);
+            GivePrefab<Popup>(PopupType.Generic);
+            bank.Progress = 1000;
+            GlobalState.PopupService.Enqueue(new LiveEvents.UI.LiveEventPopupConfig { Type = PopupType.PiggyBankEventPopup, eventKey = bank.TaskID });
+            Player.Run(2);
+            var popup = Assert.IsType<PiggyBank.UI.PiggyBankEventPopup>(GlobalState.PopupService.CurrentPopup);
+            long before = Coins;
+            int failures = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<PurchaseFailureEvent>(() => failures++);
+
+            popup.OnBuy();
+            Assert.True(Player.RunUntil(() => failures > 0, 600));
+            Player.Run(5);
+            Assert.Equal(before, Coins);
+            Assert.Equal(1000, bank.Progress);
+            Assert.False(GlobalState.User.events.IsComplete(bank.ScheduleData));
+        }
+
+        [Fact]
+        public void BreakingThePiggyBankPaidGivesItsCoinsOnce()
+        {
+            LiveEvents.LiveEvent bank = StartWithPiggyBank();
+            GivePiggyBankPrefab();
+            GivePrefab<LoadingPopup>(PopupType.GenericLoading);
+            bank.Progress = 1000;
+            GlobalState.PopupService.Enqueue(new LiveEvents.UI.LiveEventPopupConfig { Type = PopupType.PiggyBankEventPopup, eventKey = bank.TaskID });
+            Player.Run(2);
+            var popup = Assert.IsType<PiggyBank.UI.PiggyBankEventPopup>(GlobalState.PopupService.CurrentPopup);
+            long before = Coins;
+            int successes = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<PurchaseSuccessEvent>(() => successes++);
+            NativeStorekit.Paid = true;
+            try
+            {
+                popup.OnBuy();
+                Assert.True(Player.RunUntil(() => successes > 0, 600));
+                Player.Run(30);
+            }
+            finally
+            {
+                NativeStorekit.Paid = false;
+            }
+            Assert.Equal(1, successes);
+            Assert.Equal(before + 1000, Coins);
+            Assert.True(GlobalState.User.events.IsComplete(bank.ScheduleData));
         }
 
         [Fact]
