@@ -102,6 +102,8 @@ namespace Game.Tests
                 Player.Run(30);
                 Assert.Equal(1, successes);
                 Assert.Equal(before + 6000, Coins);
+                // The bundle's hour of unlimited lives, given once.
+                Assert.InRange(GlobalState.User.purchasables.hearts.UnlimitedLifeSecondsRemaining, 3500, 3600);
             }
             finally
             {
@@ -175,6 +177,47 @@ namespace Game.Tests
             OpenOutOfHearts().Affirmative();
             Assert.Equal(10, Coins);
             Assert.Equal(GlobalState.Instance.Config.purchasables.maxHearts, GlobalState.User.purchasables.hearts.quantity);
+        }
+
+        [Fact]
+        public void UnlimitedLivesEnterALevelWithNoHearts()
+        {
+            StartGame();
+            // The pre-level popup's art is not built here: a bare popup stands in for it.
+            GivePrefab<Popup>(PopupType.PreLevel);
+            GivePrefab<OutOfHeartsPopup>(PopupType.OutOfHearts);
+            State.Hearts hearts = GlobalState.User.purchasables.hearts;
+            hearts.quantity = 0;
+            hearts.ActivateUnlimitedLives(3600);
+            EnterLevelHelper.GoToLevel(1, LevelType.Rescue);
+            Player.Run(2);
+            Assert.Equal(PopupType.PreLevel, GlobalState.PopupService.CurrentPopup.Config.Type);
+        }
+
+        [Fact]
+        public void GoldenHeartButtonUsesAnOwnedGoldenHeart()
+        {
+            StartGame();
+            // The HUD's golden heart button with its animator; the info popup's prefab.
+            var holder = new GameObject("GoldenHeartButton", typeof(Animator));
+            holder.SetActive(false);
+            var button = holder.AddComponent<GoldenHeart.UI.GoldenHeartButton>();
+            TestEngine.SetField(button, "attachedAnimator", holder.GetComponent<Animator>());
+            holder.SetActive(true);
+            GivePrefab<Popup>(PopupType.GoldenHeartInfo);
+            State.Hearts hearts = GlobalState.User.purchasables.hearts;
+
+            // None owned: the press explains the golden heart.
+            button.ActivateOrBuy();
+            Player.Run(2);
+            Assert.Equal(PopupType.GoldenHeartInfo, GlobalState.PopupService.CurrentPopup.Config.Type);
+            Assert.False(hearts.GoldenHeartIsActive);
+
+            GlobalState.User.purchasables.boosters.golden_heart = 1;
+            button.ActivateOrBuy();
+            Assert.True(hearts.GoldenHeartIsActive);
+            Assert.Equal(0, hearts.GoldenHeartQuantity);
+            Assert.True(holder.GetComponent<Animator>().GetBool("isActivated"));
         }
 
         [Fact]
