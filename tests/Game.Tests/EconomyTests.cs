@@ -281,7 +281,7 @@ namespace Game.Tests
             Popup store = GlobalState.PopupService.CurrentPopup;
             Assert.Equal(PopupType.DefaultStore, store.Config.Type);
 
-            // Coins bought in the store; the offer, shown again with the same config, buys once.
+            // Coins bought in the store; the offer, shown again with the same config, now buys.
             Coins = 300;
             store.Close();
             Player.Run(2);
@@ -313,6 +313,32 @@ namespace Game.Tests
         {
             TestEngine.Start();
             long now = Util.DateTimeUtil.GetUnixTime();
+            // The server's live-event section, which takes the built-in one's place.
+            var schedule = new
+            {
+                eventID = "piggy_bank",
+                startDate = now - 60,
+                endDate = now + 3600,
+                minimumLevel = 0,
+                maximumLevel = 10000,
+                thresholds = new[] { new { amount = 5000, rewards = new object[0] } }
+            };
+            var threshold = new
+            {
+                offerName = "default",
+                sku = "piggybank_1",
+                minCoins = 1000,
+                maxCoins = 5000,
+                daysSinceLastLogin = -1,
+                daysSinceLastOffer = -1
+            };
+            var definition = new
+            {
+                type = (int)QuestType.Bank,
+                restrictions = new string[0],
+                translations = new { },
+                headers = new { }
+            };
             var seed = new
             {
                 config = new
@@ -320,24 +346,18 @@ namespace Game.Tests
                     liveEvent = new
                     {
                         enabled = true,
-                        scheduledEvents = new[]
-                        {
-                            new
-                            {
-                                eventID = "piggy_bank", startDate = now - 60, endDate = now + 3600, minimumLevel = 0, maximumLevel = 10000,
-                                thresholds = new[] { new { amount = 5000, rewards = new object[0] } }
-                            }
-                        },
+                        scheduledEvents = new[] { schedule },
                         piggyBankConfig = new
                         {
-                            bankThreshold = new[] { new { offerName = "default", sku = "piggybank_1", minCoins = 20, maxCoins = 5000, daysSinceLastLogin = -1, daysSinceLastOffer = -1 } },
+                            bankThreshold = new[] { threshold },
                             normalLevelsCoins = new[] { new { stars = 3, coins = 30 } }
                         }
                     },
-                    liveEventData = new { events = new[] { new { id = "piggy_bank", definition = new { type = (int)QuestType.Bank, restrictions = new string[0], translations = new { }, headers = new { } } } } }
+                    liveEventData = new { events = new[] { new { id = "piggy_bank", definition } } }
                 }
             };
-            System.IO.File.WriteAllText(System.IO.Path.Combine(Player.PersistentDataPath, "gs-server.json"), Newtonsoft.Json.JsonConvert.SerializeObject(seed));
+            string path = System.IO.Path.Combine(Player.PersistentDataPath, "gs-server.json");
+            System.IO.File.WriteAllText(path, Newtonsoft.Json.JsonConvert.SerializeObject(seed));
             bool initialised = false;
             GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(() => initialised = true);
             Assert.True(Player.RunUntil(() => initialised, 600));

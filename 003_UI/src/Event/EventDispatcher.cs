@@ -5,8 +5,8 @@ namespace Event
 {
     /// <summary>
     /// The EventService: handlers added directly live in the Transient channel (GlobalState clears
-    /// it when a scene unloads), those added through Persistent stay. Transient handlers run first: a live
-    /// event's goal (transient) counts a round before the event's own persistent handler reads it.
+    /// it when a scene unloads), those added through Persistent stay. Transient handlers run first:
+    /// a live event's goal (transient) counts a round before the event's persistent handler reads it.
     /// </summary>
     public sealed class EventDispatcher : Service.EventService
     {
