@@ -102,6 +102,8 @@ namespace Game.Tests
                 Player.Run(30);
                 Assert.Equal(1, successes);
                 Assert.Equal(before + 6000, Coins);
+                // The bundle's hour of unlimited lives, given once.
+                Assert.InRange(GlobalState.User.purchasables.hearts.UnlimitedLifeSecondsRemaining, 3500, 3600);
             }
             finally
             {
@@ -178,6 +180,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void UnlimitedLivesEnterALevelWithNoHearts()
+        {
+            StartGame();
+            // The pre-level popup's art is not built here: a bare popup stands in for it.
+            GivePrefab<Popup>(PopupType.PreLevel);
+            GivePrefab<OutOfHeartsPopup>(PopupType.OutOfHearts);
+            State.Hearts hearts = GlobalState.User.purchasables.hearts;
+            hearts.quantity = 0;
+            hearts.ActivateUnlimitedLives(3600);
+            EnterLevelHelper.GoToLevel(1, LevelType.Rescue);
+            Player.Run(2);
+            Assert.Equal(PopupType.PreLevel, GlobalState.PopupService.CurrentPopup.Config.Type);
+        }
+
+        [Fact]
+        public void GoldenHeartButtonUsesAnOwnedGoldenHeart()
+        {
+            StartGame();
+            // The HUD's golden heart button with its animator; the info popup's prefab.
+            var holder = new GameObject("GoldenHeartButton", typeof(Animator));
+            holder.SetActive(false);
+            var button = holder.AddComponent<GoldenHeart.UI.GoldenHeartButton>();
+            TestEngine.SetField(button, "attachedAnimator", holder.GetComponent<Animator>());
+            holder.SetActive(true);
+            GivePrefab<Popup>(PopupType.GoldenHeartInfo);
+            State.Hearts hearts = GlobalState.User.purchasables.hearts;
+
+            // None owned: the press explains the golden heart.
+            button.ActivateOrBuy();
+            Player.Run(2);
+            Assert.Equal(PopupType.GoldenHeartInfo, GlobalState.PopupService.CurrentPopup.Config.Type);
+            Assert.False(hearts.GoldenHeartIsActive);
+
+            GlobalState.User.purchasables.boosters.golden_heart = 1;
+            button.ActivateOrBuy();
+            Assert.True(hearts.GoldenHeartIsActive);
+            Assert.Equal(0, hearts.GoldenHeartQuantity);
+            Assert.True(holder.GetComponent<Animator>().GetBool("isActivated"));
+        }
+
+        [Fact]
         public void TooFewCoinsForHeartsOpensTheStore()
         {
             StartGame();
@@ -188,12 +231,12 @@ namespace Game.Tests
             Assert.Equal(PopupType.DefaultStore, GlobalState.PopupService.Queue.First().Type);
         }
 
-        [Fact]
-        public void BoosterPurchaseTakesCoinsAndGivesBoosters()
+        /// <summary>
+        /// The booster purchase popup's prefab holds its texts and header image; the booster's
+        /// definition asset holds its name. Returns the popup's config for the fireworks booster.
+        /// </summary>
+        private static BoosterPopupConfig GiveBoosterPrefab()
         {
-            StartGame();
-            // The purchase popup's prefab holds its texts and header image; the booster's
-            // definition asset holds its name.
             var prefab = new GameObject("PurchaseBoosterPopup");
             var popup = prefab.AddComponent<PurchaseBoosterPopup>();
             TestEngine.SetField(popup, "titleText", new GameObject("Title").AddComponent<Localization.LocalizedText>());
@@ -203,10 +246,17 @@ namespace Game.Tests
             TestEngine.GivePopupPrefab(PopupType.PurchaseBooster, prefab);
             var booster = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
             TestEngine.SetField(booster, "boosterName", "fireworks");
+            return new BoosterPopupConfig { Type = PopupType.PurchaseBooster, booster = booster, levelID = -1 };
+        }
 
+        [Fact]
+        public void BoosterPurchaseTakesCoinsAndGivesBoosters()
+        {
+            StartGame();
+            BoosterPopupConfig config = GiveBoosterPrefab();
             GlobalState.User.purchasables.boosters["fireworks"] = 0;
             Coins = 300;
-            GlobalState.PopupService.Enqueue(new BoosterPopupConfig { Type = PopupType.PurchaseBooster, booster = booster, levelID = -1 });
+            GlobalState.PopupService.Enqueue(config);
             Player.Run(2);
             GlobalState.PopupService.CurrentPopup.Affirmative();
 
@@ -215,10 +265,220 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TooFewCoinsForABoosterOpensTheStoreAndTheOfferComesBack()
+        {
+            StartGame();
+            BoosterPopupConfig config = GiveBoosterPrefab();
+            GivePrefab<Popup>(PopupType.DefaultStore);
+            GlobalState.User.purchasables.boosters["fireworks"] = 0;
+            Coins = 299;
+            GlobalState.PopupService.Enqueue(config);
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(2);
+            Assert.Equal(299, Coins);
+            Assert.Equal(0, GlobalState.User.purchasables.boosters["fireworks"]);
+            Popup store = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.DefaultStore, store.Config.Type);
+
+            // Coins bought in the store; the offer, shown again with the same config, now buys.
+            Coins = 300;
+            store.Close();
+            Player.Run(2);
+            Assert.IsType<PurchaseBoosterPopup>(GlobalState.PopupService.CurrentPopup);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.Equal(0, Coins);
+            Assert.Equal(3, GlobalState.User.purchasables.boosters["fireworks"]);
+        }
+
+        /// <summary>
+        /// The two shots that win level 1.
+        /// </summary>
+        private static void WinLevelOne(Level level)
+        {
+            foreach (var shot in new[] { Tuple.Create(BubbleType.Yellow, 9, 3), Tuple.Create(BubbleType.Blue, 7, 4) })
+            {
+                GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+                level.Loader.PlaceShot(shot.Item1, BubbleData.GetWorldPosition(shot.Item2, shot.Item3)).CheckForMatches();
+                GlobalState.EventService.Dispatch(new BubbleSettledEvent());
+                Player.Run(10);
+            }
+        }
+
+        /// <summary>
+        /// Starts the game with a piggy-bank live event scheduled on the server, and goes to the
+        /// map, where the tracker builds it.
+        /// </summary>
+        private static LiveEvents.LiveEvent StartWithPiggyBank()
+        {
+            TestEngine.Start();
+            long now = Util.DateTimeUtil.GetUnixTime();
+            // The server's live-event section, which takes the built-in one's place.
+            var schedule = new
+            {
+                eventID = "piggy_bank",
+                startDate = now - 60,
+                endDate = now + 3600,
+                minimumLevel = 0,
+                maximumLevel = 10000,
+                thresholds = new[] { new { amount = 5000, rewards = new object[0] } }
+            };
+            var threshold = new
+            {
+                offerName = "default",
+                sku = "piggybank_1",
+                minCoins = 1000,
+                maxCoins = 5000,
+                daysSinceLastLogin = -1,
+                daysSinceLastOffer = -1
+            };
+            var definition = new
+            {
+                type = (int)QuestType.Bank,
+                restrictions = new string[0],
+                translations = new { },
+                headers = new { }
+            };
+            var seed = new
+            {
+                config = new
+                {
+                    liveEvent = new
+                    {
+                        enabled = true,
+                        scheduledEvents = new[] { schedule },
+                        piggyBankConfig = new
+                        {
+                            bankThreshold = new[] { threshold },
+                            normalLevelsCoins = new[] { new { stars = 3, coins = 30 } }
+                        }
+                    },
+                    liveEventData = new { events = new[] { new { id = "piggy_bank", definition } } }
+                }
+            };
+            string path = System.IO.Path.Combine(Player.PersistentDataPath, "gs-server.json");
+            System.IO.File.WriteAllText(path, Newtonsoft.Json.JsonConvert.SerializeObject(seed));
+            bool initialised = false;
+            GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(() => initialised = true);
+            Assert.True(Player.RunUntil(() => initialised, 600));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(5);
+            return GlobalState.LiveEventService.GetEventByType(QuestType.Bank);
+        }
+
+        [Fact]
+        public void WonLevelPutsCoinsInThePiggyBank()
+        {
+            LiveEvents.LiveEvent bank = StartWithPiggyBank();
+            Assert.NotNull(bank);
+            int before = bank.Progress;
+            WinLevelOne(TestEngine.BuildLevelScene());
+            // A won level pays the three-star rate of a normal level.
+            Assert.Equal(before + 30, bank.Progress);
+        }
+
+        /// <summary>
+        /// The piggy-bank popup's prefab (art) does not exist: the test builds what it holds at
+        /// the least, its texts, buttons, timer, the piggy with its animator and the coins-bought
+        /// panel with its texts.
+        /// </summary>
+        private static void GivePiggyBankPrefab()
+        {
+            var prefab = new GameObject("PiggyBankEventPopup");
+            var popup = prefab.AddComponent<PiggyBank.UI.PiggyBankEventPopup>();
+            foreach (string text in new[] { "coinsText", "coinsTextRenderer" })
+            {
+                TestEngine.SetField(popup, text, new GameObject(text).AddComponent<UnityEngine.UI.Text>());
+            }
+            foreach (string text in new[] { "priceText", "mainText" })
+            {
+                TestEngine.SetField(popup, text, new GameObject(text).AddComponent<Localization.LocalizedText>());
+            }
+            foreach (string part in new[] { "buyButton", "disabledbuyButton", "progressBarAnchor" })
+            {
+                TestEngine.SetField(popup, part, new GameObject(part));
+            }
+            var timer = new GameObject("Timer").AddComponent<LiveEvents.UI.LiveEventUITimer>();
+            timer.timerText = timer.gameObject.AddComponent<UnityEngine.UI.Text>();
+            TestEngine.SetField(popup, "timer", timer);
+            var piggy = new GameObject("Piggy");
+            piggy.transform.SetParent(prefab.transform, false);
+            new GameObject("Animator", typeof(Animator)).transform.SetParent(piggy.transform, false);
+            TestEngine.SetField(popup, "piggyContainer", piggy);
+            var bought = new GameObject("CoinsPurchased");
+            bought.transform.SetParent(prefab.transform, false);
+            var coinsPopup = bought.AddComponent<CoinsPurchasedPopup>();
+            foreach (string text in new[] { "bodyLabelField", "bannerText" })
+            {
+                var label = new GameObject(text).AddComponent<Localization.LocalizedText>();
+                TestEngine.SetField(label, "localizationKey", "popup_coins_purchased_" + text);
+                TestEngine.SetField(coinsPopup, text, label);
+            }
+            foreach (string part in new[] { "UnlimitedLivesCutout", "purchaseItemContent" })
+            {
+                TestEngine.SetField(coinsPopup, part, new GameObject(part));
+            }
+            TestEngine.SetField(popup, "coinsPopup", coinsPopup);
+            TestEngine.GivePopupPrefab(PopupType.PiggyBankEventPopup, prefab);
+        }
+
+        [Fact]
+        public void BreakingThePiggyBankEndsUnpaid()
+        {
+            LiveEvents.LiveEvent bank = StartWithPiggyBank();
+            GivePiggyBankPrefab();
+            GivePrefab<LoadingPopup>(PopupType.GenericLoading);
+            GivePrefab<Popup>(PopupType.Generic);
+            bank.Progress = 1000;
+            GlobalState.PopupService.Enqueue(new LiveEvents.UI.LiveEventPopupConfig { Type = PopupType.PiggyBankEventPopup, eventKey = bank.TaskID });
+            Player.Run(2);
+            var popup = Assert.IsType<PiggyBank.UI.PiggyBankEventPopup>(GlobalState.PopupService.CurrentPopup);
+            long before = Coins;
+            int failures = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<PurchaseFailureEvent>(() => failures++);
+
+            popup.OnBuy();
+            Assert.True(Player.RunUntil(() => failures > 0, 600));
+            Player.Run(5);
+            Assert.Equal(before, Coins);
+            Assert.Equal(1000, bank.Progress);
+            Assert.False(GlobalState.User.events.IsComplete(bank.ScheduleData));
+        }
+
+        [Fact]
+        public void BreakingThePiggyBankPaidGivesItsCoinsOnce()
+        {
+            LiveEvents.LiveEvent bank = StartWithPiggyBank();
+            GivePiggyBankPrefab();
+            GivePrefab<LoadingPopup>(PopupType.GenericLoading);
+            bank.Progress = 1000;
+            GlobalState.PopupService.Enqueue(new LiveEvents.UI.LiveEventPopupConfig { Type = PopupType.PiggyBankEventPopup, eventKey = bank.TaskID });
+            Player.Run(2);
+            var popup = Assert.IsType<PiggyBank.UI.PiggyBankEventPopup>(GlobalState.PopupService.CurrentPopup);
+            long before = Coins;
+            int successes = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<PurchaseSuccessEvent>(() => successes++);
+            NativeStorekit.Paid = true;
+            try
+            {
+                popup.OnBuy();
+                Assert.True(Player.RunUntil(() => successes > 0, 600));
+                Player.Run(30);
+            }
+            finally
+            {
+                NativeStorekit.Paid = false;
+            }
+            Assert.Equal(1, successes);
+            Assert.Equal(before + 1000, Coins);
+            Assert.True(GlobalState.User.events.IsComplete(bank.ScheduleData));
+        }
+
+        [Fact]
         public void WonLevelMovesQuestProgressAndTheChestGivesItsLoot()
         {
             StartGame();
-            // The quest tutorial's quests: winning levels at every rating.
+            // The quest tutorial's quests: the bronze one is winning a level.
             GlobalState.QuestService.ForceTutorialQuests();
             Quest bronze = GlobalState.QuestService.Quests.Values.Single(quest => quest.Type == QuestType.Win);
 
@@ -229,13 +489,7 @@ namespace Game.Tests
             var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();
             UnityEngine.Object.DontDestroyOnLoad(loading.gameObject);
             GlobalState.SceneService.OnSceneReady += loading.TriggerSceneTransition;
-            foreach (var shot in new[] { Tuple.Create(BubbleType.Yellow, 9, 3), Tuple.Create(BubbleType.Blue, 7, 4) })
-            {
-                GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
-                level.Loader.PlaceShot(shot.Item1, BubbleData.GetWorldPosition(shot.Item2, shot.Item3)).CheckForMatches();
-                GlobalState.EventService.Dispatch(new BubbleSettledEvent());
-                Player.Run(10);
-            }
+            WinLevelOne(level);
 
             // The win counts once the map has loaded.
             Assert.True(Player.RunUntil(() => bronze.Progress == 1, 600));
@@ -246,6 +500,21 @@ namespace Game.Tests
             long coins = loot.Where(reward => reward.ItemID == "coins").Sum(reward => (long)reward.Quantity);
             Assert.Equal(before + coins, Coins);
             Assert.Empty(bronze.Collect());
+        }
+
+        [Fact]
+        public void TutorialQuestsAreTheSameWhateverQuestsRanBefore()
+        {
+            StartGame();
+            Service.QuestService quests = GlobalState.QuestService;
+            for (int i = 0; i < 5; i++)
+            {
+                // New random quests, as a quest reset gives them.
+                quests.ForceReset();
+                quests.ForceTutorialQuests();
+                Assert.Equal(new[] { "win_levels", "pop_bubbles", "match_blue" },
+                    new[] { QuestRatingType.Bronze, QuestRatingType.Silver, QuestRatingType.Gold }.Select(rating => quests.Quests[rating].ID));
+            }
         }
 
         [Fact]
@@ -266,6 +535,34 @@ namespace Game.Tests
             Assert.Equal(10, Coins);
             Assert.Equal(config.boughtMovesAwarded, Level.levelState.remainingBubbles);
             Assert.Equal(0, GlobalState.User.levels[1].timesLost);
+        }
+
+        [Fact]
+        public void TooFewCoinsForMovesOpensTheStoreWithoutLosingTheLevel()
+        {
+            TestEngine.EnterLevel();
+            GiveOutOfMovesPrefab();
+            GivePrefab<Popup>(PopupType.DefaultStore);
+            Coins = GlobalState.Instance.Config.purchasables.movesBuyCost - 1;
+            Level.levelState.remainingBubbles = 0;
+            GlobalState.EventService.Dispatch(new Event.ReactionsFinishedEvent());
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(2);
+            Assert.Equal(GlobalState.Instance.Config.purchasables.movesBuyCost - 1, Coins);
+            Assert.Equal(0, Level.levelState.remainingBubbles);
+            Popup store = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.DefaultStore, store.Config.Type);
+            Assert.Equal(0, GlobalState.User.levels[1].timesLost);
+
+            // Back from the store the offer stands again; turning it down loses the level.
+            store.Close();
+            Player.Run(2);
+            Popup offer = GlobalState.PopupService.CurrentPopup;
+            Assert.IsType<OutOfMovesPopup>(offer);
+            offer.Close();
+            Player.Run(2);
+            Assert.Equal(1, GlobalState.User.levels[1].timesLost);
         }
 
         [Fact]
