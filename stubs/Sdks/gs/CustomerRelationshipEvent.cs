@@ -25,10 +25,17 @@ namespace gs.crm
         public Dictionary<string, object> data;
         public Popup popup;
 
-        /// <summary>True while the campaign has a popup not yet shown.</summary>
+        private bool taken;
+
+        /// <summary>
+        /// Moves on to the campaign's next popup: true once for its one popup (while not completed),
+        /// then false, so a caller that cannot show the popup goes on to its next trigger.
+        /// </summary>
         public bool hasNext()
         {
-            return this.popup != null && !this.popup.Shown && !this.stored.Opt("completed", false);
+            bool next = this.popup != null && !this.taken && !this.stored.Opt("completed", false);
+            this.taken = true;
+            return next;
         }
 
         /// <summary>Marks the campaign done on the server, so it is not offered again.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the game's backend client (gs): a CRM popup; no renderer exists here, so showing it fails to load.
+// Stand-in for the game's backend client (gs): a CRM popup (its page is not drawn; it only counts as visible).
 using System;
 
 namespace gs.popup
@@ -26,26 +26,29 @@ namespace gs.popup
 
         public bool Visible { get; private set; }
 
-        /// <summary>True once show() was called.</summary>
-        public bool Shown { get; private set; }
+        private bool shown;
 
         /// <summary>
-        /// The popup's page cannot be rendered without a web view, so loading fails and
-        /// PopupLoadFailed is raised.
+        /// Shows the popup's page (nothing is drawn here); the first show counts as a showing of
+        /// its campaign.
         /// </summary>
         public void show()
         {
             this.Visible = true;
-            if (!this.Shown && this.onShown != null)
+            if (!this.shown && this.onShown != null)
             {
                 this.onShown();
             }
-            this.Shown = true;
-            LoggerFactory.GetLogger("gs.popup").Warn("CRM popup {0} cannot be rendered", this.url);
-            var handler = this.PopupLoadFailed;
+            this.shown = true;
+        }
+
+        /// <summary>Test-only: the player presses the page's button with this id.</summary>
+        internal void Click(string id)
+        {
+            var handler = this.onButtonClick;
             if (handler != null)
             {
-                handler(this, new PopupEventArgs(this));
+                handler(this, new ButtonClickArgs(this, id));
             }
         }
 
