@@ -17,9 +17,12 @@ namespace Game.Tests
         /// <summary>
         /// Starts the game with a server seed; sceneObjects adds what the scene would hold.
         /// </summary>
-        private static void StartWithServer(object seed, Action sceneObjects = null)
+        private static void StartWithServer(object seed, Action sceneObjects = null, bool restart = true)
         {
-            TestEngine.Start();
+            if (restart)
+            {
+                TestEngine.Start();
+            }
             sceneObjects?.Invoke();
             File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-server.json"), JsonConvert.SerializeObject(seed));
             bool initialised = false;
@@ -88,10 +91,13 @@ namespace Game.Tests
             return monitor;
         }
 
-        /// <summary>Frames wait a little real time, for the connectivity check to come back.</summary>
+        /// <summary>
+        /// Frames wait some real time, for the connectivity check to come back before it gives up
+        /// (after two seconds of game time).
+        /// </summary>
         private static bool RunUntil(Func<bool> condition)
         {
-            return Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return condition(); }, 600);
+            return Player.RunUntil(() => { System.Threading.Thread.Sleep(10); return condition(); }, 600);
         }
 
         private static gs.popup.Popup ShownCrmPopup(CRM.CRMEventMonitor monitor)
@@ -149,6 +155,155 @@ namespace Game.Tests
                 Assert.False(monitor.PopupActive);
                 Assert.Equal(coins + 25, GlobalState.User.purchasables.coins.quantity);
             });
+        }
+
+        private static object Rewards(int coins)
+        {
+            return new[] { new { type = "coins", amount = coins } };
+        }
+
+        /// <summary>
+        /// Starts a player saved at the last level of the config (500), its score made, with the VIP
+        /// leaderboard "vip-1" on the server (first place, "from 1 to 2", pays 100; the first
+        /// trophy pays 7); vip holds the player's saved VIP state.
+        /// </summary>
+        private static void StartAtTheEndOfContent(long endTime, object vip = null, int trophies = 0)
+        {
+            TestEngine.Start();
+            File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-state.json"), JsonConvert.SerializeObject(new
+            {
+                state = new
+                {
+                    maxLevel = 500,
+                    levels = new Dictionary<string, object> { ["500"] = new { score = 10 } },
+                    VIPState = vip ?? new { },
+                    vipTrophies = trophies
+                }
+            }));
+            StartWithServer(new
+            {
+                leaderboards = new Dictionary<string, object>
+                {
+                    ["vip-1"] = new
+                    {
+                        endTime,
+                        rewardTime = NowMs + 7200000,
+                        scoreKey = "vipTrophies",
+                        rewards = new[] { new { from = 1, to = 2, rewards = Rewards(100) } },
+                        scoreRewards = new[] { new { scoreToBeat = 1, rewards = Rewards(7) } },
+                        users = new { a = new { score = 3 }, b = new { score = 0 } }
+                    }
+                }
+            }, restart: false);
+        }
+
+        /// <summary>
+        /// The VIP leaderboard popup's prefab (art) does not exist: the test builds what it holds at
+        /// the least, the populator with its row list and coin animation, and the row prefab with its texts, portrait,
+        /// one rank badge, one reward box and its animator.
+        /// </summary>
+        private static void GiveVipLeaderboardPrefab()
+        {
+            var prefab = new GameObject("VIPLeaderboardPopup");
+            var popup = prefab.AddComponent<VIP.VIPLeaderboardPopulator>();
+            var content = new GameObject("Content").transform;
+            content.SetParent(prefab.transform, false);
+            TestEngine.SetField(popup, "content", content);
+            TestEngine.SetField(popup, "outsideContent", prefab.transform);
+            var row = new GameObject("Row");
+            var entry = row.AddComponent<VIP.VIPLeaderboardEntry>();
+            Func<string, GameObject> child = name =>
+            {
+                var part = new GameObject(name);
+                part.transform.SetParent(row.transform, false);
+                return part;
+            };
+            foreach (string text in new[] { "userName", "progressText", "ordinalPosition" })
+            {
+                TestEngine.SetField(entry, text, child(text).AddComponent<UnityEngine.UI.Text>());
+            }
+            TestEngine.SetField(entry, "coinsText", child("Coins").AddComponent<UnityEngine.UI.Text>());
+            TestEngine.SetField(entry, "portrait", child("Portrait").AddComponent<UnityEngine.UI.Image>());
+            TestEngine.SetField(entry, "positionBadges", new[] { child("Badge") });
+            TestEngine.SetField(entry, "coinsContainer", new[] { child("Reward") });
+            TestEngine.SetField(entry, "animator", row.AddComponent<Animator>());
+            TestEngine.SetField(popup, "entryPrefab", row);
+            var coins = new GameObject("CoinsAnimation");
+            coins.transform.SetParent(prefab.transform, false);
+            TestEngine.SetField(popup, "CoinsAnimation", coins);
+            TestEngine.GivePopupPrefab(UI.Popup.PopupType.VIPLeaderboard, prefab);
+        }
+
+        /// <summary>The VIP leaderboard popup once it is shown and has built its rows.</summary>
+        private static VIP.VIPLeaderboardPopulator ShownVipLeaderboard()
+        {
+            VIP.VIPLeaderboardPopulator popup = null;
+            Assert.True(Player.RunUntil(() =>
+            {
+                popup = GlobalState.PopupService.CurrentPopup as VIP.VIPLeaderboardPopulator;
+                return popup != null && popup.GetComponentsInChildren<VIP.VIPLeaderboardEntry>().Length > 0;
+            }, 60));
+            return popup;
+        }
+
+        [Fact]
+        public void VipEventEnrolsAtTheEndOfContentCountsOnlyItsServedLevelAndShowsTheRanking()
+        {
+            StartAtTheEndOfContent(NowMs + 3600000);
+            var vip = GlobalState.VIPService;
+            Assert.True(vip.Enabled);
+            Assert.Equal("vip-1", GlobalState.User.vip.eventID);
+
+            // A level won on the normal map is no VIP stage.
+            GlobalState.EventService.Dispatch(new LevelCompleteEvent(1, LevelResult.Win));
+            Assert.Equal(0, GlobalState.User.vipTrophies);
+
+            // The map badge opens the intro, whose confirm enters the VIP world; its pre-level popup
+            // serves the next hard level.
+            TestEngine.GivePopupPrefab<UI.Popup.VIPIntroPopup>(UI.Popup.PopupType.VIPIntro);
+            VIP.VIPPopupLauncher.LaunchIntro();
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup is UI.Popup.VIPIntroPopup, 60));
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => GlobalState.Instance.CurrentGameSection == GameSection.Vip, 120));
+            Model.LevelInfo level = vip.GetNextLevel();
+            new GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = level.Number });
+            Assert.Equal(1, GlobalState.User.vipTrophies);
+            Assert.Equal(2, vip.CurrentStage);
+            Assert.Equal(new[] { "a", gs.GS.Api.ClientId, "b" }, vip.CurrentLeaderboardPositions.users.Select(u => u.id).ToArray());
+            Assert.Equal(1, vip.User.rank);
+
+            // Back on the map the ranking shows, one row a player in the server's order.
+            GiveVipLeaderboardPrefab();
+            GlobalState.EventService.Dispatch(new BackToMapEvent());
+            var rows = ShownVipLeaderboard().GetComponentsInChildren<VIP.VIPLeaderboardEntry>();
+            Assert.Equal(new[] { "3", "1", "0" }, rows.Select(r => ((UnityEngine.UI.Text)TestEngine.FindField(typeof(VIP.VIPLeaderboardEntry), "progressText").GetValue(r)).text).ToArray());
+
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            vip.CheckIntermediateRewards();
+            vip.CheckIntermediateRewards();
+            Assert.Equal(coins + 7, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
+        public void VipFinalRewardGoesToTheRanksOfItsRangeBeforeTheEndAndIsClaimedOnce()
+        {
+            // Enrolled before; the event has ended and pays until its reward time.
+            StartAtTheEndOfContent(NowMs - 1000, new { eventID = "vip-1" }, trophies: 5);
+            var vip = GlobalState.VIPService;
+            Assert.Equal(0, vip.TimeRemaining);
+            Assert.Equal(0, vip.User.rank);
+            Assert.Equal(new[] { 1 }, vip.FinalUserRewards.Keys.ToArray());
+
+            GiveVipLeaderboardPrefab();
+            VIP.VIPPopupLauncher.ShowLeaderboard();
+            var popup = ShownVipLeaderboard();
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            popup.ClaimFinalRewards();
+            popup.ClaimFinalRewards();
+            vip.CheckFinalRewards();
+            Assert.Equal(coins + 100, GlobalState.User.purchasables.coins.quantity);
+            Assert.True(GlobalState.User.vip.claimedFinalReward);
+            Assert.False(vip.Enabled);
         }
     }
 }
