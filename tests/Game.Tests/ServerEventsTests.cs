@@ -102,8 +102,16 @@ namespace Game.Tests
 
         private static gs.popup.Popup ShownCrmPopup(CRM.CRMEventMonitor monitor)
         {
+            gs.popup.Popup popup = ShownCrmPopupOrNull(monitor);
+            Assert.NotNull(popup);
+            return popup;
+        }
+
+        /// <summary>The popup of the one CRM handler open (the monitor's list), else null.</summary>
+        private static gs.popup.Popup ShownCrmPopupOrNull(CRM.CRMEventMonitor monitor)
+        {
             var handlers = (List<CRM.CRMEventHandler>)TestEngine.FindField(typeof(CRM.CRMEventMonitor), "triggeredHandlers").GetValue(monitor);
-            return ((CRM.BaseCRMEventHandler)handlers.Single()).Event.popup;
+            return handlers.Count == 1 ? ((CRM.BaseCRMEventHandler)handlers[0]).Event.popup : null;
         }
 
         private static object Campaign(string trigger, string type, object data)
@@ -154,6 +162,27 @@ namespace Game.Tests
                 Player.Run(30);
                 Assert.False(monitor.PopupActive);
                 Assert.Equal(coins + 25, GlobalState.User.purchasables.coins.quantity);
+            });
+        }
+
+        [Fact]
+        public void CrmMapBadgeClickOpensTheSaleItNames()
+        {
+            WithConnection(() =>
+            {
+                var monitor = OpenMapWithCampaigns(
+                    Campaign("map_ready", "map_badge", new { type = "sale" }),
+                    Campaign("map_badge_click_sale", "sale", new { package = "coins_1" }));
+                gs.popup.Popup badge = null;
+                Assert.True(RunUntil(() => (badge = ShownCrmPopupOrNull(monitor)) != null));
+                Assert.Equal("map_badge.html", badge.url);
+                // A map badge sits on the map without blocking it.
+                Assert.False(monitor.PopupActive);
+
+                badge.Click("click");
+                Assert.True(RunUntil(() => monitor.PopupActive));
+                Assert.Equal("sale.html", ShownCrmPopup(monitor).url);
+                Assert.False(badge.Visible);
             });
         }
 

@@ -22,7 +22,10 @@ namespace gs.popup
         public string url;
 
         public event EventHandler<ButtonClickArgs> onButtonClick;
+        // No page is loaded here, so loading never fails.
+#pragma warning disable 0414
         public event EventHandler<PopupEventArgs> PopupLoadFailed;
+#pragma warning restore 0414
 
         public bool Visible { get; private set; }
 
