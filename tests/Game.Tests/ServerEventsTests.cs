@@ -334,5 +334,67 @@ namespace Game.Tests
             Assert.True(GlobalState.User.vip.claimedFinalReward);
             Assert.False(vip.Enabled);
         }
+
+        [Fact]
+        public void GlobalLeaderboardPopupListsThePlayersWithAScoreAndTheCurrentOne()
+        {
+            StartWithServer(new
+            {
+                leaderboards = new Dictionary<string, object>
+                {
+                    ["weekly-global-1"] = new
+                    {
+                        rewardTime = NowMs + 3600000,
+                        scoreKey = "globalLevels",
+                        users = new { a = new { score = 4 }, b = new { score = 0 }, c = new { score = 12 } }
+                    }
+                }
+            });
+            // The popup's prefab (art) does not exist: the test builds what it holds at the least,
+            // its row list, the row prefab with its texts, portrait, one rank badge and animator,
+            // and the friends tab's connect row.
+            var prefab = new GameObject("GlobalLeaderboardPopup");
+            var popup = prefab.AddComponent<GlobalLeaderboardPopulator>();
+            var content = new GameObject("Content").transform;
+            content.SetParent(prefab.transform, false);
+            TestEngine.SetField(popup, "content", content);
+            TestEngine.SetField(popup, "outsideContent", prefab.transform);
+            var row = new GameObject("Row");
+            var entry = row.AddComponent<GlobalLeaderboardEntry>();
+            Func<string, GameObject> child = name =>
+            {
+                var part = new GameObject(name);
+                part.transform.SetParent(row.transform, false);
+                return part;
+            };
+            foreach (string text in new[] { "userName", "progressText", "ordinalPosition", "levelProgressText" })
+            {
+                TestEngine.SetField(entry, text, child(text).AddComponent<UnityEngine.UI.Text>());
+            }
+            TestEngine.SetField(entry, "portrait", child("Portrait").AddComponent<UnityEngine.UI.Image>());
+            TestEngine.SetField(entry, "positionBadges", new[] { child("Badge") });
+            TestEngine.SetField(entry, "animator", row.AddComponent<Animator>());
+            TestEngine.SetField(popup, "entryPrefab", row);
+            var connect = new GameObject("Connect");
+            connect.AddComponent<FacebookConnectEntry>();
+            TestEngine.SetField(popup, "entryFacebookPrefab", connect);
+            TestEngine.GivePopupPrefab(UI.Popup.PopupType.GlobalLeaderboard, prefab);
+
+            new GameObject("Launcher").AddComponent<GlobalLeaderboardPopupLauncher>().LaunchLeaderboard();
+            GlobalLeaderboardEntry[] rows = null;
+            Assert.True(Player.RunUntil(() =>
+            {
+                var shown = GlobalState.PopupService.CurrentPopup as GlobalLeaderboardPopulator;
+                rows = shown == null ? null : shown.GetComponentsInChildren<GlobalLeaderboardEntry>();
+                return rows != null && rows.Length > 0;
+            }, 60));
+            // Rows show the server's score, the player's own row the player's max level; b, with
+            // no score, gets no row.
+            Func<GlobalLeaderboardEntry, string> levels = r => ((UnityEngine.UI.Text)TestEngine.FindField(typeof(GlobalLeaderboardEntry), "levelProgressText").GetValue(r)).text;
+            Assert.Equal(new[] { "12", "4", GlobalState.User.maxLevel.ToString() }, rows.Select(levels).ToArray());
+            Assert.True(rows[2].IsYou);
+            // Logged out, the friends tab holds the connect row, hidden behind the global tab.
+            Assert.False(GlobalState.PopupService.CurrentPopup.GetComponentInChildren<FacebookConnectEntry>(true).gameObject.activeSelf);
+        }
     }
 }
