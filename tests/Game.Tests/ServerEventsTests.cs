@@ -66,7 +66,7 @@ namespace Game.Tests
         /// <summary>
         /// Starts the game with these CRM campaigns on the server. The scene holds the CRM object
         /// (tagged CRM) with its hidden blocker and the sale badge prefab; the map scene holds the
-        /// MapReadyTrigger. The connectivity check answers from this machine while the test runs.
+        /// MapReadyTrigger.
         /// </summary>
         private static CRM.CRMEventMonitor OpenMapWithCampaigns(params object[] campaigns)
         {
@@ -159,8 +159,8 @@ namespace Game.Tests
                 long coins = GlobalState.User.purchasables.coins.quantity;
                 ShownCrmPopup(monitor).Click("click");
                 Assert.False(monitor.PopupActive);
-                Player.Run(30);
-                Assert.False(monitor.PopupActive);
+                // Closing it places map_ready again: the completed gift is not offered again.
+                Assert.False(Player.RunUntil(() => { System.Threading.Thread.Sleep(10); return monitor.PopupActive; }, 50));
                 Assert.Equal(coins + 25, GlobalState.User.purchasables.coins.quantity);
             });
         }
