@@ -126,6 +126,11 @@ public class Level : MonoBehaviour
         {
             this.AddModifier(modifier.Type, modifier.Data);
         }
+        // The boosters chosen in the pre-level popup start the level with their modifiers on.
+        foreach (Model.Boosters.BoosterType booster in GlobalState.SceneService.PreLevelBoosters)
+        {
+            this.AddModifier(PreLevelModifier(booster));
+        }
 
         this.Goal = CreateGoal(data.Type);
         this.Goal.Initialize(data);
@@ -159,6 +164,13 @@ public class Level : MonoBehaviour
         }
         this.modifiers.Add(modifier);
         GlobalState.EventService.Dispatch(new AddLevelModifierEvent(type, data));
+    }
+
+    private static LevelModifierType PreLevelModifier(Model.Boosters.BoosterType booster)
+    {
+        return booster == Model.Boosters.BoosterType.SuperAim ? LevelModifierType.ExtendedAimline
+            : booster == Model.Boosters.BoosterType.SuperSwap ? LevelModifierType.ExtendedQueue
+            : booster == Model.Boosters.BoosterType.Umbrella ? LevelModifierType.Umbrella : LevelModifierType.None;
     }
 
     public IList<LevelModifier> GetActiveModifiers()

@@ -107,6 +107,47 @@ namespace Game.Tests
             TestEngine.GivePopupPrefab<Popup>(PopupType.DefaultStore);
         }
 
+        /// <summary>
+        /// An in-level booster button as its prefab holds it: the toggle (whose taps reach the
+        /// button), its animator, icon and count text, the booster factory holding the booster's
+        /// definition, and onActivate calling Activate. Inactive until the caller has set it up.
+        /// </summary>
+        private static T CreateBoosterButton<T>(Model.Boosters.BoosterType type, string name, Transform parent) where T : Booster.BaseBooster
+        {
+            var definition = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
+            TestEngine.SetField(definition, "type", type);
+            TestEngine.SetField(definition, "boosterName", name);
+            var factory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
+            TestEngine.SetField(factory, "definitions", new[] { definition });
+            var buttonObject = new GameObject(name + "BoosterButton");
+            buttonObject.SetActive(false);
+            buttonObject.transform.SetParent(parent, false);
+            var toggle = buttonObject.AddComponent<UnityEngine.UI.Toggle>();
+            T button = buttonObject.AddComponent<T>();
+            Wire(button, "animator", "icon", "textUpdater");
+            var updater = button.GetComponentInChildren<BoostersTextUpdater>(true);
+            Wire(updater, "buyButton", "boosterCountDisplay");
+            TestEngine.SetField(updater, "fields", new List<string> { string.Empty });
+            TestEngine.SetField(button, "toggle", toggle);
+            TestEngine.SetField(button, "boosterFactory", factory);
+            TestEngine.SetField(button, "boosterType", type);
+            var onActivate = new UnityEngine.Events.UnityEvent();
+            onActivate.AddListener(button.Activate);
+            TestEngine.SetField(button, "onActivate", onActivate);
+            toggle.onValueChanged.AddListener(button.Toggle);
+            return button;
+        }
+
+        /// <summary>
+        /// The popup that confirms using a booster in the level, as its prefab holds it.
+        /// </summary>
+        private static void GiveActivateBoosterPrefab()
+        {
+            var prefab = new GameObject("ActivateBoosterPopup");
+            Wire(prefab.AddComponent<ActivateBoosterPopup>(), "titleText", "descriptionText", "topImage");
+            TestEngine.GivePopupPrefab(PopupType.ActivateBooster, prefab);
+        }
+
         [Fact]
         public void AFullPowerUpMeterActivatesAndAnEmptyOneSellsTheFill()
         {
@@ -342,6 +383,90 @@ namespace Game.Tests
             Assert.Equal(BubbleType.Fireworks, shot.GetComponent<BubbleModelBehaviour>().Model.type);
             Assert.True(Player.RunUntil(() => reached.TrueForAll(bubble => !bubble.IsAlive), 600));
             Assert.Contains(level.Loader.bubbleMap.Values, data => data.model != null && data.model.IsAlive);
+        }
+
+        [Fact]
+        public void AnAimLineBoosterConfirmedInTheLevelLengthensTheAimLineAndIsSpentByTheShot()
+        {
+            Level level = TestEngine.EnterLevel();
+            GiveActivateBoosterPrefab();
+            var aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            GlobalState.User.purchasables.boosters["aimline"] = 1;
+            var button = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", level.transform);
+            button.gameObject.SetActive(true);
+            Player.Frame();
+            float plain = aimLine.ShownLength;
+
+            // The tap asks first; confirming turns it on.
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Player.Run(2);
+            var popup = Assert.IsType<ActivateBoosterPopup>(GlobalState.PopupService.CurrentPopup);
+            Assert.Equal(plain, aimLine.ShownLength);
+            popup.Affirmative();
+            Player.Run(30);
+
+            Assert.Equal(plain * GlobalState.Instance.Config.aimline.extended, aimLine.ShownLength);
+            Assert.Contains(level.GetActiveModifiers(), modifier => modifier is ExtendedAimlineModifier);
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(null));
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(null));
+            Assert.Equal(0, GlobalState.User.purchasables.boosters["aimline"]);
+        }
+
+        [Fact]
+        public void APreLevelBoosterStartsTheLevelOnWithoutAskingAndIsSpentByTheFirstShot()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            var aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            GlobalState.User.purchasables.boosters["aimline"] = 2;
+            // As the pre-level popup's booster button records the player's choice.
+            GlobalState.SceneService.PreLevelBoosters.Add(Model.Boosters.BoosterType.SuperAim);
+            Level level = TestEngine.BuildLevelScene();
+            var button = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", level.transform);
+            button.gameObject.SetActive(true);
+            Player.Run(2);
+
+            Assert.True(button.boosterPreActivated);
+            Assert.Null(GlobalState.PopupService.CurrentPopup);
+            Assert.Equal(4f * GlobalState.Instance.Config.aimline.extended, aimLine.ShownLength);
+            Assert.Equal(2, GlobalState.User.purchasables.boosters["aimline"]);
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(null));
+            Assert.Equal(1, GlobalState.User.purchasables.boosters["aimline"]);
+        }
+
+        [Fact]
+        public void AnExtendedQueueBoosterGivesTheLauncherOneMoreWaitingBubble()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            GiveActivateBoosterPrefab();
+            // The launcher as the Level scene holds it: the queue, two slots and the bag whose
+            // third slot the extended queue opens.
+            var launcher = new GameObject("Launcher");
+            launcher.AddComponent<BucketBubbleQueue>();
+            var dispenser = launcher.AddComponent<BubbleDispenser>();
+            dispenser.AddLocation(new GameObject("Shooter").transform);
+            dispenser.AddLocation(new GameObject("Next").transform);
+            var extender = launcher.AddComponent<QueueExtender>();
+            var third = new GameObject("Extended").transform;
+            TestEngine.SetField(extender, "dispenser", dispenser);
+            TestEngine.SetField(extender, "location", third);
+            TestEngine.SetField(extender, "bagAnimator", launcher.AddComponent<Animator>());
+            Level level = TestEngine.BuildLevelScene();
+            GlobalState.User.purchasables.boosters["extended_queue"] = 1;
+            var button = CreateBoosterButton<Booster.ExtendedQueueBooster>(Model.Boosters.BoosterType.SuperSwap, "extended_queue", level.transform);
+            button.gameObject.SetActive(true);
+            Player.Frame();
+            Assert.NotNull(dispenser.Next);
+            Assert.Equal(0, third.childCount);
+
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(30);
+
+            Assert.Equal(1, third.childCount);
+            Assert.NotNull(third.GetChild(0).GetComponent<BubbleModelBehaviour>());
         }
     }
 }
