@@ -139,6 +139,27 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A booster button that changes the next shot, as the Level scene holds it: the button
+        /// (see CreateBoosterButton) with its overlay, shot bubble and input blocker, the shot
+        /// modifier controller, and the booster bar holding the aim line.
+        /// </summary>
+        private static T CreateShotBooster<T>(Model.Boosters.BoosterType type, string name, ShotModifierType modifierType, BubbleType shot, GameObject overlay) where T : Booster.InGameBoosterButton
+        {
+            new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
+            var populatorObject = new GameObject("BoosterButtons");
+            populatorObject.SetActive(false);
+            var populator = populatorObject.AddComponent<UI.BoosterButtonPopulator>();
+            populator.aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            T button = CreateBoosterButton<T>(type, name, null);
+            Wire(button, "inputBlocker");
+            TestEngine.SetField(button, "modifierType", modifierType);
+            TestEngine.SetField(button, "overlay", overlay);
+            TestEngine.SetField(button, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(shot));
+            button.SetBoosterButtonPopulator(populator);
+            return button;
+        }
+
+        /// <summary>
         /// The popup that confirms using a booster in the level, as its prefab holds it.
         /// </summary>
         private static void GiveActivateBoosterPrefab()
@@ -318,37 +339,9 @@ namespace Game.Tests
             TestEngine.SetField(trigger, "fireworksDisplay", display);
             TestEngine.SetField(trigger, "definition", fireworks);
 
-            // The fireworks booster button as the Level scene holds it, with its booster factory.
-            var boosterDefinition = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
-            TestEngine.SetField(boosterDefinition, "type", Model.Boosters.BoosterType.Fireworks);
-            TestEngine.SetField(boosterDefinition, "boosterName", StringConstants.Boosters.FIREWORKS);
-            var boosterFactory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
-            TestEngine.SetField(boosterFactory, "definitions", new[] { boosterDefinition });
-            new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
-            var populatorObject = new GameObject("BoosterButtons");
-            populatorObject.SetActive(false);
-            var populator = populatorObject.AddComponent<UI.BoosterButtonPopulator>();
-            populator.aimLine = populatorObject.AddComponent<AimLine>();
-            var buttonObject = new GameObject("FireworksBoosterButton");
-            buttonObject.SetActive(false);
-            var toggle = buttonObject.AddComponent<UnityEngine.UI.Toggle>();
-            var button = buttonObject.AddComponent<Booster.InGameBoosterButton>();
-            Wire(button, "animator", "icon", "textUpdater", "inputBlocker");
-            var updater = button.GetComponentInChildren<BoostersTextUpdater>(true);
-            Wire(updater, "buyButton", "boosterCountDisplay");
-            // The count text's key slot, which the button fills with the booster's name.
-            TestEngine.SetField(updater, "fields", new List<string> { string.Empty });
-            TestEngine.SetField(button, "toggle", toggle);
-            TestEngine.SetField(button, "boosterFactory", boosterFactory);
-            TestEngine.SetField(button, "boosterType", Model.Boosters.BoosterType.Fireworks);
-            TestEngine.SetField(button, "modifierType", ShotModifierType.FireworksBooster);
-            TestEngine.SetField(button, "overlay", overlay);
-            TestEngine.SetField(button, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(BubbleType.Fireworks));
-            var onActivate = new UnityEngine.Events.UnityEvent();
-            onActivate.AddListener(button.Activate);
-            TestEngine.SetField(button, "onActivate", onActivate);
-            button.SetBoosterButtonPopulator(populator);
-            buttonObject.SetActive(true);
+            var button = CreateShotBooster<Booster.InGameBoosterButton>(Model.Boosters.BoosterType.Fireworks, StringConstants.Boosters.FIREWORKS,
+                ShotModifierType.FireworksBooster, BubbleType.Fireworks, overlay);
+            button.gameObject.SetActive(true);
             GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS] = 2;
             Player.Frame();
 
@@ -373,7 +366,7 @@ namespace Game.Tests
             }
             SetShooterBubbleEvent.Dispatch(shot);
 
-            button.Toggle(true);
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
             // Fired as the aim line fires it.
             GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
             shot.AddComponent<BubbleSnap>().Launch(path);
@@ -467,6 +460,114 @@ namespace Game.Tests
 
             Assert.Equal(1, third.childCount);
             Assert.NotNull(third.GetChild(0).GetComponent<BubbleModelBehaviour>());
+        }
+
+        [Fact]
+        public void UnderTheUmbrellaBoosterAWhirlwindsDrainComesBackToThePowerUp()
+        {
+            Level level = TestEngine.EnterLevel();
+            GiveFillPowerPrefab();
+            GiveActivateBoosterPrefab();
+            PowerUpButton powerUp = CreatePowerUpButton();
+            GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Blue));
+            int activations = 0;
+            GlobalState.EventService.AddEventHandler<ActivatePowerUpEvent>(() => activations++);
+
+            // The umbrella's effect prefab: the registered umbrella and the gravity well the
+            // drained particles fly to.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var umbrellaFx = new GameObject("UmbrellaFx");
+            umbrellaFx.transform.SetParent(prefabs.transform, false);
+            var registered = umbrellaFx.AddComponent<RegisteredTransform>();
+            TestEngine.SetField(registered, "usage", Registry.TransformUsage.Umbrella);
+            TestEngine.SetField(registered, "registerOnAwake", true);
+            var well = new GameObject("Well");
+            well.transform.SetParent(umbrellaFx.transform, false);
+            well.AddComponent<UnityCore.VFX.GravityWellParticleMutator>();
+            GlobalState.User.purchasables.boosters["umbrella"] = 1;
+            var umbrella = CreateBoosterButton<Booster.UmbrellaBooster>(Model.Boosters.BoosterType.Umbrella, "umbrella", level.transform);
+            umbrella.umbrellaFx = umbrellaFx;
+            umbrella.gameObject.SetActive(true);
+            Player.Frame();
+            umbrella.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(30);
+            Assert.True(level.IsUmbrellaActive());
+
+            // A whirlwind reaching zero, as in the test without the umbrella.
+            Bubble bubble = level.Loader.bubbleMap[BubbleData.GetKey(8, 3)].model;
+            var whirlwind = bubble.gameObject.AddComponent<WhirlwindObstacle>();
+            Wire(whirlwind, "attachedAnimator", "textField", "gravityWell");
+            whirlwind.SetModel(bubble);
+            whirlwind.SetTurnCount(1);
+            Player.Frame();
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+            EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Whirlwind);
+            GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(bubble.gameObject));
+            Player.Run(10);
+            powerUp.Activate();
+            Player.Run(2);
+            Assert.Equal(0, activations);
+
+            // The umbrella bounces it back after two seconds.
+            GlobalState.PopupService.CurrentPopup.CloseIgnoringAnimator();
+            Player.Run(150);
+            powerUp.Activate();
+            Assert.Equal(1, activations);
+        }
+
+        [Fact]
+        public void ARainbowBoosterShowsTheRainbowOnTheAimLineAndMakesTheShotARainbowBubble()
+        {
+            TestEngine.EnterLevel();
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var button = CreateShotBooster<Booster.RainbowBooster>(Model.Boosters.BoosterType.BeachBallBurst, "rainbows",
+                ShotModifierType.RainbowBooster, BubbleType.Rainbow, prefabs);
+            Wire(button, "infiniteIcon");
+            button.transform.Find("infiniteIcon").gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
+            GlobalState.User.purchasables.boosters["rainbows"] = 1;
+            Player.Frame();
+            GameObject shot;
+            Bubble model = CreateBubble(out shot);
+            SetShooterBubbleEvent.Dispatch(shot);
+            AimLine aimLine = button.boosterButtonPopulator.aimLine;
+            Assert.Single(aimLine.Colors);
+
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Assert.Equal(GlobalState.Instance.Config.boosters.rainbowColors, aimLine.Colors);
+
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
+            Assert.Equal(BubbleType.Rainbow, model.type);
+            Assert.Equal(0, GlobalState.User.purchasables.boosters["rainbows"]);
+        }
+
+        [Fact]
+        public void OnLevelElevenTheRainbowBoosterIsFreeUntilItsTutorialIsDone()
+        {
+            TestEngine.EnterLevel();
+            GlobalState.SceneService.LevelNumber = 11;
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var button = CreateShotBooster<Booster.RainbowBooster>(Model.Boosters.BoosterType.BeachBallBurst, "rainbows",
+                ShotModifierType.RainbowBooster, BubbleType.Rainbow, prefabs);
+            Wire(button, "infiniteIcon");
+            button.transform.Find("infiniteIcon").gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
+            GlobalState.User.purchasables.boosters["rainbows"] = 1;
+            Player.Frame();
+            GameObject shot;
+            CreateBubble(out shot);
+            SetShooterBubbleEvent.Dispatch(shot);
+
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
+
+            Assert.True(button.transform.Find("infiniteIcon").gameObject.activeSelf);
+            Assert.Equal(1, GlobalState.User.purchasables.boosters["rainbows"]);
         }
     }
 }
