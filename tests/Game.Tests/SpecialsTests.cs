@@ -119,7 +119,7 @@ namespace Game.Tests
             TestEngine.SetField(definition, "boosterName", name);
             var factory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
             TestEngine.SetField(factory, "definitions", new[] { definition });
-            var buttonObject = new GameObject(name + "BoosterButton");
+            var buttonObject = new GameObject(name + "BoosterButton", typeof(RectTransform));
             buttonObject.SetActive(false);
             buttonObject.transform.SetParent(parent, false);
             var toggle = buttonObject.AddComponent<UnityEngine.UI.Toggle>();
@@ -568,6 +568,75 @@ namespace Game.Tests
 
             Assert.True(button.transform.Find("infiniteIcon").gameObject.activeSelf);
             Assert.Equal(1, GlobalState.User.purchasables.boosters["rainbows"]);
+        }
+
+        [Fact]
+        public void AfterLosingALevelTwiceTheBoosterHintPointsAtTheBoosterOwnedMostUntilABoosterIsTapped()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            GlobalState.User.levels[1].timesLost = GlobalState.Instance.Config.boosterHintsConfig.lossThreshold;
+            GiveActivateBoosterPrefab();
+            GlobalState.User.purchasables.boosters["aimline"] = 1;
+            GlobalState.User.purchasables.boosters["extended_queue"] = 3;
+            new GameObject("AimLine").AddComponent<AimLine>();
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            // The booster bar as the Level scene holds it (under the level, starting before it), the
+            // button prefabs its factory names, and the hint overlay beside the title it hides.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var aimLine = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", prefabs.transform);
+            var queue = CreateBoosterButton<Booster.ExtendedQueueBooster>(Model.Boosters.BoosterType.SuperSwap, "extended_queue", prefabs.transform);
+            var definitions = new List<Model.Boosters.BoosterDefinition>();
+            foreach (Booster.BaseBooster prefab in new Booster.BaseBooster[] { aimLine, queue })
+            {
+                prefab.gameObject.SetActive(true);
+                var definition = ((Model.Boosters.BoosterFactory)TestEngine.FindField(prefab.GetType(), "boosterFactory").GetValue(prefab)).Definitions[0];
+                TestEngine.SetField(definition, "inLevelButtonPrefab", prefab.gameObject);
+                definitions.Add(definition);
+            }
+            var factory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
+            TestEngine.SetField(factory, "definitions", definitions.ToArray());
+            var bar = new GameObject("BoosterButtons");
+            var levelObject = new GameObject("Level");
+            levelObject.SetActive(false);
+            bar.transform.SetParent(levelObject.transform, false);
+            var populator = bar.AddComponent<UI.BoosterButtonPopulator>();
+            Wire(populator, "background");
+            var container = new GameObject("Buttons", typeof(RectTransform)).GetComponent<RectTransform>();
+            container.SetParent(bar.transform, false);
+            TestEngine.SetField(populator, "portraitContainer", container);
+            TestEngine.SetField(populator, "boosterFactory", factory);
+            var canvas = new GameObject("PopupCanvas");
+            new GameObject("Title").transform.SetParent(canvas.transform, false);
+            var hintObject = new GameObject("BoosterHints");
+            hintObject.transform.SetParent(canvas.transform, false);
+            hintObject.SetActive(false);
+            populator.boosterHints = hintObject.AddComponent<BoosterHintsPopup>();
+            Wire(populator.boosterHints, "highlightMaskObject", "arrowObject", "popupText");
+            // Level 1 offering the two boosters in the level.
+            GlobalState.SceneService.LevelNumber = 1;
+            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text
+                .Replace("\"boosters\": []", "\"boosters\": [{ \"usage\": 1, \"boosters\": [1, 2] }]");
+            levelObject.SetActive(true);
+            levelObject.AddComponent<Level>();
+            Player.Run(2);
+            Assert.Equal(2, container.childCount);
+
+            // No class sends these yet: the end of the level intro and of the goal slideout.
+            GlobalState.EventService.Dispatch(new LevelIntroCompleteEvent());
+            GlobalState.EventService.Dispatch(new Slideout.SlideoutCompleteEvent(null));
+            Player.Frame();
+
+            Assert.True(hintObject.activeSelf);
+            var config = (BoosterHintsPopupConfig)populator.boosterHints.Config;
+            Assert.Same(container.GetChild(1).gameObject, config.highlightedBooster.Button);
+            Assert.Equal(GlobalState.Instance.Config.boosterHintsConfig.cooldown + 1, GlobalState.User.levels[1].boosterHintCooldown);
+            container.GetChild(0).GetComponent<Booster.BaseBooster>().Toggle(true);
+            Player.Frame();
+            Assert.False(hintObject);
         }
     }
 }
