@@ -638,5 +638,113 @@ namespace Game.Tests
             Player.Frame();
             Assert.False(hintObject);
         }
+
+        [Fact]
+        public void ARopeBubbleHangsFromItsNeighbourAndSwingsFreeUntilSettledWhenThatOnePops()
+        {
+            TestEngine.Start();
+            // The two bubbles as the loader builds them; the bubble prefab carries the body the
+            // rope swings on.
+            var anchorData = new BubbleData(4, 0, BubbleType.Blue);
+            GameObject anchorView = BubbleFactory.GetFactory().Create(anchorData);
+            anchorView.AddComponent<Rigidbody2D>();
+            var ropeData = new BubbleData(4, 1, BubbleType.Red);
+            ropeData.modifiers = new[] { new BubbleData.ModifierData { type = BubbleModifierType.Rope, data = "0,0" } };
+            GameObject ropeView = BubbleFactory.GetFactory().Create(ropeData);
+            ropeView.AddComponent<Rigidbody2D>();
+            ropeData.model.Connect(anchorData.model);
+            GlobalState.EventService.Dispatch(new LevelLoadedEvent(1));
+
+            var joint = ropeView.GetComponent<DistanceJoint2D>();
+            Assert.Same(anchorView.GetComponent<Rigidbody2D>(), joint.connectedBody);
+            Assert.Equal(GlobalState.Instance.Config.bubbles.size * GlobalState.Instance.Config.rope.SlackMultiplier, joint.distance);
+            Assert.True(anchorData.model.leaf);
+
+            anchorData.model.Pop();
+            Assert.True(GlobalState.Blockade.InputBlocked);
+            Player.Frame();
+            Assert.False(joint);
+            Assert.True(Player.RunUntil(() => !GlobalState.Blockade.InputBlocked, 100));
+        }
+
+        [Fact]
+        public void RescueTargetsEachGetTheirOwnLandingSpotAndFlyDownToIt()
+        {
+            TestEngine.Start();
+            new GameObject("LandingTarget").AddComponent<Caldevan.Characters.LandingTargetHandler>();
+            Player.Frame();
+            // The targets' bubbles as the loader builds them, then the level's loaded event.
+            var first = new GameObject("Woodstock").AddComponent<Caldevan.Characters.WoodstockEventHandler>();
+            var second = new GameObject("Woodstock").AddComponent<Caldevan.Characters.WoodstockEventHandler>();
+            GlobalState.EventService.Dispatch(new LevelLoadedEvent(1));
+
+            GameConfig.WoodstockConfig config = GlobalState.Instance.Config.woodstock;
+            Assert.NotEqual(first.LandingSpot, second.LandingSpot);
+            Assert.InRange(Mathf.Abs(first.LandingSpot.x), 0f, config.majorLandingRadius + 0.001f);
+            Assert.InRange(first.LandingSpot.y, 0f, config.minorLandingRadius + 0.001f);
+
+            // The target's animation calls the fly-down through its child.
+            var animation = new GameObject("Animation");
+            animation.transform.SetParent(first.transform, false);
+            animation.AddComponent<Caldevan.Characters.StartFlyDownHandler>().StartFlyDown();
+            Player.Run(100);
+            Assert.Equal(first.LandingSpot, first.transform.position);
+        }
+
+        [Fact]
+        public void PoppingABeesBubbleSendsTheBeesToTakeOneMove()
+        {
+            TestEngine.EnterLevel();
+            // The move counter the bees fly to, and the bees as the bees prefab holds them.
+            var counterPanel = new GameObject("MovesPanel");
+            counterPanel.AddComponent<Animator>();
+            var counter = new GameObject("MoveCount");
+            counter.transform.SetParent(counterPanel.transform, false);
+            counter.AddComponent<UnityCore.VFX.GravityWellParticleMutator>();
+            GlobalState.TransformService.Register(counter.transform, Registry.TransformUsage.MoveCountDisplay);
+            GameObject view;
+            Bubble bubble = CreateBubble(out view);
+            var beesObject = new GameObject("Bees Modifier");
+            beesObject.transform.SetParent(view.transform, false);
+            var bees = beesObject.AddComponent<Caldevan.Characters.BeesEventHandler>();
+            Wire(bees, "angryBeesPrefab", "particleListener");
+            Player.Frame();
+            int moves = Level.levelState.remainingBubbles;
+
+            bubble.Pop();
+            Assert.True(GlobalState.Blockade.InputBlocked);
+            // The bees' particles reach the counter: their sequence item completes.
+            GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(bees.GetComponentInChildren<UnityCore.VFX.ParticleMutatorListener>().gameObject));
+            Player.Run(100);
+
+            Assert.Equal(moves - 1, Level.levelState.remainingBubbles);
+            Assert.False(GlobalState.Blockade.InputBlocked);
+        }
+
+        [Fact]
+        public void ALadybugPopsWhenAShotLandsNextToIt()
+        {
+            TestEngine.Start();
+            new GameObject("Reactions").AddComponent<Reaction.ReactionLogic>();
+            GameObject view;
+            Bubble ladybug = CreateBubble(out view);
+            // The ladybug prefab: the handler with its bubble's look in each colour.
+            var ladybugObject = new GameObject("Ladybug");
+            ladybugObject.transform.SetParent(view.transform, false);
+            var handler = ladybugObject.AddComponent<Caldevan.Characters.LadyBugEventHandler>();
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var look = new GameObject("BlueLadybug");
+            look.transform.SetParent(prefabs.transform, false);
+            look.AddComponent<Animator>();
+            TestEngine.SetField(handler, "blueBubblePrefab", look);
+            Player.Frame();
+            Assert.True(ladybug.IsRoot);
+
+            GameObject shotView;
+            ladybug.SnapToBubble(CreateBubble(out shotView));
+
+            Assert.True(Player.RunUntil(() => !ladybug.IsAlive, 100));
+        }
     }
 }

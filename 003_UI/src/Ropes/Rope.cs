@@ -127,7 +127,11 @@ namespace Ropes {
             }
         }
 
-        protected void Start() {
+        /// <summary>
+        /// The loader adds the rope while it builds the board, before the level's LevelLoadedEvent,
+        /// which a handler added in Start would miss.
+        /// </summary>
+        protected void Awake() {
             GlobalState.EventService.AddEventHandler<LevelLoadedEvent>(OnLevelLoaded);
         }
 

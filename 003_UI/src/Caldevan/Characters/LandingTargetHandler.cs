@@ -8,7 +8,10 @@ namespace Caldevan.Characters {
 
 		readonly List<WoodstockEventHandler> targets = new List<WoodstockEventHandler>();
 
-		protected void Start () {
+		/// <summary>
+		/// Listens from Awake, so the targets the level builds as it starts are heard.
+		/// </summary>
+		protected void Awake () {
 			GlobalState.EventService.AddEventHandler<RegisterRescueTargetEvent>(OnRegisterRescueTarget);
 		}
 

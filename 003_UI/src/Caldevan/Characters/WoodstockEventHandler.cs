@@ -15,7 +15,10 @@ namespace Caldevan.Characters {
 
 		public Vector3 LandingSpot { get; set; }
 
-		void Start() {
+		/// <summary>
+		/// Registers as the loader builds its bubble, before the level's LevelLoadedEvent.
+		/// </summary>
+		void Awake() {
 			GlobalState.EventService.Dispatch(new RegisterRescueTargetEvent(this));
 		}
 
