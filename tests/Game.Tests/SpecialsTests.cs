@@ -746,5 +746,45 @@ namespace Game.Tests
 
             Assert.True(Player.RunUntil(() => !ladybug.IsAlive, 100));
         }
+
+        [Fact]
+        public void TheOutOfMovesTutorialGivesTheMovesFreeAndPutsThePriceBackAfter()
+        {
+            TestEngine.EnterLevel();
+            EconomyTests.GiveOutOfMovesPrefab();
+            int price = GlobalState.Instance.Config.purchasables.movesBuyCost;
+            GlobalState.User.purchasables.coins.quantity = 0;
+            // The tutorial's prefab as the tutorial shows it in the level.
+            var tutorial = new GameObject("IAPOutOfMovesTutorial").AddComponent<Caldevan.Tutorial.IAPOutOfMovesTutorial>();
+            Player.Frame();
+            Level.levelState.remainingBubbles = 0;
+            // The offer the level makes when the moves run out.
+            GlobalState.PopupService.Enqueue(new OutOfMovesPopupConfig(price, 0f, price, null, 0) { Type = PopupType.OutOfMoves });
+            Player.Run(5);
+
+            var popup = Assert.IsType<OutOfMovesPopup>(GlobalState.PopupService.CurrentPopup);
+            Assert.Equal(0, popup.Cost);
+            popup.Affirmative();
+            Assert.Equal(GlobalState.Instance.Config.purchasables.boughtMovesAwarded, Level.levelState.remainingBubbles);
+            Assert.Equal(0, GlobalState.User.purchasables.coins.quantity);
+            tutorial.RestoreSavedCost();
+            Assert.Equal(price, GlobalState.Instance.Config.purchasables.movesBuyCost);
+        }
+
+        [Fact]
+        public void ThePowerUpPurchaseTutorialGivesTheCoinsForOneFill()
+        {
+            TestEngine.EnterLevel();
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            int received = 0;
+            GlobalState.EventService.AddEventHandler<ReceiveCoinsEvent>(() => received++);
+
+            // The tutorial's prefab as the tutorial shows it in the level.
+            new GameObject("IAPPowerup2Tutorial").AddComponent<Caldevan.Tutorial.IAPPowerup2Tutorial>();
+            Player.Run(3);
+
+            Assert.Equal(coins + GlobalState.Instance.Config.purchasables.powerUpCost, GlobalState.User.purchasables.coins.quantity);
+            Assert.Equal(1, received);
+        }
     }
 }
