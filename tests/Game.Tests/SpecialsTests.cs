@@ -786,5 +786,47 @@ namespace Game.Tests
             Assert.Equal(coins + GlobalState.Instance.Config.purchasables.powerUpCost, GlobalState.User.purchasables.coins.quantity);
             Assert.Equal(1, received);
         }
+
+        [Fact]
+        public void APoppedPaperAirplaneFliesToAGroupOfItsColourAndPopsIt()
+        {
+            Level level = TestEngine.EnterLevel();
+            // What the bubble prefab holds for the airplane's search: a collider on its layer.
+            foreach (BubbleData data in level.Loader.bubbleMap.Values)
+            {
+                data.model.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+                data.model.gameObject.layer = 10;
+            }
+            // The game view the airplane searches around, over the blue pair at the left of row 3.
+            Vector3 pair = BubbleData.GetWorldPosition(0, 3);
+            var gameView = new GameObject("GameView").transform;
+            gameView.position = pair + new Vector3(0.5f, -0.6f);
+            GlobalState.TransformService.Register(gameView, Registry.TransformUsage.GameView);
+            Bubble target = level.Loader.bubbleMap[BubbleData.GetKey(0, 3)].model;
+
+            // The blue airplane as its prefab holds it, on a bubble below the pair.
+            GameObject view;
+            Bubble airplane = CreateBubble(out view);
+            view.transform.position = pair + Vector3.down;
+            var airplaneObject = new GameObject("Paper Airplane Modifier");
+            airplaneObject.transform.SetParent(view.transform, false);
+            var colour = new GameObject("Blue").AddComponent<AirplaneChildColor>();
+            colour.transform.SetParent(airplaneObject.transform, false);
+            colour.gameObject.SetActive(false);
+            colour.color = BubbleColor.Blue;
+            colour.gameObject.AddComponent<Animator>();
+            Wire(colour, "seeker", "bubble", "burst");
+            var handler = airplaneObject.AddComponent<Caldevan.Characters.PaperAirplaneEventHandler>();
+            handler.allAirplaneColors = new[] { colour };
+            handler.increaseSize = AnimationCurve.Linear(0, 1, 1, 1);
+            Player.Frame();
+
+            airplane.Pop();
+            EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Dice);
+
+            Assert.True(Player.RunUntil(() => !target.IsAlive, 400));
+            Assert.False(level.Loader.bubbleMap[BubbleData.GetKey(1, 3)].model.IsAlive);
+            Assert.True(Player.RunUntil(() => !handler, 300));
+        }
     }
 }
