@@ -691,33 +691,43 @@ namespace Game.Tests
             Assert.Equal(first.LandingSpot, first.transform.position);
         }
 
-        [Fact]
-        public void PoppingABeesBubbleSendsTheBeesToTakeOneMove()
+        [Theory]
+        [InlineData(false, 1)]
+        [InlineData(true, 0)]
+        public void PoppedBeesTakeOneMoveUnlessTheUmbrellaIsUp(bool umbrella, int taken)
         {
-            TestEngine.EnterLevel();
-            // The move counter the bees fly to, and the bees as the bees prefab holds them.
+            Level level = TestEngine.EnterLevel();
+            // The move counter the bees fly to, the umbrella (as its effect registers it) they
+            // bounce off, and the bees as the bees prefab holds them.
             var counterPanel = new GameObject("MovesPanel");
             counterPanel.AddComponent<Animator>();
             var counter = new GameObject("MoveCount");
             counter.transform.SetParent(counterPanel.transform, false);
             counter.AddComponent<UnityCore.VFX.GravityWellParticleMutator>();
             GlobalState.TransformService.Register(counter.transform, Registry.TransformUsage.MoveCountDisplay);
+            if (umbrella)
+            {
+                level.AddModifier(LevelModifierType.Umbrella);
+                var umbrellaFx = new GameObject("UmbrellaFx");
+                new GameObject("Well").AddComponent<UnityCore.VFX.GravityWellParticleMutator>().transform.SetParent(umbrellaFx.transform, false);
+                GlobalState.TransformService.Register(umbrellaFx.transform, Registry.TransformUsage.Umbrella);
+            }
             GameObject view;
             Bubble bubble = CreateBubble(out view);
             var beesObject = new GameObject("Bees Modifier");
             beesObject.transform.SetParent(view.transform, false);
             var bees = beesObject.AddComponent<Caldevan.Characters.BeesEventHandler>();
-            Wire(bees, "angryBeesPrefab", "particleListener");
+            Wire(bees, "angryBeesPrefab", "angryBounce", "particleListener");
             Player.Frame();
             int moves = Level.levelState.remainingBubbles;
 
             bubble.Pop();
             Assert.True(GlobalState.Blockade.InputBlocked);
-            // The bees' particles reach the counter: their sequence item completes.
+            // The bees' particles reach the counter or the umbrella: their sequence item completes.
             GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(bees.GetComponentInChildren<UnityCore.VFX.ParticleMutatorListener>().gameObject));
             Player.Run(100);
 
-            Assert.Equal(moves - 1, Level.levelState.remainingBubbles);
+            Assert.Equal(moves - taken, Level.levelState.remainingBubbles);
             Assert.False(GlobalState.Blockade.InputBlocked);
         }
 
