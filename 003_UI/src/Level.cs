@@ -166,6 +166,9 @@ public class Level : MonoBehaviour
         GlobalState.EventService.Dispatch(new AddLevelModifierEvent(type, data));
     }
 
+    /// <summary>
+    /// The level modifier a pre-level booster stands for (None for the boosters used in the level).
+    /// </summary>
     private static LevelModifierType PreLevelModifier(Model.Boosters.BoosterType booster)
     {
         return booster == Model.Boosters.BoosterType.SuperAim ? LevelModifierType.ExtendedAimline
