@@ -134,6 +134,11 @@ public class Level : MonoBehaviour
         {
             this.AddModifier(modifier.Type, modifier.Data);
         }
+        // The boosters chosen in the pre-level popup start the level with their modifiers on.
+        foreach (Model.Boosters.BoosterType booster in GlobalState.SceneService.PreLevelBoosters)
+        {
+            this.AddModifier(PreLevelModifier(booster));
+        }
 
         this.Goal = CreateGoal(data.Type);
         this.Goal.Initialize(data);
@@ -167,6 +172,16 @@ public class Level : MonoBehaviour
         }
         this.modifiers.Add(modifier);
         GlobalState.EventService.Dispatch(new AddLevelModifierEvent(type, data));
+    }
+
+    /// <summary>
+    /// The level modifier a pre-level booster stands for (None for the boosters used in the level).
+    /// </summary>
+    private static LevelModifierType PreLevelModifier(Model.Boosters.BoosterType booster)
+    {
+        return booster == Model.Boosters.BoosterType.SuperAim ? LevelModifierType.ExtendedAimline
+            : booster == Model.Boosters.BoosterType.SuperSwap ? LevelModifierType.ExtendedQueue
+            : booster == Model.Boosters.BoosterType.Umbrella ? LevelModifierType.Umbrella : LevelModifierType.None;
     }
 
     public IList<LevelModifier> GetActiveModifiers()

@@ -107,6 +107,68 @@ namespace Game.Tests
             TestEngine.GivePopupPrefab<Popup>(PopupType.DefaultStore);
         }
 
+        /// <summary>
+        /// An in-level booster button as its prefab holds it: the toggle (whose taps reach the
+        /// button), its animator, icon and count text, the booster factory holding the booster's
+        /// definition, and onActivate calling Activate. Inactive until the caller has set it up.
+        /// </summary>
+        private static T CreateBoosterButton<T>(Model.Boosters.BoosterType type, string name, Transform parent) where T : Booster.BaseBooster
+        {
+            var definition = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
+            TestEngine.SetField(definition, "type", type);
+            TestEngine.SetField(definition, "boosterName", name);
+            var factory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
+            TestEngine.SetField(factory, "definitions", new[] { definition });
+            var buttonObject = new GameObject(name + "BoosterButton", typeof(RectTransform));
+            buttonObject.SetActive(false);
+            buttonObject.transform.SetParent(parent, false);
+            var toggle = buttonObject.AddComponent<UnityEngine.UI.Toggle>();
+            T button = buttonObject.AddComponent<T>();
+            Wire(button, "animator", "icon", "textUpdater");
+            var updater = button.GetComponentInChildren<BoostersTextUpdater>(true);
+            Wire(updater, "buyButton", "boosterCountDisplay");
+            TestEngine.SetField(updater, "fields", new List<string> { string.Empty });
+            TestEngine.SetField(button, "toggle", toggle);
+            TestEngine.SetField(button, "boosterFactory", factory);
+            TestEngine.SetField(button, "boosterType", type);
+            var onActivate = new UnityEngine.Events.UnityEvent();
+            onActivate.AddListener(button.Activate);
+            TestEngine.SetField(button, "onActivate", onActivate);
+            toggle.onValueChanged.AddListener(button.Toggle);
+            return button;
+        }
+
+        /// <summary>
+        /// A booster button that changes the next shot, as the Level scene holds it: the button
+        /// (see CreateBoosterButton) with its overlay, shot bubble and input blocker, the shot
+        /// modifier controller, and the booster bar holding the aim line.
+        /// </summary>
+        private static T CreateShotBooster<T>(Model.Boosters.BoosterType type, string name, ShotModifierType modifierType, BubbleType shot, GameObject overlay) where T : Booster.InGameBoosterButton
+        {
+            new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
+            var populatorObject = new GameObject("BoosterButtons");
+            populatorObject.SetActive(false);
+            var populator = populatorObject.AddComponent<UI.BoosterButtonPopulator>();
+            populator.aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            T button = CreateBoosterButton<T>(type, name, null);
+            Wire(button, "inputBlocker");
+            TestEngine.SetField(button, "modifierType", modifierType);
+            TestEngine.SetField(button, "overlay", overlay);
+            TestEngine.SetField(button, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(shot));
+            button.SetBoosterButtonPopulator(populator);
+            return button;
+        }
+
+        /// <summary>
+        /// The popup that confirms using a booster in the level, as its prefab holds it.
+        /// </summary>
+        private static void GiveActivateBoosterPrefab()
+        {
+            var prefab = new GameObject("ActivateBoosterPopup");
+            Wire(prefab.AddComponent<ActivateBoosterPopup>(), "titleText", "descriptionText", "topImage");
+            TestEngine.GivePopupPrefab(PopupType.ActivateBooster, prefab);
+        }
+
         [Fact]
         public void AFullPowerUpMeterActivatesAndAnEmptyOneSellsTheFill()
         {
@@ -278,37 +340,9 @@ namespace Game.Tests
             TestEngine.SetField(trigger, "fireworksDisplay", display);
             TestEngine.SetField(trigger, "definition", fireworks);
 
-            // The fireworks booster button as the Level scene holds it, with its booster factory.
-            var boosterDefinition = ScriptableObject.CreateInstance<Model.Boosters.BoosterDefinition>();
-            TestEngine.SetField(boosterDefinition, "type", Model.Boosters.BoosterType.Fireworks);
-            TestEngine.SetField(boosterDefinition, "boosterName", StringConstants.Boosters.FIREWORKS);
-            var boosterFactory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
-            TestEngine.SetField(boosterFactory, "definitions", new[] { boosterDefinition });
-            new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
-            var populatorObject = new GameObject("BoosterButtons");
-            populatorObject.SetActive(false);
-            var populator = populatorObject.AddComponent<UI.BoosterButtonPopulator>();
-            populator.aimLine = populatorObject.AddComponent<AimLine>();
-            var buttonObject = new GameObject("FireworksBoosterButton");
-            buttonObject.SetActive(false);
-            var toggle = buttonObject.AddComponent<UnityEngine.UI.Toggle>();
-            var button = buttonObject.AddComponent<Booster.InGameBoosterButton>();
-            Wire(button, "animator", "icon", "textUpdater", "inputBlocker");
-            var updater = button.GetComponentInChildren<BoostersTextUpdater>(true);
-            Wire(updater, "buyButton", "boosterCountDisplay");
-            // The count text's key slot, which the button fills with the booster's name.
-            TestEngine.SetField(updater, "fields", new List<string> { string.Empty });
-            TestEngine.SetField(button, "toggle", toggle);
-            TestEngine.SetField(button, "boosterFactory", boosterFactory);
-            TestEngine.SetField(button, "boosterType", Model.Boosters.BoosterType.Fireworks);
-            TestEngine.SetField(button, "modifierType", ShotModifierType.FireworksBooster);
-            TestEngine.SetField(button, "overlay", overlay);
-            TestEngine.SetField(button, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(BubbleType.Fireworks));
-            var onActivate = new UnityEngine.Events.UnityEvent();
-            onActivate.AddListener(button.Activate);
-            TestEngine.SetField(button, "onActivate", onActivate);
-            button.SetBoosterButtonPopulator(populator);
-            buttonObject.SetActive(true);
+            var button = CreateShotBooster<Booster.InGameBoosterButton>(Model.Boosters.BoosterType.Fireworks, StringConstants.Boosters.FIREWORKS,
+                ShotModifierType.FireworksBooster, BubbleType.Fireworks, overlay);
+            button.gameObject.SetActive(true);
             GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS] = 2;
             Player.Frame();
 
@@ -333,7 +367,7 @@ namespace Game.Tests
             }
             SetShooterBubbleEvent.Dispatch(shot);
 
-            button.Toggle(true);
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
             // Fired as the aim line fires it.
             GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
             shot.AddComponent<BubbleSnap>().Launch(path);
@@ -343,6 +377,467 @@ namespace Game.Tests
             Assert.Equal(BubbleType.Fireworks, shot.GetComponent<BubbleModelBehaviour>().Model.type);
             Assert.True(Player.RunUntil(() => reached.TrueForAll(bubble => !bubble.IsAlive), 600));
             Assert.Contains(level.Loader.bubbleMap.Values, data => data.model != null && data.model.IsAlive);
+        }
+
+        [Fact]
+        public void AnAimLineBoosterConfirmedInTheLevelLengthensTheAimLineAndIsSpentByTheShot()
+        {
+            Level level = TestEngine.EnterLevel();
+            GiveActivateBoosterPrefab();
+            var aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            GlobalState.User.purchasables.boosters["aimline"] = 1;
+            var button = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", level.transform);
+            button.gameObject.SetActive(true);
+            Player.Frame();
+            float plain = aimLine.ShownLength;
+
+            // The tap asks first; confirming turns it on.
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Player.Run(2);
+            var popup = Assert.IsType<ActivateBoosterPopup>(GlobalState.PopupService.CurrentPopup);
+            Assert.Equal(plain, aimLine.ShownLength);
+            popup.Affirmative();
+            Player.Run(30);
+
+            Assert.Equal(plain * GlobalState.Instance.Config.aimline.extended, aimLine.ShownLength);
+            Assert.Contains(level.GetActiveModifiers(), modifier => modifier is ExtendedAimlineModifier);
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(null));
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(null));
+            Assert.Equal(0, GlobalState.User.purchasables.boosters["aimline"]);
+        }
+
+        [Fact]
+        public void APreLevelBoosterStartsTheLevelOnWithoutAskingAndIsSpentByTheFirstShot()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            var aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            GlobalState.User.purchasables.boosters["aimline"] = 2;
+            // As the pre-level popup's booster button records the player's choice.
+            GlobalState.SceneService.PreLevelBoosters.Add(Model.Boosters.BoosterType.SuperAim);
+            Level level = TestEngine.BuildLevelScene();
+            var button = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", level.transform);
+            button.gameObject.SetActive(true);
+            Player.Run(2);
+
+            Assert.True(button.boosterPreActivated);
+            Assert.Null(GlobalState.PopupService.CurrentPopup);
+            Assert.Equal(4f * GlobalState.Instance.Config.aimline.extended, aimLine.ShownLength);
+            Assert.Equal(2, GlobalState.User.purchasables.boosters["aimline"]);
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(null));
+            Assert.Equal(1, GlobalState.User.purchasables.boosters["aimline"]);
+        }
+
+        [Fact]
+        public void AnExtendedQueueBoosterGivesTheLauncherOneMoreWaitingBubble()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            GiveActivateBoosterPrefab();
+            // The launcher as the Level scene holds it: the queue, two slots and the bag whose
+            // third slot the extended queue opens.
+            var launcher = new GameObject("Launcher");
+            launcher.AddComponent<BucketBubbleQueue>();
+            var dispenser = launcher.AddComponent<BubbleDispenser>();
+            dispenser.AddLocation(new GameObject("Shooter").transform);
+            dispenser.AddLocation(new GameObject("Next").transform);
+            var extender = launcher.AddComponent<QueueExtender>();
+            var third = new GameObject("Extended").transform;
+            TestEngine.SetField(extender, "dispenser", dispenser);
+            TestEngine.SetField(extender, "location", third);
+            TestEngine.SetField(extender, "bagAnimator", launcher.AddComponent<Animator>());
+            Level level = TestEngine.BuildLevelScene();
+            GlobalState.User.purchasables.boosters["extended_queue"] = 1;
+            var button = CreateBoosterButton<Booster.ExtendedQueueBooster>(Model.Boosters.BoosterType.SuperSwap, "extended_queue", level.transform);
+            button.gameObject.SetActive(true);
+            Player.Frame();
+            Assert.NotNull(dispenser.Next);
+            Assert.Equal(0, third.childCount);
+
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(30);
+
+            Assert.Equal(1, third.childCount);
+            Assert.NotNull(third.GetChild(0).GetComponent<BubbleModelBehaviour>());
+        }
+
+        [Fact]
+        public void UnderTheUmbrellaBoosterAWhirlwindsDrainComesBackToThePowerUp()
+        {
+            Level level = TestEngine.EnterLevel();
+            GiveFillPowerPrefab();
+            GiveActivateBoosterPrefab();
+            PowerUpButton powerUp = CreatePowerUpButton();
+            GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Blue));
+            int activations = 0;
+            GlobalState.EventService.AddEventHandler<ActivatePowerUpEvent>(() => activations++);
+
+            // The umbrella's effect prefab: the registered umbrella and the gravity well the
+            // drained particles fly to.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var umbrellaFx = new GameObject("UmbrellaFx");
+            umbrellaFx.transform.SetParent(prefabs.transform, false);
+            var registered = umbrellaFx.AddComponent<RegisteredTransform>();
+            TestEngine.SetField(registered, "usage", Registry.TransformUsage.Umbrella);
+            TestEngine.SetField(registered, "registerOnAwake", true);
+            var well = new GameObject("Well");
+            well.transform.SetParent(umbrellaFx.transform, false);
+            well.AddComponent<UnityCore.VFX.GravityWellParticleMutator>();
+            GlobalState.User.purchasables.boosters["umbrella"] = 1;
+            var umbrella = CreateBoosterButton<Booster.UmbrellaBooster>(Model.Boosters.BoosterType.Umbrella, "umbrella", level.transform);
+            umbrella.umbrellaFx = umbrellaFx;
+            umbrella.gameObject.SetActive(true);
+            Player.Frame();
+            umbrella.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(30);
+            Assert.True(level.IsUmbrellaActive());
+
+            // A whirlwind reaching zero, as in the test without the umbrella.
+            Bubble bubble = level.Loader.bubbleMap[BubbleData.GetKey(8, 3)].model;
+            var whirlwind = bubble.gameObject.AddComponent<WhirlwindObstacle>();
+            Wire(whirlwind, "attachedAnimator", "textField", "gravityWell");
+            whirlwind.SetModel(bubble);
+            whirlwind.SetTurnCount(1);
+            Player.Frame();
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
+            EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Whirlwind);
+            GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(bubble.gameObject));
+            Player.Run(10);
+            powerUp.Activate();
+            Player.Run(2);
+            Assert.Equal(0, activations);
+
+            // The umbrella bounces it back after two seconds.
+            GlobalState.PopupService.CurrentPopup.CloseIgnoringAnimator();
+            Player.Run(150);
+            powerUp.Activate();
+            Assert.Equal(1, activations);
+        }
+
+        [Fact]
+        public void ARainbowBoosterShowsTheRainbowOnTheAimLineAndMakesTheShotARainbowBubble()
+        {
+            TestEngine.EnterLevel();
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var button = CreateShotBooster<Booster.RainbowBooster>(Model.Boosters.BoosterType.BeachBallBurst, "rainbows",
+                ShotModifierType.RainbowBooster, BubbleType.Rainbow, prefabs);
+            Wire(button, "infiniteIcon");
+            button.transform.Find("infiniteIcon").gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
+            GlobalState.User.purchasables.boosters["rainbows"] = 1;
+            Player.Frame();
+            GameObject shot;
+            Bubble model = CreateBubble(out shot);
+            SetShooterBubbleEvent.Dispatch(shot);
+            AimLine aimLine = button.boosterButtonPopulator.aimLine;
+            Assert.Single(aimLine.Colors);
+
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Assert.Equal(GlobalState.Instance.Config.boosters.rainbowColors, aimLine.Colors);
+
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
+            Assert.Equal(BubbleType.Rainbow, model.type);
+            Assert.Equal(0, GlobalState.User.purchasables.boosters["rainbows"]);
+        }
+
+        [Fact]
+        public void OnLevelElevenTheRainbowBoosterIsFreeUntilItsTutorialIsDone()
+        {
+            TestEngine.EnterLevel();
+            GlobalState.SceneService.LevelNumber = 11;
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var button = CreateShotBooster<Booster.RainbowBooster>(Model.Boosters.BoosterType.BeachBallBurst, "rainbows",
+                ShotModifierType.RainbowBooster, BubbleType.Rainbow, prefabs);
+            Wire(button, "infiniteIcon");
+            button.transform.Find("infiniteIcon").gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
+            GlobalState.User.purchasables.boosters["rainbows"] = 1;
+            Player.Frame();
+            GameObject shot;
+            CreateBubble(out shot);
+            SetShooterBubbleEvent.Dispatch(shot);
+
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
+
+            Assert.True(button.transform.Find("infiniteIcon").gameObject.activeSelf);
+            Assert.Equal(1, GlobalState.User.purchasables.boosters["rainbows"]);
+        }
+
+        [Fact]
+        public void AfterLosingALevelTwiceTheBoosterHintPointsAtTheBoosterOwnedMostUntilABoosterIsTapped()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            GlobalState.User.levels[1].timesLost = GlobalState.Instance.Config.boosterHintsConfig.lossThreshold;
+            GiveActivateBoosterPrefab();
+            GlobalState.User.purchasables.boosters["aimline"] = 1;
+            GlobalState.User.purchasables.boosters["extended_queue"] = 3;
+            new GameObject("AimLine").AddComponent<AimLine>();
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.orthographicSize = 8;
+            // The booster bar as the Level scene holds it (under the level, starting before it), the
+            // button prefabs its factory names, and the hint overlay beside the title it hides.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var aimLine = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", prefabs.transform);
+            var queue = CreateBoosterButton<Booster.ExtendedQueueBooster>(Model.Boosters.BoosterType.SuperSwap, "extended_queue", prefabs.transform);
+            var definitions = new List<Model.Boosters.BoosterDefinition>();
+            foreach (Booster.BaseBooster prefab in new Booster.BaseBooster[] { aimLine, queue })
+            {
+                prefab.gameObject.SetActive(true);
+                var definition = ((Model.Boosters.BoosterFactory)TestEngine.FindField(prefab.GetType(), "boosterFactory").GetValue(prefab)).Definitions[0];
+                TestEngine.SetField(definition, "inLevelButtonPrefab", prefab.gameObject);
+                definitions.Add(definition);
+            }
+            var factory = ScriptableObject.CreateInstance<Model.Boosters.BoosterFactory>();
+            TestEngine.SetField(factory, "definitions", definitions.ToArray());
+            var bar = new GameObject("BoosterButtons");
+            var levelObject = new GameObject("Level");
+            levelObject.SetActive(false);
+            bar.transform.SetParent(levelObject.transform, false);
+            var populator = bar.AddComponent<UI.BoosterButtonPopulator>();
+            Wire(populator, "background");
+            var container = new GameObject("Buttons", typeof(RectTransform)).GetComponent<RectTransform>();
+            container.SetParent(bar.transform, false);
+            TestEngine.SetField(populator, "portraitContainer", container);
+            TestEngine.SetField(populator, "boosterFactory", factory);
+            var canvas = new GameObject("PopupCanvas");
+            new GameObject("Title").transform.SetParent(canvas.transform, false);
+            var hintObject = new GameObject("BoosterHints");
+            hintObject.transform.SetParent(canvas.transform, false);
+            hintObject.SetActive(false);
+            populator.boosterHints = hintObject.AddComponent<BoosterHintsPopup>();
+            Wire(populator.boosterHints, "highlightMaskObject", "arrowObject", "popupText");
+            // Level 1 offering the two boosters in the level.
+            GlobalState.SceneService.LevelNumber = 1;
+            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text
+                .Replace("\"boosters\": []", "\"boosters\": [{ \"usage\": 1, \"boosters\": [1, 2] }]");
+            levelObject.SetActive(true);
+            levelObject.AddComponent<Level>();
+            Player.Run(2);
+            Assert.Equal(2, container.childCount);
+
+            // No class sends these yet: the end of the level intro and of the goal slideout.
+            GlobalState.EventService.Dispatch(new LevelIntroCompleteEvent());
+            GlobalState.EventService.Dispatch(new Slideout.SlideoutCompleteEvent(null));
+            Player.Frame();
+
+            Assert.True(hintObject.activeSelf);
+            var config = (BoosterHintsPopupConfig)populator.boosterHints.Config;
+            Assert.Same(container.GetChild(1).gameObject, config.highlightedBooster.Button);
+            Assert.Equal(GlobalState.Instance.Config.boosterHintsConfig.cooldown + 1, GlobalState.User.levels[1].boosterHintCooldown);
+            container.GetChild(0).GetComponent<Booster.BaseBooster>().Toggle(true);
+            Player.Frame();
+            Assert.False(hintObject);
+        }
+
+        [Fact]
+        public void ARopeBubbleHangsFromItsNeighbourAndSwingsFreeUntilSettledWhenThatOnePops()
+        {
+            TestEngine.Start();
+            // The two bubbles as the loader builds them; the bubble prefab carries the body the
+            // rope swings on.
+            var anchorData = new BubbleData(4, 0, BubbleType.Blue);
+            GameObject anchorView = BubbleFactory.GetFactory().Create(anchorData);
+            anchorView.AddComponent<Rigidbody2D>();
+            var ropeData = new BubbleData(4, 1, BubbleType.Red);
+            ropeData.modifiers = new[] { new BubbleData.ModifierData { type = BubbleModifierType.Rope, data = "0,0" } };
+            GameObject ropeView = BubbleFactory.GetFactory().Create(ropeData);
+            ropeView.AddComponent<Rigidbody2D>();
+            ropeData.model.Connect(anchorData.model);
+            GlobalState.EventService.Dispatch(new LevelLoadedEvent(1));
+
+            var joint = ropeView.GetComponent<DistanceJoint2D>();
+            Assert.Same(anchorView.GetComponent<Rigidbody2D>(), joint.connectedBody);
+            Assert.Equal(GlobalState.Instance.Config.bubbles.size * GlobalState.Instance.Config.rope.SlackMultiplier, joint.distance);
+            Assert.True(anchorData.model.leaf);
+
+            anchorData.model.Pop();
+            Assert.True(GlobalState.Blockade.InputBlocked);
+            Player.Frame();
+            Assert.False(joint);
+            Assert.True(Player.RunUntil(() => !GlobalState.Blockade.InputBlocked, 100));
+        }
+
+        [Fact]
+        public void RescueTargetsEachGetTheirOwnLandingSpotAndFlyDownToIt()
+        {
+            TestEngine.Start();
+            new GameObject("LandingTarget").AddComponent<Caldevan.Characters.LandingTargetHandler>();
+            Player.Frame();
+            // The targets' bubbles as the loader builds them, then the level's loaded event.
+            var first = new GameObject("Woodstock").AddComponent<Caldevan.Characters.WoodstockEventHandler>();
+            var second = new GameObject("Woodstock").AddComponent<Caldevan.Characters.WoodstockEventHandler>();
+            GlobalState.EventService.Dispatch(new LevelLoadedEvent(1));
+
+            GameConfig.WoodstockConfig config = GlobalState.Instance.Config.woodstock;
+            Assert.NotEqual(first.LandingSpot, second.LandingSpot);
+            Assert.InRange(Mathf.Abs(first.LandingSpot.x), 0f, config.majorLandingRadius + 0.001f);
+            Assert.InRange(first.LandingSpot.y, 0f, config.minorLandingRadius + 0.001f);
+
+            // The target's animation calls the fly-down through its child.
+            var animation = new GameObject("Animation");
+            animation.transform.SetParent(first.transform, false);
+            animation.AddComponent<Caldevan.Characters.StartFlyDownHandler>().StartFlyDown();
+            Player.Run(100);
+            Assert.Equal(first.LandingSpot, first.transform.position);
+        }
+
+        [Theory]
+        [InlineData(false, 1)]
+        [InlineData(true, 0)]
+        public void PoppedBeesTakeOneMoveUnlessTheUmbrellaIsUp(bool umbrella, int taken)
+        {
+            Level level = TestEngine.EnterLevel();
+            // The move counter the bees fly to, the umbrella (as its effect registers it) they
+            // bounce off, and the bees as the bees prefab holds them.
+            var counterPanel = new GameObject("MovesPanel");
+            counterPanel.AddComponent<Animator>();
+            var counter = new GameObject("MoveCount");
+            counter.transform.SetParent(counterPanel.transform, false);
+            counter.AddComponent<UnityCore.VFX.GravityWellParticleMutator>();
+            GlobalState.TransformService.Register(counter.transform, Registry.TransformUsage.MoveCountDisplay);
+            if (umbrella)
+            {
+                level.AddModifier(LevelModifierType.Umbrella);
+                var umbrellaFx = new GameObject("UmbrellaFx");
+                new GameObject("Well").AddComponent<UnityCore.VFX.GravityWellParticleMutator>().transform.SetParent(umbrellaFx.transform, false);
+                GlobalState.TransformService.Register(umbrellaFx.transform, Registry.TransformUsage.Umbrella);
+            }
+            GameObject view;
+            Bubble bubble = CreateBubble(out view);
+            var beesObject = new GameObject("Bees Modifier");
+            beesObject.transform.SetParent(view.transform, false);
+            var bees = beesObject.AddComponent<Caldevan.Characters.BeesEventHandler>();
+            Wire(bees, "angryBeesPrefab", "angryBounce", "particleListener");
+            Player.Frame();
+            int moves = Level.levelState.remainingBubbles;
+
+            bubble.Pop();
+            Assert.True(GlobalState.Blockade.InputBlocked);
+            // The bees' particles reach the counter or the umbrella: their sequence item completes.
+            GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(bees.GetComponentInChildren<UnityCore.VFX.ParticleMutatorListener>().gameObject));
+            Player.Run(100);
+
+            Assert.Equal(moves - taken, Level.levelState.remainingBubbles);
+            Assert.False(GlobalState.Blockade.InputBlocked);
+        }
+
+        [Fact]
+        public void ALadybugPopsWhenAShotLandsNextToIt()
+        {
+            TestEngine.Start();
+            new GameObject("Reactions").AddComponent<Reaction.ReactionLogic>();
+            GameObject view;
+            Bubble ladybug = CreateBubble(out view);
+            // The ladybug prefab: the handler with its bubble's look in each colour.
+            var ladybugObject = new GameObject("Ladybug");
+            ladybugObject.transform.SetParent(view.transform, false);
+            var handler = ladybugObject.AddComponent<Caldevan.Characters.LadyBugEventHandler>();
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var look = new GameObject("BlueLadybug");
+            look.transform.SetParent(prefabs.transform, false);
+            look.AddComponent<Animator>();
+            TestEngine.SetField(handler, "blueBubblePrefab", look);
+            Player.Frame();
+            Assert.True(ladybug.IsRoot);
+
+            GameObject shotView;
+            ladybug.SnapToBubble(CreateBubble(out shotView));
+
+            Assert.True(Player.RunUntil(() => !ladybug.IsAlive, 100));
+        }
+
+        [Fact]
+        public void TheOutOfMovesTutorialGivesTheMovesFreeAndPutsThePriceBackAfter()
+        {
+            TestEngine.EnterLevel();
+            EconomyTests.GiveOutOfMovesPrefab();
+            int price = GlobalState.Instance.Config.purchasables.movesBuyCost;
+            GlobalState.User.purchasables.coins.quantity = 0;
+            // The tutorial's prefab as the tutorial shows it in the level.
+            var tutorial = new GameObject("IAPOutOfMovesTutorial").AddComponent<Caldevan.Tutorial.IAPOutOfMovesTutorial>();
+            Player.Frame();
+            Level.levelState.remainingBubbles = 0;
+            // The offer the level makes when the moves run out.
+            GlobalState.PopupService.Enqueue(new OutOfMovesPopupConfig(price, 0f, price, null, 0) { Type = PopupType.OutOfMoves });
+            Player.Run(5);
+
+            var popup = Assert.IsType<OutOfMovesPopup>(GlobalState.PopupService.CurrentPopup);
+            Assert.Equal(0, popup.Cost);
+            popup.Affirmative();
+            Assert.Equal(GlobalState.Instance.Config.purchasables.boughtMovesAwarded, Level.levelState.remainingBubbles);
+            Assert.Equal(0, GlobalState.User.purchasables.coins.quantity);
+            tutorial.RestoreSavedCost();
+            Assert.Equal(price, GlobalState.Instance.Config.purchasables.movesBuyCost);
+        }
+
+        [Fact]
+        public void ThePowerUpPurchaseTutorialGivesTheCoinsForOneFill()
+        {
+            TestEngine.EnterLevel();
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            int received = 0;
+            GlobalState.EventService.AddEventHandler<ReceiveCoinsEvent>(() => received++);
+
+            // The tutorial's prefab as the tutorial shows it in the level.
+            new GameObject("IAPPowerup2Tutorial").AddComponent<Caldevan.Tutorial.IAPPowerup2Tutorial>();
+            Player.Run(3);
+
+            Assert.Equal(coins + GlobalState.Instance.Config.purchasables.powerUpCost, GlobalState.User.purchasables.coins.quantity);
+            Assert.Equal(1, received);
+        }
+
+        [Fact]
+        public void APoppedPaperAirplaneFliesToAGroupOfItsColourAndPopsIt()
+        {
+            Level level = TestEngine.EnterLevel();
+            // What the bubble prefab holds for the airplane's search: a collider on its layer.
+            foreach (BubbleData data in level.Loader.bubbleMap.Values)
+            {
+                data.model.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+                data.model.gameObject.layer = 10;
+            }
+            // The game view the airplane searches around, over the blue pair at the left of row 3.
+            Vector3 pair = BubbleData.GetWorldPosition(0, 3);
+            var gameView = new GameObject("GameView").transform;
+            gameView.position = pair + new Vector3(0.5f, -0.6f);
+            GlobalState.TransformService.Register(gameView, Registry.TransformUsage.GameView);
+            Bubble target = level.Loader.bubbleMap[BubbleData.GetKey(0, 3)].model;
+
+            // The blue airplane as its prefab holds it, on a bubble below the pair.
+            GameObject view;
+            Bubble airplane = CreateBubble(out view);
+            view.transform.position = pair + Vector3.down;
+            var airplaneObject = new GameObject("Paper Airplane Modifier");
+            airplaneObject.transform.SetParent(view.transform, false);
+            var colour = new GameObject("Blue").AddComponent<AirplaneChildColor>();
+            colour.transform.SetParent(airplaneObject.transform, false);
+            colour.gameObject.SetActive(false);
+            colour.color = BubbleColor.Blue;
+            colour.gameObject.AddComponent<Animator>();
+            Wire(colour, "seeker", "bubble", "burst");
+            var handler = airplaneObject.AddComponent<Caldevan.Characters.PaperAirplaneEventHandler>();
+            handler.allAirplaneColors = new[] { colour };
+            handler.increaseSize = AnimationCurve.Linear(0, 1, 1, 1);
+            Player.Frame();
+
+            airplane.Pop();
+            EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Dice);
+
+            Assert.True(Player.RunUntil(() => !target.IsAlive, 400));
+            Assert.False(level.Loader.bubbleMap[BubbleData.GetKey(1, 3)].model.IsAlive);
+            Assert.True(Player.RunUntil(() => !handler, 300));
         }
     }
 }
