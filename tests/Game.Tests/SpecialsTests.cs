@@ -384,7 +384,7 @@ namespace Game.Tests
         {
             Level level = TestEngine.EnterLevel();
             GiveActivateBoosterPrefab();
-            var aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            var aimLine = UnityEngine.Object.FindObjectOfType<AimLine>();
             GlobalState.User.purchasables.boosters["aimline"] = 1;
             var button = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", level.transform);
             button.gameObject.SetActive(true);
@@ -411,11 +411,11 @@ namespace Game.Tests
         {
             TestEngine.Start();
             Player.RunUntil(() => GlobalState.User != null, 200);
-            var aimLine = new GameObject("AimLine").AddComponent<AimLine>();
             GlobalState.User.purchasables.boosters["aimline"] = 2;
             // As the pre-level popup's booster button records the player's choice.
             GlobalState.SceneService.PreLevelBoosters.Add(Model.Boosters.BoosterType.SuperAim);
             Level level = TestEngine.BuildLevelScene();
+            var aimLine = UnityEngine.Object.FindObjectOfType<AimLine>();
             var button = CreateBoosterButton<Booster.AimLineBooster>(Model.Boosters.BoosterType.SuperAim, "aimline", level.transform);
             button.gameObject.SetActive(true);
             Player.Run(2);
@@ -507,6 +507,7 @@ namespace Game.Tests
             GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
             EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Whirlwind);
             GlobalState.EventService.Dispatch(new SequenceItemCompleteEvent(bubble.gameObject));
+            GlobalState.EventService.Dispatch(new ReadyForNextBubbleEvent());
             Player.Run(10);
             powerUp.Activate();
             Player.Run(2);
