@@ -492,6 +492,13 @@ namespace Game.Tests
                 fb.LogOut();
             }
             Assert.Equal(1, tracked("ADJUST_FACEBOOK_EVENT_TOKEN"));
+
+            // The sign-up milestone counts the first win of its level, not a replay.
+            GlobalState.User.maxLevel = 5;
+            var win = new GameObject("GameView").AddComponent<Sequence.WinLevel>();
+            win.Begin(new LevelState { levelNumber = 5 });
+            win.Begin(new LevelState { levelNumber = 5 });
+            Assert.Equal(1, tracked("ADJUST_SIGNUP_EVENT_TOKEN"));
         }
     }
 }

@@ -396,5 +396,24 @@ namespace Game.Tests
             // Logged out, the friends tab holds the connect row, hidden behind the global tab.
             Assert.False(GlobalState.PopupService.CurrentPopup.GetComponentInChildren<FacebookConnectEntry>(true).gameObject.activeSelf);
         }
+
+        [Fact]
+        public void AWonNewLevelSendsTheGlobalLeaderboardScore()
+        {
+            StartWithServer(new
+            {
+                leaderboards = new Dictionary<string, object>
+                {
+                    ["weekly-global-1"] = new { rewardTime = NowMs + 3600000, scoreKey = "globalLevels", users = new { a = new { score = 4 } } }
+                }
+            });
+            GlobalState.User.maxLevel = 5;
+
+            new GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 5 });
+            Player.Run(5);
+
+            var users = (IDictionary<string, object>)((IDictionary<string, object>)gs.GS.Api.Server.Leaderboards["weekly-global-1"])["users"];
+            Assert.Equal(6L, System.Convert.ToInt64(((IDictionary<string, object>)users[gs.GS.Api.ClientId])["score"]));
+        }
     }
 }

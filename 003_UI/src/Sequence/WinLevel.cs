@@ -17,9 +17,10 @@ namespace Sequence
             State.LevelRecord record = user.levels[number];
             record.stars = Math.Max(record.stars, GetStars(parameters));
             record.score = Math.Max(record.score, parameters.score);
-            // Before maxLevel rises: the bank, new-level quests and level-up events count a win
-            // of the player's highest level.
+            // Before maxLevel rises: the bank, new-level quests, level-up events and attribution
+            // count a win of the player's highest level.
             GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Win, parameters.score, number));
+            GlobalState.EventService.Dispatch(new LevelCompleteEvent(number, LevelResult.Win));
             bool levelUp = number >= user.maxLevel;
             if (levelUp)
             {
@@ -27,13 +28,13 @@ namespace Sequence
                 GlobalState.EventService.Dispatch(new MaxLevelIncreasedEvent());
             }
             gs.GS.Api.Update();
+            GlobalState.EventService.Dispatch(new LeaderboardsWinLevelEvent());
             if (levelUp)
             {
                 // After the save: PVP sends the saved max level as its score, and live events read
                 // the raised maxLevel.
                 GlobalState.EventService.Dispatch(new Analytics.Events.LevelUpEvent());
             }
-            GlobalState.EventService.Dispatch(new LevelCompleteEvent(number, LevelResult.Win));
             if (this.animator != null)
             {
                 this.animator.SetTrigger("Win");
