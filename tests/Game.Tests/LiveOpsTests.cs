@@ -54,13 +54,44 @@ namespace Game.Tests
                 firstTimePopup = (int)PopupType.LiveEvent,
                 eventPopupType = (int)PopupType.LiveEvent
             };
+            return EventSeed("pop_red", definition, schedules);
+        }
+
+        /// <summary>
+        /// A server whose config schedules the given entries of one event definition.
+        /// </summary>
+        private static object EventSeed(string id, object definition, object[] schedules, object piggyBankConfig = null)
+        {
+            var liveEvent = new Dictionary<string, object>
+            {
+                ["enabled"] = true,
+                ["scheduledEvents"] = schedules,
+                ["sideContentEventConfig"] = new { levels = new[] { "SideContent_1", "SideContent_2" } }
+            };
+            if (piggyBankConfig != null)
+            {
+                liveEvent["piggyBankConfig"] = piggyBankConfig;
+            }
             return new
             {
                 config = new
                 {
-                    liveEvent = new { enabled = true, scheduledEvents = schedules, sideContentEventConfig = new { levels = new[] { "SideContent_1", "SideContent_2" } } },
-                    liveEventData = new { events = new[] { new { id = "pop_red", definition } } }
+                    liveEvent,
+                    liveEventData = new { events = new[] { new { id, definition } } }
                 }
+            };
+        }
+
+        private static object Schedule(string id, long end, params int[] amounts)
+        {
+            return new
+            {
+                eventID = id,
+                startDate = Now - 60,
+                endDate = end,
+                minimumLevel = 0,
+                maximumLevel = 10000,
+                thresholds = amounts.Select(a => new { amount = a, rewards = new[] { new { reward = "coins", amount = a } } }).ToArray()
             };
         }
 
@@ -129,6 +160,262 @@ namespace Game.Tests
             Assert.Equal(0, goal.Progress);
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(2 + SideContentLevel.levelOffset, LevelResult.Win));
             Assert.Equal(1, goal.Progress);
+        }
+
+        /// <summary>
+        /// A prefab as a scene or popup references it (no prefab files exist): an asset outside
+        /// the scene whose clones are live.
+        /// </summary>
+        private static UnityEngine.GameObject Prefab(string name)
+        {
+            return UnityEngine.Resources.Load<UnityEngine.GameObject>("TestPrefabs/" + name);
+        }
+
+        private static UnityEngine.GameObject Child(UnityEngine.GameObject parent, string name)
+        {
+            var child = new UnityEngine.GameObject(name, typeof(UnityEngine.RectTransform));
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        /// <summary>
+        /// Starts with the pop_red event running and its first-time popup shown, on the map.
+        /// </summary>
+        private static LiveEvent StartOnMapWithEvent(out string key)
+        {
+            long end = Now + 3600;
+            StartWithServer(LiveEventSeed(Schedule(Now - 60, end)));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(5);
+            key = "pop_red_" + end;
+            return GlobalState.LiveEventService.Events[key];
+        }
+
+        [Fact]
+        public void MapBadgeMarksNewEventsOpensTheMenuAndGoesWhenTheLastEventEnds()
+        {
+            LiveEvent liveEvent = StartOnMapWithEvent(out string key);
+            // What the map scene holds: the badge creator with its container and badge prefab.
+            var badgePrefab = Prefab("LiveEventsBadge");
+            var pip = Child(badgePrefab, "pip");
+            TestEngine.SetField(badgePrefab.AddComponent<LiveEventsBadge>(), "pipExclamation", pip);
+            var creator = new UnityEngine.GameObject("Badges").AddComponent<LiveEventsBadgeCreator>();
+            TestEngine.SetField(creator, "container", creator.transform);
+            TestEngine.SetField(creator, "liveEventBadge", badgePrefab);
+            TestEngine.SetField(creator, "exitBadge", Prefab("ExitBadge"));
+            TestEngine.GivePopupPrefab<EventsMenuPopup>(PopupType.LiveEventMenu);
+            Player.Run(2);
+
+            var badge = creator.GetComponentInChildren<LiveEventsBadge>();
+            Assert.True(badge.transform.Find("pip").gameObject.activeSelf);
+            badge.ShowEventsPopup();
+            Assert.False(badge.transform.Find("pip").gameObject.activeSelf);
+            Assert.False(liveEvent.IsFirstShow);
+            Assert.Equal(PopupType.LiveEventMenu, GlobalState.PopupService.CurrentPopup.Config.Type);
+
+            // The event reaches its target: the next showing completes it, which takes the badge away.
+            GlobalState.PopupService.CurrentPopup.Close();
+            GlobalState.LiveEventService.ShowEvents();
+            liveEvent.Progress = liveEvent.Target;
+            GlobalState.LiveEventService.ShowEvents();
+            Player.Run(2);
+            Assert.Empty(GlobalState.LiveEventService.Events);
+            Assert.True(badge == null);
+        }
+
+        [Fact]
+        public void EventsMenuListsTheEventWithItsTimerAndPlayOpensItsPopup()
+        {
+            LiveEvent liveEvent = StartOnMapWithEvent(out string key);
+            // What the menu popup prefab holds: the list and its populator, and the entry prefab.
+            var entryPrefab = Prefab("LiveEventEntry");
+            var entryView = entryPrefab.AddComponent<LiveEventEntry>();
+            TestEngine.SetField(entryView, "animator", entryPrefab.AddComponent<UnityEngine.Animator>());
+            TestEngine.SetField(entryView, "timerText", entryPrefab.AddComponent<UnityEngine.UI.Text>());
+            var menu = TestEngine.GivePopupPrefab<EventsMenuPopup>(PopupType.LiveEventMenu);
+            var list = (UnityEngine.RectTransform)Child(menu.gameObject, "List").transform;
+            TestEngine.SetField(menu, "contentContainer", list);
+            var populator = list.gameObject.AddComponent<LiveEventEntryPopulator>();
+            TestEngine.SetField(populator, "contentContainer", list);
+            TestEngine.SetField(populator, "EntryPrefab", entryPrefab);
+
+            UI.Popup.PopupHelper.Enqueue(PopupType.LiveEventMenu);
+            Player.Run(3);
+            var entry = GlobalState.PopupService.CurrentPopup.GetComponentInChildren<LiveEventEntry>();
+            Assert.Equal(Util.DateTimeUtil.ReadableStringForUnixTimestamp(liveEvent.TimeRemaining), entry.GetComponent<UnityEngine.UI.Text>().text);
+
+            entry.ClickPlay();
+            Player.Run(2);
+            var popup = (LiveEventPopupConfig)GlobalState.PopupService.Queue.Single(c => c is LiveEventPopupConfig);
+            Assert.Equal(key, popup.eventKey);
+            Assert.Equal(PopupType.LiveEvent, popup.Type);
+            // Closing the event's popup goes back to the menu.
+            popup.closeActions.ForEach(a => a());
+            Assert.Contains(GlobalState.PopupService.Queue, c => c.Type == PopupType.LiveEventMenu);
+        }
+
+        /// <summary>
+        /// Starts on the map with a piggy-bank event whose offer starts the bank at 20 coins.
+        /// </summary>
+        private static LiveEvent StartWithPiggyBank()
+        {
+            long end = Now + 3600;
+            var definition = new { type = (int)Questing.QuestType.Bank, restrictions = new string[0], eventPopupType = (int)PopupType.PiggyBankEventPopup };
+            var bank = new
+            {
+                bankThreshold = new[] { new { offerName = "offer", sku = "piggy_sku", startCoins = 20, minCoins = 50, maxCoins = 100, daysSinceLastLogin = -1, daysSinceLastOffer = -1 } },
+                normalLevelsCoins = new[] { new { stars = 1, coins = 10 } },
+                hardLevelsCoins = new[] { new { stars = 1, coins = 20 } }
+            };
+            StartWithServer(EventSeed("piggy", definition, new[] { Schedule("piggy", end, 100) }, bank));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(5);
+            return GlobalState.LiveEventService.Events["piggy_" + end];
+        }
+
+        /// <summary>
+        /// What the map scene holds: the piggy-bank badge creator and its badge prefab.
+        /// </summary>
+        private static PiggyBankBadgeCreator BuildPiggyBankBadgeCreator()
+        {
+            var badgePrefab = Prefab("PiggyBankBadge");
+            var badge = badgePrefab.AddComponent<PiggyBankBadge>();
+            var timer = Child(badgePrefab, "Timer").AddComponent<LiveEventUITimer>();
+            timer.timerText = timer.gameObject.AddComponent<UnityEngine.UI.Text>();
+            TestEngine.SetField(badge, "timer", timer);
+            TestEngine.SetField(badge, "coins", Child(badgePrefab, "Coins").AddComponent<UnityEngine.UI.Text>());
+            var creator = new UnityEngine.GameObject("PiggyBank", typeof(UnityEngine.RectTransform)).AddComponent<PiggyBankBadgeCreator>();
+            TestEngine.SetField(creator, "badgePrefab", badgePrefab);
+            TestEngine.SetField(creator, "contentContainer", creator.transform);
+            return creator;
+        }
+
+        [Fact]
+        public void PiggyBankBadgeShowsTheSavedCoinsAndOpensTheBank()
+        {
+            LiveEvent piggy = StartWithPiggyBank();
+            Assert.Equal(20, piggy.Progress);
+            Assert.Equal(100, piggy.Target);
+            var creator = BuildPiggyBankBadgeCreator();
+            Player.Run(2);
+
+            var badge = creator.GetComponentInChildren<PiggyBankBadge>();
+            Assert.Equal("20", badge.transform.Find("Coins").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(Util.DateTimeUtil.ReadableStringForUnixTimestamp(piggy.TimeRemaining), badge.transform.Find("Timer").GetComponent<UnityEngine.UI.Text>().text);
+            badge.ShowPiggyBankPopup();
+            Assert.Contains(GlobalState.PopupService.Queue, c => c.Type == PopupType.PiggyBankEventPopup && ((LiveEventPopupConfig)c).eventKey == piggy.TaskID);
+        }
+
+        [Fact]
+        public void PiggyBankOutOfTimeOffersTheBankOnceMoreAndEndsWhenThatCloses()
+        {
+            LiveEvent piggy = StartWithPiggyBank();
+            piggy.Progress = 60;
+            // The event state's countdown has reached the end date.
+            GlobalState.User.events.activeEvents[piggy.TaskID].remainingTime = 0;
+            var creator = BuildPiggyBankBadgeCreator();
+            Player.RunUntil(() => GlobalState.PopupService.Queue.Any(c => c.Type == PopupType.PiggyBankEventPopup), 60);
+
+            Assert.Null(creator.GetComponentInChildren<PiggyBankBadge>());
+            var offer = GlobalState.PopupService.Queue.Single(c => c.Type == PopupType.PiggyBankEventPopup);
+            offer.closeActions.ForEach(a => a());
+            Assert.True(GlobalState.User.events.IsComplete(piggy.ScheduleData));
+        }
+
+        [Fact]
+        public void PiggyBankOutOfTimeBelowTheMinimumEndsAtOnceAndEmptiesTheBank()
+        {
+            LiveEvent piggy = StartWithPiggyBank();
+            GlobalState.User.events.activeEvents[piggy.TaskID].remainingTime = 0;
+            BuildPiggyBankBadgeCreator();
+            Player.Run(30);
+
+            Assert.DoesNotContain(GlobalState.PopupService.Queue, c => c.Type == PopupType.PiggyBankEventPopup);
+            Assert.True(GlobalState.User.events.IsComplete(piggy.ScheduleData));
+            Assert.Equal(string.Empty, GlobalState.User.bank.offerName);
+        }
+
+        /// <summary>
+        /// Plays a level as the level scene does and wins it.
+        /// </summary>
+        private static void WinLevel(int number)
+        {
+            GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(number));
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = number });
+            Player.Run(3);
+        }
+
+        [Fact]
+        public void LevelUpChallengeCountsNewLevelsAndPaysItsChestOnTheMap()
+        {
+            long end = Now + 3600;
+            var definition = new
+            {
+                type = (int)Questing.QuestType.Win,
+                restrictions = new string[0],
+                headers = new { progress = "h_progress" },
+                translations = new { reward = "t_reward" },
+                eventPopupType = (int)PopupType.LevelUpChallengeEvent
+            };
+            var schedule = new
+            {
+                eventID = "levelup",
+                startDate = Now - 60,
+                endDate = end,
+                minimumLevel = 0,
+                maximumLevel = 10000,
+                thresholds = new[]
+                {
+                    new { amount = 1, rewards = new[] { new { reward = "coins", amount = 30 }, new { reward = "unlimited_lives", amount = 7200 } } },
+                    new { amount = 3, rewards = new[] { new { reward = "coins", amount = 90 } } }
+                }
+            };
+            StartWithServer(EventSeed("levelup", definition, new object[] { schedule }));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(5);
+            var service = GlobalState.LiveEventService;
+            LiveEvent challenge = service.Events["levelup_" + end];
+            Assert.Same(challenge, service.CurrentLevelUpChallenge);
+
+            // What the claim popups' prefabs hold: the chest with its open button, the reward list,
+            // and the reward item prefab each reward is shown with.
+            var claim = TestEngine.GivePopupPrefab<LiveEvents.LevelUpChallenge.UI.Rewards.LevelUpChallengeRewardClaimPopup>(PopupType.LevelUpChallengeRewardClaim);
+            var chests = Child(claim.gameObject, "Chests").AddComponent<LiveEvents.LevelUpChallenge.UI.Rewards.LevelUpChallengeRewardChestContainer>();
+            var chestPrefab = Prefab("Chest");
+            chestPrefab.AddComponent<UnityEngine.Animator>();
+            TestEngine.SetField(chests, "rewardPrefabsList", new List<UnityEngine.GameObject> { chestPrefab });
+            TestEngine.SetField(chests, "openButton", Child(claim.gameObject, "Open"));
+            TestEngine.SetField(claim, "chestContainer", chests);
+            var claimed = TestEngine.GivePopupPrefab<LiveEvents.LevelUpChallenge.UI.Rewards.LevelUpChallengeRewardClaimedPopup>(PopupType.LevelUpChallengeRewardClaimed);
+            TestEngine.SetField(claimed, "rewardItemsContainer", Child(claimed.gameObject, "Rewards").transform);
+            TestEngine.SetField(claimed, "thresholdsChests", new List<UnityEngine.GameObject> { Child(claimed.gameObject, "Chest") });
+            var item = UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEventReward").AddComponent<PopupReward>();
+            TestEngine.SetField(item, "quantityText", Child(item.gameObject, "Quantity").AddComponent<UnityEngine.UI.Text>());
+            TestEngine.SetField(item, "icon", Child(item.gameObject, "Icon").AddComponent<UnityEngine.UI.Image>());
+
+            // Only a win that raises the highest level counts; a replay does not.
+            int level = (int)GlobalState.User.maxLevel;
+            WinLevel(level);
+            WinLevel(level);
+            Assert.Equal(1, challenge.Progress);
+
+            // The avatar reaches the new level on the map: the first threshold pays and its chest opens.
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            GlobalState.EventService.Dispatch(new AvatarDoneMovingEvent());
+            GlobalState.EventService.Dispatch(new AvatarDoneMovingEvent());
+            Player.Run(2);
+            Assert.Equal(coins + 30, GlobalState.User.purchasables.coins.quantity);
+            var chest = GlobalState.PopupService.CurrentPopup.GetComponentInChildren<LiveEvents.LevelUpChallenge.UI.Rewards.LevelUpChallengeRewardChestContainer>();
+            chest.Open();
+            Animation.AnimationCompleteEvent.Dispatch(chest.GetComponentInChildren<UnityEngine.Animator>().gameObject);
+            Player.Run(3);
+
+            var shown = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.LevelUpChallengeRewardClaimed, shown.Config.Type);
+            Assert.Equal(new[] { "30", "2h" }, shown.GetComponentsInChildren<PopupReward>().Select(r => r.GetComponentInChildren<UnityEngine.UI.Text>().text).ToArray());
+            shown.Affirmative();
+            Player.Run(3);
+            Assert.Equal(level + 1, GlobalState.SceneService.LevelNumber);
         }
 
         private static long NowMs => Util.DateTimeUtil.GetUnixTimeInMilliseconds();

@@ -48,7 +48,6 @@ namespace LiveEvents {
             {
                 var eventService = GlobalState.EventService;
                 eventService.Persistent.AddEventHandler<PreLevelLoadedEvent>(OnLevelLoaded);
-                eventService.Persistent.AddEventHandler<RoundEndEvent>(OnRoundEnd);
                 eventService.Persistent.AddEventHandler<FinishUserStateChangeEvent>(OnUserStateChange);
                 eventService.Persistent.AddEventHandler<LevelUpEvent>(OnLevelUp);
             }
@@ -332,6 +331,9 @@ namespace LiveEvents {
                 this.RemoveHandlers();
             } else {
                 this.goal.Restart();
+                // Added after the goal's own handler, so a goal counting RoundEndEvent (win, win
+                // streak, bank) has counted the round when OnRoundEnd reads it.
+                GlobalState.EventService.AddEventHandler<RoundEndEvent>(OnRoundEnd);
             }
             this.ResetPreviousProgress();
         }
@@ -356,10 +358,12 @@ namespace LiveEvents {
             if(this.Definition.type == QuestType.Win) {
                 var state = GlobalState.Instance;
                 // Win events count only main-map wins on the user's highest level, so replays and
-                // side content give nothing.
-                if(state.CurrentGameSection == GameSection.SideContent || level != GlobalState.User.maxLevel) {
+                // side content give nothing. WinLevel raises maxLevel and sends LevelUpEvent before
+                // RoundEndEvent, so such a win is one OnLevelUp has just seen.
+                if(state.CurrentGameSection == GameSection.SideContent || !this.levelledUp) {
                     return;
                 }
+                this.levelledUp = false;
             }
 
             // PreviousProgress keeps the value from before this round; it is set back to -1 on the
@@ -375,8 +379,11 @@ namespace LiveEvents {
         #region Level Up Event
         private long userMaxLevel;
 
+        private bool levelledUp;
+
         private void OnLevelUp(LevelUpEvent gameEvent) {
             userMaxLevel = GlobalState.User.maxLevel;
+            this.levelledUp = true;
         }
 
         private void OnUserStateChange(FinishUserStateChangeEvent gameEvent) {
