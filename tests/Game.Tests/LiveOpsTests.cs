@@ -163,6 +163,16 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Loads the map as the loading screen lets it (the tracker surfaces events as it starts).
+        /// </summary>
+        private static void GoToMap()
+        {
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME, true);
+            Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 100));
+            Player.Run(2);
+        }
+
+        /// <summary>
         /// A prefab as a scene or popup references it (no prefab files exist): an asset outside
         /// the scene whose clones are live.
         /// </summary>
@@ -185,8 +195,7 @@ namespace Game.Tests
         {
             long end = Now + 3600;
             StartWithServer(LiveEventSeed(Schedule(Now - 60, end)));
-            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
-            Player.Run(5);
+            GoToMap();
             key = "pop_red_" + end;
             return GlobalState.LiveEventService.Events[key];
         }
@@ -268,8 +277,7 @@ namespace Game.Tests
                 hardLevelsCoins = new[] { new { stars = 1, coins = 20 } }
             };
             StartWithServer(EventSeed("piggy", definition, new[] { Schedule("piggy", end, 100) }, bank));
-            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
-            Player.Run(5);
+            GoToMap();
             return GlobalState.LiveEventService.Events["piggy_" + end];
         }
 
@@ -371,8 +379,7 @@ namespace Game.Tests
                 }
             };
             StartWithServer(EventSeed("levelup", definition, new object[] { schedule }));
-            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
-            Player.Run(5);
+            GoToMap();
             var service = GlobalState.LiveEventService;
             LiveEvent challenge = service.Events["levelup_" + end];
             Assert.Same(challenge, service.CurrentLevelUpChallenge);
@@ -416,6 +423,68 @@ namespace Game.Tests
             shown.Affirmative();
             Player.Run(3);
             Assert.Equal(level + 1, GlobalState.SceneService.LevelNumber);
+        }
+
+        /// <summary>
+        /// What a live event popup prefab holds: header, text and timer, on an inactive prefab.
+        /// </summary>
+        private static T GiveLiveEventPopupPrefab<T>(PopupType type) where T : LiveEventPopup
+        {
+            var popup = TestEngine.GivePopupPrefab<T>(type);
+            TestEngine.SetField(popup, "headerText", Child(popup.gameObject, "Header").AddComponent<Localization.LocalizedText>());
+            TestEngine.SetField(popup, "headerImage", Child(popup.gameObject, "HeaderImage").AddComponent<UnityEngine.UI.Image>());
+            TestEngine.SetField(popup, "mainText", Child(popup.gameObject, "Text").AddComponent<Localization.LocalizedText>());
+            var timer = Child(popup.gameObject, "Timer").AddComponent<LiveEventUITimer>();
+            timer.timerText = timer.gameObject.AddComponent<UnityEngine.UI.Text>();
+            TestEngine.SetField(popup, "timer", timer);
+            return popup;
+        }
+
+        [Fact]
+        public void WinStreakGrowsWithEachNewWinAndItsPopupShowsTheTierReached()
+        {
+            long end = Now + 3600;
+            var definition = new
+            {
+                type = (int)Questing.QuestType.WinStreak,
+                restrictions = new string[0],
+                headers = new { progress = "h_progress" },
+                translations = new { progress = "t_progress" },
+                firstTimePopup = (int)PopupType.WinStreakEvent,
+                eventPopupType = (int)PopupType.WinStreakEvent
+            };
+            StartWithServer(EventSeed("streak", definition, new[] { Schedule("streak", end, 2, 4) }));
+            GoToMap();
+            LiveEvent streak = GlobalState.LiveEventService.GetWinStreak();
+
+            int level = (int)GlobalState.User.maxLevel;
+            WinLevel(level);
+            WinLevel(level + 1);
+            Assert.Equal(2, streak.Progress);
+            // Reaching a streak tier pays nothing by itself.
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            streak.CollectThreshold(0);
+            Assert.Equal(coins, GlobalState.User.purchasables.coins.quantity);
+
+            // What the streak popup prefab holds besides the live event parts: the character and buttons.
+            var popup = GiveLiveEventPopupPrefab<WinStreak.UI.WinStreakPopup>(PopupType.WinStreakEvent);
+            var character = Child(popup.gameObject, "Character").AddComponent<UnityEngine.Animator>();
+            Child(character.gameObject, "Skeleton").AddComponent<UnityEngine.MeshRenderer>();
+            TestEngine.SetField(popup, "character", character);
+            foreach (string button in new[] { "infoButton", "roseShower", "affirmativeButton", "closeButton", "textAffButton" })
+            {
+                TestEngine.SetField(popup, button, Child(popup.gameObject, button));
+            }
+            TestEngine.SetField(popup, "tierSounds", new List<WinStreak.Sound.TimedSoundDefinition> { new WinStreak.Sound.TimedSoundDefinition(), new WinStreak.Sound.TimedSoundDefinition() });
+
+            GlobalState.LiveEventService.ShowEvents();
+            Player.Run(3);
+            var shown = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.WinStreakEvent, shown.Config.Type);
+            var animator = shown.transform.Find("Character").GetComponent<UnityEngine.Animator>();
+            Assert.True(animator.GetBool("MidTier"));
+            Assert.False(animator.GetBool("MaxTier"));
+            Assert.True(shown.transform.Find("affirmativeButton").gameObject.activeSelf);
         }
 
         private static long NowMs => Util.DateTimeUtil.GetUnixTimeInMilliseconds();
