@@ -6,6 +6,7 @@ using LiveEvents;
 using LiveEvents.UI;
 using Newtonsoft.Json;
 using SideContent;
+using SideContent.UI.Map;
 using UI.Popup;
 using UnityEngine.StandIn;
 using Xunit;
@@ -66,7 +67,8 @@ namespace Game.Tests
             {
                 ["enabled"] = true,
                 ["scheduledEvents"] = schedules,
-                ["sideContentEventConfig"] = new { levels = new[] { "SideContent_1", "SideContent_2" } }
+                // The first side-content level reuses the level data the game ships.
+                ["sideContentEventConfig"] = new { levels = new[] { "Level_1", "SideContent_2" } }
             };
             if (piggyBankConfig != null)
             {
@@ -163,11 +165,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Loads the map as the loading screen lets it (the tracker surfaces events as it starts).
+        /// Loads the map as the loading screen does, letting it in a few frames after it starts
+        /// loading (the tracker surfaces events as loading starts).
         /// </summary>
         private static void GoToMap()
         {
-            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME, true);
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
+            Player.Run(3);
+            GlobalState.SceneService.AllowTransition();
             Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 100));
             Player.Run(2);
         }
@@ -485,6 +490,64 @@ namespace Game.Tests
             Assert.True(animator.GetBool("MidTier"));
             Assert.False(animator.GetBool("MaxTier"));
             Assert.True(shown.transform.Find("affirmativeButton").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void SideContentEventOpensItsMapWhereTheCurrentStepEntersItsLevel()
+        {
+            long end = Now + 3600;
+            var definition = new
+            {
+                type = (int)Questing.QuestType.SideContent,
+                restrictions = new string[0],
+                headers = new { progress = "h_progress" },
+                translations = new { progress = "t_progress" },
+                eventPrefab = "SideContentDriver",
+                firstTimePopup = (int)PopupType.SideContentLiveEvent,
+                eventPopupType = (int)PopupType.SideContentLiveEvent
+            };
+            StartWithServer(EventSeed("side_content_popcup", definition, new[] { Schedule("side_content_popcup", end, 2) }));
+            // What the event's driver prefab holds.
+            UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEvents/Drivers/SideContentDriver").AddComponent<SideContent.OpenSideContentMap>();
+            GoToMap();
+            new UnityEngine.GameObject("Map").AddComponent<UI.Map.MapTransitionListener>();
+            GiveLiveEventPopupPrefab<SideContentEventPopup>(PopupType.SideContentLiveEvent);
+            Player.Run(2);
+
+            // Continuing from the event's popup moves the player to the side-content map's world.
+            GlobalState.LiveEventService.ShowEvents();
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => GlobalState.SceneService.WorldID == 10000 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().isLoaded, 100));
+            Player.Run(2);
+            Assert.Equal(GameSection.SideContent, GlobalState.Instance.CurrentGameSection);
+
+            // What the side-content map scene holds: a button anchor per step and the progress driver.
+            var buttonPrefab = Prefab("SideContentMapButton");
+            buttonPrefab.AddComponent<UnityEngine.Animator>();
+            var mapButton = buttonPrefab.AddComponent<SideContentMapButton>();
+            TestEngine.SetField(mapButton, "button", buttonPrefab.AddComponent<UnityEngine.UI.Button>());
+            TestEngine.SetField(mapButton, "buttonIcon", buttonPrefab.AddComponent<UnityEngine.UI.Image>());
+            TestEngine.SetField(mapButton, "buttonText", buttonPrefab.AddComponent<UnityEngine.UI.Text>());
+            var buttons = new List<SideContentMapButton>();
+            foreach (string step in new[] { "1", "2" })
+            {
+                var anchor = new UnityEngine.GameObject(step, typeof(UnityEngine.RectTransform));
+                anchor.SetActive(false);
+                TestEngine.SetField(anchor.AddComponent<SideContentButtonAnchor>(), "buttonPrefab", buttonPrefab);
+                anchor.SetActive(true);
+                buttons.Add(anchor.GetComponentInChildren<SideContentMapButton>());
+            }
+            new UnityEngine.GameObject("Progress").AddComponent<SideContent.MapProgressDriver>();
+            // The popup overlay fades out before the map takes input again.
+            Assert.True(Player.RunUntil(() => !GlobalState.Blockade.InputBlocked, 100));
+
+            Assert.True(buttons[0].GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.False(buttons[1].GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.Equal("I", buttons[0].GetComponent<UnityEngine.UI.Text>().text);
+            buttons[0].Click(null);
+            Assert.Equal(1 + SideContentLevel.levelOffset, GlobalState.SceneService.LevelNumber);
+            Assert.Equal(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Level_1").text, GlobalState.SceneService.NextLevelData);
         }
 
         private static long NowMs => Util.DateTimeUtil.GetUnixTimeInMilliseconds();
