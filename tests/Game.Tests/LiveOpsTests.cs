@@ -550,6 +550,84 @@ namespace Game.Tests
             Assert.Equal(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Level_1").text, GlobalState.SceneService.NextLevelData);
         }
 
+        [Fact]
+        public void PopBubbleEventCountsItsColourOnAWonLevelAndItsPopupBarPaysTheReachedThresholdOnce()
+        {
+            long end = Now + 3600;
+            var definition = new
+            {
+                type = (int)Questing.QuestType.Pop,
+                restrictions = new[] { "red" },
+                headers = new { complete = "h_complete", fail = "h_fail", progress = "h_progress" },
+                translations = new { progress = "t_progress", reward = "t_reward" },
+                popupModifier = "red",
+                firstTimePopup = (int)PopupType.PopBubblesEvent,
+                eventPopupType = (int)PopupType.PopBubblesEvent
+            };
+            StartWithServer(EventSeed("pop_red", definition, new[] { Schedule("pop_red", end, 2, 4) }));
+            GoToMap();
+            LiveEvent popRed = GlobalState.LiveEventService.Events["pop_red_" + end];
+
+            // A level where the board pops three red bubbles and a blue one, then a lost level.
+            int level = (int)GlobalState.User.maxLevel;
+            GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(level));
+            foreach (BubbleType type in new[] { (BubbleType)2, (BubbleType)2, (BubbleType)0, (BubbleType)2 })
+            {
+                BubbleClearedEvent.Dispatch(new Bubble(null, type, BubbleColor.None), BubbleDeathType.Pop);
+            }
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = level });
+            GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(level + 1));
+            BubbleClearedEvent.Dispatch(new Bubble(null, (BubbleType)2, BubbleColor.None), BubbleDeathType.Pop);
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.LoseLevel>().Begin(new LevelState { levelNumber = level + 1 });
+            Assert.Equal(3, popRed.Progress);
+            GoToMap();
+
+            // What the popup's modifier asset and prefab hold: the glow, timer and bar colour, and
+            // the progress bar with a reward marker per threshold.
+            var modifier = UnityEngine.Resources.Load<PopBubblesEventModifier>("LiveEvents/PopupModifiers/red");
+            TestEngine.SetField(modifier, "glowPrefab", Prefab("Glow"));
+            var timerPrefab = Prefab("ModifierTimer");
+            timerPrefab.AddComponent<LiveEventUITimer>().timerText = timerPrefab.AddComponent<UnityEngine.UI.Text>();
+            TestEngine.SetField(modifier, "timerPrefab", timerPrefab);
+            TestEngine.SetField(modifier, "progressBarColor", UnityEngine.Color.red);
+            var popup = GiveLiveEventPopupPrefab<PopBubbleEventPopup>(PopupType.PopBubblesEvent);
+            popup.glowContainer = Child(popup.gameObject, "Glow").transform;
+            popup.timerContainer = Child(popup.gameObject, "TimerSlot").transform;
+            var anchor = Child(popup.gameObject, "BarAnchor");
+            TestEngine.SetField(popup, "progressBarAnchor", anchor);
+            var bar = Child(anchor, "Bar").AddComponent<LiveEventProgressBar>();
+            bar.progressBar = Child(bar.gameObject, "Fill").AddComponent<UnityEngine.UI.Image>();
+            TestEngine.SetField(bar, "fillParticles", Child(bar.gameObject, "Particles").AddComponent<UnityEngine.ParticleSystem>());
+            TestEngine.SetField(bar, "thresholdContainer", (UnityEngine.RectTransform)Child(bar.gameObject, "Markers").transform);
+            // The marker is a UI object: a RectTransform prefab, kept inactive as prefabs are.
+            var marker = new UnityEngine.GameObject("Marker", typeof(UnityEngine.RectTransform));
+            marker.SetActive(false);
+            var reward = marker.AddComponent<LiveEventReward>();
+            TestEngine.SetField(reward, "icon", Child(marker, "Icon").AddComponent<UnityEngine.UI.Image>());
+            TestEngine.SetField(reward, "rewardText", Child(marker, "Amount").AddComponent<Localization.LocalizedText>());
+            var check = Child(marker, "Check");
+            check.SetActive(false);
+            TestEngine.SetField(reward, "checkMark", check);
+            TestEngine.SetField(bar, "thresholdPrefab", marker);
+
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            GlobalState.LiveEventService.ShowEvents();
+            Player.Run(1);
+            var shown = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.PopBubblesEvent, shown.Config.Type);
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.Queue.Any(c => c.Type == PopupType.Reward), 300));
+            // The reward popup goes in front of the event's popup, which waits hidden.
+            Assert.NotNull(shown.transform.Find("TimerSlot").GetComponentInChildren<LiveEventUITimer>(true));
+            var fill = shown.transform.Find("BarAnchor/Bar/Fill").GetComponent<UnityEngine.UI.Image>();
+            Assert.Equal(UnityEngine.Color.red, fill.color);
+            Assert.Equal(3f / 4f, fill.fillAmount, 3);
+            var checks = shown.GetComponentsInChildren<LiveEventReward>(true).Select(m => m.transform.Find("Check").gameObject.activeSelf).ToArray();
+            Assert.Equal(new[] { true, false }, checks);
+            Assert.Equal(coins + 2, GlobalState.User.purchasables.coins.quantity);
+            GlobalState.LiveEventService.ClaimAllRewards();
+            Assert.Equal(coins + 2, GlobalState.User.purchasables.coins.quantity);
+        }
+
         private static long NowMs => Util.DateTimeUtil.GetUnixTimeInMilliseconds();
 
         private static object Rewards(int coins)
