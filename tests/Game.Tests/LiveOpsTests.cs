@@ -238,6 +238,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnASideContentMapTheBadgeIsTheExitAndBackReturnsToTheMainMap()
+        {
+            StartOnMapWithEvent(out string key);
+            // As continuing into a side-content map leaves it; the map scene holds the badge creator.
+            GlobalState.Instance.CurrentGameSection = GameSection.SideContent;
+            new UnityEngine.GameObject("Map").AddComponent<UI.Map.MapTransitionListener>();
+            var exitPrefab = Prefab("ExitBadge");
+            exitPrefab.AddComponent<LiveEventsBadgeExit>();
+            var creator = new UnityEngine.GameObject("Badges").AddComponent<LiveEventsBadgeCreator>();
+            TestEngine.SetField(creator, "container", creator.transform);
+            TestEngine.SetField(creator, "liveEventBadge", Prefab("LiveEventsBadge"));
+            TestEngine.SetField(creator, "exitBadge", exitPrefab);
+            Player.Run(2);
+            Assert.NotNull(creator.GetComponentInChildren<LiveEventsBadgeExit>());
+
+            GlobalState.EventService.Dispatch(new Android.AndroidBackButtonEvent(true));
+            Assert.Equal(GameSection.Normal, GlobalState.Instance.CurrentGameSection);
+            Assert.Equal(UI.Map.MapUtil.WorldForLevel((int)GlobalState.User.maxLevel), GlobalState.SceneService.WorldID);
+        }
+
+        [Fact]
         public void EventsMenuListsTheEventWithItsTimerAndPlayOpensItsPopup()
         {
             LiveEvent liveEvent = StartOnMapWithEvent(out string key);
