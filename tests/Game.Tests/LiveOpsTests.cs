@@ -379,8 +379,10 @@ namespace Game.Tests
             Player.Run(3);
         }
 
-        [Fact]
-        public void LevelUpChallengeCountsNewLevelsAndPaysItsChestOnTheMap()
+        /// <summary>
+        /// Starts on the map with a level-up challenge whose thresholds are these numbers of new levels.
+        /// </summary>
+        private static LiveEvent StartWithLevelUpChallenge(params object[] thresholds)
         {
             long end = Now + 3600;
             var definition = new
@@ -391,23 +393,29 @@ namespace Game.Tests
                 translations = new { reward = "t_reward" },
                 eventPopupType = (int)PopupType.LevelUpChallengeEvent
             };
-            var schedule = new
-            {
-                eventID = "levelup",
-                startDate = Now - 60,
-                endDate = end,
-                minimumLevel = 0,
-                maximumLevel = 10000,
-                thresholds = new[]
-                {
-                    new { amount = 1, rewards = new[] { new { reward = "coins", amount = 30 }, new { reward = "unlimited_lives", amount = 7200 } } },
-                    new { amount = 3, rewards = new[] { new { reward = "coins", amount = 90 } } }
-                }
-            };
+            var schedule = new { eventID = "levelup", startDate = Now - 60, endDate = end, minimumLevel = 0, maximumLevel = 10000, thresholds };
             StartWithServer(EventSeed("levelup", definition, new object[] { schedule }));
             GoToMap();
+            return GlobalState.LiveEventService.Events["levelup_" + end];
+        }
+
+        /// <summary>
+        /// What the reward item prefab holds: the quantity and the icon.
+        /// </summary>
+        private static void GiveRewardItemPrefab()
+        {
+            var item = UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEventReward").AddComponent<PopupReward>();
+            TestEngine.SetField(item, "quantityText", Child(item.gameObject, "Quantity").AddComponent<UnityEngine.UI.Text>());
+            TestEngine.SetField(item, "icon", Child(item.gameObject, "Icon").AddComponent<UnityEngine.UI.Image>());
+        }
+
+        [Fact]
+        public void LevelUpChallengeCountsNewLevelsAndPaysItsChestOnTheMap()
+        {
+            LiveEvent challenge = StartWithLevelUpChallenge(
+                new { amount = 1, rewards = new[] { new { reward = "coins", amount = 30 }, new { reward = "unlimited_lives", amount = 7200 } } },
+                new { amount = 3, rewards = new[] { new { reward = "coins", amount = 90 } } });
             var service = GlobalState.LiveEventService;
-            LiveEvent challenge = service.Events["levelup_" + end];
             Assert.Same(challenge, service.CurrentLevelUpChallenge);
 
             // What the claim popups' prefabs hold: the chest with its open button, the reward list,
@@ -422,9 +430,7 @@ namespace Game.Tests
             var claimed = TestEngine.GivePopupPrefab<LiveEvents.LevelUpChallenge.UI.Rewards.LevelUpChallengeRewardClaimedPopup>(PopupType.LevelUpChallengeRewardClaimed);
             TestEngine.SetField(claimed, "rewardItemsContainer", Child(claimed.gameObject, "Rewards").transform);
             TestEngine.SetField(claimed, "thresholdsChests", new List<UnityEngine.GameObject> { Child(claimed.gameObject, "Chest") });
-            var item = UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEventReward").AddComponent<PopupReward>();
-            TestEngine.SetField(item, "quantityText", Child(item.gameObject, "Quantity").AddComponent<UnityEngine.UI.Text>());
-            TestEngine.SetField(item, "icon", Child(item.gameObject, "Icon").AddComponent<UnityEngine.UI.Image>());
+            GiveRewardItemPrefab();
 
             // Only a win that raises the highest level counts; a replay does not.
             int level = (int)GlobalState.User.maxLevel;
@@ -449,6 +455,55 @@ namespace Game.Tests
             shown.Affirmative();
             Player.Run(3);
             Assert.Equal(level + 1, GlobalState.SceneService.LevelNumber);
+        }
+
+        [Fact]
+        public void LockedRewardsBannerShowsTheFirstChallengeRewardInALaterWorldAndOpensItsDetails()
+        {
+            StartWithLevelUpChallenge(
+                new { amount = 5, rewards = new[] { new { reward = "coins", amount = 5 } } },
+                new { amount = 30, rewards = new[] { new { reward = "coins", amount = 300 } } });
+            // What the map scene and the detail popup's prefab hold.
+            var detail = TestEngine.GivePopupPrefab<LiveEvents.LevelUpChallenge.UI.Rewards.LevelUpChallengeRewardDetailPopup>(PopupType.LevelUpChallengeRewardDetail);
+            TestEngine.SetField(detail, "headerImage", Child(detail.gameObject, "Header").AddComponent<UnityEngine.UI.Image>());
+            TestEngine.SetField(detail, "headerImageSpriteList", new List<UnityEngine.Sprite> { UnityEngine.Resources.Load<UnityEngine.Sprite>("header_1") });
+            TestEngine.SetField(detail, "rewardItemsContainer", Child(detail.gameObject, "Rewards").transform);
+            var timer = Child(detail.gameObject, "Timer").AddComponent<LiveEventUITimer>();
+            timer.timerText = timer.gameObject.AddComponent<UnityEngine.UI.Text>();
+            TestEngine.SetField(detail, "timer", timer);
+            var bannerText = Child(detail.gameObject, "Banner").AddComponent<Localization.LocalizedText>();
+            TestEngine.SetField(bannerText, "localizationKey", "level_up_banner");
+            TestEngine.SetField(detail, "bannerText", bannerText);
+            GiveRewardItemPrefab();
+            var banner = new UnityEngine.GameObject("Banner");
+            banner.SetActive(false);
+            var view = Child(banner, "View");
+            view.SetActive(false);
+            var component = banner.AddComponent<LiveEvents.LevelUpChallenge.UI.Rewards.LockedRewardsBanner>();
+            TestEngine.SetField(component, "view", view);
+            var container = Child(banner, "Rewards");
+            TestEngine.SetField(component, "rewardContainer", container.transform);
+            var rewardPrefabs = new List<UnityEngine.GameObject>();
+            foreach (string name in new[] { "SmallChest", "BigChest" })
+            {
+                var prefab = Prefab(name);
+                Child(prefab, "Image").AddComponent<UnityEngine.UI.Image>();
+                rewardPrefabs.Add(prefab);
+            }
+            TestEngine.SetField(component, "rewardPrefabsList", rewardPrefabs);
+            banner.SetActive(true);
+            Player.Run(2);
+
+            // Level 1 + 30 lies in world 2; level 1 + 5 is in the player's own world.
+            Assert.True(view.activeSelf);
+            var button = container.GetComponentInChildren<UnityEngine.UI.Button>();
+            Assert.Equal("BigChest(Clone)", button.transform.parent.name);
+            button.onClick.Invoke();
+            Player.Run(2);
+            var shown = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(PopupType.LevelUpChallengeRewardDetail, shown.Config.Type);
+            Assert.Equal(31, ((LiveEvents.LevelUpChallenge.UI.Rewards.LevelUpChallengeRewardDetailPopupConfig)shown.Config).level);
+            Assert.Equal("300", shown.GetComponentInChildren<PopupReward>().GetComponentInChildren<UnityEngine.UI.Text>().text);
         }
 
         /// <summary>
