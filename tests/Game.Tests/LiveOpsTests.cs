@@ -61,7 +61,7 @@ namespace Game.Tests
         /// <summary>
         /// A server whose config schedules the given entries of one event definition.
         /// </summary>
-        private static object EventSeed(string id, object definition, object[] schedules, object piggyBankConfig = null)
+        private static Dictionary<string, object> EventSeed(string id, object definition, object[] schedules, object piggyBankConfig = null)
         {
             var liveEvent = new Dictionary<string, object>
             {
@@ -74,9 +74,9 @@ namespace Game.Tests
             {
                 liveEvent["piggyBankConfig"] = piggyBankConfig;
             }
-            return new
+            return new Dictionary<string, object>
             {
-                config = new
+                ["config"] = new
                 {
                     liveEvent,
                     liveEventData = new { events = new[] { new { id, definition } } }
@@ -519,6 +519,50 @@ namespace Game.Tests
             timer.timerText = timer.gameObject.AddComponent<UnityEngine.UI.Text>();
             TestEngine.SetField(popup, "timer", timer);
             return popup;
+        }
+
+        [Fact]
+        public void GlobalEventAddsThePlayersPopsToTheSharedCounterAndItsPopupPlaysTheMaxLevel()
+        {
+            long end = Now + 3600;
+            var definition = new
+            {
+                type = (int)Questing.QuestType.Pop,
+                global = true,
+                restrictions = new[] { "red" },
+                headers = new { complete = "h_complete", progress = "h_progress" },
+                translations = new { progress = "t_progress" },
+                onContinueFunction = "OnContinueSTB",
+                firstTimePopup = (int)PopupType.GlobalLiveEvent,
+                eventPopupType = (int)PopupType.GlobalLiveEvent
+            };
+            var seed = EventSeed("stb", definition, new[] { Schedule("stb", end, 1000000) });
+            // Every other player's pops so far, on the game server's shared counter.
+            seed["counters"] = new Dictionary<string, long> { ["stb_" + end] = 999998 };
+            StartWithServer(seed);
+            GoToMap();
+            LiveEvent stb = GlobalState.LiveEventService.Events["stb_" + end];
+
+            // The popup speaks of the target in millions, and continuing plays the highest level.
+            GiveLiveEventPopupPrefab<STBEventPopup>(PopupType.GlobalLiveEvent);
+            GlobalState.LiveEventService.ShowEvents();
+            Player.Run(2);
+            var popup = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal("event_stb_global_million_popup_txt", popup.transform.Find("Text").GetComponent<Localization.LocalizedText>().text);
+            popup.Affirmative();
+            Player.Run(3);
+            Assert.Equal((int)GlobalState.User.maxLevel, GlobalState.SceneService.LevelNumber);
+            Assert.Contains(GlobalState.PopupService.Queue, c => c.Type == PopupType.LiveEventMenu);
+
+            // Two red pops on a won level bring the shared total to the target.
+            int level = (int)GlobalState.User.maxLevel;
+            GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(level));
+            BubbleClearedEvent.Dispatch(new Bubble(null, (BubbleType)2, BubbleColor.None), BubbleDeathType.Pop);
+            BubbleClearedEvent.Dispatch(new Bubble(null, (BubbleType)2, BubbleColor.None), BubbleDeathType.Pop);
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = level });
+            Assert.Equal(1000000L, ((IDictionary<string, object>)gs.GS.Api.Server.Seed["counters"])["stb_" + end]);
+            Assert.Equal(1000000, stb.Progress);
+            Assert.True(stb.Complete);
         }
 
         [Fact]
