@@ -369,6 +369,25 @@ namespace Game.Tests
             Assert.Equal(string.Empty, GlobalState.User.bank.offerName);
         }
 
+        [Fact]
+        public void SideContentMapOfAnEndedEventOffersItsEndPopupWhichReturnsToTheMainMap()
+        {
+            LiveEvent side = StartWithSideContent();
+            // The event state's countdown has reached the end date while the player is on the side map.
+            GlobalState.User.events.activeEvents[side.TaskID].remainingTime = 0;
+            GlobalState.Instance.CurrentGameSection = GameSection.SideContent;
+            var launcher = new UnityEngine.GameObject("EndPopup");
+            launcher.SetActive(false);
+            TestEngine.SetField(launcher.AddComponent<SideContentEndEventPopupLauncher>(), "popupType", PopupType.SideContentLiveEvent);
+            launcher.SetActive(true);
+            Player.Run(2);
+
+            var end = (LiveEventPopupConfig)GlobalState.PopupService.Queue.Single(c => c.Type == PopupType.SideContentLiveEvent);
+            Assert.Same(side, end.liveEvent);
+            end.closeActions.ForEach(a => a());
+            Assert.Equal(GameSection.Normal, GlobalState.Instance.CurrentGameSection);
+        }
+
         /// <summary>
         /// Plays a level as the level scene does and wins it.
         /// </summary>
@@ -612,8 +631,10 @@ namespace Game.Tests
             Assert.True(shown.transform.Find("affirmativeButton").gameObject.activeSelf);
         }
 
-        [Fact]
-        public void SideContentEventOpensItsMapWhereTheCurrentStepEntersItsLevel()
+        /// <summary>
+        /// Starts on the main map with a side-content event of two levels, as the map scene holds it.
+        /// </summary>
+        private static LiveEvent StartWithSideContent()
         {
             long end = Now + 3600;
             var definition = new
@@ -631,6 +652,13 @@ namespace Game.Tests
             UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEvents/Drivers/SideContentDriver").AddComponent<SideContent.OpenSideContentMap>();
             GoToMap();
             new UnityEngine.GameObject("Map").AddComponent<UI.Map.MapTransitionListener>();
+            return GlobalState.LiveEventService.Events["side_content_popcup_" + end];
+        }
+
+        [Fact]
+        public void SideContentEventOpensItsMapWhereTheCurrentStepEntersItsLevel()
+        {
+            StartWithSideContent();
             GiveLiveEventPopupPrefab<SideContentEventPopup>(PopupType.SideContentLiveEvent);
             Player.Run(2);
 
