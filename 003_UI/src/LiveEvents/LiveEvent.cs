@@ -336,6 +336,7 @@ namespace LiveEvents {
                 GlobalState.EventService.AddEventHandler<RoundEndEvent>(OnRoundEnd);
             }
             this.ResetPreviousProgress();
+            this.levelledUp = false;
         }
 
         private void OnRoundEnd(RoundEndEvent gameEvent) {
@@ -358,12 +359,11 @@ namespace LiveEvents {
             if(this.Definition.type == QuestType.Win) {
                 var state = GlobalState.Instance;
                 // Win events count only main-map wins on the user's highest level, so replays and
-                // side content give nothing. WinLevel raises maxLevel and sends LevelUpEvent before
-                // RoundEndEvent, so such a win is one OnLevelUp has just seen.
-                if(state.CurrentGameSection == GameSection.SideContent || !this.levelledUp) {
+                // side content give nothing. Where maxLevel is already raised past the level won
+                // (WinLevel sends LevelUpEvent before RoundEndEvent), OnLevelUp has marked the win.
+                if(state.CurrentGameSection == GameSection.SideContent || (level != GlobalState.User.maxLevel && !this.levelledUp)) {
                     return;
                 }
-                this.levelledUp = false;
             }
 
             // PreviousProgress keeps the value from before this round; it is set back to -1 on the
