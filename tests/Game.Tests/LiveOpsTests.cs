@@ -101,10 +101,13 @@ namespace Game.Tests
         public void ScheduledEventStartsShowsItsPopupAndPaysItsThresholdOnce()
         {
             long end = Now + 3600;
-            StartWithServer(LiveEventSeed(Schedule(Now - 60, end), Schedule(Now - 7200, Now - 3600)));
+            var forLaterLevels = new { eventID = "pop_red", startDate = Now - 60, endDate = end + 1, minimumLevel = 50, maximumLevel = 100, thresholds = new[] { new { amount = 5 } } };
+            StartWithServer(LiveEventSeed(Schedule(Now - 60, end), Schedule(Now - 7200, Now - 3600), forLaterLevels));
             GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
             Player.Run(5);
 
+            // Of the three entries only the running one for the player's level starts: not the one
+            // that ended an hour ago, nor the one for levels 50 to 100.
             var service = GlobalState.LiveEventService;
             string key = "pop_red_" + end;
             Assert.Equal(new[] { key }, service.Events.Keys.ToArray());
@@ -412,7 +415,7 @@ namespace Game.Tests
                 translations = new { reward = "t_reward" },
                 eventPopupType = (int)PopupType.LevelUpChallengeEvent
             };
-            var schedule = new { eventID = "levelup", startDate = Now - 60, endDate = end, minimumLevel = 0, maximumLevel = 10000, thresholds };
+            var schedule = new { eventID = "levelup", startDate = Now - 60, endDate = end, minimumLevel = 50, maximumLevel = 10000, thresholds };
             StartWithServer(EventSeed("levelup", definition, new object[] { schedule }));
             GoToMap();
             return GlobalState.LiveEventService.Events["levelup_" + end];
