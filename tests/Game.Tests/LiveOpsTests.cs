@@ -197,7 +197,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts with the pop_red event running and its first-time popup shown, on the map.
+        /// Starts on the map with the pop_red event running.
         /// </summary>
         private static LiveEvent StartOnMapWithEvent(out string key)
         {
@@ -243,7 +243,7 @@ namespace Game.Tests
         [Fact]
         public void OnASideContentMapTheBadgeIsTheExitAndBackReturnsToTheMainMap()
         {
-            StartOnMapWithEvent(out string key);
+            StartOnMapWithEvent(out _);
             // As continuing into a side-content map leaves it; the map scene holds the badge creator.
             GlobalState.Instance.CurrentGameSection = GameSection.SideContent;
             new UnityEngine.GameObject("Map").AddComponent<UI.Map.MapTransitionListener>();
