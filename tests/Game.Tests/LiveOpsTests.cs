@@ -415,7 +415,7 @@ namespace Game.Tests
                 translations = new { reward = "t_reward" },
                 eventPopupType = (int)PopupType.LevelUpChallengeEvent
             };
-            var schedule = new { eventID = "levelup", startDate = Now - 60, endDate = end, minimumLevel = 50, maximumLevel = 10000, thresholds };
+            var schedule = new { eventID = "levelup", startDate = Now - 60, endDate = end, minimumLevel = 0, maximumLevel = 10000, thresholds };
             StartWithServer(EventSeed("levelup", definition, new object[] { schedule }));
             GoToMap();
             return GlobalState.LiveEventService.Events["levelup_" + end];
