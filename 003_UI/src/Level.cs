@@ -42,6 +42,11 @@ public class Level : MonoBehaviour
 
     private bool ended;
 
+    /// <summary>
+    /// Set when the level's first shot took a heart, which a win gives back.
+    /// </summary>
+    private bool heartTaken;
+
     public static Camera MainCamera
     {
         get
@@ -194,8 +199,18 @@ public class Level : MonoBehaviour
         return this.modifiers.Any(modifier => modifier is UmbrellaModifier);
     }
 
+    /// <summary>
+    /// The first shot of the level takes a heart (none while lives cannot be lost).
+    /// </summary>
     private void OnBubbleFired()
     {
+        if (levelState.remainingBubbles == levelState.initialShotCount && !this.heartTaken && GlobalState.User != null)
+        {
+            State.Hearts hearts = GlobalState.User.purchasables.hearts;
+            long before = hearts.quantity;
+            hearts.quantity = before - 1;
+            this.heartTaken = hearts.quantity < before;
+        }
         levelState.DecrementRemainingBubbles();
     }
 
@@ -230,6 +245,10 @@ public class Level : MonoBehaviour
         if (this.Goal != null && this.Goal.Complete)
         {
             this.ended = true;
+            if (this.heartTaken)
+            {
+                GlobalState.User.purchasables.hearts.quantity += 1;
+            }
             WinLevel sequence = this.winSequence != null ? this.winSequence : FindObjectOfType<WinLevel>();
             sequence.Begin(levelState);
         }

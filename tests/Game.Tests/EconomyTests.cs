@@ -195,6 +195,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelsFirstShotTakesAHeartThatAWinGivesBack()
+        {
+            foreach (bool unlimited in new[] { false, true })
+            {
+                TestEngine.EnterLevel();
+                State.Hearts hearts = GlobalState.User.purchasables.hearts;
+                if (unlimited)
+                {
+                    hearts.ActivateUnlimitedLives(3600);
+                }
+                long start = hearts.quantity;
+                LevelCompleteEvent result = null;
+                GlobalState.EventService.AddEventHandler<LevelCompleteEvent>(gameEvent => result = gameEvent);
+                long afterFirstShot = -1;
+                GlobalState.EventService.AddEventHandler<ShotsRemainingEvent>(() => afterFirstShot = afterFirstShot < 0 ? hearts.quantity : afterFirstShot);
+
+                UnityEngine.Object.FindObjectOfType<Level>().gameObject.AddComponent<AutoPlayer>();
+                Assert.True(Player.RunUntil(() => result != null, 5000));
+
+                Assert.Equal(unlimited ? start : start - 1, afterFirstShot);
+                Assert.True(result.Won);
+                Assert.Equal(start, hearts.quantity);
+            }
+        }
+
+        [Fact]
         public void GoldenHeartButtonUsesAnOwnedGoldenHeart()
         {
             StartGame();

@@ -699,6 +699,13 @@ namespace Game.Tests
             buttons[0].Click(null);
             Assert.Equal(1 + SideContentLevel.levelOffset, GlobalState.SceneService.LevelNumber);
             Assert.Equal(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Level_1").text, GlobalState.SceneService.NextLevelData);
+
+            // Winning that level counts a step of the event.
+            LiveEvent side = GlobalState.LiveEventService.Events.Values.Single();
+            int level = 1 + SideContentLevel.levelOffset;
+            GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(level));
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = level });
+            Assert.Equal(1, side.Progress);
         }
 
         [Fact]

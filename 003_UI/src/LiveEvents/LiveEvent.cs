@@ -48,6 +48,7 @@ namespace LiveEvents {
             {
                 var eventService = GlobalState.EventService;
                 eventService.Persistent.AddEventHandler<PreLevelLoadedEvent>(OnLevelLoaded);
+                eventService.Persistent.AddEventHandler<RoundEndEvent>(OnRoundEnd);
                 eventService.Persistent.AddEventHandler<FinishUserStateChangeEvent>(OnUserStateChange);
                 eventService.Persistent.AddEventHandler<LevelUpEvent>(OnLevelUp);
             }
@@ -331,12 +332,8 @@ namespace LiveEvents {
                 this.RemoveHandlers();
             } else {
                 this.goal.Restart();
-                // Added after the goal's own handler, so a goal counting RoundEndEvent (win, win
-                // streak, bank) has counted the round when OnRoundEnd reads it.
-                GlobalState.EventService.AddEventHandler<RoundEndEvent>(OnRoundEnd);
             }
             this.ResetPreviousProgress();
-            this.levelledUp = false;
         }
 
         private void OnRoundEnd(RoundEndEvent gameEvent) {
@@ -359,9 +356,8 @@ namespace LiveEvents {
             if(this.Definition.type == QuestType.Win) {
                 var state = GlobalState.Instance;
                 // Win events count only main-map wins on the user's highest level, so replays and
-                // side content give nothing. Where maxLevel is already raised past the level won
-                // (WinLevel sends LevelUpEvent before RoundEndEvent), OnLevelUp has marked the win.
-                if(state.CurrentGameSection == GameSection.SideContent || (level != GlobalState.User.maxLevel && !this.levelledUp)) {
+                // side content give nothing.
+                if(state.CurrentGameSection == GameSection.SideContent || level != GlobalState.User.maxLevel) {
                     return;
                 }
             }
@@ -379,11 +375,8 @@ namespace LiveEvents {
         #region Level Up Event
         private long userMaxLevel;
 
-        private bool levelledUp;
-
         private void OnLevelUp(LevelUpEvent gameEvent) {
             userMaxLevel = GlobalState.User.maxLevel;
-            this.levelledUp = true;
         }
 
         private void OnUserStateChange(FinishUserStateChangeEvent gameEvent) {

@@ -20,8 +20,8 @@ namespace Sequence
             State.LevelRecord record = GlobalState.User.levels[parameters.levelNumber];
             record.timesLost = record.timesLost + 1;
             gs.GS.Api.Update();
-            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Lose, parameters.score, parameters.levelNumber));
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(parameters.levelNumber, LevelResult.Lose));
+            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Lose, parameters.score, parameters.levelNumber));
             if (this.animator != null)
             {
                 this.animator.SetTrigger("Lose");

@@ -18,9 +18,10 @@ namespace Sequence
             record.stars = Math.Max(record.stars, GetStars(parameters));
             record.score = Math.Max(record.score, parameters.score);
             // Before maxLevel rises: the bank, new-level quests, level-up events and attribution
-            // count a win of the player's highest level.
-            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Win, parameters.score, number));
+            // count a win of the player's highest level. The completion goes first, so the
+            // side-content goal has counted it when live events read their goals at the round's end.
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(number, LevelResult.Win));
+            GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Win, parameters.score, number));
             bool levelUp = number >= user.maxLevel;
             if (levelUp)
             {
