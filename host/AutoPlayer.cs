@@ -1,6 +1,7 @@
 // The player's hand in a run (`play`): between turns it presses the pointer at the lowest board
 // bubble of the shooter's colour (or the lowest one), holds it while the aim line follows, and lets
-// go to fire. It goes through the engine stand-in's input, as a touch would.
+// go to fire. It goes through the engine stand-in's input, as a touch would. A popup on show it
+// leaves by its affirmative button (the popups' art does not exist, so the button is pressed in code).
 using Model;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -16,6 +17,18 @@ internal sealed class AutoPlayer : MonoBehaviour
 
     private void Update()
     {
+        UI.Popup.Popup shown = GlobalState.PopupService.CurrentPopup;
+        if (shown != null)
+        {
+            Device.PointerHeld = false;
+            if (++this.held > HOLD_FRAMES)
+            {
+                this.held = 0;
+                shown.Affirmative();
+            }
+            return;
+        }
+
         AimLine aimLine = FindObjectOfType<AimLine>();
         LevelLoader loader = FindObjectOfType<LevelLoader>();
         bool ready = aimLine != null && aimLine.shooterBubble != null && loader != null

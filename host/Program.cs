@@ -30,6 +30,8 @@ internal static class Program
         StartSplashScene(args.Length > 1 && args[1] == "play");
         GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(
             () => Debug.Log("[host] GSInitializedEvent at frame " + Time.frameCount));
+        GlobalState.EventService.Persistent.AddEventHandler<PopupDisplayedEvent>(
+            gameEvent => Debug.Log("[host] popup " + gameEvent.Popup.Config.Type + " at frame " + Time.frameCount));
         GlobalState.EventService.Persistent.AddEventHandler<LevelCompleteEvent>(gameEvent => Debug.Log("[host] level "
             + gameEvent.number + " " + gameEvent.Result + " with " + Level.levelState.remainingBubbles + " moves left"));
 
@@ -46,6 +48,7 @@ internal static class Program
     {
         Player.CurrentSceneName = StringConstants.Scenes.SPLASH_NAME;
         new GameObject("GlobalState").AddComponent<GlobalState>();
+        PopupPrefabs.Give();
         var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
 
         // The loading screen, kept across scenes: its fade-in ends in TriggerSceneTransition, which

@@ -3,6 +3,7 @@ using Model;
 using Reaction;
 using Sequence;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -60,6 +61,15 @@ namespace Game.Tests
             Assert.True(level.Goal.Complete);
             Assert.True(GlobalState.User.levels[1].stars >= 1);
             Assert.Equal(2, GlobalState.User.maxLevel);
+
+            // The win popup shows the stars and the score; leaving it goes back to the map.
+            var shown = Assert.IsType<UI.Popup.WinLevelPopupConfig>(GlobalState.PopupService.CurrentPopup.Config);
+            Assert.Equal(1, shown.level);
+            Assert.Equal(GlobalState.User.levels[1].stars, shown.stars);
+            Assert.Equal(Level.levelState.score, shown.score);
+            TestEngine.GiveLoadingScreen();
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 100));
         }
 
         [Fact]
@@ -78,6 +88,20 @@ namespace Game.Tests
 
             Assert.Equal(LevelResult.Lose, result);
             Assert.Equal(1, GlobalState.User.levels[1].timesLost);
+
+            // The lose popup's retry plays the level again; where replay is off it goes to the map.
+            TestEngine.GiveLoadingScreen();
+            Player.Run(2);
+            Assert.Equal(UI.Popup.PopupType.LoseLevel, GlobalState.PopupService.CurrentPopup.Config.Type);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Level", 100));
+            var lose = new GameObject("GameView").AddComponent<LoseLevel>();
+            Player.Run(1);
+            GlobalState.EventService.Dispatch(new NoReplayOnLoseEvent());
+            lose.Begin(new LevelState { levelNumber = 1 });
+            Player.Run(2);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 100));
         }
     }
 }

@@ -510,12 +510,11 @@ namespace Game.Tests
 
             // What the Level scene holds; then the two shots that win level 1.
             var level = TestEngine.BuildLevelScene();
-            // The loading screen (art) lets the load
-            // finish once it is ready, through its AsyncSceneTransition.
-            var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();
-            UnityEngine.Object.DontDestroyOnLoad(loading.gameObject);
-            GlobalState.SceneService.OnSceneReady += loading.TriggerSceneTransition;
+            TestEngine.GiveLoadingScreen();
             WinLevelOne(level);
+            // The player leaves the win popup for the map.
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup is UI.Popup.Popup shown && shown.Config.Type == PopupType.WinLevel, 300));
+            GlobalState.PopupService.CurrentPopup.Affirmative();
 
             // The win counts once the map has loaded.
             Assert.True(Player.RunUntil(() => bronze.Progress == 1, 600));

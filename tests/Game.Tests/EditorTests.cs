@@ -153,10 +153,7 @@ namespace Game.Tests
             Player.Run(2);
             Assert.Equal(BubbleType.Purple, level.Loader.bubbleMap[BubbleData.GetKey(0, 0)].Type);
 
-            // The loading screen (art) lets the return load finish (see EconomyTests).
-            var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();
-            Object.DontDestroyOnLoad(loading.gameObject);
-            GlobalState.SceneService.OnSceneReady += loading.TriggerSceneTransition;
+            TestEngine.GiveLoadingScreen();
             Object.FindObjectOfType<ReturnToEditor>().Return();
             Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "LevelEditor", 600));
             manipulator = BuildEditorScene(out editor);

@@ -398,7 +398,23 @@ namespace Game.Tests
         {
             GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(number));
             new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = number });
+            DismissEndPopups();
+        }
+
+        /// <summary>
+        /// Leaves the level's end popups (win, lose) without their way back to the map, which the
+        /// test takes itself.
+        /// </summary>
+        private static void DismissEndPopups()
+        {
             Player.Run(3);
+            for (Popup shown = GlobalState.PopupService.CurrentPopup;
+                 shown != null && (shown.Config.Type == PopupType.WinLevel || shown.Config.Type == PopupType.LoseLevel);
+                 shown = GlobalState.PopupService.CurrentPopup)
+            {
+                shown.CloseWithNoCallbacks();
+                Player.Run(3);
+            }
         }
 
         /// <summary>
@@ -738,6 +754,7 @@ namespace Game.Tests
             BubbleClearedEvent.Dispatch(new Bubble(null, (BubbleType)2, BubbleColor.None), BubbleDeathType.Pop);
             new UnityEngine.GameObject("GameView").AddComponent<Sequence.LoseLevel>().Begin(new LevelState { levelNumber = level + 1 });
             Assert.Equal(3, popRed.Progress);
+            DismissEndPopups();
             GoToMap();
 
             // What the popup's modifier asset and prefab hold: the glow, timer and bar colour, and

@@ -215,7 +215,7 @@ namespace Game.Tests
             int activations = 0;
             GlobalState.EventService.AddEventHandler<ActivatePowerUpEvent>(() => activations++);
             // The whirlwind obstacle as its prefab holds it, riding on a board bubble.
-            Bubble bubble = level.Loader.bubbleMap[BubbleData.GetKey(8, 3)].model;
+            Bubble bubble = level.Loader.bubbleMap[BubbleData.GetKey(7, 3)].model;
             GameObject view = bubble.gameObject;
             var whirlwind = view.AddComponent<WhirlwindObstacle>();
             Wire(whirlwind, "attachedAnimator", "textField", "gravityWell");
@@ -498,7 +498,7 @@ namespace Game.Tests
             Assert.True(level.IsUmbrellaActive());
 
             // A whirlwind reaching zero, as in the test without the umbrella.
-            Bubble bubble = level.Loader.bubbleMap[BubbleData.GetKey(8, 3)].model;
+            Bubble bubble = level.Loader.bubbleMap[BubbleData.GetKey(7, 3)].model;
             var whirlwind = bubble.gameObject.AddComponent<WhirlwindObstacle>();
             Wire(whirlwind, "attachedAnimator", "textField", "gravityWell");
             whirlwind.SetModel(bubble);

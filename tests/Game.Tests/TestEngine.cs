@@ -23,7 +23,9 @@ namespace Game.Tests
             }
             Directory.CreateDirectory(Player.PersistentDataPath);
             Player.CurrentSceneName = StringConstants.Scenes.SPLASH_NAME;
-            return new GameObject("GlobalState").AddComponent<GlobalState>();
+            var state = new GameObject("GlobalState").AddComponent<GlobalState>();
+            PopupPrefabs.Give();
+            return state;
         }
 
         /// <summary>
@@ -47,6 +49,17 @@ namespace Game.Tests
             Level level = LevelScene.Build();
             Player.Run(2);
             return level;
+        }
+
+        /// <summary>
+        /// The loading screen (art, kept across scenes): once a held-back scene load is ready, its
+        /// AsyncSceneTransition lets it finish, as the host's does.
+        /// </summary>
+        public static void GiveLoadingScreen()
+        {
+            var loading = new GameObject("Loading").AddComponent<AsyncSceneTransition>();
+            Object.DontDestroyOnLoad(loading.gameObject);
+            GlobalState.SceneService.OnSceneReady += loading.TriggerSceneTransition;
         }
 
         /// <summary>

@@ -2,10 +2,24 @@ namespace Sequence
 {
     /// <summary>
     /// The level is lost (no moves left): the loss is counted and the lose plays (the animator's
-    /// "Lose"; with none, straight back to the map).
+    /// "Lose"; with none, the lose popup at once). The popup's retry plays the level again, unless
+    /// NoReplayOnLoseEvent came; closing it goes back to the map.
     /// </summary>
     public class LoseLevel : LevelEndSequence
     {
+        private bool noReplay;
+
+        public LoseLevel()
+        {
+            this.ropePopupType = UI.Popup.PopupType.LoseRopeLevel;
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            GlobalState.EventService.AddEventHandler<NoReplayOnLoseEvent>(() => this.noReplay = true);
+        }
+
         /// <summary>
         /// The scene a replay loads.
         /// </summary>
@@ -28,8 +42,21 @@ namespace Sequence
             }
             else
             {
-                this.ReturnToMap();
+                this.ShowPopup();
             }
+        }
+
+        private void ShowPopup()
+        {
+            var config = new UI.Popup.PopupConfig { Type = this.popupType };
+            config.closeActions.Add(this.ReturnToMap);
+            config.affirmativeActions.Add(this.noReplay ? (System.Action)this.ReturnToMap : this.Replay);
+            GlobalState.PopupService.Enqueue(config);
+        }
+
+        private void Replay()
+        {
+            GlobalState.SceneService.TransitionToScene(this.LevelScene);
         }
     }
 }

@@ -5,10 +5,24 @@ namespace Sequence
 {
     /// <summary>
     /// The level is won: the stars earned by the score and the best score are saved, the next
-    /// level opens, and the win plays (the animator's "Win"; with none, straight back to the map).
+    /// level opens, and the win plays (the animator's "Win", whose end sends
+    /// ShowWinLevelPopupEvent; with none, at once): the win popup shows the stars, score and top
+    /// score, and leaving it goes back to the map.
     /// </summary>
     public class WinLevel : LevelEndSequence
     {
+        public WinLevel()
+        {
+            this.popupType = UI.Popup.PopupType.WinLevel;
+            this.ropePopupType = UI.Popup.PopupType.WinRopeLevel;
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            GlobalState.EventService.AddEventHandler<ShowWinLevelPopupEvent>(this.ShowPopup);
+        }
+
         public override void Begin(LevelState parameters)
         {
             base.Begin(parameters);
@@ -42,8 +56,24 @@ namespace Sequence
             }
             else
             {
-                this.ReturnToMap();
+                this.ShowPopup();
             }
+        }
+
+        private void ShowPopup()
+        {
+            LevelState state = this.Parameters;
+            var config = new UI.Popup.WinLevelPopupConfig
+            {
+                Type = this.popupType,
+                level = state.levelNumber,
+                stars = GetStars(state),
+                score = state.score,
+                topScore = GlobalState.User.levels[state.levelNumber].score
+            };
+            config.closeActions.Add(this.ReturnToMap);
+            config.affirmativeActions.Add(this.ReturnToMap);
+            GlobalState.PopupService.Enqueue(config);
         }
 
         /// <summary>
