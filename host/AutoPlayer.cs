@@ -1,7 +1,8 @@
 // The player's hand in a run (`play`): between turns it presses the pointer at the lowest board
 // bubble of the shooter's colour (or the lowest one), holds it while the aim line follows, and lets
 // go to fire. It goes through the engine stand-in's input, as a touch would. A popup on show it
-// leaves by its affirmative button (the popups' art does not exist, so the button is pressed in code).
+// leaves by its affirmative button (the popups' art does not exist, so the button is pressed in code);
+// a slide-out notice, whose animation (art) would end it, it puts away after a second.
 using Model;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,10 +14,26 @@ internal sealed class AutoPlayer : MonoBehaviour
     /// </summary>
     private const int HOLD_FRAMES = 3;
 
+    /// <summary>
+    /// Frames a slide-out notice shows (a second at the engine's step).
+    /// </summary>
+    private const int SLIDEOUT_FRAMES = 50;
+
     private int held;
 
     private void Update()
     {
+        Slideout.SlideoutInstance slideout = FindObjectOfType<Slideout.SlideoutInstance>();
+        if (slideout != null)
+        {
+            if (++this.held > SLIDEOUT_FRAMES)
+            {
+                this.held = 0;
+                Destroy(slideout.gameObject);
+            }
+            return;
+        }
+
         UI.Popup.Popup shown = GlobalState.PopupService.CurrentPopup;
         if (shown != null)
         {

@@ -6,7 +6,8 @@ using UnityEngine;
 internal static class LevelScene
 {
     /// <summary>
-    /// The game view (camera and launcher), the reaction logic, the end sequences and the Level,
+    /// The game view (camera and launcher), the reaction logic, the end sequences, the slide-out
+    /// notices and the Level,
     /// which loads the level the scene service holds.
     /// </summary>
     public static Level Build()
@@ -19,6 +20,7 @@ internal static class LevelScene
         new GameObject("Reactions").AddComponent<Reaction.ReactionLogic>();
         view.AddComponent<Sequence.WinLevel>();
         view.AddComponent<Sequence.LoseLevel>();
+        new GameObject("Slideouts").AddComponent<Slideout.SlideoutQueue>();
 
         var launcher = new GameObject("Launcher");
         launcher.transform.SetParent(view.transform, false);

@@ -93,6 +93,9 @@ public class Level : MonoBehaviour
         events.AddEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
         events.AddEventHandler<PurchasedExtraMovesEvent>(this.OnPurchasedExtraMoves);
         this.Load(GlobalState.SceneService.LevelNumber, GlobalState.SceneService.NextLevelData);
+        // The intro ends once the board's objects have started (a frame after the load).
+        bool boss = this.loader.LevelData.Type == LevelType.Boss;
+        Util.FrameUtil.OnNextFrame(() => GlobalState.EventService.Dispatch(new LevelIntroCompleteEvent { bossLevel = boss }));
     }
 
     protected void OnDestroy()

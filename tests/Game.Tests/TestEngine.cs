@@ -48,6 +48,13 @@ namespace Game.Tests
             GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
             Level level = LevelScene.Build();
             Player.Run(2);
+            // After the intro the goal's notice slides out; its animation (art) would end it.
+            Player.RunUntil(() => Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10);
+            foreach (Slideout.SlideoutInstance slideout in Object.FindObjectsOfType<Slideout.SlideoutInstance>())
+            {
+                Object.Destroy(slideout.gameObject);
+            }
+            Player.Run(1);
             return level;
         }
 
