@@ -27,6 +27,7 @@ internal static class LevelScene
         dispenser.AddLocation(Slot(launcher, "Shooter", new Vector3(0f, -6f)));
         dispenser.AddLocation(Slot(launcher, "Next", new Vector3(-1.5f, -6.8f)));
         launcher.AddComponent<ShooterController>();
+        launcher.AddComponent<PowerUps.PowerUpManager>();
         launcher.AddComponent<AimLine>();
         launcher.AddComponent<TurnStatusMonitor>();
 

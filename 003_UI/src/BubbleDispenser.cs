@@ -90,6 +90,17 @@ public class BubbleDispenser : MonoBehaviour
     }
 
     /// <summary>
+    /// Puts the given bubble (a power-up's shot) in the shooter's place; the shooter goes.
+    /// </summary>
+    public void ReplaceShooter(GameObject bubble)
+    {
+        Destroy(this.bubbles[0]);
+        this.bubbles[0] = bubble;
+        this.Place();
+        SetShooterBubbleEvent.Dispatch(bubble);
+    }
+
+    /// <summary>
     /// Exchanges the shooter with the next bubble.
     /// </summary>
     public void Swap()

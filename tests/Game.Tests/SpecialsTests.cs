@@ -206,6 +206,68 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnActivatedPowerUpFiresItsCombosShooterForItsShotsAndIsApplied()
+        {
+            Level level = TestEngine.EnterLevel();
+            PowerUpButton button = CreatePowerUpButton();
+            // The blue kid's combo as its asset would hold it: two shots of the blue power-up bubble.
+            var combo = (PowerUpComboDefinition)TestEngine.FindField(typeof(PowerUpButton), "definition").GetValue(button);
+            TestEngine.SetField(combo, "type", PowerUpType.Blue);
+            TestEngine.SetField(combo, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(BubbleType.PowerUpBlue));
+            TestEngine.SetField(combo, "numShots", 2);
+            var restriction = new Questing.Restrictions.PowerUpRestriction();
+            restriction.Restart();
+            var fired = new List<BubbleType>();
+            GlobalState.EventService.AddEventHandler<BubbleFiredEvent>(e => fired.Add(e.bubble.GetComponent<BubbleModelBehaviour>().Model.type));
+            var applied = new List<string>();
+            GlobalState.EventService.AddEventHandler<PowerUpAppliedEvent>(e => applied.Add(e.Type.ToString()));
+            GlobalState.EventService.AddEventHandler<PowerUpPrepareForReturnEvent>(() => applied.Add("used"));
+            GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Blue));
+
+            button.Activate();
+            Assert.Equal(BubbleType.PowerUpBlue, Object.FindObjectOfType<AimLine>().shooterBubble.GetComponent<BubbleModelBehaviour>().Model.type);
+            level.gameObject.AddComponent<AutoPlayer>();
+
+            Assert.True(Player.RunUntil(() => applied.Count == 3, 2000));
+            Assert.Equal(new[] { BubbleType.PowerUpBlue, BubbleType.PowerUpBlue }, fired);
+            Assert.Equal(new[] { "Blue", "Blue", "used" }, applied);
+            Assert.True(restriction.Pass(null, 1));
+        }
+
+        [Fact]
+        public void ASecondKidsPowerUpActivatedBeforeTheShotJoinsTheFirstIntoTheirCombination()
+        {
+            Level level = TestEngine.EnterLevel();
+            PowerUpButton blue = CreatePowerUpButton();
+            PowerUpButton yellow = CreatePowerUpButton();
+            TestEngine.SetField(yellow, "color", BubbleColor.Yellow);
+            // The assets: the blue power-up names the blue-yellow combo as its join with yellow.
+            var blueYellow = ScriptableObject.CreateInstance<PowerUpComboDefinition>();
+            TestEngine.SetField(blueYellow, "type", PowerUpType.BlueYellow);
+            BubbleDefinition comboShooter = BubbleDefinition.Create(BubbleType.PowerUpBlue, BubbleColor.Blue | BubbleColor.Yellow, null);
+            TestEngine.SetField(blueYellow, "shooterDefinition", comboShooter);
+            var join = new PowerUpComboDefinition.CombinationInfo();
+            TestEngine.SetField(join, "color", BubbleColor.Yellow);
+            TestEngine.SetField(join, "result", blueYellow);
+            var combo = (PowerUpComboDefinition)TestEngine.FindField(typeof(PowerUpButton), "definition").GetValue(blue);
+            TestEngine.SetField(combo, "shooterDefinition", BubbleFactory.GetFactory().GetDefinition(BubbleType.PowerUpBlue));
+            TestEngine.SetField(combo, "combinations", new[] { join });
+            var applied = new List<PowerUpType>();
+            GlobalState.EventService.AddEventHandler<PowerUpAppliedEvent>(e => applied.Add(e.Type));
+            GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Blue));
+            GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Yellow));
+
+            blue.Activate();
+            yellow.Activate();
+            Assert.Same(comboShooter, Object.FindObjectOfType<AimLine>().shooterBubble.GetComponent<BubbleModelBehaviour>().Model.definition);
+            level.gameObject.AddComponent<AutoPlayer>();
+
+            Assert.True(Player.RunUntil(() => applied.Count == 1, 2000));
+            Assert.Equal(PowerUpType.BlueYellow, applied[0]);
+            Assert.DoesNotContain(Object.FindObjectsOfType<BubbleModelBehaviour>(), view => view.Model.definition == combo.ShooterDefinition);
+        }
+
+        [Fact]
         public void AWhirlwindAtZeroDrainsThePowerUp()
         {
             Level level = TestEngine.EnterLevel();

@@ -245,7 +245,8 @@ namespace PowerUps
 		}
 
 		/// <summary>
-		/// Activated in PowerUpManager after powerup is used, updates button appearance
+		/// Drains the meter when a drain reaching this colour comes (a whirlwind's), and updates
+		/// the button's appearance
 		/// </summary>
 		private void OnPowerUpDrain(PowerUpDrainEvent powerUpDrainEvent)
 		{
