@@ -103,5 +103,29 @@ namespace Game.Tests
             GlobalState.PopupService.CurrentPopup.Affirmative();
             Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 100));
         }
+
+        [Fact]
+        public void AfterTheIntroTheGoalsNoticeSlidesOutAndHoldsInputUntilItEnds()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            int intros = 0;
+            int queuesDone = 0;
+            GlobalState.EventService.AddEventHandler<LevelIntroCompleteEvent>(() => intros++);
+            GlobalState.EventService.AddEventHandler<Slideout.SlideoutQueueCompleteEvent>(() => queuesDone++);
+            GlobalState.SceneService.LevelNumber = 1;
+            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
+
+            LevelScene.Build();
+            Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10));
+            Assert.Equal(1, intros);
+            Assert.True(GlobalState.Blockade.InputBlocked);
+
+            // Its animation (art) ends the notice.
+            Object.Destroy(Object.FindObjectOfType<Slideout.SlideoutInstance>().gameObject);
+            Player.Run(2);
+            Assert.False(GlobalState.Blockade.InputBlocked);
+            Assert.Equal(1, queuesDone);
+        }
     }
 }

@@ -684,15 +684,16 @@ namespace Game.Tests
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text
                 .Replace("\"boosters\": []", "\"boosters\": [{ \"usage\": 1, \"boosters\": [1, 2] }]");
+            new GameObject("Slideouts").AddComponent<Slideout.SlideoutQueue>();
             levelObject.SetActive(true);
             levelObject.AddComponent<Level>();
             Player.Run(2);
             Assert.Equal(2, container.childCount);
 
-            // No class sends these yet: the end of the level intro and of the goal slideout.
-            GlobalState.EventService.Dispatch(new LevelIntroCompleteEvent());
-            GlobalState.EventService.Dispatch(new Slideout.SlideoutCompleteEvent(null));
-            Player.Frame();
+            // After the intro the goal's notice slides out; its animation (art) ends it.
+            Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10));
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<Slideout.SlideoutInstance>().gameObject);
+            Player.Run(2);
 
             Assert.True(hintObject.activeSelf);
             var config = (BoosterHintsPopupConfig)populator.boosterHints.Config;
