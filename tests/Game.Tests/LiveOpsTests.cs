@@ -722,6 +722,13 @@ namespace Game.Tests
             GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(level));
             new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = level });
             Assert.Equal(1, side.Progress);
+
+            // Losing the next step sets the event back to its start when the side map shows again.
+            GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(level + 1));
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.LoseLevel>().Begin(new LevelState { levelNumber = level + 1 });
+            new UnityEngine.GameObject("Progress").AddComponent<SideContent.MapProgressDriver>();
+            Player.Run(2);
+            Assert.Equal(0, side.Progress);
         }
 
         [Fact]

@@ -33,6 +33,16 @@ namespace Sequence
             base.Begin(parameters);
             State.LevelRecord record = GlobalState.User.levels[parameters.levelNumber];
             record.timesLost = record.timesLost + 1;
+            // The side-content map resets its event's steps, and the main map takes one off a win
+            // streak, when they next start.
+            if (GlobalState.Instance.CurrentGameSection == GameSection.SideContent)
+            {
+                GlobalState.User.sideContentLoseLevel = true;
+            }
+            else
+            {
+                GlobalState.User.normalLoseLevel = true;
+            }
             gs.GS.Api.Update();
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(parameters.levelNumber, LevelResult.Lose));
             GlobalState.EventService.Dispatch(new Analytics.Events.RoundEndEvent(LevelResult.Lose, parameters.score, parameters.levelNumber));
