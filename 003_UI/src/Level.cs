@@ -237,7 +237,8 @@ public class Level : MonoBehaviour
     /// <summary>
     /// When the board has settled after a shot, the goal met wins; with no moves left the
     /// out-of-moves popup offers more, and closing it without them loses; else the round ends and
-    /// the next bubble gets ready.
+    /// the next bubble gets ready. A daily challenge level ends in its own popups instead, which
+    /// send the play's result.
     /// </summary>
     private void OnReactionsFinished()
     {
@@ -245,7 +246,14 @@ public class Level : MonoBehaviour
         {
             return;
         }
-        if (this.Goal != null && this.Goal.Complete)
+        bool dailyChallenge = GlobalState.DailyChallengeService.IsPlayingDailyChallenge;
+        if (dailyChallenge && ((this.Goal != null && this.Goal.Complete) || levelState.remainingBubbles <= 0))
+        {
+            this.ended = true;
+            UI.Popup.PopupType type = levelState.remainingBubbles <= 0 ? UI.Popup.PopupType.DailyChallengeOutOfMoves : UI.Popup.PopupType.DailyChallengeLevelCompleted;
+            GlobalState.PopupService.Enqueue(new UI.Popup.GenericPopupConfig { Type = type });
+        }
+        else if (this.Goal != null && this.Goal.Complete)
         {
             this.ended = true;
             if (this.heartTaken)

@@ -833,7 +833,7 @@ namespace Game.Tests
                         levels = new Dictionary<string, string> { ["1"] = "Level_DC_1", ["2"] = "Level_DC_2", ["3"] = "Level_DC_3" },
                         finalRewards = new Dictionary<string, object> { ["1"] = Rewards(50) },
                         scoreKey = "dailyChallenge.{event}.levelScores.{level}",
-                        players = new { rival = new { display = new { name = "Rival" }, levelScores = new Dictionary<string, int> { ["1"] = 1 } } }
+                        players = new { rival = new { display = new { name = "Rival" }, levelScores = new Dictionary<string, int> { ["1"] = 0 } } }
                     }
                 }
             });
@@ -841,20 +841,21 @@ namespace Game.Tests
             Assert.Equal("dc1", GlobalState.User.dailyChallengeAuxHandler.currentEventID);
             Assert.True(service.Enabled);
 
-            // Level 1 is played as DailyChallengePreLevelPopup starts it; the level scene would hold
-            // Level.levelState, and two rescued birds are counted by the goal's increment events.
+            // Level 1 of the challenge, started as DailyChallengePreLevelPopup starts it and played
+            // in the Level scene until its bird is rescued; the level-completed popup's continue
+            // sends the play's result.
             service.IsPlayingDailyChallenge = true;
             service.CurrentLevel = 1;
-            GlobalState.EventService.Dispatch(new LevelLoadedEvent(1));
-            Level.levelState = new LevelState();
-            var goal = new Goal.RescueTargetGoal();
-            GlobalState.EventService.Dispatch(new GoalIncrementEvent(goal, null, 1));
-            GlobalState.EventService.Dispatch(new GoalIncrementEvent(goal, null, 1));
-            GlobalState.EventService.Dispatch(new DailyChallengeLevelCompleteEvent());
+            var completed = TestEngine.GivePopupPrefab<DailyChallengeLevelCompletedPopup>(PopupType.DailyChallengeLevelCompleted);
+            TestEngine.SetField(completed, "birdsRescued", completed.gameObject.AddComponent<UnityEngine.UI.Text>());
+            var hand = TestEngine.BuildLevelScene("Level_DC_1").gameObject.AddComponent<AutoPlayer>();
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup is DailyChallengeLevelCompletedPopup, 3000));
+            UnityEngine.Object.Destroy(hand);
+            ((DailyChallengeLevelCompletedPopup)GlobalState.PopupService.CurrentPopup).OnClose();
 
             var serverScores = (IDictionary<string, object>)((IDictionary<string, object>)((IDictionary<string, object>)gs.GS.Api.Server.Groups["dc1"])["levelScores"])["1"];
             string me = gs.GS.Api.ClientId;
-            Assert.Equal(2L, ((IDictionary<string, object>)serverScores[me])["score"]);
+            Assert.Equal(1L, ((IDictionary<string, object>)serverScores[me])["score"]);
             Assert.Equal(new[] { service.User, service.Group.users["rival"] }, service.Positions[0]);
 
             long coins = GlobalState.User.purchasables.coins.quantity;

@@ -40,12 +40,12 @@ namespace Game.Tests
 
         /// <summary>
         /// Builds what the Level scene holds (no scene files exist, see host/LevelScene.cs) and
-        /// enters level 1.
+        /// enters level 1 (or the level of the given data file).
         /// </summary>
-        public static Level BuildLevelScene()
+        public static Level BuildLevelScene(string levelData = "Level_1")
         {
             GlobalState.SceneService.LevelNumber = 1;
-            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_1").text;
+            GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>(levelData).text;
             Level level = LevelScene.Build();
             Player.Run(2);
             // After the intro the goal's notice slides out; its animation (art) would end it.
