@@ -388,27 +388,28 @@ namespace Game.Tests
         [Fact]
         public void AFirstPlayAsksForConsentByTimeZoneAndLocaleBeforeTheIntroGoesOn()
         {
-            StartGame();
-            TestEngine.GivePopupPrefab<UI.Popup.GDPRPopup>(UI.Popup.PopupType.GDPR);
-            TestEngine.GivePopupPrefab<UI.Popup.KoreanTOSPopup>(UI.Popup.PopupType.KoreanTOS);
-            var popups = GlobalState.PopupService;
-            // The splash intro's animator state holds the check (built here: no scene files exist).
-            var intro = new GameObject("Intro").AddComponent<Animator>();
-            var check = ScriptableObject.CreateInstance<KoreanTOSGDPRCheck>();
             string original = Environment.GetEnvironmentVariable("TZ");
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            // The splash intro's animator state holds the check (built here: no scene files exist).
+            Animator intro = null;
+            var check = ScriptableObject.CreateInstance<KoreanTOSGDPRCheck>();
             try
             {
-                foreach (var place in new[] { ("Europe/Berlin", "en", UI.Popup.PopupType.GDPR), ("Asia/Seoul", "ko-KR", UI.Popup.PopupType.KoreanTOS) })
+                foreach (var place in new[] { ("Europe/Berlin", "de-DE", UI.Popup.PopupType.GDPR), ("Asia/Seoul", "ko-KR", UI.Popup.PopupType.KoreanTOS) })
                 {
+                    // The device's time zone and language.
                     UseTimeZone(place.Item1);
-                    GlobalState.TranslationService.DebugSetCurrentLocale(place.Item2);
-                    intro.ResetTrigger("Advance");
+                    System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(place.Item2);
+                    StartGame();
+                    TestEngine.GivePopupPrefab<UI.Popup.GDPRPopup>(UI.Popup.PopupType.GDPR);
+                    TestEngine.GivePopupPrefab<UI.Popup.KoreanTOSPopup>(UI.Popup.PopupType.KoreanTOS);
+                    intro = new GameObject("Intro").AddComponent<Animator>();
                     check.OnStateEnter(intro, default(AnimatorStateInfo), 0);
-                    Assert.Equal(place.Item3, popups.CurrentPopup.Config.Type);
+                    Assert.Equal(place.Item3, GlobalState.PopupService.CurrentPopup.Config.Type);
                     Assert.False(intro.GetBool("Advance"));
-                    popups.CurrentPopup.Affirmative();
+                    GlobalState.PopupService.CurrentPopup.Affirmative();
                     Assert.True(intro.GetBool("Advance"));
-                    Assert.True(Player.RunUntil(() => !popups.Showing, 120));
+                    Assert.True(Player.RunUntil(() => !GlobalState.PopupService.Showing, 120));
                 }
 
                 // A player who has scored on level 1 goes on at once.
@@ -416,11 +417,12 @@ namespace Game.Tests
                 GlobalState.User.levels[1].score = 100;
                 check.OnStateEnter(intro, default(AnimatorStateInfo), 0);
                 Assert.True(intro.GetBool("Advance"));
-                Assert.Null(popups.CurrentPopup);
+                Assert.Null(GlobalState.PopupService.CurrentPopup);
             }
             finally
             {
                 UseTimeZone(original);
+                System.Globalization.CultureInfo.CurrentCulture = culture;
             }
         }
 

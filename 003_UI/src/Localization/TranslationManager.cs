@@ -16,9 +16,14 @@ namespace Localization
         private readonly Dictionary<string, string> translations = new Dictionary<string, string>();
         private string currentLocale;
 
+        /// <summary>
+        /// Starts in the device's language; its texts fall back to the default table where the
+        /// language has none.
+        /// </summary>
         public TranslationManager()
         {
-            this.Load(DEFAULT_LOCALE);
+            string device = System.Globalization.CultureInfo.CurrentCulture.Name;
+            this.Load(string.IsNullOrEmpty(device) ? DEFAULT_LOCALE : device);
         }
 
         public string CurrentLocale
@@ -41,7 +46,7 @@ namespace Localization
         {
             this.currentLocale = locale;
             this.translations.Clear();
-            TextAsset table = Resources.Load<TextAsset>(TABLE_PATH + locale);
+            TextAsset table = Resources.Load<TextAsset>(TABLE_PATH + locale) ?? Resources.Load<TextAsset>(TABLE_PATH + DEFAULT_LOCALE);
             if (table == null)
             {
                 return;
