@@ -63,6 +63,11 @@ public class BubbleSnap : MonoBehaviour
                 position = target;
                 travel -= distance;
                 this.nextPoint++;
+                // The points between the first and the last are where the shot meets a side wall.
+                if (this.nextPoint < this.points.Count)
+                {
+                    BubbleWallTouchEvent.Dispatch(this.gameObject);
+                }
             }
         }
         this.transform.position = position;

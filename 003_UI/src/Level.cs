@@ -92,6 +92,7 @@ public class Level : MonoBehaviour
         events.AddEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
         events.AddEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
         events.AddEventHandler<PurchasedExtraMovesEvent>(this.OnPurchasedExtraMoves);
+        events.Dispatch(new TransitionToLevelEvent());
         this.Load(GlobalState.SceneService.LevelNumber, GlobalState.SceneService.NextLevelData);
         // The intro ends once the board's objects have started (a frame after the load).
         bool boss = this.loader.LevelData.Type == LevelType.Boss;

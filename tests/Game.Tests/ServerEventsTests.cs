@@ -183,6 +183,11 @@ namespace Game.Tests
                 Assert.True(RunUntil(() => monitor.PopupActive));
                 Assert.Equal("sale.html", ShownCrmPopup(monitor).url);
                 Assert.False(badge.Visible);
+
+                // Entering a level closes what the map showed.
+                TestEngine.BuildLevelScene();
+                Assert.Null(ShownCrmPopupOrNull(monitor));
+                Assert.False(monitor.PopupActive);
             });
         }
 

@@ -62,6 +62,17 @@ namespace Game.Tests
             Assert.Equal(halfWidth, path.Points[1].x, 2);
             Assert.Equal(0, path.CellY);
             Assert.Equal(BubbleData.GetWorldPosition(path.CellX, 0).x, mirrored, 0);
+
+            // Flown, the shot touches the wall once on its way.
+            int touches = 0;
+            GlobalState.EventService.AddEventHandler<BubbleWallTouchEvent>(() => touches++);
+            new GameObject("Reactions").AddComponent<Reaction.ReactionLogic>();
+            var shot = new GameObject("Shot").AddComponent<View>();
+            shot.SetModel(new Bubble(shot.gameObject, BubbleType.Red, BubbleColor.Red));
+            shot.transform.position = origin;
+            shot.gameObject.AddComponent<BubbleSnap>().Launch(path);
+            Assert.True(Player.RunUntil(() => shot.GetComponent<BubbleSnap>() == null, 300));
+            Assert.Equal(1, touches);
         }
 
         [Fact]
