@@ -7,7 +7,7 @@ internal static class LevelScene
 {
     /// <summary>
     /// The game view (camera and launcher), the reaction logic, the end sequences, the slide-out
-    /// notices and the Level,
+    /// notices, the kids' power-up buttons (their prefabs are art) and the Level,
     /// which loads the level the scene service holds.
     /// </summary>
     public static Level Build()
@@ -44,6 +44,7 @@ internal static class LevelScene
             SetField(pan, "viewBoundary", top);
         }
 
+        new GameObject("PowerUpButtons").AddComponent<PowerUps.PowerUpButtonPopulator>();
         return new GameObject("Level").AddComponent<Level>();
     }
 

@@ -71,7 +71,17 @@ namespace Game.Tests
         /// </summary>
         private static PowerUpButton CreatePowerUpButton()
         {
-            var buttonObject = new GameObject("PowerUpButtonBlue");
+            PowerUpButton button = BuildPowerUpButton(new GameObject("PowerUpButtonBlue"));
+            button.Max = 1;
+            Player.Frame();
+            return button;
+        }
+
+        /// <summary>
+        /// What the blue kid's button prefab holds, on the given object.
+        /// </summary>
+        private static PowerUpButton BuildPowerUpButton(GameObject buttonObject)
+        {
             buttonObject.AddComponent<Animator>();
             var appearance = buttonObject.AddComponent<PowerUpButtonAppearance>();
             Wire(appearance, "filledIcon", "fillImage", "fillParticleTrail", "mutatorListener");
@@ -83,8 +93,6 @@ namespace Game.Tests
             TestEngine.SetField(button, "color", BubbleColor.Blue);
             TestEngine.SetField(button, "bubbleType", BubbleType.Blue);
             TestEngine.SetField(button, "definition", ScriptableObject.CreateInstance<PowerUpComboDefinition>());
-            button.Max = 1;
-            Player.Frame();
             return button;
         }
 
@@ -167,6 +175,53 @@ namespace Game.Tests
             var prefab = new GameObject("ActivateBoosterPopup");
             Wire(prefab.AddComponent<ActivateBoosterPopup>(), "titleText", "descriptionText", "topImage");
             TestEngine.GivePopupPrefab(PopupType.ActivateBooster, prefab);
+        }
+
+        /// <summary>
+        /// A shot of the type fired that lands at the cell and is checked for matches; the round
+        /// then settles.
+        /// </summary>
+        private static void Shoot(Level level, BubbleType type, int x, int y)
+        {
+            Bubble shot = level.Loader.PlaceShot(type, BubbleData.GetWorldPosition(x, y));
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(shot.gameObject));
+            shot.CheckForMatches();
+            GlobalState.EventService.Dispatch(new BubbleSettledEvent());
+            Player.Run(10);
+        }
+
+        [Fact]
+        public void LevelOneGetsItsKidsButtonsWhoseMetersChargeFromMatchesOfTheirColour()
+        {
+            TestEngine.Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            // The Level scene's populator holds the kids' button prefabs (art): here the blue kid's.
+            PowerUpButton prefab = BuildPowerUpButton(Resources.Load<GameObject>("TestPrefabs/PowerUpButtonBlue"));
+            GlobalState.EventService.AddEventHandler<PreLevelLoadedEvent>(() =>
+                TestEngine.SetField(Object.FindObjectOfType<PowerUpButtonPopulator>(), "buttonPrefabs", new[] { prefab }));
+            var created = new List<GameObject>();
+            GlobalState.EventService.AddEventHandler<PowerUpCreatedEvent>(e => created.Add(e.button));
+            int activations = 0;
+            GlobalState.EventService.AddEventHandler<ActivatePowerUpEvent>(() => activations++);
+            Level level = TestEngine.BuildLevelScene();
+
+            PowerUpButton button = Assert.Single(created).GetComponent<PowerUpButton>();
+            Assert.True(button.gameObject.activeInHierarchy);
+            var logic = Assert.IsType<NewPowerUpLogic>(TestEngine.FindField(typeof(PowerUpButton), "logic").GetValue(button));
+
+            // Level 1 holds 14 blues. Yellows popped leave the blue meter empty; the blue shot at
+            // (0,4) pops the four blues above it, each a 14th, and itself, a shot, a tenth of that.
+            Shoot(level, BubbleType.Yellow, 3, 4);
+            Assert.Equal(13 + 1 - 5, Level.levelState.overallTypeTotals[BubbleType.Yellow]);
+            Assert.Equal(0f, logic.Progress);
+            Shoot(level, BubbleType.Blue, 0, 4);
+            Assert.Equal(4.1f / 14, logic.Progress, 4);
+            Assert.False(level.Goal.Complete);
+
+            // Full (here by the jar's fill), the created kid activates.
+            GlobalState.EventService.Dispatch(new PowerUpFillEvent(BubbleColor.Blue));
+            button.Activate();
+            Assert.Equal(1, activations);
         }
 
         [Fact]
