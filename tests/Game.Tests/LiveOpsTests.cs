@@ -653,7 +653,7 @@ namespace Game.Tests
         /// <summary>
         /// Starts on the main map with a side-content event of two levels, as the map scene holds it.
         /// </summary>
-        private static LiveEvent StartWithSideContent()
+        private static LiveEvent StartWithSideContent(string theme = null)
         {
             long end = Now + 3600;
             var definition = new
@@ -668,7 +668,8 @@ namespace Game.Tests
             };
             StartWithServer(EventSeed("side_content_popcup", definition, new[] { Schedule("side_content_popcup", end, 2) }));
             // What the event's driver prefab holds.
-            UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEvents/Drivers/SideContentDriver").AddComponent<SideContent.OpenSideContentMap>();
+            var driver = UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEvents/Drivers/SideContentDriver").AddComponent<SideContent.OpenSideContentMap>();
+            TestEngine.SetField(driver, "themeFactory", theme);
             GoToMap();
             new UnityEngine.GameObject("Map").AddComponent<UI.Map.MapTransitionListener>();
             return GlobalState.LiveEventService.Events["side_content_popcup_" + end];
@@ -729,6 +730,72 @@ namespace Game.Tests
             new UnityEngine.GameObject("Progress").AddComponent<SideContent.MapProgressDriver>();
             Player.Run(2);
             Assert.Equal(0, side.Progress);
+        }
+
+        [Fact]
+        public void WinningTheLastSideContentStepShowsItsWinPopupWhoseCloseClaimsTheRewardsAndReturnsToTheMainMap()
+        {
+            LiveEvent side = StartWithSideContent("SideContentPopupFactory");
+            // What the side map's win popup prefab holds (its theme's win popup art).
+            var winPrefab = Prefab("SideContentWinLevelPopup");
+            var winPopup = winPrefab.AddComponent<SideContent.UI.SideContentWinLevelPopup>();
+            var banner = Child(winPrefab, "Banner").AddComponent<Localization.LocalizedText>();
+            TestEngine.SetField(banner, "localizationKey", "level_banner");
+            TestEngine.SetField(winPopup, "bannerText", banner);
+            TestEngine.SetField(winPopup, "scoreText", Child(winPrefab, "Score").AddComponent<UnityEngine.UI.Text>());
+            TestEngine.SetField(winPopup, "topScoreText", Child(winPrefab, "TopScore").AddComponent<UnityEngine.UI.Text>());
+            UnityEngine.Resources.Load<PopupFactory>("Themes/SideContentPopupFactory").GetDefinitionByType(PopupType.WinLevel).Prefab = winPrefab;
+            TestEngine.GiveLoadingScreen();
+
+            // Continuing into the side map puts its popup theme on; the first step is already won.
+            Player.Run(2);
+            GlobalState.EventService.Dispatch(new LiveEvents.Events.LiveEventContinueEvent());
+            Assert.True(Player.RunUntil(() => GlobalState.SceneService.WorldID == 10000 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().isLoaded, 100));
+            Player.Run(2);
+            side.Progress = 1;
+            int level = 2 + SideContentLevel.levelOffset;
+            GlobalState.EventService.Dispatch(new PreLevelLoadedEvent(level));
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = level });
+            Player.Run(3);
+            Assert.True(side.Complete);
+            var shown = GlobalState.PopupService.CurrentPopup;
+            Assert.IsType<SideContent.UI.SideContentWinLevelPopup>(shown);
+
+            // Closing it first offers the event's rewards; leaving that goes back to the main map.
+            shown.Close();
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup != null && GlobalState.PopupService.CurrentPopup.Config.Type == PopupType.SideContentClaimRewards, 100));
+            var claim = (RewardPopupConfig)GlobalState.PopupService.CurrentPopup.Config;
+            Assert.Equal(2, claim.rewards.Single().amount);
+            int world = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<UI.Map.GoToWorldEvent>(e => world = e.worldID);
+            GlobalState.PopupService.CurrentPopup.Close();
+            Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map" && world != 0, 200));
+            Assert.Equal(GameSection.Normal, GlobalState.Instance.CurrentGameSection);
+            Assert.Equal(UI.Map.MapUtil.WorldForLevel((int)GlobalState.User.maxLevel), world);
+        }
+
+        [Fact]
+        public void SideContentBadgeInTheEventsMenuOpensItsEventsPopupFromTheMainMap()
+        {
+            LiveEvent side = StartWithSideContent();
+            // What the events menu popup prefab holds: the list, its populator and the side-content badge prefab.
+            var badgePrefab = Prefab("SideContentBadge");
+            badgePrefab.AddComponent<SideContent.UI.SideContentBadgeController>();
+            var menu = TestEngine.GivePopupPrefab<EventsMenuPopup>(PopupType.LiveEventMenu);
+            var list = (UnityEngine.RectTransform)Child(menu.gameObject, "List").transform;
+            TestEngine.SetField(menu, "contentContainer", list);
+            var populator = list.gameObject.AddComponent<LiveEventEntryPopulator>();
+            TestEngine.SetField(populator, "contentContainer", list);
+            TestEngine.SetField(populator, "EntryPrefab", badgePrefab);
+            UI.Popup.PopupHelper.Enqueue(PopupType.LiveEventMenu);
+            Player.Run(3);
+
+            GlobalState.PopupService.CurrentPopup.GetComponentInChildren<SideContent.UI.SideContentBadgeController>().ButtonAction();
+            Player.Run(2);
+            var popup = (LiveEventPopupConfig)GlobalState.PopupService.Queue.Single(c => c is LiveEventPopupConfig);
+            Assert.Equal(side.TaskID, popup.eventKey);
+            Assert.Equal(PopupType.SideContentLiveEvent, popup.Type);
+            Assert.DoesNotContain(GlobalState.PopupService.Queue, c => c.Type == PopupType.LiveEventMenu);
         }
 
         [Fact]

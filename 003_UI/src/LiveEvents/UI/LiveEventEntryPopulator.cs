@@ -68,6 +68,13 @@ namespace LiveEvents.UI
                     {
                         popBubbleEntry.SetupLiveEvent(activeEvent);
                     }
+                    // A side-content entry is the event's badge: entry on the main map, exit on
+                    // the side map; it launches its event by this key.
+                    var sideContentBadge = entry.GetComponent<SideContent.UI.SideContentBadgeController>();
+                    if (sideContentBadge != null)
+                    {
+                        sideContentBadge.Setup(eventID);
+                    }
                 }
             }
         }
