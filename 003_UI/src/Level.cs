@@ -92,6 +92,7 @@ public class Level : MonoBehaviour
         events.AddEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
         events.AddEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
         events.AddEventHandler<PurchasedExtraMovesEvent>(this.OnPurchasedExtraMoves);
+        events.AddEventHandler<LoseLevelImmediatelyEvent>(this.LoseNow);
         events.Dispatch(new TransitionToLevelEvent());
         this.Load(GlobalState.SceneService.LevelNumber, GlobalState.SceneService.NextLevelData);
         // The intro ends once the board's objects have started (a frame after the load).
@@ -111,6 +112,7 @@ public class Level : MonoBehaviour
         events.RemoveEventHandler<ReactionsFinishedEvent>(this.OnReactionsFinished);
         events.RemoveEventHandler<TransitionToReturnSceneEvent>(this.OnTransitionToReturnScene);
         events.RemoveEventHandler<PurchasedExtraMovesEvent>(this.OnPurchasedExtraMoves);
+        events.RemoveEventHandler<LoseLevelImmediatelyEvent>(this.LoseNow);
     }
 
     /// <summary>
@@ -282,8 +284,17 @@ public class Level : MonoBehaviour
     {
         if (levelState.remainingBubbles <= 0)
         {
-            LoseLevel sequence = this.loseSequence != null ? this.loseSequence : FindObjectOfType<LoseLevel>();
-            sequence.Begin(levelState);
+            this.LoseNow();
         }
+    }
+
+    /// <summary>
+    /// The level is lost (no moves left, or the player quits it).
+    /// </summary>
+    private void LoseNow()
+    {
+        this.ended = true;
+        LoseLevel sequence = this.loseSequence != null ? this.loseSequence : FindObjectOfType<LoseLevel>();
+        sequence.Begin(levelState);
     }
 }

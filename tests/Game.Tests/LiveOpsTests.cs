@@ -775,6 +775,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OutOfMovesOnTheSideMapAsksToQuitAndItsLossOffersNoReplay()
+        {
+            StartWithSideContent("SideContentPopupFactory");
+            // What the side theme's out-of-moves and quit popup prefabs hold (art).
+            var theme = UnityEngine.Resources.Load<PopupFactory>("Themes/SideContentPopupFactory");
+            var outOfMoves = Prefab("SideContentOutOfMovesPopup");
+            var offer = outOfMoves.AddComponent<SideContent.UI.SideContentOutOfMovesPopup>();
+            var body = Child(outOfMoves, "Body").AddComponent<Localization.LocalizedText>();
+            TestEngine.SetField(body, "localizationKey", "out_of_moves_body");
+            TestEngine.SetField(offer, "bodyText", body);
+            TestEngine.SetField(offer, "costText", Child(outOfMoves, "Cost").AddComponent<UnityEngine.UI.Text>());
+            theme.GetDefinitionByType(PopupType.OutOfMoves).Prefab = outOfMoves;
+            var quit = Prefab("SideContentQuitPopup");
+            quit.AddComponent<SideContent.UI.SideContentQuitPopup>();
+            theme.GetDefinitionByType(PopupType.QuitLevel).Prefab = quit;
+            TestEngine.GiveLoadingScreen();
+            Player.Run(2);
+            GlobalState.EventService.Dispatch(new LiveEvents.Events.LiveEventContinueEvent());
+            Assert.True(Player.RunUntil(() => GlobalState.SceneService.WorldID == 10000 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().isLoaded, 100));
+            Player.Run(2);
+
+            // A side level played out of moves: declining the moves asks to quit, and quitting loses.
+            TestEngine.BuildLevelScene();
+            Level.levelState.remainingBubbles = 0;
+            GlobalState.EventService.Dispatch(new Event.ReactionsFinishedEvent());
+            Player.Run(2);
+            Assert.IsType<SideContent.UI.SideContentOutOfMovesPopup>(GlobalState.PopupService.CurrentPopup);
+            GlobalState.PopupService.CurrentPopup.Close();
+            Player.Run(2);
+            Assert.IsType<SideContent.UI.SideContentQuitPopup>(GlobalState.PopupService.CurrentPopup);
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(2);
+            Assert.Equal(PopupType.LoseLevel, GlobalState.PopupService.CurrentPopup.Config.Type);
+            string loaded = null;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => loaded != null, 100));
+            Assert.Equal("Map", loaded);
+        }
+
+        [Fact]
         public void SideContentBadgeInTheEventsMenuOpensItsEventsPopupFromTheMainMap()
         {
             LiveEvent side = StartWithSideContent();
