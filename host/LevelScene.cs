@@ -48,6 +48,36 @@ internal static class LevelScene
         return new GameObject("Level").AddComponent<Level>();
     }
 
+    /// <summary>
+    /// What the BossLevel scene holds: the boss (its animator, controller, the placer its
+    /// SpawnPuzzle state uses and the hit a blast gives it), the boss's health display (its
+    /// sprites and hit particles are art), the Level scene's objects, and the boss's win and lose
+    /// sequences with their popups in place of the plain ones.
+    /// </summary>
+    public static Level BuildBoss()
+    {
+        var boss = new GameObject("Boss");
+        boss.tag = "Bubble";
+        boss.AddComponent<Animator>();
+        var controller = boss.AddComponent<Caldevan.BossMode.BossController>();
+        boss.AddComponent<Caldevan.BossMode.BossBubblePlacer>();
+        SetField(boss.AddComponent<Caldevan.BossMode.BossBubbleHit>(), "controller", controller);
+
+        var health = new GameObject("BossHealth", typeof(RectTransform)).AddComponent<Caldevan.BossMode.BossHealthDisplay>();
+        SetField(health, "hpContainer", health.transform);
+        SetField(health, "fullSprite", Resources.Load<Sprite>("BossHpFull"));
+        SetField(health, "emptySprite", Resources.Load<Sprite>("BossHpEmpty"));
+        SetField(health, "hitParticles", Resources.Load<GameObject>("BossHitParticles"));
+
+        Level level = Build();
+        GameObject view = GameObject.Find("GameView");
+        Object.DestroyImmediate(view.GetComponent<Sequence.WinLevel>());
+        Object.DestroyImmediate(view.GetComponent<Sequence.LoseLevel>());
+        SetField(view.AddComponent<Sequence.WinBossLevel>(), "popupType", UI.Popup.PopupType.WinBossLevel);
+        SetField(view.AddComponent<Sequence.LoseBossLevel>(), "popupType", UI.Popup.PopupType.LoseBossLevel);
+        return level;
+    }
+
     private static Transform Slot(GameObject parent, string name, Vector3 position)
     {
         var slot = new GameObject(name).transform;

@@ -74,6 +74,7 @@ internal static class Program
                     level.gameObject.AddComponent<AutoPlayer>();
                 }
             }
+            if (loaded.name == StringConstants.Scenes.BOSS_LEVEL_NAME) LevelScene.BuildBoss();
         };
     }
 }

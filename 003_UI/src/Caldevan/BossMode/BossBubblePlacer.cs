@@ -6,7 +6,8 @@ namespace Caldevan.BossMode {
 
 	/// <summary>
 	/// Puts the boss's bubbles on the board: SpawnPuzzle (from the boss's animator) builds the
-	/// level loader's current puzzle, tells NextPuzzleLoadedEvent and raises OnComplete.
+	/// puzzle of the shields broken so far (the first is built by the level's load), in place of
+	/// the one before, tells NextPuzzleLoadedEvent and raises OnComplete.
 	/// </summary>
 	public sealed class BossBubblePlacer : BubblePlacer {
 
@@ -27,9 +28,20 @@ namespace Caldevan.BossMode {
 		}
 
 		public void SpawnPuzzle() {
-			var loader = FindObjectOfType<LevelLoader>();
-			if (loader != null && loader.LevelData != null) {
-				loader.CreateLevel();
+			var level = FindObjectOfType<Level>();
+			var next = level != null && level.Goal != null ? level.Goal.CurrentValue : 0;
+			if (level != null && next != LevelLoader.currentLevelLoaded && next < level.Loader.LevelData.Puzzles.Length) {
+				// Sent while the finished puzzle is still the current one; its bubbles give way.
+				GlobalState.EventService.Dispatch(new StartNextPuzzleEvent());
+				foreach (var data in level.Loader.bubbleMap.Values) {
+					if (data.model.gameObject != null) {
+						Destroy(data.model.gameObject);
+					}
+				}
+				Level.levelState.currentPuzzleColorTotals.Clear();
+				LevelLoader.currentLevelLoaded = next;
+				BubbleFactory.GetFactory().Configuration = level.Loader.CurrentConfiguration;
+				level.Loader.CreateLevel();
 			}
 			GlobalState.EventService.Dispatch(new NextPuzzleLoadedEvent());
 			if (OnComplete != null) {
