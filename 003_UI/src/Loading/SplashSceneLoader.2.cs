@@ -53,7 +53,7 @@ namespace Loading
             else if (loadCallback != (System.Action)GlobalState.SceneService.AllowTransition)
             {
                 GlobalState.EventService.RemoveEventHandler<FinishUserStateChangeEvent>(SetupScene);
-                // Hooked a frame later; after that, the next finished scene load dispatches one
+                // Hooked a frame later; after that, the next map chunk to load dispatches one
                 // world unlock check.
                 FrameUtil.OnNextFrame(SetupCRMEvents);
                 Service.SceneService sceneService = GlobalState.SceneService;
@@ -86,13 +86,15 @@ namespace Loading
 
         private void SetupCRMEvents()
         {
-            GlobalState.SceneService.OnFinishedLoading += OnSceneFinishedLoading;
+            // The check waits for the map's chunk, whose UnlockWorld listens from when it is built:
+            // the chunk loads a frame or more after the map scene has finished loading.
+            GlobalState.EventService.Persistent.AddEventHandler<LoadMapChunksEvent>(OnMapChunksLoaded);
         }
 
-        private void OnSceneFinishedLoading()
+        private void OnMapChunksLoaded()
         {
             // Unsubscribes first, so the unlock check is sent only once.
-            GlobalState.SceneService.OnFinishedLoading -= OnSceneFinishedLoading;
+            GlobalState.EventService.RemoveEventHandler<LoadMapChunksEvent>(OnMapChunksLoaded);
             GlobalState.EventService.Dispatch(new CheckWorldUnlockEvent());
         }
     }
