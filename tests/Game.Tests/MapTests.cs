@@ -51,13 +51,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The chunk prefab of a world (art): its MapWorld and the locked bubbles over it, which
-        /// clear when the world unlocks.
+        /// The chunk prefab of a world (art): its MapWorld with the lock it puts on a world past
+        /// the player's progress, and the locked bubbles over it, which clear when the world unlocks.
         /// </summary>
         private static void GiveChunkPrefab(int worldID)
         {
             var chunk = Resources.Load<GameObject>("MapChunks/MapChunk_" + worldID);
-            chunk.AddComponent<MapWorld>();
+            TestEngine.SetField(chunk.AddComponent<MapWorld>(), "lockPrefab", Resources.Load<GameObject>("TestPrefabs/WorldLock"));
             var locked = new GameObject("LockedBubbles");
             locked.transform.SetParent(chunk.transform, false);
             var unlock = locked.AddComponent<UnlockWorld>();
@@ -135,6 +135,30 @@ namespace Game.Tests
             Assert.Equal(1, GlobalState.SceneService.WorldID);
             // World 1 has no world before it.
             Assert.False(((GameObject)TestEngine.FindField(typeof(MapChunkLoader), "previousWorldArrow").GetValue(map[0])).activeSelf);
+        }
+
+        [Fact]
+        public void TheNextWorldArrowOpensAWorldPastThePlayersProgressUnderItsLock()
+        {
+            MapChunkLoader[] map = StartOnTheMap(21);
+            GiveChunkPrefab(2);
+            GiveChunkPrefab(3);
+            Assert.True(Player.RunUntil(() => map[0] != null && map[0].WorldID == 2, 600));
+            Player.Run(2);
+            Assert.DoesNotContain(Object.FindObjectOfType<MapWorld>().GetComponentsInChildren<Transform>(), t => t.name.StartsWith("WorldLock"));
+
+            // The scene's next-world arrow holds a MapTransition that knows the loader.
+            var arrow = new GameObject("NextWorldArrow").AddComponent<MapTransition>();
+            TestEngine.SetField(arrow, "mapLoader", map[0]);
+            arrow.GoToNextWorld();
+            Assert.True(Player.RunUntil(() => map[0] != null && map[0].WorldID == 3, 600));
+            Player.Run(2);
+            MapWorld world = Object.FindObjectOfType<MapWorld>();
+            Assert.Equal(3, world.MapData.WorldID);
+            Assert.Contains(world.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("WorldLock"));
+            Assert.Equal(40, GlobalState.User.maxWorldLevel);
+            // World 3 reaches past the player's max level: no arrow leads further.
+            Assert.False(((GameObject)TestEngine.FindField(typeof(MapChunkLoader), "nextWorldArrow").GetValue(map[0])).activeSelf);
         }
 
         /// <summary>
