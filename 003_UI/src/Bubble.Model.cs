@@ -116,9 +116,12 @@ public class Bubble : GraphElement<Bubble>
         get { return this.rope != null; }
     }
 
+    /// <summary>
+    /// A locked bubble (a dice checking the match it rolled into) is still on the board.
+    /// </summary>
     public bool IsAlive
     {
-        get { return this.State == BubbleState.Alive || this.State == BubbleState.Replaced; }
+        get { return this.State == BubbleState.Alive || this.State == BubbleState.Replaced || this.State == BubbleState.Locked; }
     }
 
     public uint DistanceFromRoot { get; set; }

@@ -18,9 +18,15 @@ public class LevelState : Observable
 
     /// <summary>
     /// Bubbles of each type and colour on the board, over all puzzles and in the current one.
+    /// Every plain colour is listed from the start, at zero while none is on the board (a dice
+    /// rolls only to its colours listed above zero).
     /// </summary>
     public Dictionary<BubbleType, int> overallTypeTotals = new Dictionary<BubbleType, int>();
-    public Dictionary<BubbleColor, int> currentPuzzleColorTotals = new Dictionary<BubbleColor, int>();
+    public Dictionary<BubbleColor, int> currentPuzzleColorTotals = new Dictionary<BubbleColor, int>
+    {
+        { BubbleColor.Blue, 0 }, { BubbleColor.Red, 0 }, { BubbleColor.Yellow, 0 },
+        { BubbleColor.Green, 0 }, { BubbleColor.Purple, 0 }, { BubbleColor.Pink, 0 }
+    };
 
     public int BirdsAmount;
     public int TotalInitialBirds;

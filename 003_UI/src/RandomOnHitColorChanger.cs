@@ -109,7 +109,8 @@ public sealed class RandomOnHitColorChanger : BaseColorChangeObstacle {
             Model.OnSnap += OnSnap;
         }
 
-        Model.State = BubbleState.Alive;
+        // Unlocked unless the match it rolled into has popped it meanwhile.
+        if (Model.State == BubbleState.Locked) Model.State = BubbleState.Alive;
         GlobalState.Blockade.Remove(this);
         isRolling = false;
     }
@@ -122,7 +123,7 @@ public sealed class RandomOnHitColorChanger : BaseColorChangeObstacle {
 
     protected override void RemoveListeners()
     {
-        base.AddListeners();
+        base.RemoveListeners();
         Model.OnSnap -= OnSnap;
 		GlobalState.EventService.RemoveEventHandler<EndOfRoundPhaseEvent>(OnEndOfRoundPhase);
 		RemoveMatchHandlers();

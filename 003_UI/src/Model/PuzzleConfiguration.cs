@@ -49,6 +49,11 @@ namespace Model
 
 			Counts = new Dictionary<BubbleType, int>();
 			ColorCounts = new Dictionary<BubbleColor, int>();
+			// The puzzle's bubbles of each type; modifiers that change a bubble's type move its count.
+			foreach (var group in data.Bubbles.GroupBy(bubble => bubble.Type))
+			{
+				Counts[group.Key] = group.Count();
+			}
 			// Randoms must exist before CheckWinningRoll runs, because the check indexes into it.
 			Randoms = CreateRandomizers(randomNumberGenerator, data.Randoms);
 
