@@ -53,29 +53,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The animation factory asset (art) with the given animations, each a blank prefab, given
-        /// to the animation service.
-        /// </summary>
-        private static void GiveAnimations(params Animation.AnimationType[] types)
-        {
-            var holder = new GameObject("Animations");
-            holder.SetActive(false);
-            var definitions = new List<Animation.AnimationDefinition>();
-            foreach (Animation.AnimationType type in types)
-            {
-                var prefab = new GameObject(type.ToString());
-                prefab.transform.SetParent(holder.transform, false);
-                var definition = ScriptableObject.CreateInstance<Animation.AnimationDefinition>();
-                TestEngine.SetField(definition, "type", type);
-                TestEngine.SetField(definition, "prefab", prefab);
-                definitions.Add(definition);
-            }
-            var factory = ScriptableObject.CreateInstance<Animation.AnimationFactory>();
-            TestEngine.SetField(factory, "definitions", definitions.ToArray());
-            TestEngine.SetField(GlobalState.AnimationService, "animationFactory", factory);
-        }
-
-        /// <summary>
         /// Enters level 1 as TestEngine.BuildLevelScene does, from the given level data.
         /// </summary>
         private static Level Enter(string levelData)
@@ -169,7 +146,6 @@ namespace Game.Tests
                 Animation.AnimationType.GreenPop, Animation.AnimationType.PurplePop, Animation.AnimationType.PinkPop
             };
             TestEngine.SetField(dice, "bumpAnimations", bumps);
-            GiveAnimations(bumps.ToArray());
             // The red at (4,3) is a dice of red, yellow and green; no green is on the board, so
             // yellow is the one other colour it can roll.
             Level level = Enter(LevelOne(puzzle =>
@@ -233,7 +209,6 @@ namespace Game.Tests
             TestEngine.SetField(eraser, "attachedAnimator", prefab.AddComponent<Animator>());
             TestEngine.SetField(eraser, "targetColor", BubbleColor.Blue);
             TestEngine.SetField(eraser, "deathAnimation", Animation.AnimationType.BluePop);
-            GiveAnimations(Animation.AnimationType.BluePop);
             Level level = Enter(LevelOne(puzzle => Cell(puzzle, 6, 3)["type"] = (int)BubbleType.EraserBlue));
             // What the bubble prefab holds for the eraser's search: a solid collider on its layer
             // (a little inside its cell).
