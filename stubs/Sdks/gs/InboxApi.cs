@@ -1,4 +1,6 @@
-// Stand-in for the game's backend client (gs): player-to-player messages kept by the server model.
+// Stand-in for the game's backend client (gs): player-to-player messages kept by the server model. The game
+// writes to friends by their Facebook id and reads a sender's Facebook id in "fromId", so a player linked as
+// "fb" + id is addressed by that id.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,16 +26,16 @@ namespace gs.api
 
         public void Send(string[] ids, string type, string subject, Dictionary<string, object> parameters, Action<bool> callback)
         {
-            bool ok = this.client.UserId != null && ids != null;
+            bool ok = this.Address != null && ids != null;
             if (ok)
             {
                 foreach (string to in ids)
                 {
                     this.client.Server.Inbox.Add(new Dictionary<string, object>
                     {
-                        { "id", this.client.UserId + "-" + ServerModel.Now() + "-" + (++this.sent) },
+                        { "id", this.Address + "-" + ServerModel.Now() + "-" + (++this.sent) },
                         { "to", to },
-                        { "fromId", this.client.UserId },
+                        { "fromId", this.Address },
                         { "type", type },
                         { "subject", subject },
                         { "timestamp", ServerModel.Now() },
@@ -70,6 +72,15 @@ namespace gs.api
             }
         }
 
+        private string Address
+        {
+            get
+            {
+                string social = this.client.SocialId;
+                return social != null && social.StartsWith("fb") ? social.Substring(2) : this.client.UserId;
+            }
+        }
+
         private IEnumerable<IDictionary<string, object>> Mine()
         {
             return this.client.Server.Inbox.Where(this.IsMine).Cast<IDictionary<string, object>>();
@@ -78,7 +89,7 @@ namespace gs.api
         private bool IsMine(object message)
         {
             string to = message.Opt("to", (string)null);
-            return to != null && (to == this.client.ClientId || to == this.client.SocialId);
+            return to != null && (to == this.client.ClientId || to == this.client.SocialId || to == this.Address);
         }
     }
 }
