@@ -211,6 +211,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AtFullHeartsTheMailboxKeepsItsMailAndSaysHeartsAreFull()
+        {
+            StartWithAccount(new { inbox = new[] { Mail("g1", "friend-1", "gift", 1), Mail("r1", "friend-2", "request", 2) } });
+            GlobalState.User.purchasables.hearts.quantity = GlobalState.Instance.Config.purchasables.maxHearts;
+            GameObject badge;
+            var mailbox = OpenMailbox(out badge);
+            var popups = GlobalState.PopupService;
+            string heartsFull = GlobalState.TranslationService.GetTranslationForKey("popup_heartsfull_title");
+            Func<int> heartsFullPopups = () => popups.Queue.Concat(new[] { popups.CurrentPopup.Config }).Distinct().Count(c => c.title == heartsFull);
+
+            var gift = mailbox.GetComponentsInChildren<MailBoxMessageEntry>().Single(e => e.Message.id == "g1");
+
+            mailbox.AcceptAll();
+            Assert.Equal(1, heartsFullPopups());
+            gift.ProcessMessage();
+            Assert.Equal(2, heartsFullPopups());
+
+            Assert.Equal(new[] { "g1", "r1" }, GlobalState.InboxService.Messages.Keys);
+            Assert.Empty(ServerMail("friend-2", "gift"));
+        }
+
+        [Fact]
         public void AnAdminGiftReachesAPlayerWithoutFacebookAndOpeningItPaysItsCoins()
         {
             var gift = new { id = "a1", to = "device-1", fromId = "admin", type = "adminGift", subject = "Sorry!", timestamp = 1, data = new { subType = "coins", quantity = 50 } };

@@ -106,7 +106,8 @@ namespace UI.Popup
                 }
             }
 
-            // Every entry in the active list starts selected.
+            // Selects the entries of the active list built so far; Start runs after Setup, builds
+            // the game friends and clears the selection, so every list opens unselected.
             EnableOrDisableAll(true);
         }
 
