@@ -47,7 +47,8 @@ namespace Model
 		{
 			randomNumberGenerator = rng;
 
-			Counts = new Dictionary<BubbleType, int>();
+			// The puzzle's bubbles of each type; the modifiers move a bubble's count when they change its type.
+			Counts = data.Bubbles.GroupBy(bubble => bubble.Type).ToDictionary(group => group.Key, group => group.Count());
 			ColorCounts = new Dictionary<BubbleColor, int>();
 			// Randoms must exist before CheckWinningRoll runs, because the check indexes into it.
 			Randoms = CreateRandomizers(randomNumberGenerator, data.Randoms);
