@@ -24,6 +24,8 @@ public class BaseBubbleDeath : BubbleModelBehaviour
     [SerializeField]
     private int score;
 
+    private readonly List<KeyValuePair<BubbleDeathType, IEnumerator>> effects = new List<KeyValuePair<BubbleDeathType, IEnumerator>>();
+
     private bool dead;
 
     private BubbleDeathType deathType;
@@ -67,12 +69,12 @@ public class BaseBubbleDeath : BubbleModelBehaviour
     }
 
     /// <summary>
-    /// Plays the death animation and holds the death until it ends.
+    /// The death animation played when the bubble dies that way (pop or fall); the death is held
+    /// until it ends.
     /// </summary>
     public void AddBlockingEffect(GameObject parent, AnimationType animationType, BubbleDeathType type)
     {
-        GlobalState.Instance.StartCoroutine(AnimationEffect.PlayAndRegister(parent, animationType, this.DeathSequence.RegisterBlockers));
-        this.Kill(type);
+        this.effects.Add(new KeyValuePair<BubbleDeathType, IEnumerator>(type, AnimationEffect.PlayAndRegister(parent, animationType, this.DeathSequence.RegisterBlockers)));
     }
 
     private void Kill(BubbleDeathType type)
@@ -104,6 +106,10 @@ public class BaseBubbleDeath : BubbleModelBehaviour
             this.OnDie(type);
         }
         GlobalState.EventService.Dispatch(new BubbleDestroyedEvent(this.Score, this.gameObject, type));
+        foreach (KeyValuePair<BubbleDeathType, IEnumerator> effect in this.effects.FindAll(effect => effect.Key == type))
+        {
+            GlobalState.Instance.StartCoroutine(effect.Value);
+        }
         GlobalState.Instance.StartCoroutine(this.WaitForBlockers());
     }
 

@@ -240,6 +240,8 @@ namespace Game.Tests
                 animator.runtimeAnimatorController = new RuntimeAnimatorController();
                 var obstacle = prefab.AddComponent<ColorChangeObstacle>();
                 TestEngine.SetField(obstacle, "animator", animator);
+                TestEngine.SetField(obstacle, "deathAnimations", new[] { Animation.AnimationType.BluePop, Animation.AnimationType.RedPop, Animation.AnimationType.YellowPop,
+                    Animation.AnimationType.GreenPop, Animation.AnimationType.PurplePop, Animation.AnimationType.PinkPop });
                 for (int i = 0; i < sprites.Length; i++)
                 {
                     sprites[i] = Resources.Load<Sprite>("Pinwheel" + i);
@@ -276,6 +278,20 @@ namespace Game.Tests
                 pinwheel.gameObject.GetComponent<ColorChangeObstacle>().SetNextColor();
                 Assert.Same(sprites[2], blades.sprite);
                 Assert.False(GlobalState.Blockade.InputBlocked);
+
+                // Popped, it leaves the board once, with its colour's death (the animation
+                // factory's art: a blank yellow pop).
+                var yellowPop = ScriptableObject.CreateInstance<Animation.AnimationDefinition>();
+                TestEngine.SetField(yellowPop, "type", Animation.AnimationType.YellowPop);
+                TestEngine.SetField(yellowPop, "prefab", new GameObject("YellowPop"));
+                var animations = ScriptableObject.CreateInstance<Animation.AnimationFactory>();
+                TestEngine.SetField(animations, "definitions", new[] { yellowPop });
+                TestEngine.SetField(Object.FindObjectOfType<AnimationProxy>(), "animationFactory", animations);
+                int yellows = Level.levelState.currentPuzzleColorTotals[BubbleColor.Yellow];
+                pinwheel.Pop();
+                Player.Run(10);
+                Assert.Equal(yellows - 1, Level.levelState.currentPuzzleColorTotals[BubbleColor.Yellow]);
+                Assert.NotNull(pinwheel.gameObject.transform.Find("YellowPop(Clone)"));
             }
             finally
             {
@@ -283,15 +299,18 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void AShotOnABoxingGlovePopsAndTheGlovePunchesTheBubblesBeyondTheOneItHits()
+        [Theory]
+        [InlineData(BubbleType.Red, true)]
+        [InlineData(BubbleType.Blue, false)]
+        public void AShotOnABoxingGlovePopsAndTheGlovePunchesFartherWhenTheShotIsItsColour(BubbleType shotType, bool far)
         {
             Level level = EnterLevel(4, 3, BubbleType.Red);
             Bubble bubble = At(level, 4, 3);
             bubble.gameObject.AddComponent<Rigidbody2D>();
             // The glove's prefab under the bubble, pointing east: the controller, its view holder
             // and the red glove's view (the animator, the fist and its punch detector); the big
-            // blast reaches the two cells east.
+            // blast reaches the two cells east, the small one (a plain shot of another colour)
+            // the first.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var redGlove = new GameObject("RedGlove");
@@ -313,10 +332,11 @@ namespace Game.Tests
             TestEngine.SetField(glove, "redBubblePrefab", redGlove);
             TestEngine.SetField(glove, "smallAreaDefinition", Area(1f, 0f));
             TestEngine.SetField(glove, "bigAreaDefinition", Area(1f, 0f, 2f, 0f));
+            TestEngine.SetField(glove, "CheckColorOnSnap", new List<BubbleType> { BubbleType.Blue, BubbleType.Red });
             Player.Frame();
             Assert.Equal(BubbleType.BoxingGlove, bubble.type);
 
-            Bubble shot = Shoot(BubbleType.Blue, 4, 4);
+            Bubble shot = Shoot(shotType, 4, 4);
             Assert.False(shot.IsAlive);
             Assert.True(GlobalState.Blockade.IsBlocked(Registry.BlockadeType.EndOfRound));
             // The glove built from the red view prefab springs after a moment.
@@ -334,7 +354,8 @@ namespace Game.Tests
             Player.Run(10);
 
             Assert.False(At(level, 5, 3).IsAlive);
-            Assert.False(At(level, 6, 3).IsAlive);
+            Assert.Equal(far, !At(level, 6, 3).IsAlive);
+            Assert.True(shown.GetComponent<Animator>().GetBool(far ? "bigExplosion" : "smallExplosion"));
             Assert.False(bubble.IsAlive);
             Assert.True(At(level, 3, 3).IsAlive);
             // The explosion's animation state ends the effect: the glove goes and the round may end.
