@@ -48,7 +48,7 @@ public class Bubble : GraphElement<Bubble>
     public GameObject gameObject { get; private set; }
 
     /// <summary>
-    /// Setting the colour keeps the level's colour totals up to date.
+    /// Setting the colour keeps the level's colour totals (of the bubbles on the board) up to date.
     /// </summary>
     public BubbleColor Color
     {
@@ -56,7 +56,7 @@ public class Bubble : GraphElement<Bubble>
         set
         {
             LevelState state = Level.levelState;
-            if (state != null)
+            if (state != null && this.IsAlive)
             {
                 state.ChangeColorCount(this.color, -1);
                 state.ChangeColorCount(value, 1);

@@ -140,6 +140,7 @@ namespace Game.Tests
 
             // The reveal's animation ends by writing the colour to the pot; a pot destroyed
             // before that writes it as it goes.
+            int reds = Level.levelState.currentPuzzleColorTotals[BubbleColor.Red];
             if (poppedBeforeTheReveal)
             {
                 pot.Pop();
@@ -152,6 +153,8 @@ namespace Game.Tests
             }
             Assert.Equal(BubbleColor.Red, pot.Color);
             Assert.Equal(new[] { "+Red", "-Red" }, colours);
+            // The level counts the pot's red while it is on the board.
+            Assert.Equal(poppedBeforeTheReveal ? reds : reds + 1, Level.levelState.currentPuzzleColorTotals[BubbleColor.Red]);
         }
 
         [Fact]
