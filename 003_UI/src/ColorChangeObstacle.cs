@@ -38,7 +38,8 @@ public sealed class ColorChangeObstacle : BaseColorChangeObstacle
 
     /// <summary>
     /// Moves the listener from the old cycle to the new one. A null cycle only detaches; otherwise
-    /// the cycle's colour is applied at once.
+    /// the cycle's colour is applied at once (the level loading the bubble counts it on the board
+    /// after).
     /// </summary>
     public void SetColorCycle(ColorCycleDefinition cycle)
     {
@@ -53,7 +54,7 @@ public sealed class ColorChangeObstacle : BaseColorChangeObstacle
         {
             colorCycle.AddListener(OnColorCycleChanged);
             color = colorCycle.Color;
-            Model.Color = color;
+            Model.ChangeColorButNotCounts(color);
             SetNextColor();
         }
     }

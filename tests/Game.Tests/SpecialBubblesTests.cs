@@ -270,12 +270,15 @@ namespace Game.Tests
                 Bubble pinwheel = At(level, 4, 4);
                 var blades = pinwheel.gameObject.transform.Find("blades").GetComponent<SpriteRenderer>();
                 Assert.Equal(BubbleColor.Blue, pinwheel.Color);
+                // Level 1's 14 blues and the pinwheel.
+                Assert.Equal(15, Level.levelState.currentPuzzleColorTotals[BubbleColor.Blue]);
                 Assert.Same(sprites[0], blades.sprite);
 
                 GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
                 EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Nondestructive);
 
                 Assert.Equal(BubbleColor.Yellow, pinwheel.Color);
+                Assert.Equal(14, Level.levelState.currentPuzzleColorTotals[BubbleColor.Blue]);
                 Assert.True(GlobalState.Blockade.InputBlocked);
                 // The spin's animation ends by showing the new colour.
                 pinwheel.gameObject.GetComponent<ColorChangeObstacle>().SetNextColor();
