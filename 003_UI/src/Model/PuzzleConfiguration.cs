@@ -47,8 +47,7 @@ namespace Model
 		{
 			randomNumberGenerator = rng;
 
-			// The puzzle's bubbles of each type; the modifiers move a bubble's count when they change its type.
-			Counts = data.Bubbles.GroupBy(bubble => bubble.Type).ToDictionary(group => group.Key, group => group.Count());
+			Counts = new Dictionary<BubbleType, int>();
 			ColorCounts = new Dictionary<BubbleColor, int>();
 			// The puzzle's bubbles of each type; modifiers that change a bubble's type move its count.
 			foreach (var group in data.Bubbles.GroupBy(bubble => bubble.Type))
