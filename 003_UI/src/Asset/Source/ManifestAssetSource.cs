@@ -145,10 +145,9 @@ namespace Asset.Source
 
         public void LoadBundle(string name)
         {
-            // The bundleLookup indexer throws for an unknown name. The loaded bundle is not stored
-            // in bundles, and AddReference indexes bundles[name], which throws if no entry exists
-            // yet.
-            LoadBundleImmediate(bundleLookup[name]);
+            // The bundleLookup indexer throws for an unknown name. The loaded bundle is stored in
+            // bundles (or the stored one kept), so AddReference finds its entry.
+            GetBundleImmediate(bundleLookup[name]);
             AddReference(name);
         }
 
@@ -158,9 +157,9 @@ namespace Asset.Source
             {
                 AssetManifest.BundleManifest bundleManifest = bundleLookup[name];
                 // The reference is taken only once the bundle has finished loading.
-                Action<AssetBundle> action = (bundle) => { AddReference(name); };
+                Action action = () => { AddReference(name); };
 
-                AssetOperation operation = LoadBundleAsync(bundleManifest, action);
+                AssetOperation operation = GetBundleAsync(bundleManifest, action);
 
                 // A null operation for an already loaded bundle counts as immediate success, so
                 // the reference is added here and not in the callback.
