@@ -51,6 +51,10 @@ internal static class Program
         PopupPrefabs.Give();
         var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
 
+        // The splash intro's movie (played on start; on a tablet it lets the screen rotate).
+        var movie = new GameObject("IntroMovie").AddComponent<UnityCore.Util.UI.MoviePlayer>();
+        typeof(UnityCore.Util.UI.MoviePlayer).GetField("playOnStart", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(movie, true);
+
         // The loading screen, kept across scenes: its fade-in ends in TriggerSceneTransition, which
         // lets a held-back scene load finish.
         var transition = new GameObject("SceneTransition").AddComponent<AsyncSceneTransition>();
