@@ -24,15 +24,7 @@ namespace Game.Tests
         /// </summary>
         private static Level BuildBossScene()
         {
-            Level level = LevelScene.BuildBoss();
-            Player.Run(2);
-            Player.RunUntil(() => Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10);
-            foreach (Slideout.SlideoutInstance slideout in Object.FindObjectsOfType<Slideout.SlideoutInstance>())
-            {
-                Object.Destroy(slideout.gameObject);
-            }
-            Player.Run(1);
-            return level;
+            return TestEngine.PastTheIntro(LevelScene.BuildBoss());
         }
 
         private static Level EnterBossLevel()

@@ -24,32 +24,19 @@ namespace Game.Tests
         {
             // The content server (on this machine) serves the bundle file; the remote config adds
             // the bundle to the built-in manifest, so the game downloads it once gs is up.
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var server = new System.Net.HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
             var requested = new List<string>();
-            System.Threading.Tasks.Task.Run(async () =>
+            TestEngine.WithLocalServer(context =>
             {
-                while (server.IsListening)
+                lock (requested)
                 {
-                    var context = await server.GetContextAsync();
-                    lock (requested)
-                    {
-                        requested.Add(context.Request.Url.AbsolutePath);
-                    }
-                    byte[] body = { 1, 2, 3 };
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
+                    requested.Add(context.Request.Url.AbsolutePath);
                 }
-            });
-            try
+                byte[] body = { 1, 2, 3 };
+                context.Response.OutputStream.Write(body, 0, body.Length);
+            }, address =>
             {
                 TestEngine.Start();
-                GlobalState.Instance.Config.asset.contentDownloadURL = "http://127.0.0.1:" + port;
+                GlobalState.Instance.Config.asset.contentDownloadURL = address;
                 var delta = new[] { new { path = "bundles/dlc", value = new { name = "dlc", dependencies = new string[0], assets = new[] { "dlc/star" }, file_hash = BundleHash } } };
                 var seed = new { config = new Dictionary<string, object> { ["assetManifest"] = new Dictionary<string, object> { ["1"] = delta } } };
                 File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-server.json"), JsonConvert.SerializeObject(seed));
@@ -74,11 +61,7 @@ namespace Game.Tests
                 Player.Run(100);
                 Assert.Null(assets.GetBundle("dlc"));
                 Assert.True(bundle == null);
-            }
-            finally
-            {
-                server.Stop();
-            }
+            });
         }
 
         [Fact]

@@ -59,15 +59,7 @@ namespace Game.Tests
         {
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = levelData;
-            Level level = LevelScene.Build();
-            Player.Run(2);
-            Player.RunUntil(() => Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10);
-            foreach (Slideout.SlideoutInstance slideout in Object.FindObjectsOfType<Slideout.SlideoutInstance>())
-            {
-                Object.Destroy(slideout.gameObject);
-            }
-            Player.Run(1);
-            return level;
+            return TestEngine.PastTheIntro(LevelScene.Build());
         }
 
         private static void StartGame()

@@ -127,23 +127,7 @@ namespace Game.Tests
             var config = GlobalState.Instance.Config.appRater;
 
             // The rater asks only with a connection: the connectivity check answers from this machine.
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var server = new System.Net.HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
-            System.Threading.Tasks.Task.Run(async () =>
-            {
-                while (server.IsListening)
-                {
-                    var context = await server.GetContextAsync();
-                    context.Response.Close();
-                }
-            });
-            WebSettings.HostRedirects["connectivity.example"] = "http://127.0.0.1:" + port;
-            try
+            TestEngine.WithConnection(() =>
             {
                 // A replayed win at startLevel (the max level is past it, so the map fakes the avatar's move).
                 GlobalState.User.maxLevel = config.startLevel + 5;
@@ -158,12 +142,7 @@ namespace Game.Tests
                 GlobalState.SceneService.TransitionToScene("Scenes/Map", true);
                 // Frames wait a little real time, for the check's request to come back.
                 Assert.True(Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return asked(); }, 600));
-            }
-            finally
-            {
-                WebSettings.HostRedirects.Remove("connectivity.example");
-                server.Close();
-            }
+            });
         }
 
         [Fact]

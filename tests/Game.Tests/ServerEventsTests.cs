@@ -32,38 +32,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Answers the connectivity check from this machine while the action runs.
-        /// </summary>
-        private static void WithConnection(Action action)
-        {
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var server = new System.Net.HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
-            System.Threading.Tasks.Task.Run(async () =>
-            {
-                while (server.IsListening)
-                {
-                    var context = await server.GetContextAsync();
-                    context.Response.Close();
-                }
-            });
-            WebSettings.HostRedirects["connectivity.example"] = "http://127.0.0.1:" + port;
-            try
-            {
-                action();
-            }
-            finally
-            {
-                WebSettings.HostRedirects.Remove("connectivity.example");
-                server.Close();
-            }
-        }
-
-        /// <summary>
         /// Starts the game with these CRM campaigns on the server. The scene holds the CRM object
         /// (tagged CRM) with its hidden blocker and the sale badge prefab; the map scene holds the
         /// MapReadyTrigger.
@@ -122,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void CrmSalePlacementShowsItsPopupAndTheSaleGoesToTheStoreUnpaid()
         {
-            WithConnection(() =>
+            TestEngine.WithConnection(() =>
             {
                 var monitor = OpenMapWithCampaigns(Campaign("map_sale", "sale", new { package = "coins_1" }));
                 Assert.True(RunUntil(() => monitor.PopupActive));
@@ -148,7 +116,7 @@ namespace Game.Tests
         public void CrmSaleTheStoreLacksIsSkippedAndTheNextPlacementsGiftIsGivenOnce()
         {
             // A campaign that cannot be shown used to be asked for again and again (endless recursion).
-            WithConnection(() =>
+            TestEngine.WithConnection(() =>
             {
                 var monitor = OpenMapWithCampaigns(
                     Campaign("map_sale", "sale", new { package = "not_in_store" }),
@@ -168,7 +136,7 @@ namespace Game.Tests
         [Fact]
         public void CrmMapBadgeClickOpensTheSaleItNames()
         {
-            WithConnection(() =>
+            TestEngine.WithConnection(() =>
             {
                 var monitor = OpenMapWithCampaigns(
                     Campaign("map_ready", "map_badge", new { type = "sale" }),

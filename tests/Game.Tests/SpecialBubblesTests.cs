@@ -50,15 +50,7 @@ namespace Game.Tests
             }
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = level.ToString();
-            Level result = LevelScene.Build();
-            Player.Run(2);
-            // After the intro the goal's notice slides out; its animation (art) would end it.
-            Player.RunUntil(() => Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10);
-            foreach (Slideout.SlideoutInstance slideout in Object.FindObjectsOfType<Slideout.SlideoutInstance>())
-            {
-                Object.Destroy(slideout.gameObject);
-            }
-            Player.Run(1);
+            Level result = TestEngine.PastTheIntro(LevelScene.Build());
             // What the bubble prefab holds for scans: its tag, a hit receiver and a solid collider
             // on the bubbles' layer.
             foreach (BubbleData data in result.Loader.bubbleMap.Values)

@@ -46,9 +46,16 @@ namespace Game.Tests
         {
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>(levelData).text;
-            Level level = LevelScene.Build();
+            return PastTheIntro(LevelScene.Build());
+        }
+
+        /// <summary>
+        /// Runs a just-built level scene past its intro: after it the goal's notice slides out, and
+        /// its animation (art) would end it.
+        /// </summary>
+        public static Level PastTheIntro(Level level)
+        {
             Player.Run(2);
-            // After the intro the goal's notice slides out; its animation (art) would end it.
             Player.RunUntil(() => Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10);
             foreach (Slideout.SlideoutInstance slideout in Object.FindObjectsOfType<Slideout.SlideoutInstance>())
             {
@@ -56,6 +63,57 @@ namespace Game.Tests
             }
             Player.Run(1);
             return level;
+        }
+
+        /// <summary>
+        /// Serves HTTP on a free port of this machine while the action runs (it gets the address);
+        /// each request is answered by respond, or else closed empty.
+        /// </summary>
+        public static void WithLocalServer(System.Action<System.Net.HttpListenerContext> respond, System.Action<string> action)
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new System.Net.HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                while (server.IsListening)
+                {
+                    var context = await server.GetContextAsync();
+                    respond?.Invoke(context);
+                    context.Response.Close();
+                }
+            });
+            try
+            {
+                action("http://127.0.0.1:" + port);
+            }
+            finally
+            {
+                server.Close();
+            }
+        }
+
+        /// <summary>
+        /// Answers the game's connectivity check from this machine while the action runs.
+        /// </summary>
+        public static void WithConnection(System.Action action)
+        {
+            WithLocalServer(null, address =>
+            {
+                WebSettings.HostRedirects["connectivity.example"] = address;
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    WebSettings.HostRedirects.Remove("connectivity.example");
+                }
+            });
         }
 
         /// <summary>
