@@ -11,37 +11,21 @@ namespace Game.Tests
 {
     public class BoardTests
     {
-
-        private static Bubble At(Level level, int x, int y)
-        {
-            return level.Loader.bubbleMap[BubbleData.GetKey(x, y)].model;
-        }
-
-        private static Bubble Shoot(Level level, BubbleType type, int x, int y)
-        {
-            GlobalState.EventService.Dispatch(new BubbleFiredEvent(null));
-            Bubble shot = level.Loader.PlaceShot(type, BubbleData.GetWorldPosition(x, y));
-            shot.CheckForMatches();
-            GlobalState.EventService.Dispatch(new BubbleSettledEvent());
-            Player.Run(10);
-            return shot;
-        }
-
         [Fact]
         public void MatchOfThreePopsAndOfTwoDoesNot()
         {
             Level level = TestEngine.EnterLevel();
             // Level 1 fills rows 0 to 3; the yellow at (8,3) has no yellow neighbour.
-            Bubble yellow = At(level, 8, 3);
+            Bubble yellow = TestEngine.At(level, 8, 3);
 
-            Bubble two = Shoot(level, BubbleType.Yellow, 9, 3);
+            Bubble two = TestEngine.Shoot(level, BubbleType.Yellow, 9, 3);
             Assert.True(two.IsAlive);
             Assert.True(yellow.IsAlive);
 
-            Shoot(level, BubbleType.Yellow, 8, 4);
+            TestEngine.Shoot(level, BubbleType.Yellow, 8, 4);
             Assert.Equal(BubbleState.Dead, yellow.State);
             Assert.Equal(BubbleState.Dead, two.State);
-            Assert.True(At(level, 7, 3).IsAlive);
+            Assert.True(TestEngine.At(level, 7, 3).IsAlive);
             Assert.True(Level.levelState.score > 0);
         }
 
@@ -49,12 +33,12 @@ namespace Game.Tests
         public void BubbleCutFromCeilingFallsAndMeetingGoalWinsAndSavesStars()
         {
             Level level = TestEngine.EnterLevel();
-            Bubble yellow = At(level, 8, 3);
-            Shoot(level, BubbleType.Yellow, 9, 3);
+            Bubble yellow = TestEngine.At(level, 8, 3);
+            TestEngine.Shoot(level, BubbleType.Yellow, 9, 3);
             Assert.True(yellow.IsAlive);
 
             // The yellows hang only from the blues; popping them drops the yellows and frees the target.
-            Shoot(level, BubbleType.Blue, 7, 4);
+            TestEngine.Shoot(level, BubbleType.Blue, 7, 4);
             Player.Run(10);
 
             Assert.Equal(BubbleState.Dead, yellow.State);
@@ -81,7 +65,7 @@ namespace Game.Tests
             GlobalState.EventService.AddEventHandler<LevelCompleteEvent>(e => result = e.Result);
             Level.levelState.remainingBubbles = 1;
 
-            Shoot(level, BubbleType.Green, 0, 0);
+            TestEngine.Shoot(level, BubbleType.Green, 0, 0);
             // Declining the extra moves loses.
             Assert.Null(result);
             GlobalState.PopupService.CurrentPopup.Close();
@@ -107,8 +91,7 @@ namespace Game.Tests
         [Fact]
         public void AfterTheIntroTheGoalsNoticeSlidesOutAndHoldsInputUntilItEnds()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             int intros = 0;
             int queuesDone = 0;
             GlobalState.EventService.AddEventHandler<LevelIntroCompleteEvent>(() => intros++);

@@ -29,8 +29,7 @@ namespace Game.Tests
 
         private static Level EnterBossLevel()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>("Level_Boss_1").text;
             return BuildBossScene();
@@ -78,8 +77,7 @@ namespace Game.Tests
         [Fact]
         public void ABossLevelOpensItsSceneWithTheFirstPuzzleAndAShieldPerPuzzle()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             EnterLevelHelper.GoToLevel(1, LevelType.Boss, "Level_Boss_1");
             Player.Run(2);
             var config = Assert.IsType<PreLevelPopupConfig>(GlobalState.PopupService.CurrentPopup.Config);

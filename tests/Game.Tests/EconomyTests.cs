@@ -448,6 +448,17 @@ namespace Game.Tests
             TestEngine.GivePopupPrefab(PopupType.PiggyBankEventPopup, prefab);
         }
 
+        /// <summary>
+        /// Opens the bank event's popup with 1000 coins saved.
+        /// </summary>
+        private static PiggyBank.UI.PiggyBankEventPopup OpenFullPiggyBank(LiveEvents.LiveEvent bank)
+        {
+            bank.Progress = 1000;
+            GlobalState.PopupService.Enqueue(new LiveEvents.UI.LiveEventPopupConfig { Type = PopupType.PiggyBankEventPopup, eventKey = bank.TaskID });
+            Player.Run(2);
+            return Assert.IsType<PiggyBank.UI.PiggyBankEventPopup>(GlobalState.PopupService.CurrentPopup);
+        }
+
         [Fact]
         public void BreakingThePiggyBankEndsUnpaid()
         {
@@ -455,10 +466,7 @@ namespace Game.Tests
             GivePiggyBankPrefab();
             GivePrefab<LoadingPopup>(PopupType.GenericLoading);
             GivePrefab<Popup>(PopupType.Generic);
-            bank.Progress = 1000;
-            GlobalState.PopupService.Enqueue(new LiveEvents.UI.LiveEventPopupConfig { Type = PopupType.PiggyBankEventPopup, eventKey = bank.TaskID });
-            Player.Run(2);
-            var popup = Assert.IsType<PiggyBank.UI.PiggyBankEventPopup>(GlobalState.PopupService.CurrentPopup);
+            var popup = OpenFullPiggyBank(bank);
             long before = Coins;
             int failures = 0;
             GlobalState.EventService.Persistent.AddEventHandler<PurchaseFailureEvent>(() => failures++);
@@ -477,10 +485,7 @@ namespace Game.Tests
             LiveEvents.LiveEvent bank = StartWithPiggyBank();
             GivePiggyBankPrefab();
             GivePrefab<LoadingPopup>(PopupType.GenericLoading);
-            bank.Progress = 1000;
-            GlobalState.PopupService.Enqueue(new LiveEvents.UI.LiveEventPopupConfig { Type = PopupType.PiggyBankEventPopup, eventKey = bank.TaskID });
-            Player.Run(2);
-            var popup = Assert.IsType<PiggyBank.UI.PiggyBankEventPopup>(GlobalState.PopupService.CurrentPopup);
+            var popup = OpenFullPiggyBank(bank);
             long before = Coins;
             int successes = 0;
             GlobalState.EventService.Persistent.AddEventHandler<PurchaseSuccessEvent>(() => successes++);

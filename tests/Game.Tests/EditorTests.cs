@@ -19,8 +19,7 @@ namespace Game.Tests
         /// </summary>
         private static LevelManipulator StartEditor(out EditorSelection selection, out SelectionRotator rotator)
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             var editor = new GameObject("LevelEditor", typeof(RectTransform));
             var manipulator = editor.AddComponent<LevelManipulator>();
             selection = editor.AddComponent<EditorSelection>();
@@ -131,8 +130,7 @@ namespace Game.Tests
         [Fact]
         public void TestPlayLoadsTheEditedLevelAndReturnBringsItBack()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             Player.Run(2);
             new GameObject("LevelEditorState").AddComponent<LevelEditorState>().LevelData =
                 Resources.Load<TextAsset>("Level_1").text;

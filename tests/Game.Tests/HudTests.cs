@@ -67,8 +67,7 @@ namespace Game.Tests
         [Fact]
         public void TheHudTextsFollowAShotInLevelOne()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
 
             // What the Level scene's HUD holds: the score text (its roll-up hides and shows the
             // text's effects), the moves text and the rescue goal's counter; built before the level
@@ -107,8 +106,7 @@ namespace Game.Tests
         [Fact]
         public void AThemesFactoryGivesItsPopupTypesAndLeavesTheRestToTheBase()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             Player.Run(2);
             Service.PopupService popups = GlobalState.PopupService;
 

@@ -62,35 +62,10 @@ namespace Game.Tests
             return TestEngine.PastTheIntro(LevelScene.Build());
         }
 
-        private static void StartGame()
-        {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
-        }
-
-        private static Bubble At(Level level, int x, int y)
-        {
-            return level.Loader.bubbleMap[BubbleData.GetKey(x, y)].model;
-        }
-
-        /// <summary>
-        /// A fired bubble of the type that comes to rest at the cell, joins the bubbles around it
-        /// and is checked for matches; the round then settles.
-        /// </summary>
-        private static Bubble Shoot(Level level, BubbleType type, int x, int y)
-        {
-            Bubble shot = level.Loader.PlaceShot(type, BubbleData.GetWorldPosition(x, y));
-            GlobalState.EventService.Dispatch(new BubbleFiredEvent(shot.gameObject));
-            shot.CheckForMatches();
-            GlobalState.EventService.Dispatch(new BubbleSettledEvent());
-            Player.Run(10);
-            return shot;
-        }
-
         [Fact]
         public void ALeafPopsWhenABubbleThatIsNotJoinedToItTouchesItUnlessItIsInvincible()
         {
-            StartGame();
+            TestEngine.StartWithUser();
             // The leaf prefab: the obstacle, its attachments with the touch trigger, and its
             // performance manager.
             GameObject prefab = GivePrefab(BubbleType.Leaf);
@@ -100,12 +75,12 @@ namespace Game.Tests
             TestEngine.SetField(attachments, "touchTrigger", prefab.AddComponent<CircleCollider2D>());
             prefab.AddComponent<LeafPerformanceManager>();
             Level level = Enter(LevelOne(puzzle => Cell(puzzle, 4, 3)["type"] = (int)BubbleType.Leaf));
-            Bubble leaf = At(level, 4, 3);
+            Bubble leaf = TestEngine.At(level, 4, 3);
             var obstacle = leaf.gameObject.GetComponent<LeafObstacle>();
             Assert.Equal(25, leaf.gameObject.layer);
 
             // A joined neighbour touching it (as the leaf's trigger relays touches) does nothing.
-            obstacle.OnTrigger2D(At(level, 5, 3).gameObject.GetComponent<Collider2D>(), true);
+            obstacle.OnTrigger2D(TestEngine.At(level, 5, 3).gameObject.GetComponent<Collider2D>(), true);
             Player.Run(10);
             Assert.True(leaf.IsAlive);
 
@@ -121,13 +96,13 @@ namespace Game.Tests
             Assert.Equal(25, leaf.gameObject.layer);
             obstacle.OnTrigger2D(shot.GetComponent<Collider2D>(), true);
             Assert.True(Player.RunUntil(() => !leaf.IsAlive, 50));
-            Assert.True(At(level, 5, 3).IsAlive);
+            Assert.True(TestEngine.At(level, 5, 3).IsAlive);
         }
 
         [Fact]
         public void ADiceThatAShotMissesRollsAtTheEndOfTheRoundToAnotherOfItsColoursAndPopsTheMatchItMakes()
         {
-            StartGame();
+            TestEngine.StartWithUser();
             // The dice prefab: the colour changer with its animator and a bump per colour.
             GameObject prefab = GivePrefab(BubbleType.Dice);
             var dice = prefab.AddComponent<RandomOnHitColorChanger>();
@@ -145,24 +120,24 @@ namespace Game.Tests
                 Cell(puzzle, 4, 3)["modifiers"] = new JArray(new JObject { ["type"] = (int)BubbleModifierType.RandomColorCycle, ["data"] = "0" });
                 puzzle["dice"] = new JArray(new JObject { ["colors"] = new JArray(2, 1, 3), ["puzzleLevel"] = 0 });
             }));
-            Bubble rolled = At(level, 4, 3);
+            Bubble rolled = TestEngine.At(level, 4, 3);
             Assert.Equal(BubbleType.Dice, rolled.type);
             Assert.Equal(BubbleColor.Red, rolled.Color);
 
             // A blue lands below it and matches nothing: the dice rolls in the round's dice phase
             // to yellow, which joins the yellows above it.
-            Shoot(level, BubbleType.Blue, 4, 4);
+            TestEngine.Shoot(level, BubbleType.Blue, 4, 4);
             Assert.True(Player.RunUntil(() => !rolled.IsAlive, 300));
             Assert.Equal(BubbleColor.Yellow, rolled.Color);
-            Assert.False(At(level, 4, 2).IsAlive);
-            Assert.True(At(level, 5, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 4, 2).IsAlive);
+            Assert.True(TestEngine.At(level, 5, 3).IsAlive);
             Assert.True(Player.RunUntil(() => !GlobalState.Blockade.InputBlocked, 300));
         }
 
         [Fact]
         public void ATVTakesTheColourOfTheShotThatLandsNextToItAndPopsItsGroupOfThatColour()
         {
-            StartGame();
+            TestEngine.StartWithUser();
             // The TV prefab: the controller, its animator and a death effect per colour.
             GameObject prefab = GivePrefab(BubbleType.TV);
             var tv = prefab.AddComponent<TVBubbleController>();
@@ -175,18 +150,18 @@ namespace Game.Tests
                 TestEngine.SetField(tv, effect + "DeathEffect", child);
             }
             Level level = Enter(LevelOne(puzzle => Cell(puzzle, 4, 3)["type"] = (int)BubbleType.TV));
-            Bubble screen = At(level, 4, 3);
+            Bubble screen = TestEngine.At(level, 4, 3);
 
             // A yellow lands below it, next to no yellow; the TV's hit animation ends (an animation
             // event) and, the reactions over, the TV turns yellow and its yellow group pops.
-            Bubble shot = Shoot(level, BubbleType.Yellow, 5, 4);
+            Bubble shot = TestEngine.Shoot(level, BubbleType.Yellow, 5, 4);
             Assert.True(shot.IsAlive);
             screen.gameObject.GetComponent<TVBubbleController>().OnHitAnimationFinished();
             Assert.Equal(BubbleColor.Yellow, screen.Color);
             Assert.True(Player.RunUntil(() => !screen.IsAlive, 300));
             Assert.False(shot.IsAlive);
-            Assert.False(At(level, 4, 2).IsAlive);
-            Assert.True(At(level, 5, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 4, 2).IsAlive);
+            Assert.True(TestEngine.At(level, 5, 3).IsAlive);
             GameObject yellowEffect = GameObject.Find("yellowDeathEffect");
             Assert.True(yellowEffect != null && yellowEffect.activeInHierarchy);
         }
@@ -194,7 +169,7 @@ namespace Game.Tests
         [Fact]
         public void APoppedEraserErasesItsColourInTheBoxOverTheGameViewOnceItsAnimationCallsForIt()
         {
-            StartGame();
+            TestEngine.StartWithUser();
             // The blue eraser prefab: the eraser, its animator and its colour.
             GameObject prefab = GivePrefab(BubbleType.EraserBlue);
             var eraser = prefab.AddComponent<EraserBubble>();
@@ -214,28 +189,28 @@ namespace Game.Tests
             var gameView = new GameObject("View").transform;
             gameView.position = new Vector3(BubbleData.GetWorldPosition(5, 2).x, BubbleData.GetWorldPosition(4, 1).y - 0.6f);
             GlobalState.TransformService.Register(gameView, Registry.TransformUsage.GameView);
-            Bubble erased = At(level, 4, 1);
+            Bubble erased = TestEngine.At(level, 4, 1);
 
             // A blue below the eraser matches it and its blue neighbour; its pop animation
             // then calls for the erase.
-            Shoot(level, BubbleType.Blue, 6, 4);
-            Bubble board = At(level, 6, 3);
+            TestEngine.Shoot(level, BubbleType.Blue, 6, 4);
+            Bubble board = TestEngine.At(level, 6, 3);
             Assert.False(board.IsAlive);
             Assert.True(erased.IsAlive);
             board.gameObject.GetComponent<EraserBubble>().EraseBoard();
 
             Assert.True(Player.RunUntil(() => !erased.IsAlive, 300));
-            Assert.False(At(level, 5, 1).IsAlive);
-            Assert.False(At(level, 6, 0).IsAlive);
-            Assert.True(At(level, 7, 0).IsAlive);
-            Assert.True(At(level, 4, 2).IsAlive);
-            Assert.True(At(level, 0, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 5, 1).IsAlive);
+            Assert.False(TestEngine.At(level, 6, 0).IsAlive);
+            Assert.True(TestEngine.At(level, 7, 0).IsAlive);
+            Assert.True(TestEngine.At(level, 4, 2).IsAlive);
+            Assert.True(TestEngine.At(level, 0, 3).IsAlive);
         }
 
         [Fact]
         public void AMatchNextToAGumballSetsItOffToPopEvenPairsAroundItAndDropOut()
         {
-            StartGame();
+            TestEngine.StartWithUser();
             // The gumball prefab: the controller, its sprites and its machine's animator.
             GameObject prefab = GivePrefab(BubbleType.Gumball);
             var gumball = prefab.AddComponent<GumballController>();
@@ -254,16 +229,16 @@ namespace Game.Tests
                 Cell(puzzle, 4, 3)["type"] = (int)BubbleType.Gumball;
                 Cell(puzzle, 3, 3)["type"] = (int)BubbleType.Green;
             }));
-            Bubble machine = At(level, 4, 3);
+            Bubble machine = TestEngine.At(level, 4, 3);
 
             // A red below it matches the reds beside it.
-            Shoot(level, BubbleType.Red, 5, 4);
-            Assert.False(At(level, 5, 3).IsAlive);
+            TestEngine.Shoot(level, BubbleType.Red, 5, 4);
+            Assert.False(TestEngine.At(level, 5, 3).IsAlive);
 
             Assert.True(Player.RunUntil(() => !machine.IsAlive, 300));
-            Assert.False(At(level, 4, 2).IsAlive);
-            Assert.False(At(level, 5, 2).IsAlive);
-            Assert.True(At(level, 3, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 4, 2).IsAlive);
+            Assert.False(TestEngine.At(level, 5, 2).IsAlive);
+            Assert.True(TestEngine.At(level, 3, 3).IsAlive);
             Assert.True(Player.RunUntil(() => !GlobalState.Blockade.InputBlocked, 300));
         }
     }

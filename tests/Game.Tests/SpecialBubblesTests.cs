@@ -64,11 +64,6 @@ namespace Game.Tests
             return result;
         }
 
-        private static Bubble At(Level level, int x, int y)
-        {
-            return level.Loader.bubbleMap[BubbleData.GetKey(x, y)].model;
-        }
-
         /// <summary>
         /// A power-up's definition as its asset holds it: one scan group over the cells at the
         /// given offsets (x in bubbles, y in rows, up positive), with no effects.
@@ -113,7 +108,7 @@ namespace Game.Tests
         {
             // A flower pot hanging below row 3, beside its reds.
             Level level = EnterLevel(4, 4, BubbleType.Flower);
-            Bubble pot = At(level, 4, 4);
+            Bubble pot = TestEngine.At(level, 4, 4);
             // The flower pot's prefab: the controller and its animator.
             var flower = pot.gameObject.AddComponent<FlowerPotController>();
             var animator = pot.gameObject.AddComponent<Animator>();
@@ -125,7 +120,7 @@ namespace Game.Tests
 
             // The red shot beside it pops the reds above.
             Shoot(BubbleType.Red, 5, 4);
-            Assert.False(At(level, 4, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 4, 3).IsAlive);
             Assert.Equal(new[] { "+Red" }, colours);
             Assert.Equal((int)BubbleColor.Red, animator.GetInteger("Color"));
             Assert.Equal(BubbleColor.None, pot.Color);
@@ -153,7 +148,7 @@ namespace Game.Tests
         public void ADiscoBallBlastsItsAreaWhenAMatchPopsNextToIt()
         {
             Level level = EnterLevel(4, 4, BubbleType.DiscoBall);
-            Bubble ball = At(level, 4, 4);
+            Bubble ball = TestEngine.At(level, 4, 4);
             // The disco ball's prefab: the controller with its blast (its own cell and the one up
             // to its left).
             var disco = ball.gameObject.AddComponent<DiscoBallController>();
@@ -164,9 +159,9 @@ namespace Game.Tests
 
             Shoot(BubbleType.Red, 5, 4);
 
-            Assert.False(At(level, 3, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 3, 3).IsAlive);
             Assert.False(ball.IsAlive);
-            Assert.True(At(level, 2, 3).IsAlive);
+            Assert.True(TestEngine.At(level, 2, 3).IsAlive);
             Assert.Equal(1, activated);
         }
 
@@ -174,7 +169,7 @@ namespace Game.Tests
         public void APopperBlastsTheWayItPointsWhenHitAndTurnsRoundAfterEachShot()
         {
             Level level = EnterLevel(4, 3, BubbleType.PopperWest);
-            Bubble popper = At(level, 4, 3);
+            Bubble popper = TestEngine.At(level, 4, 3);
             // The popper's prefab: its animator and the board power-up with one blast for each
             // way it can point, starting west.
             popper.gameObject.AddComponent<Animator>();
@@ -192,8 +187,8 @@ namespace Game.Tests
             EndOfRoundPhaseEvent.Dispatch(EndOfRoundActivity.Nondestructive);
             Shoot(BubbleType.Blue, 4, 4);
 
-            Assert.False(At(level, 5, 3).IsAlive);
-            Assert.True(At(level, 3, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 5, 3).IsAlive);
+            Assert.True(TestEngine.At(level, 3, 3).IsAlive);
         }
 
         [Theory]
@@ -204,7 +199,7 @@ namespace Game.Tests
             Level level = EnterLevel(4, 3, BubbleType.Soap);
             // The replacer's prefab: the small area (left) and the big one (both sides), turning
             // bubbles into rocks, widened by blue.
-            var replacer = At(level, 4, 3).gameObject.AddComponent<BubbleBoardReplacer>();
+            var replacer = TestEngine.At(level, 4, 3).gameObject.AddComponent<BubbleBoardReplacer>();
             TestEngine.SetField(replacer, "smallAreaDefinition", Area(-1f, 0f));
             TestEngine.SetField(replacer, "bigAreaDefinition", Area(-1f, 0f, 1f, 0f));
             TestEngine.SetField(replacer, "matchColor", BubbleColor.Blue);
@@ -213,9 +208,9 @@ namespace Game.Tests
 
             Shoot(shot, 4, 4);
 
-            Assert.Equal(BubbleType.Rock, At(level, 3, 3).type);
-            Assert.Equal(both ? BubbleType.Rock : BubbleType.Red, At(level, 5, 3).type);
-            Assert.True(At(level, 5, 3).IsAlive);
+            Assert.Equal(BubbleType.Rock, TestEngine.At(level, 3, 3).type);
+            Assert.Equal(both ? BubbleType.Rock : BubbleType.Red, TestEngine.At(level, 5, 3).type);
+            Assert.True(TestEngine.At(level, 5, 3).IsAlive);
         }
 
         [Fact]
@@ -259,7 +254,7 @@ namespace Game.Tests
                     data["puzzles"][0]["bubbles"].Last["modifiers"] = JArray.Parse("[{ \"type\": 7, \"data\": \"0\" }]");
                     data["puzzles"][0]["cycles"] = JArray.Parse("[{ \"colors\": [0, 2], \"puzzleLevel\": 0 }]");
                 }, givePrefab);
-                Bubble pinwheel = At(level, 4, 4);
+                Bubble pinwheel = TestEngine.At(level, 4, 4);
                 var blades = pinwheel.gameObject.transform.Find("blades").GetComponent<SpriteRenderer>();
                 Assert.Equal(BubbleColor.Blue, pinwheel.Color);
                 // Level 1's 14 blues and the pinwheel.
@@ -303,7 +298,7 @@ namespace Game.Tests
         public void AShotOnABoxingGlovePopsAndTheGlovePunchesFartherWhenTheShotIsItsColour(BubbleType shotType, bool far)
         {
             Level level = EnterLevel(4, 3, BubbleType.Red);
-            Bubble bubble = At(level, 4, 3);
+            Bubble bubble = TestEngine.At(level, 4, 3);
             bubble.gameObject.AddComponent<Rigidbody2D>();
             // The glove's prefab under the bubble, pointing east: the controller, its view holder
             // and the red glove's view (the animator, the fist and its punch detector); the big
@@ -346,16 +341,16 @@ namespace Game.Tests
 
             // The spring's animation carries the fist into the body of the bubble east: the physics
             // engine tells the detector.
-            Collider2D target = System.Array.Find(At(level, 5, 3).gameObject.GetComponents<Collider2D>(), body => !body.isTrigger);
+            Collider2D target = System.Array.Find(TestEngine.At(level, 5, 3).gameObject.GetComponents<Collider2D>(), body => !body.isTrigger);
             typeof(BoxingGlovePunchDetector).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(viewHolder.GetComponentInChildren<BoxingGlovePunchDetector>(), new object[] { target });
             Player.Run(10);
 
-            Assert.False(At(level, 5, 3).IsAlive);
-            Assert.Equal(far, !At(level, 6, 3).IsAlive);
+            Assert.False(TestEngine.At(level, 5, 3).IsAlive);
+            Assert.Equal(far, !TestEngine.At(level, 6, 3).IsAlive);
             Assert.True(shown.GetComponent<Animator>().GetBool(far ? "bigExplosion" : "smallExplosion"));
             Assert.False(bubble.IsAlive);
-            Assert.True(At(level, 3, 3).IsAlive);
+            Assert.True(TestEngine.At(level, 3, 3).IsAlive);
             // The explosion's animation state ends the effect: the glove goes and the round may end.
             ScriptableObject.CreateInstance<BoxingGloveEffectsEnded>().OnStateEnter(viewHolder.GetComponentInChildren<Animator>(), default(AnimatorStateInfo), 0);
             Player.Frame();
@@ -392,13 +387,13 @@ namespace Game.Tests
                     }
                 }, givePrefab);
 
-                Bubble glove = At(level, 4, 3);
+                Bubble glove = TestEngine.At(level, 4, 3);
                 Assert.Equal(BubbleType.BoxingGlove, glove.type);
                 Assert.Null(glove.gameObject.GetComponentInChildren<SpriteRenderer>());
                 Transform shown = glove.gameObject.transform.Find("BoxingGloveBubble");
                 Assert.Equal(180f, shown.eulerAngles.z, 3);
                 Assert.Equal(-1f, shown.localScale.y);
-                Assert.Equal(BubbleType.Red, At(level, 5, 3).type);
+                Assert.Equal(BubbleType.Red, TestEngine.At(level, 5, 3).type);
             }
             finally
             {

@@ -36,7 +36,6 @@ namespace Game.Tests
             return data.model;
         }
 
-
         /// <summary>
         /// Gives each named serialized field what the prefab would hold: a child object for a
         /// GameObject field, a child carrying the component for a component field.
@@ -177,24 +176,10 @@ namespace Game.Tests
             TestEngine.GivePopupPrefab(PopupType.ActivateBooster, prefab);
         }
 
-        /// <summary>
-        /// A shot of the type fired that lands at the cell and is checked for matches; the round
-        /// then settles.
-        /// </summary>
-        private static void Shoot(Level level, BubbleType type, int x, int y)
-        {
-            Bubble shot = level.Loader.PlaceShot(type, BubbleData.GetWorldPosition(x, y));
-            GlobalState.EventService.Dispatch(new BubbleFiredEvent(shot.gameObject));
-            shot.CheckForMatches();
-            GlobalState.EventService.Dispatch(new BubbleSettledEvent());
-            Player.Run(10);
-        }
-
         [Fact]
         public void LevelOneGetsItsKidsButtonsWhoseMetersChargeFromMatchesOfTheirColour()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             // The Level scene's populator holds the kids' button prefabs (art): here the blue kid's.
             PowerUpButton prefab = BuildPowerUpButton(Resources.Load<GameObject>("TestPrefabs/PowerUpButtonBlue"));
             GlobalState.EventService.AddEventHandler<PreLevelLoadedEvent>(() =>
@@ -211,10 +196,10 @@ namespace Game.Tests
 
             // Level 1 holds 14 blues. Yellows popped leave the blue meter empty; the blue shot at
             // (0,4) pops the four blues above it, each a 14th, and itself, a shot, a tenth of that.
-            Shoot(level, BubbleType.Yellow, 3, 4);
+            TestEngine.Shoot(level, BubbleType.Yellow, 3, 4);
             Assert.Equal(13 + 1 - 5, Level.levelState.overallTypeTotals[BubbleType.Yellow]);
             Assert.Equal(0f, logic.Progress);
-            Shoot(level, BubbleType.Blue, 0, 4);
+            TestEngine.Shoot(level, BubbleType.Blue, 0, 4);
             Assert.Equal(4.1f / 14, logic.Progress, 4);
             Assert.False(level.Goal.Complete);
 
@@ -526,8 +511,7 @@ namespace Game.Tests
         [Fact]
         public void APreLevelBoosterStartsTheLevelOnWithoutAskingAndIsSpentByTheFirstShot()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             GlobalState.User.purchasables.boosters["aimline"] = 2;
             // As the pre-level popup's booster button records the player's choice.
             GlobalState.SceneService.PreLevelBoosters.Add(Model.Boosters.BoosterType.SuperAim);
@@ -548,8 +532,7 @@ namespace Game.Tests
         [Fact]
         public void AnExtendedQueueBoosterGivesTheLauncherOneMoreWaitingBubble()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             GiveActivateBoosterPrefab();
             // The launcher as the Level scene holds it: the queue, two slots and the bag whose
             // third slot the extended queue opens.
@@ -637,10 +620,12 @@ namespace Game.Tests
             Assert.Equal(1, activations);
         }
 
-        [Fact]
-        public void ARainbowBoosterShowsTheRainbowOnTheAimLineAndMakesTheShotARainbowBubble()
+        /// <summary>
+        /// The rainbow booster's button (see CreateShotBooster) with its infinite icon hidden and one
+        /// rainbow owned, and a shooter bubble in the launcher.
+        /// </summary>
+        private static Booster.RainbowBooster CreateRainbowBooster(out GameObject shot, out Bubble model)
         {
-            TestEngine.EnterLevel();
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var button = CreateShotBooster<Booster.RainbowBooster>(Model.Boosters.BoosterType.BeachBallBurst, "rainbows",
@@ -650,9 +635,18 @@ namespace Game.Tests
             button.gameObject.SetActive(true);
             GlobalState.User.purchasables.boosters["rainbows"] = 1;
             Player.Frame();
-            GameObject shot;
-            Bubble model = CreateBubble(out shot);
+            model = CreateBubble(out shot);
             SetShooterBubbleEvent.Dispatch(shot);
+            return button;
+        }
+
+        [Fact]
+        public void ARainbowBoosterShowsTheRainbowOnTheAimLineAndMakesTheShotARainbowBubble()
+        {
+            TestEngine.EnterLevel();
+            GameObject shot;
+            Bubble model;
+            var button = CreateRainbowBooster(out shot, out model);
             AimLine aimLine = button.boosterButtonPopulator.aimLine;
             Assert.Single(aimLine.Colors);
 
@@ -669,18 +663,9 @@ namespace Game.Tests
         {
             TestEngine.EnterLevel();
             GlobalState.SceneService.LevelNumber = 11;
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            var button = CreateShotBooster<Booster.RainbowBooster>(Model.Boosters.BoosterType.BeachBallBurst, "rainbows",
-                ShotModifierType.RainbowBooster, BubbleType.Rainbow, prefabs);
-            Wire(button, "infiniteIcon");
-            button.transform.Find("infiniteIcon").gameObject.SetActive(false);
-            button.gameObject.SetActive(true);
-            GlobalState.User.purchasables.boosters["rainbows"] = 1;
-            Player.Frame();
             GameObject shot;
-            CreateBubble(out shot);
-            SetShooterBubbleEvent.Dispatch(shot);
+            Bubble model;
+            var button = CreateRainbowBooster(out shot, out model);
 
             button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
             GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
@@ -692,8 +677,7 @@ namespace Game.Tests
         [Fact]
         public void AfterLosingALevelTwiceTheBoosterHintPointsAtTheBoosterOwnedMostUntilABoosterIsTapped()
         {
-            TestEngine.Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            TestEngine.StartWithUser();
             GlobalState.User.levels[1].timesLost = GlobalState.Instance.Config.boosterHintsConfig.lossThreshold;
             GiveActivateBoosterPrefab();
             GlobalState.User.purchasables.boosters["aimline"] = 1;

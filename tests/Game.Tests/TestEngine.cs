@@ -29,12 +29,21 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Starts the game and runs it until the user is loaded.
+        /// </summary>
+        public static GlobalState StartWithUser()
+        {
+            GlobalState state = Start();
+            Player.RunUntil(() => GlobalState.User != null, 200);
+            return state;
+        }
+
+        /// <summary>
         /// Starts the game and enters level 1 once the user is loaded.
         /// </summary>
         public static Level EnterLevel()
         {
-            Start();
-            Player.RunUntil(() => GlobalState.User != null, 200);
+            StartWithUser();
             return BuildLevelScene();
         }
 
@@ -47,6 +56,28 @@ namespace Game.Tests
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = Resources.Load<TextAsset>(levelData).text;
             return PastTheIntro(LevelScene.Build());
+        }
+
+        /// <summary>
+        /// The board bubble at the cell.
+        /// </summary>
+        public static Bubble At(Level level, int x, int y)
+        {
+            return level.Loader.bubbleMap[Model.BubbleData.GetKey(x, y)].model;
+        }
+
+        /// <summary>
+        /// A fired bubble of the type that comes to rest at the cell, joins the bubbles around it
+        /// and is checked for matches; the round then settles.
+        /// </summary>
+        public static Bubble Shoot(Level level, BubbleType type, int x, int y)
+        {
+            Bubble shot = level.Loader.PlaceShot(type, Model.BubbleData.GetWorldPosition(x, y));
+            GlobalState.EventService.Dispatch(new BubbleFiredEvent(shot.gameObject));
+            shot.CheckForMatches();
+            GlobalState.EventService.Dispatch(new BubbleSettledEvent());
+            Player.Run(10);
+            return shot;
         }
 
         /// <summary>
