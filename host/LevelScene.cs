@@ -87,18 +87,28 @@ internal static class LevelScene
     }
 
     /// <summary>
-    /// Sets a serialized field as the scene file would (base classes' fields included).
+    /// Sets a serialized field as the scene file would (base classes' fields included); a field the
+    /// component does not have is left out.
     /// </summary>
     private static void SetField(object target, string name, object value)
     {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
+        FieldInfo field = FindField(target.GetType(), name);
+        if (field != null)
         {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                field.SetValue(target, value);
-                return;
-            }
+            field.SetValue(target, value);
         }
+    }
+
+    /// <summary>
+    /// The field of that name on the type or a base class (private ones included), or null.
+    /// </summary>
+    internal static FieldInfo FindField(System.Type type, string name)
+    {
+        FieldInfo field = null;
+        for (; field == null && type != null; type = type.BaseType)
+        {
+            field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        }
+        return field;
     }
 }

@@ -190,12 +190,7 @@ namespace Game.Tests
 
         public static FieldInfo FindField(System.Type type, string name)
         {
-            FieldInfo field = null;
-            for (; field == null && type != null; type = type.BaseType)
-            {
-                field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            }
-            return field;
+            return LevelScene.FindField(type, name);
         }
     }
 }
