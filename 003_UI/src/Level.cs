@@ -249,14 +249,15 @@ public class Level : MonoBehaviour
         {
             return;
         }
-        bool dailyChallenge = GlobalState.DailyChallengeService.IsPlayingDailyChallenge;
-        if (dailyChallenge && ((this.Goal != null && this.Goal.Complete) || levelState.remainingBubbles <= 0))
+        bool won = this.Goal != null && this.Goal.Complete;
+        bool outOfMoves = levelState.remainingBubbles <= 0;
+        if (GlobalState.DailyChallengeService.IsPlayingDailyChallenge && (won || outOfMoves))
         {
             this.ended = true;
-            UI.Popup.PopupType type = levelState.remainingBubbles <= 0 ? UI.Popup.PopupType.DailyChallengeOutOfMoves : UI.Popup.PopupType.DailyChallengeLevelCompleted;
+            UI.Popup.PopupType type = outOfMoves ? UI.Popup.PopupType.DailyChallengeOutOfMoves : UI.Popup.PopupType.DailyChallengeLevelCompleted;
             GlobalState.PopupService.Enqueue(new UI.Popup.GenericPopupConfig { Type = type });
         }
-        else if (this.Goal != null && this.Goal.Complete)
+        else if (won)
         {
             this.ended = true;
             if (this.heartTaken)
@@ -266,7 +267,7 @@ public class Level : MonoBehaviour
             WinLevel sequence = this.winSequence != null ? this.winSequence : FindObjectOfType<WinLevel>();
             sequence.Begin(levelState);
         }
-        else if (levelState.remainingBubbles <= 0)
+        else if (outOfMoves)
         {
             this.ended = true;
             int cost = GlobalState.Instance.Config.purchasables.movesBuyCost;
