@@ -54,21 +54,16 @@ namespace Game.Tests
         [Fact]
         public void BackClosesTheTopPopupOrAsksToQuit()
         {
-            // The scene holds the back-button handler and the CRM monitor it asks (tagged CRM, with its hidden
-            // blocker); the generic popup's prefab holds its Popup component.
-            StartGame(() =>
-            {
-                var crm = new GameObject("CRM") { tag = "CRM" };
-                var blocker = new GameObject("CRMBlocker").AddComponent<RectTransform>();
-                blocker.gameObject.SetActive(false);
-                TestEngine.SetField(crm.AddComponent<CRM.CRMEventMonitor>(), "crmBlockerTransform", blocker);
-                crm.AddComponent<Android.AndroidBackButtonHandler>();
-            });
+            // The generic popup's prefab holds its Popup component.
+            StartGame(BackButtonScene);
             TestEngine.GivePopupPrefab<UI.Popup.Popup>(UI.Popup.PopupType.Generic);
             var popups = GlobalState.PopupService;
             popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "first" });
+            popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "second" });
             Assert.Equal("first", popups.CurrentPopup.Config.title);
 
+            PressBack();
+            Assert.Equal("second", popups.CurrentPopup.Config.title);
             PressBack();
             Assert.Null(popups.CurrentPopup);
             Assert.True(Player.RunUntil(() => !popups.Showing, 600));
@@ -76,6 +71,30 @@ namespace Game.Tests
             PressBack();
             string quitTitle = GlobalState.TranslationService.GetTranslationForKey("popup_appquit_title");
             Assert.Equal(quitTitle, ((UI.Popup.GenericPopupConfig)popups.CurrentPopup.Config).title);
+        }
+
+        [Fact]
+        public void TheStoresLoadingPopupStaysOpenOnBack()
+        {
+            StartGame(BackButtonScene);
+            Store.StoreHelper.ShowLoadingPopup();
+            UI.Popup.Popup loading = GlobalState.PopupService.CurrentPopup;
+            Assert.Equal(UI.Popup.PopupType.GenericLoading, loading.Config.Type);
+
+            PressBack();
+            Assert.Same(loading, GlobalState.PopupService.CurrentPopup);
+        }
+
+        /// <summary>
+        /// The scene holds the back-button handler and the CRM monitor it asks (tagged CRM, with its hidden blocker).
+        /// </summary>
+        private static void BackButtonScene()
+        {
+            var crm = new GameObject("CRM") { tag = "CRM" };
+            var blocker = new GameObject("CRMBlocker").AddComponent<RectTransform>();
+            blocker.gameObject.SetActive(false);
+            TestEngine.SetField(crm.AddComponent<CRM.CRMEventMonitor>(), "crmBlockerTransform", blocker);
+            crm.AddComponent<Android.AndroidBackButtonHandler>();
         }
 
         private static void PressBack()

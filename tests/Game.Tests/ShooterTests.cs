@@ -144,6 +144,23 @@ namespace Game.Tests
             Assert.Equal(fired - 1, ready);
         }
 
+        [Fact]
+        public void AShotFiresAfterTwoPopupsInARow()
+        {
+            Level level = TestEngine.EnterLevel();
+            var popups = GlobalState.PopupService;
+            popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "first" });
+            popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "second" });
+            popups.CurrentPopup.Close();
+            popups.CurrentPopup.Close();
+            Assert.True(Player.RunUntil(() => !popups.Showing, 600));
+
+            int fired = 0;
+            GlobalState.EventService.AddEventHandler<BubbleFiredEvent>(() => fired++);
+            level.gameObject.AddComponent<AutoPlayer>();
+            Assert.True(Player.RunUntil(() => fired > 0, 100));
+        }
+
         /// <summary>
         /// An end-of-round activity that holds the round (as a whirlwind's animation does).
         /// </summary>

@@ -6,6 +6,7 @@ namespace Registry
     /// <summary>
     /// Holds the blockades in force. A type is blocked while any held blockade shares a flag with it.
     /// When a flag goes from free to blocked, or back, the matching BlockadeEvent goes out.
+    /// A blockade is held once, however often it is added: one Remove lifts it.
     /// </summary>
     public sealed class BlockadeManager : BlockadeService
     {
@@ -23,6 +24,11 @@ namespace Registry
 
         public void Add(Blockade blockade)
         {
+            if (this.blockades.Contains(blockade))
+            {
+                return;
+            }
+
             BlockadeType before = this.Combined();
             this.blockades.Add(blockade);
             this.Announce(before, this.Combined());

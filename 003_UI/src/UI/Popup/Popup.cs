@@ -57,8 +57,11 @@ namespace UI.Popup
                 this.animator.SetBool(START_OUTRO, false);
             }
 
-            // The device back button closes the popup on display.
-            GlobalState.EventService.AddEventHandler<Android.AndroidBackButtonEvent>(Close);
+            // The device back button closes the popup on display, unless its config ignores the key.
+            if (this.genericConfig == null || !this.genericConfig.IgnoreBackKey)
+            {
+                GlobalState.EventService.AddEventHandler<Android.AndroidBackButtonEvent>(Close);
+            }
             GlobalState.EventService.Dispatch(new PopupDisplayedEvent(this));
         }
 
