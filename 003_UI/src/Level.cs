@@ -274,6 +274,7 @@ public class Level : MonoBehaviour
             var offer = new UI.Popup.OutOfMovesPopupConfig(cost, 0f, cost, null, 0) { Type = UI.Popup.PopupType.OutOfMoves };
             offer.closeActions.Add(this.LoseIfNoMoves);
             GlobalState.PopupService.Enqueue(offer);
+            GlobalState.EventService.Dispatch(new FTUE.OutOfMovesEvent());
         }
         else
         {

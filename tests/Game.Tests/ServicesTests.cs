@@ -3,6 +3,7 @@ using FTUE;
 using Localization;
 using Sound;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -96,31 +97,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TutorialShowsOnItsEventOnceAndIsKeptComplete()
+        public void LevelStartAndOutOfMovesTutorialsShowOnceInPlayAndNotOnReplay()
         {
             StartWithUser();
+            // A tutorial config of one's own: a step at level 1's start and one when it runs out of moves.
+            GlobalState.TutorialService.Tutorials.Add(new TutorialConfig.TutorialData { id = "level_start", trigger = TutorialTrigger.LevelStart, level = 1 });
+            GlobalState.TutorialService.Tutorials.Add(new TutorialConfig.TutorialData { id = "out_of_moves", trigger = TutorialTrigger.OutOfMoves, level = 1 });
             var shown = new List<string>();
             int completed = 0;
             GlobalState.EventService.Persistent.AddEventHandler<ShowTutorialEvent>(e => shown.Add(e.id));
             GlobalState.EventService.Persistent.AddEventHandler<TutorialCompleteEvent>(() => completed++);
+            TestEngine.GiveLoadingScreen();
 
-            GlobalState.EventService.Dispatch(new TutorialProgressEvent(TutorialTrigger.PreLevelPopup, 2));
-            Assert.Empty(shown);
-            GlobalState.EventService.Dispatch(new TutorialProgressEvent(TutorialTrigger.PreLevelPopup, 1));
-            GlobalState.EventService.Dispatch(new TutorialProgressEvent(TutorialTrigger.PreLevelPopup, 1));
-            Assert.Equal(new[] { "prelevel_boosters" }, shown);
-            Assert.True(GlobalState.TutorialService.TutorialActive);
-
-            // The step's object closes itself when the player is done with it.
-            Object.Destroy(GameObject.Find("prelevel_boosters(Clone)"));
-            Player.Run(2);
-            Assert.True(GlobalState.User.tutorials.IsComplete("prelevel_boosters"));
-            Assert.Equal(1, completed);
-            // The step chained to it follows.
-            Assert.Equal(new[] { "prelevel_boosters", "prelevel_boosters_done" }, shown);
-
-            GlobalState.EventService.Dispatch(new TutorialProgressEvent(TutorialTrigger.PreLevelPopup, 1));
-            Assert.Equal(2, shown.Count);
+            for (int play = 0; play < 2; play++)
+            {
+                Level level = TestEngine.BuildLevelScene();
+                Assert.Equal(play == 0, GlobalState.TutorialService.TutorialActive);
+                // The step's object closes itself when the player is done with it.
+                Object.Destroy(GameObject.Find("level_start(Clone)"));
+                Level.levelState.remainingBubbles = 1;
+                TestEngine.Shoot(level, BubbleType.Green, 0, 0);
+                Object.Destroy(GameObject.Find("out_of_moves(Clone)"));
+                // Turning down more moves loses; the lose popup's retry plays the level again.
+                GlobalState.PopupService.CurrentPopup.Close();
+                Player.Run(2);
+                GlobalState.PopupService.CurrentPopup.Affirmative();
+                Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Level", 100));
+            }
+            Assert.Equal(new[] { "level_start", "out_of_moves" }, shown);
+            Assert.Equal(2, completed);
+            Assert.True(GlobalState.User.tutorials.IsComplete("out_of_moves"));
         }
     }
 }

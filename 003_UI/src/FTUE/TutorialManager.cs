@@ -11,6 +11,8 @@ namespace FTUE
     /// goes out and the step's prefab (Resources/Tutorials/&lt;id&gt;) is shown. When that object is gone
     /// the step is kept complete in User.tutorials, its reward is given and TutorialCompleteEvent goes
     /// out, followed by a TutorialComplete progress event naming it, which starts the steps chained to it.
+    /// The other triggers come from the game events that mark their moments, with the level they
+    /// happen in (the player's highest on the map and for popups) and what names them.
     /// </summary>
     public sealed class TutorialManager : MonoBehaviour, TutorialService
     {
@@ -48,8 +50,22 @@ namespace FTUE
             this.config = data != null && !string.IsNullOrEmpty(data.text) ? JsonUtility.FromJson<TutorialConfig>(data.text) : new TutorialConfig();
             this.config.tutorials = this.config.tutorials ?? new List<TutorialConfig.TutorialData>();
             this.config.rewardLists = this.config.rewardLists ?? new List<TutorialConfig.RewardList>();
-            GlobalState.EventService.Persistent.AddEventHandler<TutorialProgressEvent>(this.OnTutorialProgress);
-            GlobalState.EventService.Persistent.AddEventHandler<ShowTutorialEvent>(this.OnShowTutorial);
+            Event.EventRegistry events = GlobalState.EventService.Persistent;
+            events.AddEventHandler<TutorialProgressEvent>(this.OnTutorialProgress);
+            events.AddEventHandler<ShowTutorialEvent>(this.OnShowTutorial);
+            events.AddEventHandler<LevelIntroCompleteEvent>(() => Progress(TutorialTrigger.LevelStart, Level.levelState.levelNumber));
+            events.AddEventHandler<OutOfMovesEvent>(() => Progress(TutorialTrigger.OutOfMoves, Level.levelState.levelNumber));
+            events.AddEventHandler<LevelCompleteEvent>(e => Progress(TutorialTrigger.LevelComplete, e.number, e.Result.ToString()));
+            events.AddEventHandler<EnterMapEvent>(() => Progress(TutorialTrigger.SagaMap, GlobalState.User.maxLevel));
+            events.AddEventHandler<PowerUpFilledEvent>(e => Progress(TutorialTrigger.PowerUpFill, Level.levelState.levelNumber, e.type.ToString()));
+            events.AddEventHandler<ColorEliminatedEvent>(e => Progress(TutorialTrigger.BubbleColorEliminated, Level.levelState.levelNumber, e.color.ToString()));
+            events.AddEventHandler<Caldevan.BossMode.DamageBossEvent>(() => Progress(TutorialTrigger.BossTookDamage, Level.levelState.levelNumber));
+            events.AddEventHandler<PopupDisplayedEvent>(e => Progress(TutorialTrigger.PopupLaunched, GlobalState.User.maxLevel, e.Popup.Config?.Type.ToString()));
+        }
+
+        private static void Progress(TutorialTrigger trigger, long level, string identifier = null)
+        {
+            GlobalState.EventService.Dispatch(new TutorialProgressEvent(trigger, level, identifier));
         }
 
         public TutorialConfig.TutorialData GetTutorialByID(string key)

@@ -62,6 +62,7 @@ namespace Sequence
             config.closeActions.Add(this.ReturnToMap);
             config.affirmativeActions.Add(this.noReplay ? (System.Action)this.ReturnToMap : this.Replay);
             GlobalState.PopupService.Enqueue(config);
+            GlobalState.EventService.Dispatch(new FTUE.TutorialProgressEvent(FTUE.TutorialTrigger.PostLevelPopup, this.Parameters.levelNumber));
         }
 
         private void Replay()

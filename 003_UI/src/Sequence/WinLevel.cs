@@ -74,6 +74,7 @@ namespace Sequence
             config.closeActions.Add(this.ReturnToMap);
             config.affirmativeActions.Add(this.ReturnToMap);
             GlobalState.PopupService.Enqueue(config);
+            GlobalState.EventService.Dispatch(new FTUE.TutorialProgressEvent(FTUE.TutorialTrigger.PostLevelPopup, state.levelNumber));
         }
 
         /// <summary>
