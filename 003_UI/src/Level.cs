@@ -137,7 +137,7 @@ public class Level : MonoBehaviour
         levelState.levelNumber = number;
         LogHelper.LogCurrentLevel(number, data.GUID);
         levelState.isHardLevel = data.IsHardLevel;
-        levelState.initialShotCount = puzzle.Queue.buckets.Sum(bucket => bucket.length);
+        levelState.initialShotCount = data.Moves > 0 ? data.Moves : puzzle.Queue.buckets.Sum(bucket => bucket.length);
         levelState.remainingBubbles = levelState.initialShotCount;
         levelState.timesLost = GlobalState.User != null ? GlobalState.User.levels[number].timesLost : 0;
 

@@ -169,6 +169,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEmptyChestPaysTheDefaultCoins()
+        {
+            StartGame();
+            Player.Run(30);
+            // Below every reward's level (the coins' is 0), so each group of the table rolls nothing.
+            GlobalState.User.maxLevel = -1;
+            long before = Coins;
+            ChestReward reward = Assert.Single(GlobalState.ChestService.GetRewards("chest_bronze"));
+            reward.Collect();
+            Assert.Equal("coins", reward.ItemID);
+            Assert.InRange(reward.Quantity, 1, GlobalState.Instance.Config.chestConfig.maxDefaultCoins);
+            Assert.Equal(before + reward.Quantity, Coins);
+        }
+
+        [Fact]
         public void HeartsRefillTakesCoinsAndGivesHearts()
         {
             StartGame();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Model
@@ -30,6 +31,12 @@ namespace Model
         [SerializeField]
         protected LevelModifierData[] modifiers = new LevelModifierData[0];
 
+        /// <summary>
+        /// The level's moves when a level overlay names them; 0 (the files) leaves them to the queue.
+        /// </summary>
+        [SerializeField]
+        protected int moves;
+
         [NonSerialized]
         private int number;
 
@@ -51,6 +58,11 @@ namespace Model
         public int Number
         {
             get { return this.number; }
+        }
+
+        public int Moves
+        {
+            get { return this.moves; }
         }
 
         public PuzzleData[] Puzzles
@@ -80,6 +92,12 @@ namespace Model
         {
             LevelData result = JsonUtility.FromJson<LevelData>(json);
             result.number = level;
+            Dictionary<string, object> overlay;
+            Dictionary<string, Dictionary<string, object>> overlays = GlobalState.Instance.Config.levelOverlays;
+            if (overlays != null && overlays.TryGetValue(level.ToString(), out overlay))
+            {
+                JsonUtility.FromJsonOverwrite(JsonConvert.SerializeObject(overlay), result);
+            }
             return result;
         }
     }

@@ -19,6 +19,15 @@ namespace UnityEngine
             MissingMemberHandling = MissingMemberHandling.Ignore
         };
 
+        /// <summary>Overwrite writes into the nested objects already there (arrays and lists are replaced: see FieldResolver).</summary>
+        private static readonly JsonSerializerSettings OverwriteSettings = new JsonSerializerSettings
+        {
+            ContractResolver = Settings.ContractResolver,
+            ObjectCreationHandling = ObjectCreationHandling.Reuse,
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            MissingMemberHandling = MissingMemberHandling.Ignore
+        };
+
         public static string ToJson(object obj)
         {
             return ToJson(obj, false);
@@ -61,7 +70,7 @@ namespace UnityEngine
             {
                 throw new ArgumentNullException("objectToOverwrite");
             }
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
+            JsonConvert.PopulateObject(json, objectToOverwrite, OverwriteSettings);
         }
 
         /// <summary>True for a field the engine would serialize: public or [SerializeField], not static, of a serializable type.</summary>
@@ -159,6 +168,10 @@ namespace UnityEngine
                         property.Writable = true;
                         property.Ignored = false;
                         property.Converter = null;
+                        if (field.FieldType.IsArray || field.FieldType.IsGenericType)
+                        {
+                            property.ObjectCreationHandling = ObjectCreationHandling.Replace;
+                        }
                         Type element = field.FieldType.IsArray ? field.FieldType.GetElementType()
                             : field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
                         if (typeof(Object).IsAssignableFrom(element))
