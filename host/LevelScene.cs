@@ -7,8 +7,8 @@ internal static class LevelScene
 {
     /// <summary>
     /// The game view (camera and launcher), the reaction logic, the end sequences, the slide-out
-    /// notices, the kids' power-up buttons (their prefabs are art) and the Level,
-    /// which loads the level the scene service holds.
+    /// notices, the kids' power-up buttons (their prefabs are art), the gameplay recorder for
+    /// analytics and the Level, which loads the level the scene service holds.
     /// </summary>
     public static Level Build()
     {
@@ -45,6 +45,7 @@ internal static class LevelScene
         }
 
         new GameObject("PowerUpButtons").AddComponent<PowerUps.PowerUpButtonPopulator>();
+        new GameObject("GameplayData").AddComponent<Analytics.AnalyticsGameplayData>();
         return new GameObject("Level").AddComponent<Level>();
     }
 

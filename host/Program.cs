@@ -1,7 +1,7 @@
 // The start: does the engine's part of opening the splash scene. Scene files do not exist, so the
-// splash scene's start objects are made here (and the Level scene's when it loads), then the player
-// loop runs for a number of frames (first argument, default 600) or until Ctrl+C. With `play` as the
-// second argument, the AutoPlayer aims and fires in levels. What happens is printed through Debug.Log.
+// splash scene's start objects are made here (and the Level and Map scenes' when they load), then
+// the player loop runs for a number of frames (first argument, default 600) or until Ctrl+C. With
+// `play` as the second argument, the AutoPlayer aims and fires in levels. What happens is printed through Debug.Log.
 using System;
 using System.IO;
 using System.Reflection;
@@ -34,6 +34,8 @@ internal static class Program
             gameEvent => Debug.Log("[host] popup " + gameEvent.Popup.Config.Type + " at frame " + Time.frameCount));
         GlobalState.EventService.Persistent.AddEventHandler<LevelCompleteEvent>(gameEvent => Debug.Log("[host] level "
             + gameEvent.number + " " + gameEvent.Result + " with " + Level.levelState.remainingBubbles + " moves left"));
+        GlobalState.EventService.Persistent.AddEventHandler<LoadMapChunksEvent>(() => Debug.Log("[host] map chunk of world "
+            + UnityEngine.Object.FindObjectOfType<UI.Map.MapChunkLoader>().WorldID + " loaded at frame " + Time.frameCount));
 
         Player.RunUntil(() => stop, frames);
         Debug.Log("[host] stopped after frame " + Time.frameCount);
@@ -41,15 +43,17 @@ internal static class Program
     }
 
     /// <summary>
-    /// The objects the splash scene holds: GlobalState (which creates the services and starts gs) and
-    /// the splash loader, which sends a new player into level 1 and a returning one to the map.
+    /// The objects the splash scene holds: GlobalState (which creates the services and starts gs),
+    /// the start objects (SplashScene.cs) and the splash loader, which sends a new player into
+    /// level 1 and a returning one to the map.
     /// </summary>
     private static void StartSplashScene(bool play)
     {
         Player.CurrentSceneName = StringConstants.Scenes.SPLASH_NAME;
         new GameObject("GlobalState").AddComponent<GlobalState>();
         PopupPrefabs.Give();
-        var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
+        SplashScene.Build();
+        SplashScene.BuildLoader();
 
         // The splash intro's movie (played on start; on a tablet it lets the screen rotate).
         var movie = new GameObject("IntroMovie").AddComponent<UnityCore.Util.UI.MoviePlayer>();
@@ -61,12 +65,6 @@ internal static class Program
         UnityEngine.Object.DontDestroyOnLoad(transition.gameObject);
         GlobalState.SceneService.OnSceneReady += transition.TriggerSceneTransition;
 
-        // The scene wires the loader's onReady to the splash animator, whose intro state
-        // (EnableIntroButtons) enables the buttons and so runs the loader's choice.
-        var onReady = (UnityEngine.Events.UnityEvent)typeof(Loading.SceneLoadNotifier)
-            .GetField("onReady", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loader);
-        onReady.AddListener(() => ScriptableObject.CreateInstance<EnableIntroButtons>()
-            .OnStateEnter(null, default(AnimatorStateInfo), 0));
         SceneManager.activeSceneChanged += (previous, loaded) =>
         {
             Debug.Log("[host] scene " + loaded.name + " (level " + GlobalState.SceneService.LevelNumber + ") at frame " + Time.frameCount);
@@ -79,6 +77,7 @@ internal static class Program
                 }
             }
             if (loaded.name == StringConstants.Scenes.BOSS_LEVEL_NAME) LevelScene.BuildBoss();
+            if (loaded.name == StringConstants.Scenes.MAP_NAME) MapScene.Build();
         };
     }
 }

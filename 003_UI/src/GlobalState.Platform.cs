@@ -21,6 +21,7 @@ public sealed partial class GlobalState
         this.services.SetInstance<FBService>(new Social.FacebookService());
         this.services.SetInstance<FBFriendService>(new Social.FacebookFriendService());
         this.services.SetInstance<InboxService>(this.gameObject.AddComponent<Social.Inbox.PlayerInbox>());
+        this.gameObject.AddComponent<Social.UserFBLoginHandler>();
         this.services.SetInstance<GooglePlayGameServices>(new Social.GooglePlayAchievements());
         this.services.SetInstance<Advertisements.AdvertisementService>(new Advertisements.IronSourceAdvertisementService());
         this.services.SetInstance<UnityAdsService>(new UnityAds.UnityAdsController());

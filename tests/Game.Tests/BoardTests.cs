@@ -45,6 +45,8 @@ namespace Game.Tests
             Assert.True(level.Goal.Complete);
             Assert.True(GlobalState.User.levels[1].stars >= 1);
             Assert.Equal(2, GlobalState.User.maxLevel);
+            // The level scene's gameplay recorder sends the won round's moves.
+            Assert.Contains(gs.GS.Api.Analytics.Recorded, r => (string)r["id"] == "ROUND_MOVES");
 
             // The win popup shows the stars and the score; leaving it goes back to the map.
             var shown = Assert.IsType<UI.Popup.WinLevelPopupConfig>(GlobalState.PopupService.CurrentPopup.Config);

@@ -173,6 +173,7 @@ namespace Game.Tests
         /// </summary>
         private static void GoToMap()
         {
+            TestEngine.BuildMapOnLoad();
             GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME);
             Player.Run(3);
             GlobalState.SceneService.AllowTransition();
@@ -246,7 +247,6 @@ namespace Game.Tests
             StartOnMapWithEvent(out _);
             // As continuing into a side-content map leaves it; the map scene holds the badge creator.
             GlobalState.Instance.CurrentGameSection = GameSection.SideContent;
-            new UnityEngine.GameObject("Map").AddComponent<UI.Map.MapTransitionListener>();
             var exitPrefab = Prefab("ExitBadge");
             exitPrefab.AddComponent<LiveEventsBadgeExit>();
             var creator = new UnityEngine.GameObject("Badges").AddComponent<LiveEventsBadgeCreator>();
@@ -671,7 +671,6 @@ namespace Game.Tests
             var driver = UnityEngine.Resources.Load<UnityEngine.GameObject>("LiveEvents/Drivers/SideContentDriver").AddComponent<SideContent.OpenSideContentMap>();
             TestEngine.SetField(driver, "themeFactory", theme);
             GoToMap();
-            new UnityEngine.GameObject("Map").AddComponent<UI.Map.MapTransitionListener>();
             return GlobalState.LiveEventService.Events["side_content_popcup_" + end];
         }
 

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Spine.Unity;
 using UI.Map;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -15,40 +13,21 @@ namespace Game.Tests
     {
         /// <summary>
         /// Starts the splash scene as the host does, with a returning player whose max level is
-        /// maxLevel; when the map scene loads, builds what it holds (no scene files exist): the chunk
-        /// loader with its containers, arrows and avatar, the transition listener and GameMap.
+        /// maxLevel; when the map scene loads, builds what it holds as the host does.
         /// </summary>
-        private static MapChunkLoader[] StartOnTheMap(int maxLevel)
+        private static void StartOnTheMap(int maxLevel)
         {
             TestEngine.Start();
             File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-state.json"),
                 "{\"state\":{\"maxLevel\":" + maxLevel + ",\"levels\":{\"1\":{\"score\":1200}}}}");
-            var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
-            var onReady = (UnityEvent)typeof(Loading.SceneLoadNotifier)
-                .GetField("onReady", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loader);
-            onReady.AddListener(() => ScriptableObject.CreateInstance<EnableIntroButtons>()
-                .OnStateEnter(null, default(AnimatorStateInfo), 0));
-            var map = new MapChunkLoader[1];
-            SceneManager.activeSceneChanged += (previous, loaded) =>
-            {
-                if (loaded.name == "Map")
-                {
-                    var scene = new GameObject("Map");
-                    scene.AddComponent<MapTransitionListener>();
-                    scene.AddComponent<GameMap>();
-                    map[0] = scene.AddComponent<MapChunkLoader>();
-                    foreach (string field in new[] { "nextWorldArrow", "previousWorldArrow", "caldevan" })
-                    {
-                        TestEngine.SetField(map[0], field, new GameObject(field));
-                    }
-                    foreach (string field in new[] { "vertical", "horizontal" })
-                    {
-                        TestEngine.SetField(map[0], field, new GameObject(field, typeof(RectTransform)).transform);
-                    }
-                }
-            };
-            return map;
+            SplashScene.BuildLoader();
+            TestEngine.BuildMapOnLoad();
         }
+
+        /// <summary>
+        /// The map scene's chunk loader, once built.
+        /// </summary>
+        private static MapChunkLoader Loader => Object.FindObjectOfType<MapChunkLoader>();
 
         /// <summary>
         /// The chunk prefab of a world (art): its MapWorld with the lock it puts on a world past
@@ -103,7 +82,7 @@ namespace Game.Tests
         [Fact]
         public void ReturningPlayerSeesTheirWorldUnlockAndTheMapPopupChangesWorld()
         {
-            MapChunkLoader[] map = StartOnTheMap(21);
+            StartOnTheMap(21);
             GiveChunkPrefab(1);
             GiveChunkPrefab(2);
             var avatar = new List<string>();
@@ -114,7 +93,7 @@ namespace Game.Tests
             // The map opens on the world of the player's max level, in its vertical container.
             Assert.True(Player.RunUntil(() => Object.FindObjectOfType<MapWorld>() != null, 600));
             MapWorld world = Object.FindObjectOfType<MapWorld>();
-            Assert.Equal(2, map[0].WorldID);
+            Assert.Equal(2, Loader.WorldID);
             Assert.Equal("vertical", world.transform.parent.name);
 
             // Its first level reached, the world's locked bubbles fly off and the avatar moves in.
@@ -131,34 +110,34 @@ namespace Game.Tests
             var entries = Object.FindObjectsOfType<UI.Popup.MapPopupEntry>();
             Assert.Equal(25, entries.Length);
             System.Array.Find(entries, e => e.GetComponentInChildren<UnityEngine.UI.Text>().text == "1").GoToWorld();
-            Assert.True(Player.RunUntil(() => map[0] != null && map[0].WorldID == 1, 600));
+            Assert.True(Player.RunUntil(() => Loader != null && Loader.WorldID == 1, 600));
             Assert.Equal(1, GlobalState.SceneService.WorldID);
             // World 1 has no world before it.
-            Assert.False(((GameObject)TestEngine.FindField(typeof(MapChunkLoader), "previousWorldArrow").GetValue(map[0])).activeSelf);
+            Assert.False(((GameObject)TestEngine.FindField(typeof(MapChunkLoader), "previousWorldArrow").GetValue(Loader)).activeSelf);
         }
 
         [Fact]
         public void TheNextWorldArrowOpensAWorldPastThePlayersProgressUnderItsLock()
         {
-            MapChunkLoader[] map = StartOnTheMap(21);
+            StartOnTheMap(21);
             GiveChunkPrefab(2);
             GiveChunkPrefab(3);
-            Assert.True(Player.RunUntil(() => map[0] != null && map[0].WorldID == 2, 600));
+            Assert.True(Player.RunUntil(() => Loader != null && Loader.WorldID == 2, 600));
             Player.Run(2);
             Assert.DoesNotContain(Object.FindObjectOfType<MapWorld>().GetComponentsInChildren<Transform>(), t => t.name.StartsWith("WorldLock"));
 
             // The scene's next-world arrow holds a MapTransition that knows the loader.
             var arrow = new GameObject("NextWorldArrow").AddComponent<MapTransition>();
-            TestEngine.SetField(arrow, "mapLoader", map[0]);
+            TestEngine.SetField(arrow, "mapLoader", Loader);
             arrow.GoToNextWorld();
-            Assert.True(Player.RunUntil(() => map[0] != null && map[0].WorldID == 3, 600));
+            Assert.True(Player.RunUntil(() => Loader != null && Loader.WorldID == 3, 600));
             Player.Run(2);
             MapWorld world = Object.FindObjectOfType<MapWorld>();
             Assert.Equal(3, world.MapData.WorldID);
             Assert.Contains(world.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("WorldLock"));
             Assert.Equal(40, GlobalState.User.maxWorldLevel);
             // World 3 reaches past the player's max level: no arrow leads further.
-            Assert.False(((GameObject)TestEngine.FindField(typeof(MapChunkLoader), "nextWorldArrow").GetValue(map[0])).activeSelf);
+            Assert.False(((GameObject)TestEngine.FindField(typeof(MapChunkLoader), "nextWorldArrow").GetValue(Loader)).activeSelf);
         }
 
         /// <summary>

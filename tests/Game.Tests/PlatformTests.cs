@@ -31,8 +31,7 @@ namespace Game.Tests
         [Fact]
         public void FacebookLoginPaysTheConnectRewardOnce()
         {
-            // The login handler is a scene object in the game.
-            StartGame(() => new GameObject("FBLogin").AddComponent<UserFBLoginHandler>());
+            StartGame();
             var fb = GlobalState.Instance.Services.Get<FBService>();
             long coins = GlobalState.User.purchasables.coins.quantity;
             int reward = GlobalState.Instance.Config.social.connectRewardCoins;
@@ -54,16 +53,10 @@ namespace Game.Tests
         [Fact]
         public void BackClosesTheTopPopupOrAsksToQuit()
         {
-            // The scene holds the back-button handler and the CRM monitor it asks (tagged CRM, with its hidden
-            // blocker); the generic popup's prefab holds its Popup component.
-            StartGame(() =>
-            {
-                var crm = new GameObject("CRM") { tag = "CRM" };
-                var blocker = new GameObject("CRMBlocker").AddComponent<RectTransform>();
-                blocker.gameObject.SetActive(false);
-                TestEngine.SetField(crm.AddComponent<CRM.CRMEventMonitor>(), "crmBlockerTransform", blocker);
-                crm.AddComponent<Android.AndroidBackButtonHandler>();
-            });
+            // On the map (the splash scene's back-button handler lives on); the generic popup's prefab
+            // holds its Popup component.
+            StartGame(SplashScene.Build);
+            TestEngine.GoToBuiltMap();
             TestEngine.GivePopupPrefab<UI.Popup.Popup>(UI.Popup.PopupType.Generic);
             var popups = GlobalState.PopupService;
             popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "first" });
@@ -113,14 +106,7 @@ namespace Game.Tests
         [Fact]
         public void TheRatingPromptIsAskedOnTheMapAfterAQualifyingWin()
         {
-            // The start scene holds the app rater, kept through loads (its handlers are persistent); the map
-            // scene's GameMap is built here and kept through the load, as no scene files exist.
-            StartGame(() =>
-            {
-                var rater = new GameObject("AppRater");
-                UnityEngine.Object.DontDestroyOnLoad(rater);
-                rater.AddComponent<AppRater>();
-            });
+            StartGame(SplashScene.Build);
             var popups = GlobalState.PopupService;
             Func<bool> asked = () => popups.Queue.Any(c => c.Type == UI.Popup.PopupType.RateUs)
                 || (popups.CurrentPopup != null && popups.CurrentPopup.Config.Type == UI.Popup.PopupType.RateUs);
@@ -135,11 +121,7 @@ namespace Game.Tests
                 Player.Run(120);
                 Assert.False(asked());
 
-                var map = new GameObject("Map");
-                UnityEngine.Object.DontDestroyOnLoad(map);
-                map.AddComponent<GameMap>();
-                Player.Run(1);
-                GlobalState.SceneService.TransitionToScene("Scenes/Map", true);
+                TestEngine.GoToBuiltMap();
                 // Frames wait a little real time, for the check's request to come back.
                 Assert.True(Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return asked(); }, 600));
             });
@@ -174,12 +156,7 @@ namespace Game.Tests
         [Fact]
         public void MappedGameEventReachesAnalyticsWithItsKeys()
         {
-            // The dispatcher is a scene object holding the event map.
-            StartGame(() =>
-            {
-                var dispatcher = new GameObject("Analytics").AddComponent<Analytics.AnalyticsDispatcher>();
-                TestEngine.SetField(dispatcher, "eventDefinitions", Resources.Load<TextAsset>("Analytics/EventDefinitions"));
-            });
+            StartGame(SplashScene.Build);
             GlobalState.EventService.Dispatch(new Analytics.Events.VolumeChangedEvent("sfx", "0"));
 
             var sent = gs.GS.Api.Analytics.Recorded.Last(r => (string)r["id"] == "CONFIG_CHANGE");
@@ -220,14 +197,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The splash scene's crash-reporter start-up object (built here: no scene files exist)
-        /// starts Traceback, which takes in the AppLovin and AdColony integrations of parts 001 and 002.
+        /// The splash scene's crash-reporter start-up object starts Traceback, which takes in the
+        /// AppLovin and AdColony integrations of parts 001 and 002.
         /// </summary>
         [Fact]
         public void CrashReporterStartsWithTheAppLovinAndAdColonyIntegrations()
         {
-            StartGame();
-            new GameObject("Soomla").AddComponent<SoomlaStartup>();
+            Soomla.Traceback.SoomlaTraceback.Integrations.Clear();
+            StartGame(SplashScene.Build);
             var names = Soomla.Traceback.SoomlaTraceback.Integrations.Select(i => i.GetIntegrationName()).ToList();
             Assert.Contains("applovin", names);
             Assert.Contains("adcolony", names);
@@ -335,8 +312,7 @@ namespace Game.Tests
         [Fact]
         public void CrashReportsCarryThePlayersIdTheSceneAndTheBlockades()
         {
-            // The splash scene holds the Crashlytics info setter.
-            StartGame(() => new GameObject("Crashlytics").AddComponent<CrashlyticsInfoSetter>());
+            StartGame(SplashScene.Build);
             Assert.True(Player.RunUntil(() => Fabric.Crashlytics.Crashlytics.UserIdentifier == gs.GS.Api.ClientId, 120));
 
             // Two scene objects registered for the same use: the registry reports it.
@@ -435,22 +411,18 @@ namespace Game.Tests
         {
             com.adjust.sdk.Adjust.SessionParameters.Clear();
             com.adjust.sdk.Adjust.TrackedEvents.Clear();
-            Loading.SplashSceneLoader splash = null;
             // The splash scene holds the Adjust start-up and dispatcher, and the splash loader.
             StartGame(() =>
             {
-                var adjust = new GameObject("Adjust");
-                adjust.AddComponent<AdjustPlugin.AdjustStartup>();
-                adjust.AddComponent<AdjustPlugin.AdjustDispatcher>();
-                splash = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
+                SplashScene.Build();
+                SplashScene.BuildLoader();
             });
             Assert.Equal("APPLICATION_CODE", com.adjust.sdk.Adjust.SessionParameters["application_cd"]);
             Assert.Equal(com.adjust.sdk.AdjustEnvironment.Production, com.adjust.sdk.Adjust.StartedWith.Environment);
             Func<string, int> tracked = token => com.adjust.sdk.Adjust.TrackedEvents.Count(e => e.EventToken == token);
 
             // The intro enables the play buttons.
-            splash.EnableButtons();
-            Assert.Equal(1, tracked("_Install"));
+            Assert.True(Player.RunUntil(() => tracked("_Install") == 1, 60));
 
             TestEngine.GivePopupPrefab<UI.Popup.LoadingPopup>(UI.Popup.PopupType.GenericLoading);
             Velvovik.Storekit.native.NativeStorekit.Paid = true;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UI.Popup;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -20,11 +18,7 @@ namespace Game.Tests
         private static void StartSplash()
         {
             TestEngine.Start();
-            var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
-            var onReady = (UnityEvent)typeof(Loading.SceneLoadNotifier)
-                .GetField("onReady", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loader);
-            onReady.AddListener(() => ScriptableObject.CreateInstance<EnableIntroButtons>()
-                .OnStateEnter(null, default(AnimatorStateInfo), 0));
+            SplashScene.BuildLoader();
         }
 
         /// <summary>

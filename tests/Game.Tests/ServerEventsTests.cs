@@ -32,30 +32,18 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts the game with these CRM campaigns on the server. The scene holds the CRM object
-        /// (tagged CRM) with its hidden blocker and the sale badge prefab; the map scene holds the
-        /// MapReadyTrigger.
+        /// Starts the game with these CRM campaigns on the server and opens the map, the scenes
+        /// built as the host builds them; the CRM object is given its sale badge prefab (art).
         /// </summary>
         private static CRM.CRMEventMonitor OpenMapWithCampaigns(params object[] campaigns)
         {
-            CRM.CRMEventMonitor monitor = null;
-            StartWithServer(new { crm = campaigns }, () =>
-            {
-                var crm = new GameObject("CRM") { tag = "CRM" };
-                UnityEngine.Object.DontDestroyOnLoad(crm);
-                monitor = crm.AddComponent<CRM.CRMEventMonitor>();
-                var blocker = new GameObject("CRMBlocker").AddComponent<RectTransform>();
-                blocker.transform.SetParent(crm.transform);
-                blocker.gameObject.SetActive(false);
-                TestEngine.SetField(monitor, "crmBlockerTransform", blocker);
-                var badge = new GameObject("SaleBadge");
-                badge.transform.SetParent(crm.transform);
-                badge.AddComponent<CRM.SaleBadge>();
-                TestEngine.SetField(monitor, "saleBadgePrefab", badge);
-            });
-            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME, true);
-            Player.Run(5);
-            new GameObject("MapReady").AddComponent<CRM.Placement.MapReadyTrigger>();
+            StartWithServer(new { crm = campaigns }, SplashScene.Build);
+            var monitor = GameObject.FindWithTag(StringConstants.Tags.CRM).GetComponent<CRM.CRMEventMonitor>();
+            var badge = new GameObject("SaleBadge");
+            badge.transform.SetParent(monitor.transform);
+            badge.AddComponent<CRM.SaleBadge>();
+            TestEngine.SetField(monitor, "saleBadgePrefab", badge);
+            TestEngine.GoToBuiltMap();
             return monitor;
         }
 

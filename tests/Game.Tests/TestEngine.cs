@@ -148,6 +148,31 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Builds the Map scene's objects each time it loads, as the host does (host/MapScene.cs).
+        /// </summary>
+        public static void BuildMapOnLoad()
+        {
+            UnityEngine.SceneManagement.SceneManager.activeSceneChanged += (previous, loaded) =>
+            {
+                if (loaded.name == StringConstants.Scenes.MAP_NAME)
+                {
+                    MapScene.Build();
+                }
+            };
+        }
+
+        /// <summary>
+        /// Goes to the Map scene at once, its objects built as the host builds them, and runs until
+        /// its world's chunk is in.
+        /// </summary>
+        public static void GoToBuiltMap()
+        {
+            BuildMapOnLoad();
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP_NAME, true);
+            Xunit.Assert.True(Player.RunUntil(() => Object.FindObjectOfType<MapWorld>() != null, 100));
+        }
+
+        /// <summary>
         /// The loading screen (art, kept across scenes): once a held-back scene load is ready, its
         /// AsyncSceneTransition lets it finish, as the host's does.
         /// </summary>

@@ -1,4 +1,4 @@
-// Stand-in for the IronSource ads SDK: rewarded videos are "watched" at once; a test may make them unavailable, capped or skipped.
+// Stand-in for the IronSource ads SDK: its start is logged; rewarded videos are "watched" at once; a test may make them unavailable, capped or skipped.
 using System;
 using System.Collections.Generic;
 
@@ -104,6 +104,7 @@ public class IronSource
     public void init(string appKey, params string[] adUnits)
     {
         this.Initialized = Array.IndexOf(adUnits, IronSourceAdUnits.REWARDED_VIDEO) >= 0;
+        UnityEngine.Debug.Log("IronSource started for user " + this.UserId + " (" + string.Join(", ", adUnits) + ")");
     }
 
     public void shouldTrackNetworkState(bool track)
