@@ -61,7 +61,7 @@ public class BubbleFactory : ScriptableObject
         BubbleType type = this.ResolveType(data);
         data.Type = type;
         BubbleDefinition definition = this.GetDefinition(type);
-        GameObject view = definition.Prefab != null ? Instantiate(definition.Prefab) : new GameObject(type.ToString());
+        GameObject view = definition.Prefab != null ? Instantiate(definition.Prefab) : PlainView(type);
         view.name = type + " " + data.X + "," + data.Y;
         if (view.GetComponent<BubbleAttachments>() == null)
         {
@@ -83,6 +83,16 @@ public class BubbleFactory : ScriptableObject
         // Modifiers may change the type here (e.g. a ladybug or a paper airplane).
         Modifiers.BubbleModifierFactory.ModifyGameObject(view, data, this.Configuration);
         model.type = data.Type;
+        return view;
+    }
+
+    /// <summary>
+    /// The view of a type without a prefab holds the body a board bubble has: at rest, kinematic.
+    /// </summary>
+    private static GameObject PlainView(BubbleType type)
+    {
+        var view = new GameObject(type.ToString());
+        view.AddComponent<Rigidbody2D>().isKinematic = true;
         return view;
     }
 

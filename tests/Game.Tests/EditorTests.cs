@@ -106,7 +106,7 @@ namespace Game.Tests
         /// Builds what the LevelEditor scene holds: a camera and the editor with its manipulator,
         /// rope pre-simulation (loader, bubble container, progress bar) and confirm panel.
         /// </summary>
-        private static LevelManipulator BuildEditorScene(out LevelEditor.LevelEditor editor)
+        internal static LevelManipulator BuildEditorScene(out LevelEditor.LevelEditor editor)
         {
             var camera = new GameObject("Main Camera").AddComponent<Camera>();
             camera.tag = "MainCamera";

@@ -19,14 +19,14 @@ namespace Game.Tests
         /// Level 1 (rows 0-3: B B Y Y R R B B Y Y / Y Y R R B B Y Y R / R R B B Y Y R R B B /
         /// B B Y Y R R B B Y) with the given bubbles changed, as level data would hold them.
         /// </summary>
-        private static string LevelOne(System.Action<JObject> edit)
+        internal static string LevelOne(System.Action<JObject> edit)
         {
             JObject level = JObject.Parse(Resources.Load<TextAsset>("Level_1").text);
             edit((JObject)level["puzzles"][0]);
             return level.ToString();
         }
 
-        private static JObject Cell(JObject puzzle, int x, int y)
+        internal static JObject Cell(JObject puzzle, int x, int y)
         {
             foreach (JObject bubble in puzzle["bubbles"])
             {
@@ -42,7 +42,7 @@ namespace Game.Tests
         /// A prefab asset (under an inactive holder, so it never runs itself) for the type's
         /// definition, holding what the caller adds.
         /// </summary>
-        private static GameObject GivePrefab(BubbleType type)
+        internal static GameObject GivePrefab(BubbleType type)
         {
             var holder = new GameObject("Prefabs");
             holder.SetActive(false);
@@ -55,7 +55,7 @@ namespace Game.Tests
         /// <summary>
         /// Enters level 1 as TestEngine.BuildLevelScene does, from the given level data.
         /// </summary>
-        private static Level Enter(string levelData)
+        internal static Level Enter(string levelData)
         {
             GlobalState.SceneService.LevelNumber = 1;
             GlobalState.SceneService.NextLevelData = levelData;

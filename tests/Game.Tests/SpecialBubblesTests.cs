@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Model;
 using Newtonsoft.Json.Linq;
 using PowerUps;
@@ -299,11 +298,11 @@ namespace Game.Tests
         {
             Level level = EnterLevel(4, 3, BubbleType.Red);
             Bubble bubble = TestEngine.At(level, 4, 3);
-            bubble.gameObject.AddComponent<Rigidbody2D>();
             // The glove's prefab under the bubble, pointing east: the controller, its view holder
             // and the red glove's view (the animator, the fist and its punch detector); the big
             // blast reaches the two cells east, the small one (a plain shot of another colour)
-            // the first.
+            // the first. The stand-in's animator moves nothing, so the fist (a trigger) stands
+            // where the spring's animation carries it: a bubble east.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var redGlove = new GameObject("RedGlove");
@@ -312,7 +311,10 @@ namespace Game.Tests
             TestEngine.SetField(gloveView, "animator", redGlove.AddComponent<Animator>());
             var fist = new GameObject("Fist");
             fist.transform.SetParent(redGlove.transform, false);
+            fist.transform.localPosition = new Vector3(GlobalState.Instance.Config.bubbles.size, 0f);
             var fistCollider = fist.AddComponent<CircleCollider2D>();
+            fistCollider.radius = 0.25f;
+            fistCollider.isTrigger = true;
             fistCollider.enabled = false;
             TestEngine.SetField(gloveView, "fistCollider", fistCollider);
             TestEngine.SetField(fist.AddComponent<BoxingGlovePunchDetector>(), "fistCollider", fistCollider);
@@ -335,17 +337,13 @@ namespace Game.Tests
             // The glove built from the red view prefab springs after a moment.
             var shown = viewHolder.GetComponentInChildren<BoxingGloveView>();
             Assert.False(shown.GetComponentInChildren<CircleCollider2D>().enabled);
-            Player.Run(30);
-            Assert.True(shown.GetComponentInChildren<CircleCollider2D>().enabled);
+            Assert.True(TestEngine.At(level, 5, 3).IsAlive);
+
+            // The fist, turned on as the glove springs, touches the body of the bubble east: the
+            // physics step tells the detector, and the punch hits that bubble.
+            Player.Run(40);
             Assert.True(shown.GetComponent<Animator>().GetBool("gloveSpring"));
-
-            // The spring's animation carries the fist into the body of the bubble east: the physics
-            // engine tells the detector.
-            Collider2D target = System.Array.Find(TestEngine.At(level, 5, 3).gameObject.GetComponents<Collider2D>(), body => !body.isTrigger);
-            typeof(BoxingGlovePunchDetector).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(viewHolder.GetComponentInChildren<BoxingGlovePunchDetector>(), new object[] { target });
-            Player.Run(10);
-
+            Assert.False(shown.GetComponentInChildren<CircleCollider2D>().enabled);
             Assert.False(TestEngine.At(level, 5, 3).IsAlive);
             Assert.Equal(far, !TestEngine.At(level, 6, 3).IsAlive);
             Assert.True(shown.GetComponent<Animator>().GetBool(far ? "bigExplosion" : "smallExplosion"));

@@ -747,15 +747,12 @@ namespace Game.Tests
         public void ARopeBubbleHangsFromItsNeighbourAndSwingsFreeUntilSettledWhenThatOnePops()
         {
             TestEngine.Start();
-            // The two bubbles as the loader builds them; the bubble prefab carries the body the
-            // rope swings on.
+            // The two bubbles as the loader builds them, each view with the body the rope swings on.
             var anchorData = new BubbleData(4, 0, BubbleType.Blue);
             GameObject anchorView = BubbleFactory.GetFactory().Create(anchorData);
-            anchorView.AddComponent<Rigidbody2D>();
             var ropeData = new BubbleData(4, 1, BubbleType.Red);
             ropeData.modifiers = new[] { new BubbleData.ModifierData { type = BubbleModifierType.Rope, data = "0,0" } };
             GameObject ropeView = BubbleFactory.GetFactory().Create(ropeData);
-            ropeView.AddComponent<Rigidbody2D>();
             ropeData.model.Connect(anchorData.model);
             GlobalState.EventService.Dispatch(new LevelLoadedEvent(1));
 

@@ -106,7 +106,9 @@ namespace Aiming
         }
 
         /// <summary>
-        /// A cell is held when the loader's map has a live bubble there.
+        /// A cell is held when the loader's map has a live bubble there. A leaf that is not
+        /// invincible is not solid: the shot flies into its cell, and touching it pops it
+        /// (LeafObstacle).
         /// </summary>
         public static Func<int, int, bool> Occupancy(LevelLoader loader)
         {
@@ -114,7 +116,8 @@ namespace Aiming
             {
                 BubbleData data;
                 return loader.bubbleMap.TryGetValue(BubbleData.GetKey(x, y), out data)
-                    && data.model != null && data.model.IsAlive;
+                    && data.model != null && data.model.IsAlive
+                    && (data.model.type != BubbleType.Leaf || data.model.IsInvincible);
             };
         }
 

@@ -81,7 +81,7 @@ namespace UnityEngine.StandIn
             Console.Error.WriteLine(e);
         }
 
-        /// <summary>One frame: FixedUpdate, Start/Update, Invoke, coroutines, LateUpdate, end of frame, Destroy.</summary>
+        /// <summary>One frame: FixedUpdate and the physics step, Start/Update, Invoke, coroutines, LateUpdate, end of frame, Destroy.</summary>
         public static void Frame()
         {
             Time.Advance();
@@ -90,6 +90,7 @@ namespace UnityEngine.StandIn
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixedStep = true;
                 Broadcast("FixedUpdate");
+                PhysicsStep.Run(Time.fixedDeltaTime);
                 RunCoroutines(Phase.Fixed);
                 Time.inFixedStep = false;
             }

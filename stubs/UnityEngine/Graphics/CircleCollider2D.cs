@@ -18,5 +18,19 @@ namespace UnityEngine
             Vector2 closest = new Vector2(Mathf.Clamp(center.x, min.x, max.x), Mathf.Clamp(center.y, min.y, max.y));
             return (closest - center).sqrMagnitude <= worldRadius * worldRadius;
         }
+
+        internal override bool Touches(Collider2D other)
+        {
+            CircleCollider2D circle = other as CircleCollider2D;
+            if (circle == null)
+            {
+                Bounds box = other.bounds;
+                return Overlaps(box.min, box.max);
+            }
+            Bounds own = bounds;
+            Bounds theirs = circle.bounds;
+            float reach = Mathf.Max(own.extents.x, own.extents.y) + Mathf.Max(theirs.extents.x, theirs.extents.y);
+            return ((Vector2)(own.center - theirs.center)).sqrMagnitude < reach * reach;
+        }
     }
 }

@@ -33,5 +33,16 @@ namespace UnityEngine
             Bounds own = bounds;
             return own.min.x <= max.x && own.max.x >= min.x && own.min.y <= max.y && own.max.y >= min.y;
         }
+
+        /// <summary>Whether the two shapes meet: a box is its bounds, a circle answers for itself.</summary>
+        internal virtual bool Touches(Collider2D other)
+        {
+            if (other is CircleCollider2D)
+            {
+                return other.Touches(this);
+            }
+            Bounds box = other.bounds;
+            return Overlaps(box.min, box.max);
+        }
     }
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class Collision2D
     {
-        /// <summary>Collisions are not simulated; whoever raises a callback builds one from the other collider.</summary>
+        /// <summary>The physics step builds one from the other collider for each collision message.</summary>
         public Collision2D(Collider2D other)
         {
             collider = other;

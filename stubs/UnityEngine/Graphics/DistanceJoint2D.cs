@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.DistanceJoint2D, holding its settings (the joint is not simulated).
+// Stand-in for the Unity engine: UnityEngine.DistanceJoint2D between the bodies' centres (anchors are not
+// used); the physics step (StandIn.PhysicsStep) holds an enabled joint to its distance.
 namespace UnityEngine
 {
     public class DistanceJoint2D : Behaviour
