@@ -74,6 +74,33 @@ public class BubbleDefinition : ScriptableObject, GameObjectDefinition<BubbleTyp
         result.type = type;
         result.color = color;
         result.prefab = prefab;
+        result.primaryCategory = PrimaryCategoryOf(type);
+        result.secondaryCategory = type == BubbleType.BossTrack ? EditorSecondaryCategory.Boss
+            : type == BubbleType.Scout ? EditorSecondaryCategory.Ropes : EditorSecondaryCategory.None;
         return result;
+    }
+
+    /// <summary>
+    /// The editor's tab of a type, by the ranges of BubbleType: the six colours are Basic (listed in
+    /// every tab), the ceiling and colourless none, the specials (100 to 999) Booster, the obstacles
+    /// (1000 on) Obstacle, and the boss track and the rope mode's scout (10000 on) Modes, listed in
+    /// their secondary tab.
+    /// </summary>
+    private static EditorPrimaryCategory PrimaryCategoryOf(BubbleType type)
+    {
+        int value = (int)type;
+        if (value < 0)
+        {
+            return EditorPrimaryCategory.None;
+        }
+        if (value <= (int)BubbleType.Purple)
+        {
+            return EditorPrimaryCategory.Basic;
+        }
+        if (value < (int)BubbleType.Rock)
+        {
+            return EditorPrimaryCategory.Booster;
+        }
+        return value < (int)BubbleType.BossTrack ? EditorPrimaryCategory.Obstacle : EditorPrimaryCategory.Modes;
     }
 }

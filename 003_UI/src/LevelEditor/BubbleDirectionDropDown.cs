@@ -21,7 +21,7 @@ namespace LevelEditor
             foreach (BubbleDirection direction in Enum.GetValues(typeof(BubbleDirection)))
             {
                 Button item = Instantiate(this.itemPrefab, this.transform, false);
-                item.GetComponentInChildren<Text>().text = direction.ToString();
+                item.GetComponentInChildren<Text>(true).text = direction.ToString();
                 item.onClick.AddListener(() => this.Select(direction));
             }
         }

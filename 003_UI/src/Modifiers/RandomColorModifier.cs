@@ -63,6 +63,8 @@ namespace Modifiers {
 
             // Skips the dice sprite when a Random modifier is also present.
             if (bubbleData.modifiers.All(m => m.type != BubbleModifierType.Random)) {
+                sprites = sprites ?? colorMap.Keys.Concat(new[] { BubbleType.Colorless })
+                    .ToDictionary(type => type, type => GlobalState.AssetService.LoadAsset<Sprite>(SPRITE_PATH + type));
                 Sprite sprite;
                 // Types without their own dice sprite fall back to the colorless one.
                 if (!sprites.TryGetValue(bubbleData.Type, out sprite)) {

@@ -23,7 +23,7 @@ namespace LevelEditor.Boosters
             foreach (BoosterType type in allowedTypes)
             {
                 Button item = Instantiate(this.itemPrefab, this.transform, false);
-                item.GetComponentInChildren<Text>().text = type.ToString();
+                item.GetComponentInChildren<Text>(true).text = type.ToString();
                 item.onClick.AddListener(() => this.Select(type));
             }
         }
