@@ -14,6 +14,8 @@ namespace Game.Tests
         public static GlobalState Start()
         {
             Player.Reset();
+            // A new start: the modifiers' shared instances hold assets the reset destroyed.
+            Modifiers.BubbleModifierFactory.Clear();
             Random.InitState(1);
             Player.ResourcesPath = Path.Combine(System.AppContext.BaseDirectory, "Resources");
             Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-data-" + System.Environment.ProcessId);
