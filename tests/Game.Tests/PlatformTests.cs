@@ -202,6 +202,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWatchedUnityAdPaysItsRewardAndNoAdFails()
+        {
+            StartGame();
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            int succeeded = 0;
+            int failed = 0;
+            var request = new Advertisements.AdvertisementRequest { Reward = new Rewards.RewardData { name = "coins", quantity = 50 }, OnSuccess = () => succeeded++, OnFailure = () => failed++ };
+            GlobalState.UnityAdsService.ShowAds("rewardedVideo", request);
+            Assert.Equal(coins + 50, GlobalState.User.purchasables.coins.quantity);
+
+            UnityEngine.Advertisements.Advertisement.Available = false;
+            GlobalState.UnityAdsService.ShowAds("rewardedVideo", request);
+            Assert.Equal((1, 1), (succeeded, failed));
+            Assert.Equal(coins + 50, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
         public void NotificationIsScheduledForItsDelay()
         {
             StartGame();

@@ -50,7 +50,8 @@ namespace gs.analytics
             {
                 { "kind", kind },
                 { "id", id },
-                { "values", values },
+                // A copy: the caller may reuse its dictionary for another event.
+                { "values", values == null ? null : new Dictionary<string, object>(values) },
                 { "time", DateTime.UtcNow }
             });
             this.pending++;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity Ads engine package: UnityEngine.Advertisements (no ads: none is ever ready).
+// Stand-in for the Unity Ads engine package: UnityEngine.Advertisements. An ad is ready and watched to its end at
+// once; a test may make ads unavailable (then none is ready and showing fails).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,16 +18,24 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        static Advertisement()
+        {
+            StandIn.Player.OnReset += () => Available = true;
+        }
+
+        /// <summary>Whether ads can be had (a test may set it false).</summary>
+        public static bool Available { get; set; } = true;
+
         public static bool IsReady(string placementId)
         {
-            return false;
+            return Available;
         }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
             if (showOptions != null && showOptions.resultCallback != null)
             {
-                showOptions.resultCallback(ShowResult.Failed);
+                showOptions.resultCallback(Available ? ShowResult.Finished : ShowResult.Failed);
             }
         }
     }
