@@ -92,11 +92,11 @@ namespace Game.Tests
             SocialPlatform.SignInSucceeds = true;
             try
             {
-                StartGame();
                 SocialPlatform.Achievements.Clear();
+                StartGame();
+                // gs start signs in (the user's attempt flag is on) and registers each achievement at 0.
                 var achievement = GlobalState.Instance.Config.googlePlayAchievements.achievementEntries[0];
-                // Nothing in the game signs in yet (InitializeAfterGS leaves its attempt empty): the test does.
-                GlobalState.Instance.Services.Get<GooglePlayGameServices>().Authenticate(null);
+                Assert.True(GlobalState.Instance.Services.Get<GooglePlayGameServices>().Authenticated);
                 Assert.Equal(0.0, SocialPlatform.Achievements[achievement.id]);
 
                 // A won level raises the max level as WinLevel does.

@@ -57,6 +57,7 @@ namespace Social
 			Enabled = true;
 			if (GlobalState.User.attemptGooglePlayLogin)
 			{
+				Authenticate(null);
 			}
 		}
 
