@@ -308,24 +308,13 @@ namespace Game.Tests
             Assert.False(vip.Enabled);
         }
 
-        [Fact]
-        public void GlobalLeaderboardPopupListsThePlayersWithAScoreAndTheCurrentOne()
+        /// <summary>
+        /// The global leaderboard popup's prefab (art) does not exist: the test builds what it holds at the least,
+        /// its row list, the row prefab with its texts, portrait, one rank badge and animator, and the friends
+        /// tab's connect row.
+        /// </summary>
+        private static void GiveGlobalLeaderboardPopup()
         {
-            StartWithServer(new
-            {
-                leaderboards = new Dictionary<string, object>
-                {
-                    ["weekly-global-1"] = new
-                    {
-                        rewardTime = NowMs + 3600000,
-                        scoreKey = "globalLevels",
-                        users = new { a = new { score = 4 }, b = new { score = 0 }, c = new { score = 12 } }
-                    }
-                }
-            });
-            // The popup's prefab (art) does not exist: the test builds what it holds at the least,
-            // its row list, the row prefab with its texts, portrait, one rank badge and animator,
-            // and the friends tab's connect row.
             var prefab = new GameObject("GlobalLeaderboardPopup");
             var popup = prefab.AddComponent<GlobalLeaderboardPopulator>();
             var content = new GameObject("Content").transform;
@@ -352,7 +341,24 @@ namespace Game.Tests
             connect.AddComponent<FacebookConnectEntry>();
             TestEngine.SetField(popup, "entryFacebookPrefab", connect);
             TestEngine.GivePopupPrefab(UI.Popup.PopupType.GlobalLeaderboard, prefab);
+        }
 
+        [Fact]
+        public void GlobalLeaderboardPopupListsThePlayersWithAScoreAndTheCurrentOne()
+        {
+            StartWithServer(new
+            {
+                leaderboards = new Dictionary<string, object>
+                {
+                    ["weekly-global-1"] = new
+                    {
+                        rewardTime = NowMs + 3600000,
+                        scoreKey = "globalLevels",
+                        users = new { a = new { score = 4 }, b = new { score = 0 }, c = new { score = 12 } }
+                    }
+                }
+            });
+            GiveGlobalLeaderboardPopup();
             new GameObject("Launcher").AddComponent<GlobalLeaderboardPopupLauncher>().LaunchLeaderboard();
             GlobalLeaderboardEntry[] rows = null;
             Assert.True(Player.RunUntil(() =>
@@ -368,6 +374,49 @@ namespace Game.Tests
             Assert.True(rows[2].IsYou);
             // Logged out, the friends tab holds the connect row, hidden behind the global tab.
             Assert.False(GlobalState.PopupService.CurrentPopup.GetComponentInChildren<FacebookConnectEntry>(true).gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AfterAFacebookConnectBothLeaderboardTabsShowThePlayerOnceAsYou()
+        {
+            SocialTests.StartWithAccount(new
+            {
+                leaderboards = new Dictionary<string, object>
+                {
+                    ["weekly-global-1"] = new
+                    {
+                        rewardTime = NowMs + 3600000,
+                        scoreKey = "globalLevels",
+                        users = new Dictionary<string, object> { ["fbfriend-1"] = new { score = 4, display = new { name = "Ann" } }, ["c"] = new { score = 12, display = new { name = "Cy" } } }
+                    }
+                }
+            }, login: false);
+            // A guest's won level files the score under the device's client id.
+            GlobalState.User.maxLevel = 5;
+            new GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 5 });
+            Player.Run(5);
+            GiveGlobalLeaderboardPopup();
+            TestEngine.GivePopupPrefab<UI.Popup.FBConnectPopup>(UI.Popup.PopupType.FBConnect);
+            new GameObject("Launcher").AddComponent<GlobalLeaderboardPopupLauncher>().LaunchLeaderboard();
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup is GlobalLeaderboardPopulator
+                && GlobalState.PopupService.CurrentPopup.GetComponentInChildren<FacebookConnectEntry>(true) != null, 60));
+            var leaderboard = GlobalState.PopupService.CurrentPopup;
+
+            // The friends tab's connect row asks to connect; its popup logs in.
+            TestEngine.WithConnection(() =>
+            {
+                leaderboard.GetComponentInChildren<FacebookConnectEntry>(true).PressConnect();
+                Assert.True(RunUntil(() => GlobalState.PopupService.CurrentPopup is UI.Popup.FBConnectPopup));
+            });
+            ((UI.Popup.FBConnectPopup)GlobalState.PopupService.CurrentPopup).Login();
+
+            // The rebuilt tabs: friends shown, global hidden behind it.
+            GlobalLeaderboardEntry[] rows = null;
+            Assert.True(Player.RunUntil(() => (rows = leaderboard.GetComponentsInChildren<GlobalLeaderboardEntry>(true)).Any(r => !r.gameObject.activeSelf), 200));
+            Func<GlobalLeaderboardEntry, string> name = r => r.IsYou ? "you" : ((UnityEngine.UI.Text)TestEngine.FindField(typeof(GlobalLeaderboardEntry), "userName").GetValue(r)).text;
+            Func<bool, string[]> tab = shown => rows.Where(r => r.gameObject.activeSelf == shown).Select(name).ToArray();
+            Assert.Equal(new[] { "you", "Ann" }, tab(true));
+            Assert.Equal(new[] { "Cy", "you", "Ann" }, tab(false));
         }
 
         [Fact]

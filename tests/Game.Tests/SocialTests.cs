@@ -40,7 +40,7 @@ namespace Game.Tests
         /// Starts the game with the gs server's seed and the device's Facebook account, then logs in to Facebook
         /// (gs files the player under that account a frame later) unless told not to.
         /// </summary>
-        private static void StartWithAccount(object server, bool login = true)
+        internal static void StartWithAccount(object server, bool login = true)
         {
             TestEngine.Start();
             File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-server.json"), JsonConvert.SerializeObject(server));

@@ -127,15 +127,21 @@ namespace gs
 
         /// <summary>
         /// Files the player under a social account: a state the server keeps for that account (the seed's
-        /// "accounts") replaces the current one, else the current one is kept under it.
+        /// "accounts") replaces the current one, else the current one, and the player's server entries, are
+        /// kept under it.
         /// </summary>
         public void LinkSocialId(string socialId)
         {
+            string previous = this.UserId;
             this.SocialId = socialId;
             var saved = ServerModel.Section(this.Server.Seed, "accounts").Opt(socialId, (IDictionary<string, object>)null);
             if (saved != null)
             {
                 this.State = (IDictionary<string, object>)JsonValues.Clone(saved);
+            }
+            else if (previous != socialId)
+            {
+                this.Server.MoveEntries(previous, socialId);
             }
             this.Update();
             this.logger.Info("linked {0}", socialId);

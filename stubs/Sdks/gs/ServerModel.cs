@@ -74,6 +74,35 @@ namespace gs.model
             return node is IConvertible ? System.Convert.ToInt64(node) : 0;
         }
 
+        /// <summary>Files what the server holds under one player id (profile, leaderboard and group entries) under another.</summary>
+        public void MoveEntries(string from, string to)
+        {
+            Move(this.Profiles, from, to);
+            foreach (var board in this.Leaderboards.Values.OfType<IDictionary<string, object>>())
+            {
+                Move(Section(board, "users"), from, to);
+            }
+            foreach (var group in this.Groups.Values.OfType<IDictionary<string, object>>())
+            {
+                Move(Section(group, "users"), from, to);
+                Move(Section(group, "finalRewards"), from, to);
+                foreach (var level in Section(group, "levelScores").Values.OfType<IDictionary<string, object>>())
+                {
+                    Move(level, from, to);
+                }
+            }
+        }
+
+        private static void Move(IDictionary<string, object> entries, string from, string to)
+        {
+            object entry;
+            if (entries.TryGetValue(from, out entry))
+            {
+                entries.Remove(from);
+                entries[to] = entry;
+            }
+        }
+
         public IDictionary<string, object> DisplayOf(string userId)
         {
             return Section(this.Profiles, userId);
