@@ -19,12 +19,16 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the game with a server seed, waits for gs and goes to the map, which makes the
-        /// live event tracker surface the scheduled events.
+        /// live event tracker surface the scheduled events. A saved state is the player's from an earlier session.
         /// </summary>
-        private static void StartWithServer(object seed)
+        private static void StartWithServer(object seed, object savedState = null)
         {
             TestEngine.Start();
             File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-server.json"), JsonConvert.SerializeObject(seed));
+            if (savedState != null)
+            {
+                File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-state.json"), JsonConvert.SerializeObject(new { state = savedState }));
+            }
             bool initialised = false;
             GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(() => initialised = true);
             Assert.True(Player.RunUntil(() => initialised, 600));
@@ -1011,6 +1015,37 @@ namespace Game.Tests
             service.ClaimFinalReward(ok => claimed = ok);
             Assert.True(claimed);
             Assert.Equal(coins + 105, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
+        public void PvpFinalRewardClaimedOnceItsClaimIsAcknowledgedASecondClaimPaysNothing()
+        {
+            // Enrolled in an earlier session; the race takes no new players now.
+            StartWithServer(new
+            {
+                pvp = new Dictionary<string, object>
+                {
+                    ["race"] = new
+                    {
+                        minLevel = 0,
+                        endTime = NowMs + 3600000,
+                        endAssignmentTime = NowMs - 1000,
+                        scoreKey = "maxLevel",
+                        finalRewards = Rewards(100),
+                        players = new { a = new { initialVal = 3, currentVal = 3 } }
+                    }
+                }
+            }, new { maxLevel = 5, PVPState = new { eventID = "race" } });
+            var service = GlobalState.PVPService;
+            Assert.True(service.Enabled);
+            long coins = GlobalState.User.purchasables.coins.quantity;
+
+            service.ClaimFinalReward(ok => { });
+            Assert.True(GlobalState.User.pvp.claimedFinalReward);
+            Player.Run(2);
+            service.ClaimFinalReward(ok => { });
+            Assert.Equal(coins + 100, GlobalState.User.purchasables.coins.quantity);
+            Assert.False(service.Enabled);
         }
 
         [Fact]

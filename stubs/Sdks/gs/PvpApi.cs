@@ -21,7 +21,7 @@ namespace gs.api
             get { return this.client.Server; }
         }
 
-        /// <summary>The events that have not ended yet.</summary>
+        /// <summary>The events that have not ended yet, answered a frame later as a network would (a claim's reply asks for them).</summary>
         public IDictionary<string, object> getEvents(Action<IDictionary<string, object>> success, Action<APIError> failure)
         {
             if (this.client.Offline)
@@ -42,7 +42,12 @@ namespace gs.api
                     events[pair.Key] = info;
                 }
             }
-            return Answer(new Dictionary<string, object> { { "events", events } }, success);
+            var answer = new Dictionary<string, object> { { "events", events } };
+            if (success != null)
+            {
+                Network.Reply(() => success(answer));
+            }
+            return answer;
         }
 
         /// <summary>The player's group, made on first request from the seeded players.</summary>
@@ -131,10 +136,12 @@ namespace gs.api
                 failure(new APIError("no_reward", "no reward for position " + position));
                 return null;
             }
-            var final = new Dictionary<string, object>(reward) { { "position", position }, { "claimedAt", ServerModel.Now() } };
+            long now = ServerModel.Now();
+            var final = new Dictionary<string, object>(reward) { { "position", position }, { "claimedAt", now }, { "ackedAt", now } };
             ServerModel.Section(group, "finalRewards")[this.client.UserId] = final;
             var answer = this.Response(eventId, group);
             answer["reward"] = reward;
+            answer["ackedAt"] = now;
             return Answer(answer, success);
         }
 
@@ -232,6 +239,28 @@ namespace gs.api
                 { "savedAt", ServerModel.Now() },
                 { "ackedAt", group.Opt("ackedAt", 0L) }
             };
+        }
+
+        /// <summary>A hidden engine object that delivers a reply a frame after the call.</summary>
+        private sealed class Network : UnityEngine.MonoBehaviour
+        {
+            private static Network instance;
+
+            public static void Reply(Action reply)
+            {
+                if (instance == null)
+                {
+                    instance = new UnityEngine.GameObject("gs network").AddComponent<Network>();
+                    DontDestroyOnLoad(instance.gameObject);
+                }
+                instance.StartCoroutine(Later(reply));
+            }
+
+            private static System.Collections.IEnumerator Later(Action reply)
+            {
+                yield return null;
+                reply();
+            }
         }
 
         private static IDictionary<string, object> Answer(IDictionary<string, object> answer, Action<IDictionary<string, object>> success)
