@@ -1,4 +1,5 @@
-// Stand-in for the Unity Ads engine package: UnityEngine.Advertisements (no ads: none is ever ready).
+// Stand-in for the Unity Ads engine package: UnityEngine.Advertisements (an ad is ready and watched to its end at once;
+// a test may make ads unavailable).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,16 +18,20 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        /// <summary>Test setting: whether an ad is loaded.</summary>
+        public static bool AdLoaded = true;
+
         public static bool IsReady(string placementId)
         {
-            return false;
+            return AdLoaded;
         }
 
+        /// <summary>Plays the ad to its end, or fails when none is ready.</summary>
         public static void Show(string placementId, ShowOptions showOptions)
         {
             if (showOptions != null && showOptions.resultCallback != null)
             {
-                showOptions.resultCallback(ShowResult.Failed);
+                showOptions.resultCallback(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
             }
         }
     }
