@@ -186,6 +186,13 @@ namespace Game.Tests
             var values = (IDictionary<string, object>)sent["values"];
             Assert.Equal("sfx", values["config_id"]);
             Assert.Equal("0", values["config_val"]);
+
+            // A bonus is flushed at once; the dispatcher then reuses its values for the next event, the record keeps its own.
+            GlobalState.EventService.Dispatch(new Analytics.Events.BonusReceivedEvent("event_hearts", 1, null, null));
+            var bonus = (IDictionary<string, object>)gs.GS.Api.Analytics.Recorded.Last()["values"];
+            Player.Run(2);
+            GlobalState.EventService.Dispatch(new Analytics.Events.VolumeChangedEvent("music", "1"));
+            Assert.Equal("event_hearts", bonus["item_id"]);
         }
 
         [Fact]
@@ -205,6 +212,18 @@ namespace Game.Tests
             bool succeeded = false;
             var request = new Advertisements.AdvertisementRequest { Reward = new Rewards.RewardData { name = "coins", quantity = 50 }, OnSuccess = () => succeeded = true };
             GlobalState.EventService.Dispatch(new Advertisements.Events.DisplayAdvertisementEvent("outOfMoves", request));
+            Assert.True(succeeded);
+            Assert.Equal(coins + 50, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
+        public void AWatchedUnityAdPaysItsReward()
+        {
+            StartGame();
+            long coins = GlobalState.User.purchasables.coins.quantity;
+            bool succeeded = false;
+            var request = new Advertisements.AdvertisementRequest { Reward = new Rewards.RewardData { name = "coins", quantity = 50 }, OnSuccess = () => succeeded = true };
+            GlobalState.UnityAdsService.ShowAds("rewardedVideo", request);
             Assert.True(succeeded);
             Assert.Equal(coins + 50, GlobalState.User.purchasables.coins.quantity);
         }

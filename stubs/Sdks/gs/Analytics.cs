@@ -17,7 +17,7 @@ namespace gs.analytics
             this.logger = logger;
         }
 
-        /// <summary>Every call, oldest first: "kind", "id", "values", "time".</summary>
+        /// <summary>Every call, oldest first: "kind", "id", "values" (a copy: callers reuse theirs), "time".</summary>
         public IList<IDictionary<string, object>> Recorded
         {
             get { return this.recorded; }
@@ -50,7 +50,7 @@ namespace gs.analytics
             {
                 { "kind", kind },
                 { "id", id },
-                { "values", values },
+                { "values", values == null ? null : new Dictionary<string, object>(values) },
                 { "time", DateTime.UtcNow }
             });
             this.pending++;
