@@ -92,10 +92,11 @@ public class GameMap : MonoBehaviour
                     this.maxLevelIncreased = false;
                     EventService.Dispatch(new MovePlayerAvatarEvent());
                 }
-                else
+                else if (Util.SingletonBehaviour<GlobalState>.Instance.CurrentGameSection == GameSection.Normal)
                 {
                     // Without a level increase, a done-moving event is faked after a quarter
-                    // second so the follow-up popups still run.
+                    // second so the follow-up popups still run. A side map's progress driver moves
+                    // the avatar itself, and its arrival opens the next step.
                     FrameUtil.AfterDelay(0.25f, () =>
                     {
                         // Rare case where the map is gone.

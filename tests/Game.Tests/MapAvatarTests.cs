@@ -91,13 +91,13 @@ namespace Game.Tests
 
         /// <summary>
         /// What the map scene holds of the avatar: MapChunkLoader's caldevan object, tagged
-        /// "Avatar", with its MapAvatar (its walk takes six frames).
+        /// "Avatar", with its MapAvatar (its walk takes six frames unless told).
         /// </summary>
-        private static MapAvatar BuildAvatar()
+        private static MapAvatar BuildAvatar(float walkDuration = 0.1f)
         {
             var caldevan = new GameObject("caldevan", typeof(RectTransform)) { tag = StringConstants.Tags.AVATAR };
             var avatar = caldevan.AddComponent<MapAvatar>();
-            TestEngine.SetField(avatar, "walkDuration", 0.1f);
+            TestEngine.SetField(avatar, "walkDuration", walkDuration);
             return avatar;
         }
 
@@ -126,10 +126,18 @@ namespace Game.Tests
             Assert.Equal(new UnityEngine.UI.Button[] { null }, arrivals);
         }
 
-        [Fact]
-        public void OnTheSideMapTheAvatarPlacedOnItsStepWalksOnToTheNextAndClicksIt()
+        /// <summary>
+        /// A short walk arrives while the win popup's overlay still fades (input blocked); a long one
+        /// after the map's own quarter second, when it fakes an arrival for the main map.
+        /// </summary>
+        [Theory]
+        [InlineData(0f)]
+        [InlineData(0.5f)]
+        public void OnTheSideMapTheAvatarPlacedOnItsStepWalksOnToTheNextAndClicksIt(float walkDuration)
         {
             StartWithEvent("side_content_popcup", Questing.QuestType.SideContent, PopupType.SideContentLiveEvent);
+            // A player past the start of a map chunk.
+            GlobalState.User.maxLevel = 5;
             // What the event's driver prefab holds.
             Resources.Load<GameObject>("LiveEvents/Drivers/SideContentDriver").AddComponent<OpenSideContentMap>();
             GoToMap();
@@ -146,7 +154,7 @@ namespace Game.Tests
             SceneManager.activeSceneChanged += (previous, loaded) =>
             {
                 new GameObject("Map").AddComponent<GameMap>();
-                avatar = BuildAvatar();
+                avatar = BuildAvatar(walkDuration);
                 var prefab = new GameObject("SideContentMapButton", typeof(RectTransform));
                 prefab.SetActive(false);
                 prefab.AddComponent<Animator>();
@@ -175,7 +183,7 @@ namespace Game.Tests
             Assert.Equal(1, side.Progress);
             Player.Run(2);
             Assert.Equal(buttons[0].transform.position, avatar.transform.position);
-            Assert.True(Player.RunUntil(() => GlobalState.SceneService.LevelNumber == level + 1, 60));
+            Assert.True(Player.RunUntil(() => GlobalState.SceneService.LevelNumber == level + 1, 100));
             Assert.Equal(buttons[1].transform.position, avatar.transform.position);
             Assert.Contains(GlobalState.PopupService.Queue, c => c is PreLevelPopupConfig && ((PreLevelPopupConfig)c).level == level + 1);
         }

@@ -1,7 +1,8 @@
 /*
  * The player's avatar on the map: the object tagged "Avatar" that MapChunkLoader moves into the
  * chunk's container. A map button sets where it stands and where it goes next; a move walks it
- * there, snaps the map to it and tells the map it arrived, with the button it stands on.
+ * there, snaps the map to it and, once input is free, tells the map it arrived, with the button
+ * it stands on.
  */
 using System.Collections;
 using UnityEngine;
@@ -68,6 +69,9 @@ namespace UI.Map
                 this.transform.position = target.position;
                 GlobalState.EventService.Dispatch(new SnapMapToLocationEvent(target));
                 button = target.GetComponentInChildren<Button>();
+                // The button it stands on takes no click while input is blocked (the overlay of
+                // a popup just closed may still be fading).
+                yield return new WaitWhile(() => GlobalState.Blockade.InputBlocked);
             }
             GlobalState.EventService.Dispatch(new AvatarDoneMovingEvent(button));
         }
