@@ -178,6 +178,13 @@ namespace Game.Tests
             var values = (IDictionary<string, object>)sent["values"];
             Assert.Equal("sfx", values["config_id"]);
             Assert.Equal("0", values["config_val"]);
+
+            // A bonus is flushed at once; the dispatcher then reuses its values for the next event, the record keeps its own.
+            GlobalState.EventService.Dispatch(new Analytics.Events.BonusReceivedEvent("event_hearts", 1, null, null));
+            var bonus = (IDictionary<string, object>)gs.GS.Api.Analytics.Recorded.Last()["values"];
+            Player.Run(2);
+            GlobalState.EventService.Dispatch(new Analytics.Events.VolumeChangedEvent("music", "1"));
+            Assert.Equal("event_hearts", bonus["item_id"]);
         }
 
         [Fact]
