@@ -977,7 +977,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PvpRaceEnrolsGroupsUpdatesScoreAfterAWonLevelAndPaysRewardsOnce()
+        public void PvpRaceEnrolsANewPlayerWhoseFirstWonLevelCountsOnceAndPaysRewardsOnce()
         {
             StartWithServer(new
             {
@@ -990,19 +990,22 @@ namespace Game.Tests
                         groupSize = 3,
                         scoreKey = "maxLevel",
                         finalRewards = new[] { new { from = 1, to = 1, rewards = new[] { new { type = "coins", amount = 100 } } } },
-                        intermediateRewards = new[] { new { score = 2, rewards = new[] { new { type = "coins", amount = 5 } } } },
-                        players = new { a = new { initialVal = 10, currentVal = 12 }, b = new { initialVal = 3, currentVal = 3 } }
+                        intermediateRewards = new[]
+                        {
+                            new { score = 1, rewards = new[] { new { type = "coins", amount = 5 } } },
+                            new { score = 2, rewards = new[] { new { type = "coins", amount = 7 } } }
+                        },
+                        players = new { a = new { initialVal = 10, currentVal = 10 }, b = new { initialVal = 3, currentVal = 3 } }
                     }
                 }
             });
             var service = GlobalState.PVPService;
             Assert.Equal("race", service.EventID);
-            Assert.Equal(new[] { service.Group.users["a"], service.User, service.Group.users["b"] }, service.Positions);
+            Assert.Equal(0, service.User.Progress);
 
-            // Level 2 won as a new level: WinLevel raises maxLevel to 3, saves, and the level-up sends the score.
-            GlobalState.User.maxLevel = 2;
-            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 2 });
-            Assert.Equal(3, service.User.Progress);
+            // Level 1 won by a new player: WinLevel raises maxLevel to 2, saves, and the level-up sends the score.
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 1 });
+            Assert.Equal(1, service.User.Progress);
             Assert.Equal(service.User, service.Positions[0]);
 
             long coins = GlobalState.User.purchasables.coins.quantity;

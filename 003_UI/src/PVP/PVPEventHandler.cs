@@ -236,6 +236,9 @@ namespace PVP
                             // Event is still running
                             NewlyEnrolled = true;
                             
+                            // A new player's maxLevel is stored, so the server starts the race from it.
+                            if (currentSessionMaxLevel == 1)
+                                GlobalState.User.maxLevel = 1;
                             GlobalState.User.pvp.SetData(pvpEvent.Key);
                             if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map" && Enabled) {
                                 GlobalState.EventService.Dispatch(new NewPVPEventAddedEvent());
