@@ -1,7 +1,7 @@
 // The start: does the engine's part of opening the splash scene. Scene files do not exist, so the
 // splash scene's start objects are made here (and the Level and Map scenes' when they load), then
 // the player loop runs for a number of frames (first argument, default 600) or until Ctrl+C. With
-// `play` as the second argument, the AutoPlayer aims and fires in levels. What happens is printed through Debug.Log.
+// `play` as the second argument, the AutoPlayer accepts the splash's consent popup and aims and fires in levels. What happens is printed through Debug.Log.
 using System;
 using System.IO;
 using System.Reflection;
@@ -53,7 +53,11 @@ internal static class Program
         new GameObject("GlobalState").AddComponent<GlobalState>();
         PopupPrefabs.Give();
         SplashScene.Build();
-        SplashScene.BuildLoader();
+        Loading.SplashSceneLoader loader = SplashScene.BuildLoader();
+        if (play)
+        {
+            loader.gameObject.AddComponent<AutoPlayer>();
+        }
 
         // The splash intro's movie (played on start; on a tablet it lets the screen rotate).
         var movie = new GameObject("IntroMovie").AddComponent<UnityCore.Util.UI.MoviePlayer>();

@@ -40,16 +40,35 @@ internal static class SplashScene
 
     /// <summary>
     /// The splash loader, which sends a new player into level 1 and a returning one to the map.
-    /// The scene wires its onReady to the splash animator, whose intro state (EnableIntroButtons)
-    /// enables the buttons and so runs the loader's choice.
+    /// The scene wires its onReady to the splash animator: its first state (KoreanTOSGDPRCheck)
+    /// asks a first player for consent, and its Advance trigger leads to the intro state
+    /// (EnableIntroButtons), which enables the buttons and so runs the loader's choice.
     /// </summary>
     public static Loading.SplashSceneLoader BuildLoader()
     {
         var loader = new GameObject("SplashSceneLoader").AddComponent<Loading.SplashSceneLoader>();
+        var intro = loader.gameObject.AddComponent<Animator>();
+        loader.gameObject.AddComponent<IntroTransition>();
         var onReady = (UnityEngine.Events.UnityEvent)LevelScene.FindField(typeof(Loading.SceneLoadNotifier), "onReady").GetValue(loader);
-        onReady.AddListener(() => ScriptableObject.CreateInstance<EnableIntroButtons>()
-            .OnStateEnter(null, default(AnimatorStateInfo), 0));
+        onReady.AddListener(() => ScriptableObject.CreateInstance<KoreanTOSGDPRCheck>()
+            .OnStateEnter(intro, default(AnimatorStateInfo), 0));
         return loader;
+    }
+
+    /// <summary>
+    /// The splash animator's transition (scene data): once Advance is set, the intro state is entered.
+    /// </summary>
+    private sealed class IntroTransition : MonoBehaviour
+    {
+        private void Update()
+        {
+            Animator intro = this.GetComponent<Animator>();
+            if (intro.GetBool("Advance"))
+            {
+                intro.ResetTrigger("Advance");
+                ScriptableObject.CreateInstance<EnableIntroButtons>().OnStateEnter(intro, default(AnimatorStateInfo), 0);
+            }
+        }
     }
 
     private static GameObject Kept(string name)

@@ -384,9 +384,6 @@ namespace Game.Tests
         {
             string original = Environment.GetEnvironmentVariable("TZ");
             var culture = System.Globalization.CultureInfo.CurrentCulture;
-            // The splash intro's animator state holds the check (built here: no scene files exist).
-            Animator intro = null;
-            var check = ScriptableObject.CreateInstance<KoreanTOSGDPRCheck>();
             try
             {
                 foreach (var place in new[] { ("Europe/Berlin", "de-DE", UI.Popup.PopupType.GDPR), ("Asia/Seoul", "ko-KR", UI.Popup.PopupType.KoreanTOS) })
@@ -394,24 +391,28 @@ namespace Game.Tests
                     // The device's time zone and language.
                     UseTimeZone(place.Item1);
                     System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(place.Item2);
-                    StartGame();
-                    TestEngine.GivePopupPrefab<UI.Popup.GDPRPopup>(UI.Popup.PopupType.GDPR);
-                    TestEngine.GivePopupPrefab<UI.Popup.KoreanTOSPopup>(UI.Popup.PopupType.KoreanTOS);
-                    intro = new GameObject("Intro").AddComponent<Animator>();
-                    check.OnStateEnter(intro, default(AnimatorStateInfo), 0);
+                    // The splash scene's loader, whose animator holds the check before the intro.
+                    StartGame(() =>
+                    {
+                        TestEngine.GivePopupPrefab<UI.Popup.GDPRPopup>(UI.Popup.PopupType.GDPR);
+                        TestEngine.GivePopupPrefab<UI.Popup.KoreanTOSPopup>(UI.Popup.PopupType.KoreanTOS);
+                        SplashScene.BuildLoader();
+                    });
+                    Player.Run(30);
                     Assert.Equal(place.Item3, GlobalState.PopupService.CurrentPopup.Config.Type);
-                    Assert.False(intro.GetBool("Advance"));
+                    Assert.Equal("Splash", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
                     GlobalState.PopupService.CurrentPopup.Affirmative();
-                    Assert.True(intro.GetBool("Advance"));
-                    Assert.True(Player.RunUntil(() => !GlobalState.PopupService.Showing, 120));
+                    Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Level", 600));
                 }
 
-                // A player who has scored on level 1 goes on at once.
-                intro.ResetTrigger("Advance");
-                GlobalState.User.levels[1].score = 100;
-                check.OnStateEnter(intro, default(AnimatorStateInfo), 0);
-                Assert.True(intro.GetBool("Advance"));
-                Assert.Null(GlobalState.PopupService.CurrentPopup);
+                // A returning player goes on to the map unasked.
+                TestEngine.Start();
+                System.IO.File.WriteAllText(System.IO.Path.Combine(Player.PersistentDataPath, "gs-state.json"), "{\"state\":{\"levels\":{\"1\":{\"score\":100}}}}");
+                SplashScene.BuildLoader();
+                int shown = 0;
+                GlobalState.EventService.Persistent.AddEventHandler<PopupDisplayedEvent>(() => shown++);
+                Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 600));
+                Assert.Equal(0, shown);
             }
             finally
             {
@@ -454,7 +455,8 @@ namespace Game.Tests
             StartGame(() =>
             {
                 SplashScene.Build();
-                SplashScene.BuildLoader();
+                // A player's hand accepts the consent popup a first play may ask for.
+                SplashScene.BuildLoader().gameObject.AddComponent<AutoPlayer>();
             });
             Assert.Equal("APPLICATION_CODE", com.adjust.sdk.Adjust.SessionParameters["application_cd"]);
             Assert.Equal(com.adjust.sdk.AdjustEnvironment.Production, com.adjust.sdk.Adjust.StartedWith.Environment);

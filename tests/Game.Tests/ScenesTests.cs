@@ -13,12 +13,13 @@ namespace Game.Tests
     {
         /// <summary>
         /// The splash scene's start objects as the host makes them: GlobalState and the splash loader,
-        /// whose onReady the scene wires to the intro state that enables the buttons.
+        /// whose onReady the scene wires to the consent check before the intro state that enables the
+        /// buttons; a player's hand accepts the consent popup a first play may ask for.
         /// </summary>
         private static void StartSplash()
         {
             TestEngine.Start();
-            SplashScene.BuildLoader();
+            SplashScene.BuildLoader().gameObject.AddComponent<AutoPlayer>();
         }
 
         /// <summary>
