@@ -7,7 +7,7 @@ internal static class LevelScene
 {
     /// <summary>
     /// The game view (camera and launcher), the reaction logic, the end sequences, the slide-out
-    /// notices, the kids' power-up buttons (their prefabs are art), the gameplay recorder for
+    /// notices, the shot modifiers the in-level boosters add to, the kids' power-up buttons (their prefabs are art), the gameplay recorder for
     /// analytics and the Level, which loads the level the scene service holds.
     /// </summary>
     public static Level Build()
@@ -21,6 +21,7 @@ internal static class LevelScene
         view.AddComponent<Sequence.WinLevel>();
         view.AddComponent<Sequence.LoseLevel>();
         new GameObject("Slideouts").AddComponent<Slideout.SlideoutQueue>();
+        new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
 
         var launcher = new GameObject("Launcher");
         launcher.transform.SetParent(view.transform, false);

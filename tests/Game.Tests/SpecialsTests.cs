@@ -147,16 +147,15 @@ namespace Game.Tests
 
         /// <summary>
         /// A booster button that changes the next shot, as the Level scene holds it: the button
-        /// (see CreateBoosterButton) with its overlay, shot bubble and input blocker, the shot
-        /// modifier controller, and the booster bar holding the aim line.
+        /// (see CreateBoosterButton) with its overlay, shot bubble and input blocker, and the booster
+        /// bar holding the scene's aim line.
         /// </summary>
         private static T CreateShotBooster<T>(Model.Boosters.BoosterType type, string name, ShotModifierType modifierType, BubbleType shot, GameObject overlay) where T : Booster.InGameBoosterButton
         {
-            new GameObject("BubbleModifiers").AddComponent<BubbleModifierController>();
             var populatorObject = new GameObject("BoosterButtons");
             populatorObject.SetActive(false);
             var populator = populatorObject.AddComponent<UI.BoosterButtonPopulator>();
-            populator.aimLine = new GameObject("AimLine").AddComponent<AimLine>();
+            populator.aimLine = Object.FindObjectOfType<AimLine>();
             T button = CreateBoosterButton<T>(type, name, null);
             Wire(button, "inputBlocker");
             TestEngine.SetField(button, "modifierType", modifierType);
@@ -622,9 +621,9 @@ namespace Game.Tests
 
         /// <summary>
         /// The rainbow booster's button (see CreateShotBooster) with its infinite icon hidden and one
-        /// rainbow owned, and a shooter bubble in the launcher.
+        /// rainbow owned.
         /// </summary>
-        private static Booster.RainbowBooster CreateRainbowBooster(out GameObject shot, out Bubble model)
+        private static Booster.RainbowBooster CreateRainbowBooster()
         {
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
@@ -635,40 +634,45 @@ namespace Game.Tests
             button.gameObject.SetActive(true);
             GlobalState.User.purchasables.boosters["rainbows"] = 1;
             Player.Frame();
-            model = CreateBubble(out shot);
-            SetShooterBubbleEvent.Dispatch(shot);
             return button;
         }
 
-        [Fact]
-        public void ARainbowBoosterShowsTheRainbowOnTheAimLineAndMakesTheShotARainbowBubble()
+        /// <summary>
+        /// The next shot, aimed and fired by a player's hand: the bubble fired.
+        /// </summary>
+        private static Bubble FireNextShot(Level level)
         {
-            TestEngine.EnterLevel();
-            GameObject shot;
-            Bubble model;
-            var button = CreateRainbowBooster(out shot, out model);
+            Bubble fired = null;
+            GlobalState.EventService.AddEventHandler<BubbleFiredEvent>(e => fired = fired ?? e.bubble.GetComponent<BubbleModelBehaviour>().Model);
+            level.gameObject.AddComponent<AutoPlayer>();
+            Assert.True(Player.RunUntil(() => fired != null, 300));
+            return fired;
+        }
+
+        [Fact]
+        public void ARainbowBoosterShowsTheRainbowOnTheAimLineAndMakesTheNextShotARainbowBubble()
+        {
+            Level level = TestEngine.EnterLevel();
+            var button = CreateRainbowBooster();
             AimLine aimLine = button.boosterButtonPopulator.aimLine;
             Assert.Single(aimLine.Colors);
 
             button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
             Assert.Equal(GlobalState.Instance.Config.boosters.rainbowColors, aimLine.Colors);
 
-            GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
-            Assert.Equal(BubbleType.Rainbow, model.type);
+            Assert.Equal(BubbleType.Rainbow, FireNextShot(level).type);
             Assert.Equal(0, GlobalState.User.purchasables.boosters["rainbows"]);
         }
 
         [Fact]
         public void OnLevelElevenTheRainbowBoosterIsFreeUntilItsTutorialIsDone()
         {
-            TestEngine.EnterLevel();
+            Level level = TestEngine.EnterLevel();
             GlobalState.SceneService.LevelNumber = 11;
-            GameObject shot;
-            Bubble model;
-            var button = CreateRainbowBooster(out shot, out model);
+            var button = CreateRainbowBooster();
 
             button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
-            GlobalState.EventService.Dispatch(new BubbleFiringEvent(shot));
+            FireNextShot(level);
 
             Assert.True(button.transform.Find("infiniteIcon").gameObject.activeSelf);
             Assert.Equal(1, GlobalState.User.purchasables.boosters["rainbows"]);
