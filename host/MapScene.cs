@@ -7,8 +7,9 @@ internal static class MapScene
 {
     /// <summary>
     /// The map's transition listener, GameMap, the user-change reloader, the Facebook login flow,
-    /// the CRM placements' ready trigger and the chunk loader with its containers, world arrows and avatar object (their buttons and
-    /// the avatar's look are art). The chunk prefabs (art) do not exist: each gets the bare MapWorld
+    /// the CRM placements' ready trigger and the chunk loader with its containers, world arrows and
+    /// avatar (tagged "Avatar", with its MapAvatar and walk duration; the buttons and the avatar's
+    /// look are art). The chunk prefabs (art) do not exist: each gets the bare MapWorld
     /// component the loader asks of it, so the world's chunk loads (showing nothing).
     /// </summary>
     public static MapChunkLoader Build()
@@ -37,6 +38,9 @@ internal static class MapScene
         {
             LevelScene.FindField(typeof(MapChunkLoader), field).SetValue(loader, new GameObject(field, typeof(RectTransform)).transform);
         }
+        GameObject avatar = (GameObject)LevelScene.FindField(typeof(MapChunkLoader), "caldevan").GetValue(loader);
+        avatar.tag = StringConstants.Tags.AVATAR;
+        LevelScene.FindField(typeof(MapAvatar), "walkDuration").SetValue(avatar.AddComponent<MapAvatar>(), 0.5f);
         return loader;
     }
 }

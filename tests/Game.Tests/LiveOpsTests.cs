@@ -551,7 +551,7 @@ namespace Game.Tests
         /// <summary>
         /// What a live event popup prefab holds: header, text and timer, on an inactive prefab.
         /// </summary>
-        private static T GiveLiveEventPopupPrefab<T>(PopupType type) where T : LiveEventPopup
+        internal static T GiveLiveEventPopupPrefab<T>(PopupType type) where T : LiveEventPopup
         {
             var popup = TestEngine.GivePopupPrefab<T>(type);
             TestEngine.SetField(popup, "headerText", Child(popup.gameObject, "Header").AddComponent<Localization.LocalizedText>());

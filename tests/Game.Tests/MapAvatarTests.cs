@@ -140,80 +140,56 @@ namespace Game.Tests
             GlobalState.User.maxLevel = 5;
             // What the event's driver prefab holds.
             Resources.Load<GameObject>("LiveEvents/Drivers/SideContentDriver").AddComponent<OpenSideContentMap>();
-            GoToMap();
-            LiveEvent side = GlobalState.LiveEventService.Events.Values.Single();
-            // As continuing into the side map leaves it.
-            GlobalState.Instance.CurrentGameSection = GameSection.SideContent;
 
-            // What the side map scene holds: GameMap, the avatar, a button anchor per step (the
-            // second one further up the map) and the progress driver. The button prefab is a UI
-            // object kept inactive as prefabs are; each clone's Button clicks its MapButton, as the
-            // prefab's saved listener would.
-            MapAvatar avatar = null;
-            var buttons = new List<SideContentMapButton>();
-            SceneManager.activeSceneChanged += (previous, loaded) =>
+            // What the side map's chunk prefab holds: a button anchor per step (the second one
+            // further up the map) and the progress driver. The button prefab is a UI object in the
+            // assets; each clone's Button clicks its MapButton, as the prefab's saved listener would.
+            var chunk = Resources.Load<GameObject>("MapChunks/MapChunk_10000");
+            var prefab = new GameObject("SideContentMapButton", typeof(RectTransform));
+            prefab.transform.SetParent(Resources.Load<GameObject>("TestPrefabs/Prefabs").transform, false);
+            prefab.AddComponent<Animator>();
+            var mapButton = prefab.AddComponent<SideContentMapButton>();
+            TestEngine.SetField(mapButton, "button", prefab.AddComponent<UnityEngine.UI.Button>());
+            TestEngine.SetField(mapButton, "buttonIcon", prefab.AddComponent<UnityEngine.UI.Image>());
+            TestEngine.SetField(mapButton, "buttonText", prefab.AddComponent<UnityEngine.UI.Text>());
+            foreach (string step in new[] { "1", "2" })
             {
-                new GameObject("Map").AddComponent<GameMap>();
-                avatar = BuildAvatar(walkDuration);
-                var prefab = new GameObject("SideContentMapButton", typeof(RectTransform));
-                prefab.SetActive(false);
-                prefab.AddComponent<Animator>();
-                var mapButton = prefab.AddComponent<SideContentMapButton>();
-                TestEngine.SetField(mapButton, "button", prefab.AddComponent<UnityEngine.UI.Button>());
-                TestEngine.SetField(mapButton, "buttonIcon", prefab.AddComponent<UnityEngine.UI.Image>());
-                TestEngine.SetField(mapButton, "buttonText", prefab.AddComponent<UnityEngine.UI.Text>());
-                foreach (string step in new[] { "1", "2" })
-                {
-                    var anchor = new GameObject(step, typeof(RectTransform));
-                    anchor.transform.position = new Vector3(0, 100 * buttons.Count, 0);
-                    anchor.SetActive(false);
-                    TestEngine.SetField(anchor.AddComponent<SideContentButtonAnchor>(), "buttonPrefab", prefab);
-                    anchor.SetActive(true);
-                    var button = anchor.GetComponentInChildren<SideContentMapButton>(true);
-                    button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => button.Click(null));
-                    button.gameObject.SetActive(true);
-                    buttons.Add(button);
-                }
-                new GameObject("Progress").AddComponent<MapProgressDriver>();
-            };
+                var anchor = new GameObject(step, typeof(RectTransform));
+                anchor.transform.SetParent(chunk.transform, false);
+                anchor.transform.localPosition = new Vector3(0, 100 * (step == "2" ? 1 : 0), 0);
+                TestEngine.SetField(anchor.AddComponent<SideContentButtonAnchor>(), "buttonPrefab", prefab);
+            }
+            new GameObject("Progress").transform.SetParent(chunk.transform, false);
+            chunk.transform.Find("Progress").gameObject.AddComponent<MapProgressDriver>();
+            var buttons = new List<SideContentMapButton>();
+            GlobalState.EventService.Persistent.AddEventHandler<LoadMapChunksEvent>(() =>
+            {
+                buttons = Object.FindObjectsOfType<SideContentMapButton>().OrderBy(b => b.transform.position.y).ToList();
+                buttons.ForEach(b => b.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => b.Click(null)));
+                TestEngine.SetField(Object.FindObjectOfType<MapAvatar>(), "walkDuration", walkDuration);
+            });
+
+            // The main map shows the event's popup; continuing goes to the side map.
+            TestEngine.BuildMapOnLoad();
+            GoToMap();
+            LiveOpsTests.GiveLiveEventPopupPrefab<LiveEvents.UI.SideContentEventPopup>(PopupType.SideContentLiveEvent);
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup is LiveEvents.UI.SideContentEventPopup, 100));
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Player.Run(3);
+            GlobalState.SceneService.AllowTransition();
+            Assert.True(Player.RunUntil(() => buttons.Count == 2, 100));
+            LiveEvent side = GlobalState.LiveEventService.Events.Values.Single();
 
             // The first step won: the map first stands the avatar on it, then walks it to the second.
             int level = 1 + SideContentLevel.levelOffset;
             WinAndGoToMap(level);
             Assert.Equal(1, side.Progress);
             Player.Run(2);
+            MapAvatar avatar = Object.FindObjectOfType<MapAvatar>();
             Assert.Equal(buttons[0].transform.position, avatar.transform.position);
             Assert.True(Player.RunUntil(() => GlobalState.SceneService.LevelNumber == level + 1, 100));
             Assert.Equal(buttons[1].transform.position, avatar.transform.position);
             Assert.Contains(GlobalState.PopupService.Queue, c => c is PreLevelPopupConfig && ((PreLevelPopupConfig)c).level == level + 1);
-        }
-
-        [Fact]
-        public void WhenAWorldUnlocksTheAvatarClearsItThenMovesIn()
-        {
-            TestEngine.Start();
-            Assert.True(Player.RunUntil(() => GlobalState.User != null, 600));
-            GlobalState.User.maxLevel = 21;
-            // What world 2's chunk prefab holds: its MapWorld and the locked bubbles' UnlockWorld
-            // (the bubbles are art); the map scene holds the avatar.
-            var chunk = Resources.Load<GameObject>("MapChunks/MapChunk_2");
-            chunk.AddComponent<MapWorld>();
-            var locked = new GameObject("LockedBubbles");
-            locked.transform.SetParent(chunk.transform, false);
-            TestEngine.SetField(locked.AddComponent<UnlockWorld>(), "duration", 0.5f);
-            BuildAvatar();
-            MapChunkFactory.GetFactory(factory => factory.CreateByType(2));
-            Player.Run(2);
-            var avatar = new List<string>();
-            GlobalState.EventService.Persistent.AddEventHandler<AvatarDoneClearingNewMapEvent>(() => avatar.Add("cleared"));
-            GlobalState.EventService.Persistent.AddEventHandler<AvatarDoneMovingEvent>(() => avatar.Add("moved"));
-
-            // The splash's check finds the player's max level in the new world.
-            GlobalState.EventService.Dispatch(new CheckWorldUnlockEvent());
-            Player.Run(2);
-            Assert.Equal(new[] { "cleared" }, avatar);
-            Player.Run(60);
-            Assert.Equal(new[] { "cleared", "moved" }, avatar);
         }
     }
 }

@@ -89,6 +89,9 @@ namespace Game.Tests
             Player.RunUntil(() => GlobalState.User != null, 600);
             GlobalState.EventService.Persistent.AddEventHandler<AvatarClearNewMapEvent>(() => avatar.Add("clear"));
             GlobalState.EventService.Persistent.AddEventHandler<MovePlayerAvatarEvent>(() => avatar.Add("move"));
+            var done = new List<string>();
+            GlobalState.EventService.Persistent.AddEventHandler<AvatarDoneClearingNewMapEvent>(() => done.Add("cleared"));
+            GlobalState.EventService.Persistent.AddEventHandler<AvatarDoneMovingEvent>(() => done.Add("moved"));
 
             // The map opens on the world of the player's max level, in its vertical container.
             Assert.True(Player.RunUntil(() => Object.FindObjectOfType<MapWorld>() != null, 600));
@@ -96,10 +99,11 @@ namespace Game.Tests
             Assert.Equal(2, Loader.WorldID);
             Assert.Equal("vertical", world.transform.parent.name);
 
-            // Its first level reached, the world's locked bubbles fly off and the avatar moves in.
+            // Its first level reached, the world's locked bubbles fly off, the avatar clears them and moves in.
             Vector3 start = world.GetComponentInChildren<LockedWorldBubble>().transform.position;
             Player.Run(60);
             Assert.Equal(new[] { "clear", "move" }, avatar);
+            Assert.Equal(new[] { "cleared", "moved" }, done);
             Assert.Equal(40, GlobalState.User.maxWorldLevel);
             Assert.True(world.GetComponentInChildren<LockedWorldBubble>().transform.position.x > start.x);
 

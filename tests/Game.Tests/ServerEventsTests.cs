@@ -248,13 +248,16 @@ namespace Game.Tests
             GlobalState.EventService.Dispatch(new LevelCompleteEvent(1, LevelResult.Win));
             Assert.Equal(0, GlobalState.User.vipTrophies);
 
-            // The map badge opens the intro, whose confirm enters the VIP world; its pre-level popup
-            // serves the next hard level.
+            // The map badge opens the intro, whose confirm enters the VIP world's map; its pre-level
+            // popup serves the next hard level.
+            TestEngine.GiveLoadingScreen();
+            TestEngine.GoToBuiltMap();
             TestEngine.GivePopupPrefab<UI.Popup.VIPIntroPopup>(UI.Popup.PopupType.VIPIntro);
             VIP.VIPPopupLauncher.LaunchIntro();
             Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup is UI.Popup.VIPIntroPopup, 60));
             GlobalState.PopupService.CurrentPopup.Affirmative();
-            Assert.True(Player.RunUntil(() => GlobalState.Instance.CurrentGameSection == GameSection.Vip, 120));
+            Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<MapWorld>()?.MapData.WorldID == 30000, 120));
+            Assert.Equal(GameSection.Vip, GlobalState.Instance.CurrentGameSection);
             Model.LevelInfo level = vip.GetNextLevel();
             new GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = level.Number });
             Assert.Equal(1, GlobalState.User.vipTrophies);
