@@ -121,6 +121,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMapReloadAfterAFacebookLoginOpensNoneOfTheArrivalsFollowUpsWhileAReturnFromAWonLevelDoes()
+        {
+            // A returning player past the start of a map chunk: the map fakes the avatar's arrival.
+            StartOnTheMap(5);
+            TestEngine.GiveLoadingScreen();
+            int checks = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<CheckAppRaterEvent>(() => checks++);
+            int maps = 0;
+            SceneManager.activeSceneChanged += (previous, loaded) => maps++;
+            Assert.True(Player.RunUntil(() => checks == 1, 600));
+
+            // The login swaps in the linked state, and the map reloads; the player leaves the
+            // login's popups (logging in, then connected).
+            GlobalState.Instance.Services.Get<Service.FBService>().LoginWithReadPermissions();
+            Assert.True(Player.RunUntil(() => maps == 2, 600));
+            for (int popups = 0; popups < 2; popups++)
+            {
+                Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup != null, 60));
+                GlobalState.PopupService.CurrentPopup.Affirmative();
+            }
+            Player.Run(60);
+            Assert.Equal(5, GlobalState.User.maxLevel);
+            Assert.Equal(1, checks);
+
+            // A level entered from the map and won: its win popup leads back to the map.
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.LEVEL);
+            Assert.True(Player.RunUntil(() => maps == 3, 600));
+            new GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 3 });
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup != null, 60));
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => checks == 2, 600));
+        }
+
+        [Fact]
         public void TheNextWorldArrowOpensAWorldPastThePlayersProgressUnderItsLock()
         {
             StartOnTheMap(21);

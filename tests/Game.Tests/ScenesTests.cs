@@ -47,7 +47,7 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-state.json"),
                 "{\"state\":{\"levels\":{\"1\":{\"score\":1200}}}}");
             Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 600));
-            Assert.Equal("Splash", GlobalState.SceneService.PreviousScene);
+            Assert.Equal("Scenes/Splash", GlobalState.SceneService.PreviousScene);
         }
 
         [Fact]

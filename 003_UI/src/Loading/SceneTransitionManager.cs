@@ -27,6 +27,10 @@ namespace Loading
         public string NextLevelData { get; set; }
         public LevelType NextLevelType { get; set; }
         public string ReturnScene { get; set; }
+
+        /// <summary>
+        /// The scene left by the last transition, by the path scenes are loaded by ("Scenes/Map").
+        /// </summary>
         public string PreviousScene { get; private set; }
         public int MapLevel { get; set; }
         public int WorldID { get; set; }
@@ -38,7 +42,7 @@ namespace Loading
 
         public void TransitionToScene(string sceneName, bool startImmediately = false)
         {
-            this.PreviousScene = SceneManager.GetActiveScene().name;
+            this.PreviousScene = "Scenes/" + SceneManager.GetActiveScene().name;
             Raise(this.OnStartLoading);
             StartCoroutine(Transition(sceneName, startImmediately));
         }
