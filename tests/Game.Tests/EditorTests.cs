@@ -145,20 +145,32 @@ namespace Game.Tests
 
             editor.TestPlay();
             Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Level", 600));
-            // What the Level scene holds (see BoardTests).
-            var camera = new GameObject("Main Camera").AddComponent<Camera>();
-            camera.tag = "MainCamera";
-            camera.orthographicSize = 8;
-            var view = new GameObject("GameView");
-            view.AddComponent<WinLevel>();
-            view.AddComponent<LoseLevel>();
-            var level = new GameObject("Level").AddComponent<Level>();
-            Player.Run(2);
+            Level level = LevelScene.Build();
+            Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Slideout.SlideoutInstance>() != null, 10));
             Assert.Equal(BubbleType.Purple, level.Loader.bubbleMap[BubbleData.GetKey(0, 0)].Type);
 
-            TestEngine.GiveLoadingScreen();
-            Object.FindObjectOfType<ReturnToEditor>().Return();
-            Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "LevelEditor", 600));
+            // Left while the level's intro notice shows: the level being left neither starts nor fails.
+            int starts = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<FTUE.TutorialProgressEvent>(e => starts += e.trigger == FTUE.TutorialTrigger.LevelStart ? 1 : 0);
+            var log = new System.IO.StringWriter();
+            System.IO.TextWriter output = System.Console.Out;
+            System.IO.TextWriter errors = System.Console.Error;
+            System.Console.SetOut(log);
+            System.Console.SetError(log);
+            try
+            {
+                TestEngine.GiveLoadingScreen();
+                Object.FindObjectOfType<ReturnToEditor>().Return();
+                Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "LevelEditor", 600));
+                Player.Run(2);
+            }
+            finally
+            {
+                System.Console.SetOut(output);
+                System.Console.SetError(errors);
+            }
+            Assert.Equal(0, starts);
+            Assert.DoesNotContain("Exception", log.ToString());
             manipulator = BuildEditorScene(out editor);
             Assert.Equal(BubbleType.Purple, manipulator.Models[BubbleData.GetKey(0, 0)].Type);
             Player.Run(1);

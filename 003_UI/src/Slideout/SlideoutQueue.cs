@@ -20,9 +20,14 @@ namespace Slideout
 		}
 
 
+		/// <summary>
+		/// Stops listening to the notice it shows too, so a scene being unloaded reports nothing.
+		/// </summary>
 		public void OnDestroy ()
 		{
 			GlobalState.EventService.RemoveEventHandler<ShowSlideoutEvent>( OnShowSlideout );
+			if( shown != null )
+				shown.OnComplete -= OnSlideoutComplete;
 		}
 
 
