@@ -1051,6 +1051,50 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PvpFinalRewardClaimedInTheRacesLastSecondIsPaidOnceAndEnrolsNoMore()
+        {
+            // Enrolled in an earlier session; the race still takes players.
+            StartWithServer(new
+            {
+                pvp = new Dictionary<string, object>
+                {
+                    ["race"] = new
+                    {
+                        minLevel = 0,
+                        endTime = NowMs + 3600000,
+                        scoreKey = "maxLevel",
+                        finalRewards = new[] { new { from = 1, to = 2, rewards = new[] { new { type = "coins", amount = 100 } } } },
+                        players = new { a = new { initialVal = 3, currentVal = 3 } }
+                    }
+                }
+            }, new { maxLevel = 5, PVPState = new { eventID = "race" } });
+            var service = GlobalState.PVPService;
+            Assert.True(service.Enabled);
+            long coins = GlobalState.User.purchasables.coins.quantity;
+
+            // The race's last second: its end (as the server and the client hold it) lies in the
+            // second now running, so the timer reads 0 and the claim button shows.
+            while (System.DateTimeOffset.UtcNow.Millisecond > 200)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+            long end = NowMs / 1000 * 1000 + 999;
+            ((IDictionary<string, object>)gs.GS.Api.Server.PvpEvents["race"])["endTime"] = end;
+            service.Event.endTime = end;
+            Assert.Equal(0, service.TimeRemaining);
+
+            // The claim is acknowledged, and the events asked for then leave this player out of the race.
+            service.ClaimFinalReward(ok => { });
+            Assert.True(GlobalState.User.pvp.claimedFinalReward);
+            Player.Run(5);
+            Assert.False(service.Enabled);
+            service.ClaimFinalReward(ok => { });
+            Player.Run(5);
+            Assert.Equal(coins + 100, GlobalState.User.purchasables.coins.quantity);
+            Assert.True(NowMs < end);
+        }
+
+        [Fact]
         public void LeaderboardEventListsItsUsersSortedAndFallsBackToTheCachedEventsWhenTheServerFails()
         {
             StartWithServer(new

@@ -21,7 +21,10 @@ namespace gs.api
             get { return this.client.Server; }
         }
 
-        /// <summary>The events that have not ended yet, answered a frame later as a network would (a claim's reply asks for them).</summary>
+        /// <summary>
+        /// The events that have not ended yet, answered a frame later as a network would (a claim's reply asks for them);
+        /// a race whose final reward this player has claimed is over for the player.
+        /// </summary>
         public IDictionary<string, object> getEvents(Action<IDictionary<string, object>> success, Action<APIError> failure)
         {
             if (this.client.Offline)
@@ -34,7 +37,10 @@ namespace gs.api
             foreach (var pair in this.Server.PvpEvents)
             {
                 long end = pair.Value.Opt("endTime", 0L);
-                if (end == 0 || end > now)
+                object group;
+                bool claimed = this.Server.Groups.TryGetValue(pair.Key, out group) && ((IDictionary<string, object>)group)
+                    .Opt("finalRewards", new Dictionary<string, object>()).Opt(this.client.UserId ?? string.Empty, new Dictionary<string, object>()).Opt("claimedAt", 0L) > 0;
+                if ((end == 0 || end > now) && !claimed)
                 {
                     var info = new Dictionary<string, object>((IDictionary<string, object>)pair.Value);
                     info.Remove("players");
