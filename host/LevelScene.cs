@@ -7,8 +7,9 @@ internal static class LevelScene
 {
     /// <summary>
     /// The game view (camera and launcher), the reaction logic, the end sequences, the slide-out
-    /// notices, the shot modifiers the in-level boosters add to, the kids' power-up buttons (their prefabs are art), the gameplay recorder for
-    /// analytics and the Level, which loads the level the scene service holds.
+    /// notices, the shot modifiers the in-level boosters add to, the kids' power-up buttons (their
+    /// prefabs are art), the gameplay recorder for analytics and the Level, which loads the level
+    /// the scene service holds.
     /// </summary>
     public static Level Build()
     {

@@ -30,7 +30,7 @@ internal static class MapScene
         map.AddComponent<Social.FBLoginFlowController>();
         map.AddComponent<CRM.Placement.MapReadyTrigger>();
         var loader = map.AddComponent<MapChunkLoader>();
-        foreach (string field in new[] { "nextWorldArrow", "previousWorldArrow", "caldevan" })
+        foreach (string field in new[] { "nextWorldArrow", "previousWorldArrow" })
         {
             LevelScene.FindField(typeof(MapChunkLoader), field).SetValue(loader, new GameObject(field, typeof(RectTransform)));
         }
@@ -38,9 +38,9 @@ internal static class MapScene
         {
             LevelScene.FindField(typeof(MapChunkLoader), field).SetValue(loader, new GameObject(field, typeof(RectTransform)).transform);
         }
-        GameObject avatar = (GameObject)LevelScene.FindField(typeof(MapChunkLoader), "caldevan").GetValue(loader);
-        avatar.tag = StringConstants.Tags.AVATAR;
+        var avatar = new GameObject("caldevan", typeof(RectTransform)) { tag = StringConstants.Tags.AVATAR };
         LevelScene.FindField(typeof(MapAvatar), "walkDuration").SetValue(avatar.AddComponent<MapAvatar>(), 0.5f);
+        LevelScene.FindField(typeof(MapChunkLoader), "caldevan").SetValue(loader, avatar);
         return loader;
     }
 }

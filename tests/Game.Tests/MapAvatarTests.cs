@@ -152,15 +152,16 @@ namespace Game.Tests
             TestEngine.SetField(mapButton, "button", prefab.AddComponent<UnityEngine.UI.Button>());
             TestEngine.SetField(mapButton, "buttonIcon", prefab.AddComponent<UnityEngine.UI.Image>());
             TestEngine.SetField(mapButton, "buttonText", prefab.AddComponent<UnityEngine.UI.Text>());
-            foreach (string step in new[] { "1", "2" })
+            foreach (int step in new[] { 1, 2 })
             {
-                var anchor = new GameObject(step, typeof(RectTransform));
+                var anchor = new GameObject(step.ToString(), typeof(RectTransform));
                 anchor.transform.SetParent(chunk.transform, false);
-                anchor.transform.localPosition = new Vector3(0, 100 * (step == "2" ? 1 : 0), 0);
+                anchor.transform.localPosition = new Vector3(0, 100 * (step - 1), 0);
                 TestEngine.SetField(anchor.AddComponent<SideContentButtonAnchor>(), "buttonPrefab", prefab);
             }
-            new GameObject("Progress").transform.SetParent(chunk.transform, false);
-            chunk.transform.Find("Progress").gameObject.AddComponent<MapProgressDriver>();
+            var progress = new GameObject("Progress");
+            progress.transform.SetParent(chunk.transform, false);
+            progress.AddComponent<MapProgressDriver>();
             var buttons = new List<SideContentMapButton>();
             GlobalState.EventService.Persistent.AddEventHandler<LoadMapChunksEvent>(() =>
             {
