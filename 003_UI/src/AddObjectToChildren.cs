@@ -25,7 +25,7 @@ public static class AddObjectToChildren
             if (filter(child.gameObject))
             {
                 GameObject newChild = Object.Instantiate(prefab);
-                Vector3 p = transform.position;
+                Vector3 p = Vector3.zero;
                 newChild.transform.SetParent(child);
                 newChild.transform.localPosition = p;
             }
