@@ -36,6 +36,12 @@ namespace Advertisements
         private RewardData cachedReward = null;
 
         /// <summary>
+        /// True when a rewarded callback has completed the head request before
+        /// that ad's close callback arrived.
+        /// </summary>
+        private bool awaitingClose = false;
+
+        /// <summary>
         /// Subscribes to IronSource callbacks on construction. Each callback handles the request at
         /// the head of the queue.
         /// </summary>
@@ -164,6 +170,16 @@ namespace Advertisements
         /// </summary>
         private void OnRewarded(IronSourcePlacement placement)
         {
+            if (this.requests.Count == 0)
+            {
+                if (this.cachedReward != null)
+                {
+                    this.GiveReward(this.cachedReward);
+                    this.cachedReward = null;
+                }
+                return;
+            }
+
             // Analytics are sent before the dequeue, because SendGameBonusAnalytics peeks at the
             // head request.
             this.SendGameBonusAnalytics("success");
@@ -178,8 +194,9 @@ namespace Advertisements
             }
             else
             {
-                // Peek throws if the queue is empty when the SDK rewards with nothing pending.
+                // Peek is safe here, as an empty queue has returned above.
                 reward = this.requests.Peek().Request.Reward;
+                this.awaitingClose = true;
             }
              
             this.GiveReward(reward);
@@ -213,6 +230,12 @@ namespace Advertisements
         /// </summary>
         private void OnVideoClosed()
         {
+            if (this.awaitingClose)
+            {
+                this.awaitingClose = false;
+                return;
+            }
+
             if(this.requests.Count > 0)
             {
                 // The reward is cached in case a rewarded callback arrives after the close has
