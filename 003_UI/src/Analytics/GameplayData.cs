@@ -87,7 +87,7 @@ namespace Analytics
             levelSeed = (int)gameData["levelSeed"];
             levelMoveCount = (int)gameData["levelMoveCount"];
             gameplayType = (string)gameData["gameplayType"];
-            gameplaySteps = JsonUtility.FromJson<List<GameplayStep>>((string)gameData["gameplaySteps"]);
+            gameplaySteps = (List<GameplayStep>)gameData["gameplaySteps"];
         }
     }
 }
