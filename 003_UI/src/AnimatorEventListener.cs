@@ -72,7 +72,7 @@ public sealed class AnimatorEventListener : MonoBehaviour
         // to "SetTrigger".
         if (parameterType == AnimatorControllerParameterType.Trigger && !boolValue)
         {
-            methodName = "ClearTrigger";
+            methodName = "ResetTrigger";
         }
         else if (parameterType == AnimatorControllerParameterType.Int)
         {
