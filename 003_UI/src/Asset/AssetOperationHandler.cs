@@ -60,6 +60,11 @@ namespace Asset
 
 				// Update progress
 				Progress = 1f - ( ( float ) operations.Count / ( float ) operationCounter );
+
+				if( OnProgress != null )
+				{
+					OnProgress( Progress );
+				}
 			}
 
 			operationCounter = 0;
@@ -96,10 +101,12 @@ namespace Asset
 
 				if( nextOperations != null )
 				{
-					// Follow-ups not already queued are appended without raising operationCounter,
+					// Follow-ups not already queued are appended and added to operationCounter,
 					// and since the count is reread they are updated in this same pass.
 					var newOperations = nextOperations.Where( ( newOperation ) => !operations.Contains( newOperation ) );
+					int countBefore = operations.Count;
 					operations.AddRange( newOperations );
+					operationCounter += operations.Count - countBefore;
 				}
 
 				operationCount = operations.Count;
