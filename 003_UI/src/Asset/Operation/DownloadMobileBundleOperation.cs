@@ -20,11 +20,12 @@ namespace Asset.Operation
 		/// Writes the bundle to the persistent data path.
 		protected override void HandleDownloadedBundle( WWW bundle )
 		{
-			// FileMode.Create replaces any existing file at the path, and only the bytesDownloaded
-			// count of bytes is written.
+			// FileMode.Create replaces any existing file at the path, and the full decoded
+			// bundle data is written.
+			byte[] data = bundle.bytes;
 			using( FileStream stream = File.Open( bundlePath, FileMode.Create, FileAccess.Write, FileShare.Write ) )
 			{
-				stream.Write( bundle.bytes, 0, bundle.bytesDownloaded );
+				stream.Write( data, 0, data.Length );
 			}
 		} // HandleDownloadedBundle
 	} // DownloadMobileBundleOperation
