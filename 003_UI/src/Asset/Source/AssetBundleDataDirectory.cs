@@ -47,8 +47,8 @@ namespace Asset.Source {
                 FileInfo info = new FileInfo( path );
                 MatchCollection matches = nameMatch.Matches( info.Name );
                 if( matches != null && matches.Count > 0 ) {
-					// Add throws if two files yield the same name with different hashes.
-					bundles.Add( matches[0].Groups[1].Value, matches[0].Groups[2].Value );
+					// If two files yield the same name with different hashes, the later one replaces the earlier entry.
+					bundles[matches[0].Groups[1].Value] = matches[0].Groups[2].Value;
                 }
             }
         } // Refresh
