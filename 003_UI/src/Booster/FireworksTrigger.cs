@@ -24,6 +24,9 @@ namespace Booster {
         private const int ITEMS_PER_GROUP = 7;
 
         public override void OnSettling(BubbleSettlingEvent bubbleEvent) {
+            if (bubbleEvent.shooter != transform.parent.gameObject) {
+                return;
+            }
             Setup(FireworksScan, definition, null);
 
             Transform parent = GlobalState.TransformService.Get(TransformUsage.GameView);
