@@ -37,4 +37,12 @@ public class BossHitLoopParticle : MonoBehaviour {
 			transform.position = (rotationEvent.orientation != ScreenOrientation.LandscapeLeft) ? portraitDisplay.GetHealtHPPositionForTutorial().position : landscapeDisplay.GetHealtHPPositionForTutorial().position;			
 		});
 	}
+	
+	//--------------------------------------------------------------------------------------------------------------
+	
+	private void OnDestroy() {
+		if (DeviceRotationListener.runningOnTablet) {
+			GlobalState.EventService.RemoveEventHandler<DeviceRotationEvent>(SetLayoutByOrientation);
+		}
+	}
 }
