@@ -296,6 +296,7 @@ namespace CRM
 				}
 
 				// attempt to process the next event
+				this.currentEvent = null;
 				this.ProcessEvent();
 			}
 		}
