@@ -139,7 +139,11 @@ namespace Caldevan.BossMode {
 			}
 
 			for (var i = len; i < oldCount; ++i) {
-				Destroy(images[i]);
+				if (rotationAssetHandler != null) {
+					rotationAssetHandler.auxLandscapeModeAssets.Remove(images[i]);
+					rotationAssetHandler.auxPortraitModeAssets.Remove(images[i]);
+				}
+				Destroy(images[i].gameObject);
 			}
 
 			var components = new[] { typeof(RectTransform), typeof(Image) };
