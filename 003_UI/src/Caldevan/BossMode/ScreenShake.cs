@@ -8,6 +8,7 @@ namespace Caldevan.BossMode {
 		[SerializeField] float magnitude = 0;
 	
 		Vector3 originalPosition;
+		int activeShakes;
 	
 		public void StartScreenShake() {
 			StartCoroutine(ShakeRoutine());
@@ -15,12 +16,16 @@ namespace Caldevan.BossMode {
 	
 		// if shake routine is in progress, make sure we reset the camera when destroyed
 		void OnDestroy() {
-			cameraToShake.transform.localPosition = originalPosition;
+			if(activeShakes > 0) {
+				cameraToShake.transform.localPosition = originalPosition;
+			}
 		}
 	
 		IEnumerator ShakeRoutine() {
 			var cameraTransform = cameraToShake.transform;
-			originalPosition = cameraTransform.localPosition;
+			if(activeShakes++ == 0) {
+				originalPosition = cameraTransform.localPosition;
+			}
 	
 			var timer = 0.0f;
 			while(timer < duration) {
@@ -32,7 +37,9 @@ namespace Caldevan.BossMode {
 			}
     		// The last loop frame leaves a random offset, so the captured position is restored
     		// exactly.
-    		cameraTransform.localPosition = originalPosition;
+    		if(--activeShakes == 0) {
+    			cameraTransform.localPosition = originalPosition;
+    		}
 		}
 	}
 }
