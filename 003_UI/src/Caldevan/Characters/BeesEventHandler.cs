@@ -44,6 +44,8 @@ using UnityEngine.Events;
 				Model.OnPopped -= OnPoppedHandler;
 				Model.OnDisconnected -= OnDisconnectedHandler;
 			}
+			if (gravity != null)
+				gravity.OnParticleDeath -= InstantiateBouncesBees;
 			GlobalState.Blockade.Remove (this);
 			// Both sequence handlers are removed because OnPoppedHandler may have added either
 			// one.
