@@ -63,6 +63,7 @@ namespace Caldevan.Characters
         private bool active = false;
         private Coroutine effectCoroutine;
         private Coroutine flyCoroutine;
+        private GameObject flightParent;
 
         PaperBlockade blockade = new PaperBlockade();
 
@@ -119,6 +120,7 @@ namespace Caldevan.Characters
                 Model.OnDisconnected -= OnDisconnect;
             }
             Destroy(gameObject);
+            if (flightParent != null) Destroy(flightParent);
         }
 
         private void OnDisconnect(Bubble bubble)
@@ -207,6 +209,7 @@ namespace Caldevan.Characters
         private IEnumerator FlyToTarget()
         {
             GameObject newGo = new GameObject("ParentAirplane");
+            flightParent = newGo;
             newGo.transform.SetParent(transform.parent);
             newGo.transform.position = transform.position;
 
