@@ -26,7 +26,7 @@ namespace Collectables.UI
             float time = base.CreateSets(sets, delay);
 
             // Plug the end with fake entries.
-            int fillerCount = entriesPerPage - (sets.Count % entriesPerPage);
+            int fillerCount = (entriesPerPage - (sets.Count % entriesPerPage)) % entriesPerPage;
             // With 5 sets and 4 per page, fillerCount is 4 - 5 % 4 = 3, so the fake entries
             // complete two pages of 4.
             time = CreateFakeSets(fillerCount, time);
