@@ -21,9 +21,9 @@ public class ColliderSizer : OrientationChangeResizer
             collider.size = new Vector2(rect.width, rect.height);
             Vector2 pivot = rectTransform.pivot;
             // Shifts the collider centre to the rect centre. With pivot (0,0) on a 100x50 rect the
-            // offset is (50,-25).
-            float offsetX = pivot.x < 0.5f ? 0.5f - pivot.x : pivot.x - 0.5f;
-            float offsetY = pivot.y < 0.5f ? pivot.y - 0.5f : 0.5f - pivot.y;
+            // offset is (50,25).
+            float offsetX = 0.5f - pivot.x;
+            float offsetY = 0.5f - pivot.y;
             collider.offset = new Vector2(rect.width * offsetX, rect.height * offsetY);
         });
     }
