@@ -57,13 +57,13 @@ public sealed class CullAtEndOfReactions : MonoBehaviour {
     }
 
     private bool ResizeIntersectionList(int count) {
-        // Growth happens only when count exceeds the current length. Starting from a length of 1
-        // with a count of 5, the length doubles to 2, then 4, then 8.
-        bool resized = count > intersectionList.Length;
+        // Growth happens only when count fills the current length. Starting from a length of 1
+        // with a count of 1, the length doubles to 2, and the query is repeated.
+        bool resized = count >= intersectionList.Length;
         
         if (resized) {
             int resizeCount = intersectionList.Length;
-            while (resizeCount < count) {
+            while (resizeCount <= count) {
                 resizeCount <<= 1;
             }
             intersectionList = new Collider2D[resizeCount];
