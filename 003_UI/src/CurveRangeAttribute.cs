@@ -28,10 +28,10 @@ public class CurveRangeAttribute : PropertyAttribute
 	{
 		get
 		{
-			// Fills the x, y, width and height slots in order with minTime, minValue, maxTime and
-			// maxValue. For example, limits of 0 to 1 in time and -1 to 1 in value give x 0, y -1,
-			// width 1, height 1.
-			return new Rect(minTime, minValue, maxTime, maxValue);
+			// Fills x and y with minTime and minValue, and width and height with the time and value
+			// spans. For example, limits of 0 to 1 in time and -1 to 1 in value give x 0, y -1,
+			// width 1, height 2.
+			return new Rect(minTime, minValue, maxTime - minTime, maxValue - minValue);
 		}
 	}
 }
