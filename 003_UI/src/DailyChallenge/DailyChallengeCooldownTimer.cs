@@ -16,7 +16,7 @@ namespace DailyChallenge
         {
             if(timerText != null)
             {
-                timerText.text = "1";
+                timerText.text = "0";
             }
             // Tells the service the cooldown is over.
             GlobalState.DailyChallengeService.OnCooldownComplete();
