@@ -567,7 +567,7 @@ namespace DailyChallenge
 
 			// A nonzero ackedAt means the server already recorded the claim, so local state is
 			// marked claimed and a new event is looked up.
-			if (latestResponse.ackedAt != 0)
+			if (latestResponse.ackedAt != 0 && !GlobalState.User.dailyChallengeHandler.current.claimedFinalReward)
 			{
 				GlobalState.User.dailyChallengeHandler.current.claimedFinalReward = true;
 
@@ -817,9 +817,11 @@ namespace DailyChallenge
 		{
 			// The response replaces the cache so a failed call can fall back to it through
 			// UseCached.
-			cachedResponse = GS.Api.pvp.updateScore(this.EventID, levelId, delegate (IDictionary<string, object> data)
+			string eventID = this.EventID;
+			cachedResponse = GS.Api.pvp.updateScore(eventID, levelId, delegate (IDictionary<string, object> data)
 			{
-				Update(data);
+				if (eventID == this.EventID)
+					Update(data);
 
 			}, UseCached);
 		}
