@@ -34,6 +34,11 @@ namespace DailyChallenge
             GlobalState.EventService.AddEventHandler<ReactionsFinishedEvent>(UpdatePositions);
         }
 
+        private void OnDestroy()
+        {
+            GlobalState.EventService.RemoveEventHandler<ReactionsFinishedEvent>(UpdatePositions);
+        }
+
         private void SetupPlayersMarkers()
         {
             var service = GlobalState.DailyChallengeService;
