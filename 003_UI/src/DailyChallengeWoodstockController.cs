@@ -47,9 +47,8 @@ public class DailyChallengeWoodstockController : MonoBehaviour {
                 woodstockAnimController.AnimationState.SetAnimation(0, animMiss, false);
                 hammerAnimController.AnimationState.SetAnimation(0, animMissImpact, false);
                 PlaySoundEvent.Dispatch(soundMissDefinition);
-                // Complete is subscribed on every call and never removed, so repeated results on
-                // the same hammer stack callbacks and invoke older ones again.
-                hammerAnimController.AnimationState.Complete += (trackEntry) => { callback(); };
+                // Complete is subscribed once per result and the handler removes itself when it fires.
+                SubscribeHammerCompleteOnce(callback);
             });
         } else {
             FrameUtil.OnNextFrame(() => {
@@ -58,7 +57,7 @@ public class DailyChallengeWoodstockController : MonoBehaviour {
                 PlaySoundEvent.Dispatch(soundHitDefinition);
                 // The whoosh is delayed 2.5 seconds after the hit sound.
                 FrameUtil.AfterDelay(2.5f, () => PlaySoundEvent.Dispatch(soundWhooshDefinition) );
-                hammerAnimController.AnimationState.Complete += (trackEntry) => { callback(); };
+                SubscribeHammerCompleteOnce(callback);
             });
 
             // Only indices 1 and 2 move the character; the 0.3 second delay lets the hit start
@@ -94,6 +93,13 @@ public class DailyChallengeWoodstockController : MonoBehaviour {
         });
     }
 
+
+    private void SubscribeHammerCompleteOnce(Action callback) {
+        Spine.AnimationState state = hammerAnimController.AnimationState;
+        Spine.AnimationState.TrackEntryDelegate handler = null;
+        handler = (trackEntry) => { state.Complete -= handler; callback(); };
+        state.Complete += handler;
+    }
 
     /// <summary>
     /// Resets position and scale to defaults, so any offset or mirror from a previous result is
