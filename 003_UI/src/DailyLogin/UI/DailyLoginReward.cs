@@ -29,13 +29,13 @@ namespace DailyLogin.UI
                 System.TimeSpan t = System.TimeSpan.FromSeconds(System.Convert.ToDouble(rewardInfo.amount));
                 // The default format is hours and minutes, so 5400 s shows as "1:30HR".
                 string answer = string.Format("{0}:{1:D2}" + "HR",
-                                t.Hours,
+                                (int)t.TotalHours,
                                 t.Minutes);
 
                 // Under one hour only minutes show (1800 -> "30MIN"), and whole hours drop the
-                // minutes (7200 -> "2HR"). TimeSpan.Hours excludes days, so 86400 s shows as
-                // "00MIN".
-                if(t.Hours < 1)
+                // minutes (7200 -> "2HR"). Whole days count as hours, so 86400 s shows as
+                // "24HR".
+                if(t.TotalHours < 1)
                 {
                      answer = string.Format("{0:D2}"+"MIN",
                                 t.Minutes);
@@ -43,7 +43,7 @@ namespace DailyLogin.UI
                 else if(t.Minutes <= 0)
                 {
                     answer = string.Format("{0}"+"HR",
-                                t.Hours);
+                                (int)t.TotalHours);
                 }
                 quantityCenteredText.text = answer;
             }
