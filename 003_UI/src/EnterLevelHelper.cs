@@ -39,6 +39,10 @@ public static class EnterLevelHelper
             // Scene data is set before parsing. Parsing reads levelData.text and needs the asset
             // to have loaded.
             SetSceneDataForLevel(levelNumber, levelType, levelData);
+            if (levelData == null)
+            {
+                return;
+            }
             LevelData parsedData = LevelData.FromJSON(levelNumber, levelData.text);
 
             // The standard level popup
