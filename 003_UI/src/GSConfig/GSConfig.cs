@@ -111,9 +111,11 @@ namespace GSConfig
 			get {
 				// Reads java.util.Locale.getDefault() through JNI and returns its toString form,
 				// such as "en_US".
-				var localeClass = new AndroidJavaClass("java/util/Locale");
-				var locale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
-				return locale.Call<string>("toString");
+				using (var localeClass = new AndroidJavaClass("java/util/Locale"))
+				using (var locale = localeClass.CallStatic<AndroidJavaObject>("getDefault"))
+				{
+					return locale.Call<string>("toString");
+				}
 			}
 		}
 		
