@@ -43,10 +43,15 @@ public class GameMap : MonoBehaviour
     {
         var EventService = GlobalState.EventService;
         // Only records the rise. The avatar move after scene load reads and clears this flag.
-        EventService.AddEventHandler<MaxLevelIncreasedEvent>(() => maxLevelIncreased = true);
+        EventService.AddEventHandler<MaxLevelIncreasedEvent>(OnMaxLevelIncreased);
         EventService.AddEventHandler<TaskProgressEvent>(OnTaskProgress);
         GlobalState.SceneService.OnFinishedLoading += DoAvatarMove;
         EventService.Dispatch(new EnterMapEvent());
+    }
+
+    private void OnMaxLevelIncreased(MaxLevelIncreasedEvent gameEvent)
+    {
+        maxLevelIncreased = true;
     }
 
     private void OnTaskProgress(TaskProgressEvent gameEvent)
@@ -60,11 +65,14 @@ public class GameMap : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the avatar-done handler is removed here. The handlers added in Start stay registered.
+    /// Removes the avatar-done handler and the handlers added in Start.
     /// </summary>
     private void OnDestroy()
     {
         GlobalState.EventService.RemoveEventHandler<AvatarDoneMovingEvent>(OnAvatarDoneMoving);
+        GlobalState.EventService.RemoveEventHandler<MaxLevelIncreasedEvent>(OnMaxLevelIncreased);
+        GlobalState.EventService.RemoveEventHandler<TaskProgressEvent>(OnTaskProgress);
+        GlobalState.SceneService.OnFinishedLoading -= DoAvatarMove;
     }
 
     private void DoAvatarMove()
