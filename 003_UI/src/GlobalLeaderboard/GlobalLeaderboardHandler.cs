@@ -74,9 +74,9 @@ namespace GlobalLeaderboard
 
 		private void CheckForLeaderboards()
 		{
-			// If events aren't loaded yet, ParseEvents is subscribed and unsubscribes itself once
-			// it receives non-empty data.
-			if (GlobalState.LeaderboardService.Events != null)
+			// If events aren't loaded yet or hold no leaderboards, ParseEvents is subscribed and
+			// unsubscribes itself once it receives non-empty data.
+			if (GlobalState.LeaderboardService.Events != null && GlobalState.LeaderboardService.Events.leaderboards.Keys.Count > 0)
 				ParseEvents(GlobalState.LeaderboardService.Events);
 			else
 				GlobalState.LeaderboardService.OnUpdateEvents += ParseEvents;
