@@ -43,4 +43,9 @@ public class GlobalLeaderboardBadgeCreator : MonoBehaviour
     	if (badge == null)
 			badge = Instantiate(badgePrefab, contentContainer, false);
 	}
+	
+	private void OnDestroy()
+	{
+		GlobalState.EventService.RemoveEventHandler<LeaderboardsLoadedEvent>(OnLeaderboardLoaded);
+	}
 }
