@@ -37,9 +37,8 @@ public class GlobalLeaderboardEntry : GlobalLeaderboardEntryStyler
 
 	public virtual void Initialize(LeaderboardUser user)
 	{
-		// Falls back to ClientId only when SocialId is null; an empty SocialId is compared as it
-		// is.
-		isYou = user.id == (GS.Api.SocialId ?? GS.Api.ClientId);
+		// Falls back to ClientId when SocialId is null or empty.
+		isYou = user.id == (string.IsNullOrEmpty(GS.Api.SocialId) ? GS.Api.ClientId : GS.Api.SocialId);
 		
 		initialized = true;
 		mUser = user;
