@@ -89,7 +89,7 @@ public class GlobalLeaderboardPopulator : Popup
     void CreateEntry(LeaderboardUser user, List<GameObject> entryList, ref GameObject outsideUser, bool isOutsideTop = false)
     {
         // The player is matched by social id when one is set and by client id otherwise.
-        bool isCurrentUser = user.id == (gs.GS.Api.SocialId ?? gs.GS.Api.ClientId);
+        bool isCurrentUser = user.id == (string.IsNullOrEmpty(gs.GS.Api.SocialId) ? gs.GS.Api.ClientId : gs.GS.Api.SocialId);
         
         // Users with a score of zero get no row, except the current player, who always gets one.
         if (user.score > 0 || isCurrentUser)
@@ -187,6 +187,13 @@ public class GlobalLeaderboardPopulator : Popup
         InitGlobalLeaderboard();
         // The rebuilt global rows start hidden, which keeps the friends tab in front.
         ActiveEntries(globalEntries, false);
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        GlobalState.EventService.RemoveEventHandler<LeaderboardsFriendsLoadedEvent>(OnFBFriendsLoaded);
+        GlobalState.EventService.RemoveEventHandler<LeaderboardsLoadedEvent>(OnTopLoaded);
     }
 
     private void ClearList(List<GameObject> list)
