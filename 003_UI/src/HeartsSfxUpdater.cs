@@ -30,8 +30,17 @@ public class HeartsSfxUpdater : MonoBehaviour
             SetTarget();
             // A user-state swap detaches at its start, then reattaches to the new hearts object
             // when it finishes.
-            GlobalState.EventService.AddEventHandler<StartUserStateChangeEvent>(OnDisable);
+            GlobalState.EventService.AddEventHandler<StartUserStateChangeEvent>(DetachTarget);
             GlobalState.EventService.AddEventHandler<FinishUserStateChangeEvent>(SetTarget);
+        }
+    }
+
+    private void DetachTarget()
+    {
+        if (target != null)
+        {
+            target.RemoveListener(ProcessUpdateEvent);
+            target = null;
         }
     }
     
@@ -88,7 +97,7 @@ public class HeartsSfxUpdater : MonoBehaviour
         // Matches OnEnable, which subscribed only when a user existed.
         if(GlobalState.User != null)
         {
-            GlobalState.EventService.RemoveEventHandler<StartUserStateChangeEvent>(OnDisable);
+            GlobalState.EventService.RemoveEventHandler<StartUserStateChangeEvent>(DetachTarget);
             GlobalState.EventService.RemoveEventHandler<FinishUserStateChangeEvent>(SetTarget);
         }
     }
