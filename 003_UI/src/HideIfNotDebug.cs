@@ -5,6 +5,7 @@ public class HideIfNotDebug : MonoBehaviour {
 	private void Start ()
 	{
 		// Start runs once per component, so reactivating later leaves it visible.
-		gameObject.SetActive(false);
+		if (!Debug.isDebugBuild)
+			gameObject.SetActive(false);
 	}
 }
