@@ -16,6 +16,13 @@ public class HidingFBButton : MonoBehaviour
 		HideIfNeeded(GlobalState.Instance.Services.Get<FBService>().LoggedIn);
 	}
 
+	private void OnDestroy()
+	{
+		var eventService = GlobalState.EventService;
+		eventService.RemoveEventHandler<FBLoginEvent>(OnLogin);
+		eventService.RemoveEventHandler<FBLogoutEvent>(OnLogout);
+	}
+
 	protected void HideIfNeeded(bool isLoggedIn)
 	{
 		// With loginHideState false, the object is active only when logged in. With it true, the
