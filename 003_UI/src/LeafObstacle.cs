@@ -24,6 +24,15 @@ public class LeafObstacle : BubbleModelBehaviour
         GlobalState.EventService.AddEventHandler<LevelIntroCompleteEvent>(PuzzleIntroComplete);
     }
 
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (!puzzleIntroComplete)
+        {
+            GlobalState.EventService.RemoveEventHandler<LevelIntroCompleteEvent>(PuzzleIntroComplete);
+        }
+    }
+
     #endregion
 
     #region BubbleModelBehaviour
