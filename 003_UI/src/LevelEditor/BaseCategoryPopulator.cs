@@ -94,7 +94,7 @@ namespace LevelEditor {
         Toggle toggleButton = button.GetComponent<Toggle>();
         // A ToggleGroup on this object makes all panels share one exclusive selection; otherwise
         // each panel's own group is used.
-        toggleButton.group = this.bubbleToggleGroup ?? panel.GetComponent<ToggleGroup>();
+        toggleButton.group = this.bubbleToggleGroup != null ? this.bubbleToggleGroup : panel.GetComponent<ToggleGroup>();
         // Only the toggle being switched on invokes the action, so the toggle switched off in the
         // same group does not.
         toggleButton.onValueChanged.AddListener(delegate(bool v) {
