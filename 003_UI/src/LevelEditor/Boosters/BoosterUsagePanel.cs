@@ -103,10 +103,10 @@ namespace LevelEditor.Boosters
 				boosters.Add(result);
 				this.manipulator.Boosters = boosters.ToArray();
 			}
-			else if (result.boosters.Count() < this.maxBoosters)
+			else if (result.boosters == null || result.boosters.Count() < this.maxBoosters)
 			{
-				int currentCount = result.boosters.Count();
-				List<BoosterType> boosters = new List<BoosterType>(result.boosters);
+				int currentCount = result.boosters == null ? 0 : result.boosters.Count();
+				List<BoosterType> boosters = new List<BoosterType>(result.boosters ?? new BoosterType[0]);
 
 				for (int i = currentCount; i < this.maxBoosters; i++)
 				{
