@@ -50,6 +50,10 @@ namespace LevelEditor
 			{
 				this.values[this.index] = 0;
 			}
+			catch(OverflowException)
+			{
+				this.values[this.index] = 0;
+			}
 
 			this.UpdateText();
 
