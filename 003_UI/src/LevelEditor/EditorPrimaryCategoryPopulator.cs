@@ -51,7 +51,7 @@ namespace LevelEditor
 			var categories = EnumExtensions.GetValues<EditorPrimaryCategory>();
 			// Since && binds tighter than ||, Basic bubbles are added to every panel, Modes
 			// included. Modes-category bubbles themselves are never added here.
-			foreach (EditorPrimaryCategory category in categories.Where(c => c != EditorPrimaryCategory.Basic))
+			foreach (EditorPrimaryCategory category in categories.Where(c => c != EditorPrimaryCategory.Basic && c != EditorPrimaryCategory.None))
 			{
 				// Don't include Modes bubbles because they are on a separate panel
 				CreateButtonPanel<BubbleDefinition, BubbleType>(category.ToString(), bubbles.Where(b => b.primaryCategory == EditorPrimaryCategory.Basic ||
