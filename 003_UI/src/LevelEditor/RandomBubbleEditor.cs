@@ -127,6 +127,15 @@ namespace LevelEditor
         }
 
         /// <summary>
+        /// Removes the global handlers added in the constructor.
+        /// </summary>
+        public void RemoveEventHandlers()
+        {
+            GlobalState.EventService.RemoveEventHandler<RandomBubblesChangedEvent>(Initialize);
+            GlobalState.EventService.RemoveEventHandler<LevelModifiedEvent>(UpdateGroupCounts);
+        }
+
+        /// <summary>
         /// Full rebuild: clears all rows, takes the manipulator's Randoms, creates one row per
         /// definition, then refreshes exclusions, counts and winner marks. A level with no
         /// definitions gets one empty group, so the panel is never blank.
@@ -255,15 +264,18 @@ namespace LevelEditor
 
                 // check if we're not using a modifier that no longer exists
                 BubbleModifierInfo currentModifier = manipulator.Modifier;
-                // The Random modifier's Data holds a group index as text. With 3 groups and "2"
-                // selected, removing any group leaves 2 groups, and since 2 >= 2 the modifier is
-                // cleared.
+                // The Random modifier's Data holds a group index as text. Selecting the removed
+                // group clears the modifier; a higher index is lowered by one.
                 if (currentModifier != null && currentModifier.Type == BubbleModifierType.Random)
                 {
                     int dataIndex = int.Parse(currentModifier.Data);
-                    if (dataIndex >= groups.Count)
+                    if (dataIndex == index)
                     {
                         manipulator.SetModifier(null);
+                    }
+                    else if (dataIndex > index)
+                    {
+                        manipulator.SetModifier(new BubbleModifierData() { Type = BubbleModifierType.Random, Data = (dataIndex - 1).ToString() });
                     }
                 }
 
@@ -688,11 +700,15 @@ namespace LevelEditor
         }
 
         /// <summary>
-        /// Unsubscribes the handler added in Start.
+        /// Unsubscribes the handlers added in Start.
         /// </summary>
         void OnDestroy()
         {
             GlobalState.EventService.RemoveEventHandler<RandomPreviewRefreshEvent>(this.RefreshPreview);
+            if (randomEditor != null)
+            {
+                randomEditor.RemoveEventHandlers();
+            }
         }
     }
 }
