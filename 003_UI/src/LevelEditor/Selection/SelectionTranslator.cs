@@ -9,7 +9,7 @@ namespace LevelEditor.Selection {
 		/// Extra column shift, indexed by ySign (0..2), the parity of the selection's top row, and
 		/// the bubble's row parity. That makes 3*4 = 12 entries.
 		/// </summary>
-		private readonly int[] MOVEMENT_LOOKUP = {-1, 0, 0, 1, 0, 0, 0, 0, 0, 1, -1, 0};
+		private readonly int[] MOVEMENT_LOOKUP = {0, 1, -1, 0, 0, 0, 0, 0, 0, 1, -1, 0};
 
 		//--------------------------------------------------------------------------------------------------------------
 
