@@ -10,11 +10,11 @@ namespace LevelEditor {
 		//--------------------------------------------------------------------------------------------------------------
 
 		public void Start() {
-			// Deferred one frame. The first tab is taken from this object's own children, while
-			// SwitchTab toggles the children of tabContainer.
+			// Deferred one frame. The first tab is taken from the children of tabContainer,
+			// the same children that SwitchTab toggles.
 			Util.FrameUtil.OnNextFrame(()=>
 				{
-					var firstTab = transform.childCount > 0 ? transform.GetChild(0) : null;
+					var firstTab = tabContainer.childCount > 0 ? tabContainer.GetChild(0) : null;
 					if (firstTab != null)
 						SwitchTab(firstTab.gameObject);
 				});
