@@ -164,6 +164,10 @@ namespace LevelEditor
       {
         intValue = 0;
       }
+      catch (System.OverflowException)
+      {
+        intValue = value.Trim().StartsWith("-") ? 0 : 100;
+      }
 
       winRateField.text = intValue.ToString();
       manipulator.WinRate = intValue;
