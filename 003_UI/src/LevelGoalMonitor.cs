@@ -31,6 +31,7 @@ public class LevelGoalMonitor : MonoBehaviour
     protected void OnDestroy()
     {
         GlobalState.EventService.RemoveEventHandler<MovedToCanvasEvent>(this.AnimateGoal);
+        GlobalState.EventService.RemoveEventHandler<GoalCreatedEvent>(this.GoalCreatedHandler);
     }
     #endregion
 
