@@ -58,14 +58,15 @@ namespace LiveEvents.LevelUpChallenge.UI.Rewards
                     int rewardLevel = threshold.amount + (int) levelUpChallenge.StartedAtLevel;
                     if (global::UI.Map.MapUtil.WorldForLevel(rewardLevel) > currentWorld)
                     {
-                        // Clamping i to the last prefab also changes the index passed to the
-                        // detail popup; the break right after keeps the loop from going on.
-                        if (i >= rewardPrefabsList.Count)
+                        // The prefab index is clamped to the last prefab; the detail popup still
+                        // gets the threshold index.
+                        var prefabIndex = i;
+                        if (prefabIndex >= rewardPrefabsList.Count)
                         {
-                            i = rewardPrefabsList.Count - 1;
+                            prefabIndex = rewardPrefabsList.Count - 1;
                         }
 
-                        var button = Instantiate(rewardPrefabsList[i], rewardContainer, false)
+                        var button = Instantiate(rewardPrefabsList[prefabIndex], rewardContainer, false)
                             .GetComponentInChildren<Image>().gameObject.AddComponent<Button>();
                         int idx = i;
                         button.onClick.AddListener(()=> LaunchDetailPopup(idx, rewardLevel));
@@ -100,6 +101,15 @@ namespace LiveEvents.LevelUpChallenge.UI.Rewards
             config.rewards = GlobalState.LiveEventService.GetEventByType(QuestType.Win).GetRewards(thresholdIndex);
             config.level = rewardLevel;
             GlobalState.PopupService.EnqueueIfNotExist(config);
+        }
+
+        private void OnDestroy()
+        {
+            if (levelUpChallenge != null)
+            {
+                GlobalState.EventService.RemoveEventHandler<LiveEvents.Events.LiveEventCompleteEvent>(
+                    OnLiveEventComplete);
+            }
         }
 
         private void OnLiveEventComplete(LiveEvents.Events.LiveEventCompleteEvent gameEvent)
