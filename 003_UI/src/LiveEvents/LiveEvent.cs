@@ -66,8 +66,8 @@ namespace LiveEvents {
             // set.
             if (State.startedAtLevel == 0) {
                 State.startedAtLevel = GlobalState.User.maxLevel;
-                userMaxLevel = State.startedAtLevel;
             }
+            userMaxLevel = GlobalState.User.maxLevel;
             // Bank events replace the first threshold amount with the user's bank maximum, so
             // Target becomes that value instead of the highest configured amount.
             if(definition.type == QuestType.Bank) {
