@@ -87,8 +87,11 @@ namespace LiveEvents {
         public void ClaimAllRewards() {
             var events = this.Events.Values.Where(e => !this.endOfLevelExclusions.Contains(e.Definition.type)).ToList();
             if (GlobalState.Instance.CurrentGameSection == GameSection.SideContent) {
-                // If there is no side content event this adds null.
-                events.Add(GetEventByType(QuestType.SideContent));
+                // Added only when a side content event exists.
+                var sideContentEvent = GetEventByType(QuestType.SideContent);
+                if (sideContentEvent != null) {
+                    events.Add(sideContentEvent);
+                }
             }
             foreach (var evt in events) {
                 // The count is fixed first; collecting in order lets several finished thresholds
