@@ -154,20 +154,26 @@ namespace LiveEvents.State {
             }
         }
 
+        /// Amount already sent and still waiting for a response.
+        private long pendingProgress = 0;
+
         /// <summary>
-        /// A non-empty id means the server took the change, so the pending offline amount is
-        /// cleared.
+        /// The sent amount is no longer pending; a non-empty id means the server took it, so it
+        /// is removed from the offline amount.
         /// </summary>
-        private void GlobalCounterResponseCallback(string id) {
+        private void GlobalCounterResponseCallback(string id, long sent) {
+            pendingProgress -= sent;
             if(!string.IsNullOrEmpty(id)) {
-                offlineProgress = 0;
+                offlineProgress -= sent;
             }
         }
 
         public void UpdateGlobalCounter(Action callback = null) {
-            UpdateGlobalCounter(offlineProgress, (string s) => {
-                GlobalCounterResponseCallback(s);
-                if(callback != null) {
+            long sent = offlineProgress - pendingProgress;
+            pendingProgress += sent;
+            UpdateGlobalCounter(sent, (string s) => {
+                GlobalCounterResponseCallback(s, sent);
+                if(callback != null && !string.IsNullOrEmpty(s)) {
                     callback();
                 }
             });
@@ -186,6 +192,8 @@ namespace LiveEvents.State {
                     if(callback != null) {
                         callback(eventKey);
                     }
+                } else if(callback != null) {
+                    callback(null);
                 }
             });
         }
