@@ -50,6 +50,16 @@ namespace LiveEvents.State
         /// </summary>
         private bool completed = false;
 
+        /// <summary>
+        /// Amount of offlineProgress currently sent and awaiting a reply; held only in memory.
+        /// </summary>
+        private long sendingProgress = 0L;
+
+        /// <summary>
+        /// Amount confirmed by the latest successful counter reply; held only in memory.
+        /// </summary>
+        private long confirmedProgress = 0L;
+
         public bool Completed
         {
             get { return completed; }
@@ -102,10 +112,11 @@ namespace LiveEvents.State
                 var previous = progress;
                 // The setter never stores progress below zero. For a global event, a change from 5
                 // to 8 adds 3 to offlineProgress before that amount is sent.
-                SetValue(PROGRESS, Math.Max(0L, value)); 
+                var stored = Math.Max(0L, value);
+                SetValue(PROGRESS, stored); 
                 if (global)
                 {
-                    offlineProgress += value - previous;
+                    offlineProgress += stored - previous;
                     UpdateGlobalCounter();
                 }
             }
@@ -207,14 +218,14 @@ namespace LiveEvents.State
             {
                 // Any non-empty id counts as success, and the pushed offline amount is then
                 // cleared so it is not counted twice.
-                offlineProgress = 0L;
+                offlineProgress -= confirmedProgress;
             }
         }
 
         public void UpdateGlobalCounter(Action callback = null)
         {
-            // Sends the whole accumulated offlineProgress, not just the latest change.
-            UpdateGlobalCounter(offlineProgress, s =>
+            // Sends the accumulated offlineProgress that is not already awaiting a reply.
+            UpdateGlobalCounter(offlineProgress - sendingProgress, s =>
             {
                 GlobalCounterResponseCallback(s);
                 if (callback != null)
@@ -226,8 +237,10 @@ namespace LiveEvents.State
 
         private void UpdateGlobalCounter(long score, Action<string> callback = null)
         {
+            sendingProgress += score;
             global::Model.AsyncOp.UniversalCounterOp.Update(eventKey, score, response =>
             {
+                sendingProgress -= score;
                 if (response.ok)
                 {
                     // Writes progress through SetValue rather than the progress setter, so the
@@ -235,6 +248,7 @@ namespace LiveEvents.State
                     // Nothing runs on a response that is not ok.
                     SetValue(PROGRESS, Convert.ToInt64(((IDictionary<string, object>)response.result)["a"]));
                     NotifyListenersCallback(null);
+                    confirmedProgress = score;
                     if (callback != null)
                     {
                         callback(eventKey);
