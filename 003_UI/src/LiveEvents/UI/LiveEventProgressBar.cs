@@ -134,9 +134,14 @@ namespace LiveEvents.UI {
 
     private void SkipProgressAnimation() {
       GlobalState.EventService.RemoveEventHandler<PopupSkipAnimationEvent>(SkipProgressAnimation);
-      // Moving the clock forward ends the fill loop early. With the default fillTime of 1 the loop
-      // runs one more frame, and the code after it still runs.
-      currentFillTime = 1;
+      // Moving the clock to the end ends the fill loop early: it runs one more frame, and the code
+      // after it still runs.
+      currentFillTime = fillTime;
+    }
+
+    private void OnDestroy() {
+      // A bar destroyed mid-fill never reaches the removal at the end of the fill coroutine.
+      GlobalState.EventService.RemoveEventHandler<PopupSkipAnimationEvent>(SkipProgressAnimation);
     }
   }
 }
