@@ -28,12 +28,13 @@ namespace LiveEvents.UI
 								// Doesn't count win level up reward events
 								if (service.CurrentLevelUpChallenge == null)
 								{
-										// Subtracts one per Win event in the whole dictionary,
-										// even ones the filter above excluded, so count can fall
-										// to zero or below.
+										// Subtracts one per Win event that the filter above counted,
+										// so only the other counted events remain.
 										foreach(var pair in service.Events)
 										{
-												if (pair.Value.Definition.type == Questing.QuestType.Win)
+												if (pair.Value.Definition.type == Questing.QuestType.Win && pair.Value.TimeRemaining > 0
+														&& (pair.Value.Definition.endOnComplete == false || pair.Value.Complete == false)
+														&& pair.Value.Definition.showEventEntry == true)
 												{
 														count--;
 												}
@@ -41,7 +42,7 @@ namespace LiveEvents.UI
 								}
 
 								// Badge appears only while at least one counted event remains.
-								if (count > 0)
+								if (!this.created && count > 0)
 								{
 										InstantiateBadge();
 										created = true;
