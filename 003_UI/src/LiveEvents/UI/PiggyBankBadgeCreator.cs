@@ -96,10 +96,10 @@ namespace LiveEvents.UI
             if (badge != null && gameEvent.eventKey == piggyBankEvent.ScheduleData.EventKey)
             {
                 var popup = GlobalState.PopupService.CurrentPopup;
-                // Both conditions test the same Type against different values, so they cannot both
-                // hold and ShowEndPopup is never reached from here.
-                if (!hasBuyed && popup != null && popup.Config.Type == PopupType.PiggyBankEventPopup &&
-                    popup.Config.Type == PopupType.GenericLoading)
+                // The end popup is shown when the bank popup or the loading popup is the current
+                // one.
+                if (!hasBuyed && popup != null && (popup.Config.Type == PopupType.PiggyBankEventPopup ||
+                    popup.Config.Type == PopupType.GenericLoading))
                 {
                     ShowEndPopup();
                 }
