@@ -27,6 +27,10 @@ namespace Localization
 
         protected override void Start()
         {
+            if (!Application.isPlaying)
+            {
+                return;
+            }
             if (localizedFont != null)
             {
                 font = localizedFont.GetFont();
