@@ -156,9 +156,14 @@ namespace Model
             {
                 if (colors[i] == colorValue)
                 {
-                    // Advance skips -1 entries, but the current index is not moved off them.
+                    // Advance skips -1 entries, and the current index is moved off them below.
                     colors[i] = -1;
                 }
+            }
+
+            if (colors.Length > 0 && colors[index] < 0)
+            {
+                Advance();
             }
         }
     }
