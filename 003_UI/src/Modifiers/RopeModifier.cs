@@ -18,7 +18,11 @@ namespace Modifiers {
         protected override void ModifyGameObject(GameObject target, BubbleData.ModifierData data, BubbleData bubbleData)
         {
             // Reuses an existing Rope component instead of adding a second one.
-            Rope component = target.GetComponent<Rope>() ?? target.AddComponent<Rope>();
+            Rope component = target.GetComponent<Rope>();
+            if (component == null)
+            {
+                component = target.AddComponent<Rope>();
+            }
             component.SetOffset(ParseVector3(data.data));
         }
 
