@@ -20,8 +20,8 @@ public class MoveCameraDown : BaseMoveCamera
     while (IsTouchingBubbles())
     {
       float yTransform = gameViewTransform.position.y - Time.deltaTime * panSpeed;
-      // The two-argument Vector3 sets z to 0.
-      gameViewTransform.position = new Vector3(gameViewTransform.position.x, yTransform);
+      // The x and z positions are kept.
+      gameViewTransform.position = new Vector3(gameViewTransform.position.x, yTransform, gameViewTransform.position.z);
       yield return null;
     }
 
