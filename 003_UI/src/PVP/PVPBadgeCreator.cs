@@ -49,6 +49,7 @@ namespace PVP
                 return;
             }
 
+            DestroyBadge();
             entry = Instantiate(entryPrefab, contentContainer, false);
 			LiveEventEntry liveEventEntry = entry.GetComponent<LiveEventEntry>();
 			if (liveEventEntry != null) {
@@ -70,6 +71,7 @@ namespace PVP
 		{
 			GlobalState.EventService.RemoveEventHandler<GroupAssignedEvent>(OnGroupAssigned);
 			GlobalState.EventService.RemoveEventHandler<NewPVPEventAddedEvent>(CreateBadge);
+			GlobalState.EventService.RemoveEventHandler<ClaimedFinalRewardEvent>(DestroyBadge);
 		}
         #endregion
 
