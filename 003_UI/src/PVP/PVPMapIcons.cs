@@ -112,9 +112,8 @@ namespace PVP
 
         private void HideRewardIcon()
         {
-            // This removes a handler that was never added under this name, so the
-            // PossiblyHideRewardIcon subscription stays registered.
-            GlobalState.EventService.RemoveEventHandler<ClaimedIntermediateRewardEvent>(this.HideRewardIcon);
+            // This removes the PossiblyHideRewardIcon subscription.
+            GlobalState.EventService.RemoveEventHandler<ClaimedIntermediateRewardEvent>(this.PossiblyHideRewardIcon);
             this.rewardAnchor.gameObject.SetActive(false);
         }
 
@@ -129,6 +128,8 @@ namespace PVP
         private void OnDestroy()
         {
             GlobalState.EventService.RemoveEventHandler<GroupAssignedEvent>(this.OnGroupAssigned);
+            GlobalState.EventService.RemoveEventHandler<ClaimedIntermediateRewardEvent>(this.PossiblyHideRewardIcon);
+            GlobalState.EventService.RemoveEventHandler<ClaimedFinalRewardEvent>(this.HideIcons);
         }
     }
 }
