@@ -53,9 +53,8 @@ namespace PVP
                         if (MapUtil.WorldForLevel(level + (int)reward.score) > userWorld)
                         {
                             this.eventsOnTrigger.Invoke();
-                            // This lambda is never removed, so it stays subscribed after the
-                            // object is destroyed.
-                            GlobalState.EventService.AddEventHandler<ClaimedFinalRewardEvent>(() => this.gameObject.SetActive(false));
+                            // This handler is removed when the object is destroyed.
+                            GlobalState.EventService.AddEventHandler<ClaimedFinalRewardEvent>(this.OnClaimedFinalReward);
                             break;
                         }
                     }
@@ -63,9 +62,15 @@ namespace PVP
             }
         }
 
+        private void OnClaimedFinalReward()
+        {
+            this.gameObject.SetActive(false);
+        }
+
         private void OnDestroy()
         {
             GlobalState.EventService.RemoveEventHandler<GroupAssignedEvent>(this.OnGroupAssigned);
+            GlobalState.EventService.RemoveEventHandler<ClaimedFinalRewardEvent>(this.OnClaimedFinalReward);
         }
     }
 }
