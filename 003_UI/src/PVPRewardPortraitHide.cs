@@ -17,8 +17,8 @@ public class PVPRewardPortraitHide : MonoBehaviour
         if (GlobalState.PVPService.ShowPortrait)
         {
             this.pvpPortrait.SetActive(true);
-            // X is set from the rewards' scale x, not a position, and Z becomes 0.
-            this.rewards.transform.localPosition = new Vector3(this.rewards.transform.localScale.x, this.positionRelocator.y);
+            // X and Y are taken from the relocator, and Z becomes 0.
+            this.rewards.transform.localPosition = new Vector3(this.positionRelocator.x, this.positionRelocator.y);
             GlobalState.PVPService.ShowPortrait = false;
         }
     }
