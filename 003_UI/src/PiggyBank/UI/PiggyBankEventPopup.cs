@@ -138,8 +138,8 @@ namespace PiggyBank.UI
                 }
             }
             
-            // The description is formatted with startCoins, while the win popup passes minCoins.
-            mainText.SetLocalizedText(descriptionKey, piggyBankThreshold.startCoins);
+            // The description is formatted with minCoins, as the win popup passes.
+            mainText.SetLocalizedText(descriptionKey, piggyBankThreshold.minCoins);
             coinsText.text = currentEvent.Progress.ToString();
             priceText.text = GlobalState.Store.LocalizedPriceStringForSKU(piggyBankThreshold.sku);
         }
