@@ -58,6 +58,11 @@ namespace PiggyBank.UI
             SetupPopupVariations();
         }
 
+        private void OnDestroy()
+        {
+            RemoveStoreListener();
+        }
+
         private void Start()
         {
             piggyAnimator = piggyContainer.GetComponentInChildren<Animator>();
@@ -95,7 +100,7 @@ namespace PiggyBank.UI
                     descriptioKey = "event_piggy_bank_popup_idle_description";
                 }
 
-                // Unlike the event popup, this text is formatted with minCoins.
+                // As in the event popup, this text is formatted with minCoins.
                 mainText.SetLocalizedText(descriptioKey, piggyBankThreshold.minCoins);
             }
             else
