@@ -14,6 +14,11 @@ public class PowerUpCatchItemSequence : MonoBehaviour
         GlobalState.EventService.AddEventHandler<PowerUpReturnedEvent>(OnCatchItem);
     }
 
+    private void OnDestroy()
+    {
+        GlobalState.EventService.RemoveEventHandler<PowerUpReturnedEvent>(OnCatchItem);
+    }
+
     /// <summary>
     /// Every instance hears every returned power-up; only a matching color replays the effect.
     /// </summary>
