@@ -139,6 +139,7 @@ namespace PowerUps
 					if (rewardFill)
 					{
 						rewardFill = false;
+						full = false;
 					}
 					else
 					{
@@ -252,10 +253,10 @@ namespace PowerUps
 		{
 			// The handler removes itself and is added back either at once or after the 2-second
 			// umbrella delay. Drains arriving in that window are ignored.
-			GlobalState.EventService.RemoveEventHandler<PowerUpDrainEvent>(OnPowerUpDrain);
 			// Color is treated as flags, so any shared bit drains this button.
 			if ((powerUpDrainEvent.Color & color) > 0)
 			{
+				GlobalState.EventService.RemoveEventHandler<PowerUpDrainEvent>(OnPowerUpDrain);
 
 				if (GlobalState.Level.IsUmbrellaActive())
 				{
