@@ -240,6 +240,10 @@ namespace PowerUps {
         
         logic.Progress = 0;
       }
+      else
+      {
+        GlobalState.EventService.AddEventHandler<PowerUpDrainEvent>(OnPowerUpDrain);
+      }
     }
 
     private void SetChargeProgress()
