@@ -117,6 +117,7 @@ namespace PowerUps {
           StopCoroutine(currentImageFiller);
           GlobalState.Blockade.Remove(this);
           currentImageFiller = null;
+          isDraining = false;
         }
 
         SetFullyCharged();
@@ -238,6 +239,9 @@ namespace PowerUps {
           // Emission keeps the share already emitted level with the share of time elapsed.
           // Example: 10 particles, 1 second fill, first frame after 0.3 s gives ceil(10*(1.0-0.7))
           // = 3.
+          float drainTotal = Mathf.Max(Mathf.Ceil(drainParticleAmount.Evaluate(drainAmount)), drainerCount);
+          availableParticles += drainTotal - particlesToRelease;
+          particlesToRelease = drainTotal;
           float currentTimePercent = remainingFillTime / secondsToFill;
           float targetEmitPercent = availableParticles / particlesToRelease;
           int toEmit = Mathf.CeilToInt(particlesToRelease * (targetEmitPercent - currentTimePercent));
