@@ -18,6 +18,7 @@ public class PurchaseItemConfig : MonoBehaviour
         else
         {
             CenterImage.sprite = centerImage;
+            CenterImage.enabled = true;
             this.Text.transform.localPosition = new Vector3(0, this.Text.transform.localPosition.y);
         }
         this.BaseImage.sprite = baseImage;
