@@ -184,10 +184,11 @@ public class Quest
 	public void Reset()
 	{
 		RemoveHandlers ();
+		var wasComplete = Complete;
 		QuestProgress.ResetToDefaults ();
-		// Completeness is checked after the progress reset, so the tutorial handler is removed
-		// only when the target is still met at zero progress.
-		if ( Complete ) {
+		// Completeness is checked before the progress reset, so the tutorial handler registered
+		// for a completed quest is removed.
+		if ( wasComplete ) {
 			GlobalState.EventService.RemoveEventHandler<AvatarDoneMovingEvent> ( DispatchTutorialEvent );
 		}
 	}
