@@ -200,7 +200,10 @@ namespace Questing.UI
 
 		private void TimeLock()
 		{
-			expiredOverlay.SetActive(true);
+			if(!quest.Complete)
+			{
+				expiredOverlay.SetActive(true);
+			}
 		}
 
 		private void OnStateHandlerChange(Observable target)
