@@ -17,12 +17,17 @@ namespace Questing.UI
 		private Animator timerAnimator;
 
 		private Color baseColor;
+		private bool baseColorCaptured;
 
 		protected override void SetTarget()
 		{
 			// The base color is captured before base.SetTarget, which can call
 			// ToggleLowOnTimeEffect; otherwise leaving low time would restore an unset color.
-			baseColor = text.color;
+			if (!baseColorCaptured)
+			{
+				baseColor = text.color;
+				baseColorCaptured = true;
+			}
 			base.SetTarget();
 		}
 
