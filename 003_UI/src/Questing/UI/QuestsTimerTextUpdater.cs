@@ -107,6 +107,10 @@ namespace Questing.UI
 			// Unsubscribes first so the target is reset once, on the first finished scene load
 			// only.
 			GlobalState.SceneService.OnFinishedLoading -= OnSceneFinishedLoading;
+			if (this == null)
+			{
+				return;
+			}
 			SetTarget();
 		}
 	}
