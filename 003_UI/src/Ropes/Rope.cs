@@ -136,6 +136,7 @@ namespace Ropes {
         }
 
         protected void OnDestroy() {
+            GlobalState.EventService.RemoveEventHandler<LevelLoadedEvent>(OnLevelLoaded);
             if (model != null) {
                 model.OnSnap -= Activate;
                 model.OnPopped -= DisconnectAll;
