@@ -22,6 +22,10 @@ namespace Sequence {
             GlobalState.EventService.AddEventHandler<GoalCreatedEvent>(OnGoalCreated);
         }
 
+        private void OnDestroy() {
+            GlobalState.EventService.RemoveEventHandler<GoalCreatedEvent>(OnGoalCreated);
+        }
+
         private void OnGoalCreated(GoalCreatedEvent gameEvent)
         {
             // Only a rope-mode goal switches the popup. Other goals keep the default and leave the
