@@ -48,7 +48,7 @@ namespace Sequence
 
         protected override ParticleSystem[] GetParticleSystems()
         {
-            return particleObject.GetComponentsInChildren<ParticleSystem>();
+            return particleObject.GetComponentsInChildren<ParticleSystem>(true);
         }
     }
 }
