@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using Service;
 using UnityEngine;
@@ -63,41 +64,41 @@ namespace Service {
 					sizeCullLarge = int.Parse (value ["value"]);
 					break;
 				case "const_multiplierClearSmall":
-					// float.Parse reads the value using the current culture's number format.
-					multiplierClearSmall = float.Parse (value ["value"]);
+					// float.Parse reads the value using the invariant culture's number format.
+					multiplierClearSmall = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_multiplierClearLarge":
-					multiplierClearLarge = float.Parse (value ["value"]);
+					multiplierClearLarge = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_multiplierCullSmall":
-					multiplierCullSmall = float.Parse (value ["value"]);
+					multiplierCullSmall = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_multiplierCullLarge":
-					multiplierCullLarge = float.Parse (value ["value"]);
+					multiplierCullLarge = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_multiplierPowerClear":
-					multiplierPowerClear = float.Parse (value ["value"]);
+					multiplierPowerClear = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_multiplierPowerCull":
-					multiplierPowerCull = float.Parse (value ["value"]);
+					multiplierPowerCull = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_tune2StarEasy":
-					tune2StarEasy = float.Parse (value ["value"]);
+					tune2StarEasy = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_tune2StarMedium":
-					tune2StarMedium = float.Parse (value ["value"]);
+					tune2StarMedium = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_tune2StarHard":
-					tune2StarHard = float.Parse (value ["value"]);
+					tune2StarHard = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_tune3StarEasy":
-					tune3StarEasy = float.Parse (value ["value"]);
+					tune3StarEasy = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_tune3StarMedium":
-					tune3StarMedium = float.Parse (value ["value"]);
+					tune3StarMedium = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				case "const_tune3StarHard":
-					tune3StarHard = float.Parse (value ["value"]);
+					tune3StarHard = float.Parse (value ["value"], CultureInfo.InvariantCulture);
 					break;
 				}
 
