@@ -15,8 +15,8 @@ public class ShowCSWebView : MonoBehaviour
 		// The social id loses its first two characters, and a null id is sent as Guest.
 		var platform_id = "fbid=" + (gs.GS.Api.SocialId == null ? "Guest" : gs.GS.Api.SocialId.Remove (0, 2));
 		var user_id = "clientId=" + gs.GS.Api.ClientId;
-		var device = "device=" + SystemInfo.deviceModel;
-		var os = "os=" + SystemInfo.operatingSystem;
+		var device = "device=" + System.Uri.EscapeDataString (SystemInfo.deviceModel);
+		var os = "os=" + System.Uri.EscapeDataString (SystemInfo.operatingSystem);
 
 		var fullURL = string.Format ("{0}?{1}&{2}&{3}&{4}&{5}", this.BaseURL, app_version, platform_id, user_id, device, os);
 		// The settings popup is queued as Next, so it reopens after the web view, since this
