@@ -31,6 +31,12 @@ namespace SideContent
             GlobalState.EventService.AddEventHandler<MapProgressLostEvent>(Play);
         }
 
+        private void OnDestroy()
+        {
+            GlobalState.EventService.RemoveEventHandler<MapProgressLostEvent>(Play);
+            GlobalState.Blockade.Remove(this);
+        }
+
         private void Play()
         {
             // Input stays blocked until the delayed callback removes this blockade, which is
