@@ -55,12 +55,17 @@ namespace SideContent.UI.Map {
             eventService.AddEventHandler<SetMapProgressEvent>(OnSetEventProgress);
             // This flag is set once and never cleared, so later moves on this button start from
             // the previous button.
-            eventService.AddEventHandler<MapProgressLostEvent>(() => progressLost = true);
+            eventService.AddEventHandler<MapProgressLostEvent>(OnMapProgressLost);
         }
 
         protected override void OnDestroy() {
             base.OnDestroy();
             GlobalState.EventService.RemoveEventHandler<SetMapProgressEvent>(OnSetEventProgress);
+            GlobalState.EventService.RemoveEventHandler<MapProgressLostEvent>(OnMapProgressLost);
+        }
+
+        private void OnMapProgressLost(MapProgressLostEvent gameEvent) {
+            progressLost = true;
         }
 
         private void OnSetEventProgress(SetMapProgressEvent gameEvent) {
