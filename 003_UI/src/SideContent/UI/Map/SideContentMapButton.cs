@@ -63,13 +63,19 @@ namespace SideContent.UI.Map
             DeactivateButton();
             var eventService = GlobalState.EventService;
             eventService.AddEventHandler<SetMapProgressEvent>(OnSetEventProgress);
-            eventService.AddEventHandler<MapProgressLostEvent>(() => { progressLost = true; });
+            eventService.AddEventHandler<MapProgressLostEvent>(OnProgressLost);
+        }
+
+        private void OnProgressLost(MapProgressLostEvent gameEvent)
+        {
+            progressLost = true;
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
             GlobalState.EventService.RemoveEventHandler<SetMapProgressEvent>(OnSetEventProgress);
+            GlobalState.EventService.RemoveEventHandler<MapProgressLostEvent>(OnProgressLost);
         }
 
         private void OnSetEventProgress(SetMapProgressEvent gameEvent)
