@@ -30,6 +30,7 @@ namespace Social
             // lead to a success message.
             if (!gameEvent.isAutoLogin)
             {
+                loginSucceeded = false;
                 GlobalState.PopupService.Enqueue(new FBLoggingInConfig()
                 {
                     affirmativeActions = new List<Action>() { LoggingInPopupDismissed }
