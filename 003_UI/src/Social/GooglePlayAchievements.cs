@@ -95,7 +95,7 @@ namespace Social
 			var achivementToUnlock = achievements.Where(a => (a.unlockLevel + 1) == achievementLevel).FirstOrDefault();
 
 			//If the completed achievement is already reward when the player completes it do nothing
-			if (achivementToUnlock != null && !achievementCompleted[achivementToUnlock.id])
+			if (achivementToUnlock != null && !(achievementCompleted.TryGetValue(achivementToUnlock.id, out var alreadyCompleted) && alreadyCompleted))
 			{
 				UpdateAchievement(achivementToUnlock.id, 100f);
 			}
