@@ -141,6 +141,7 @@ namespace Social.Inbox
 
                 Debug.LogWarning($"Deleting message {message.id} with bad reward key {giftType}");
                 GlobalState.InboxService.DeleteMessages(new List<string>() { message.id }, null);
+                return shouldDeleteMessage;
             }
             if (shouldDeleteMessage)
             {
