@@ -42,6 +42,7 @@ namespace Social {
 
 		void OnDestroy() {
 			GlobalState.EventService.RemoveEventHandler<FBLoginEvent>(OnFacebookLogin);
+			GlobalState.EventService.RemoveEventHandler<FinishUserStateChangeEvent>(OnFinishUserStateChange);
 		}
 	}
 }
