@@ -77,6 +77,7 @@ namespace State
 			}
 			else
 			{
+				this.currentThreshold = null;
 				var user = GlobalState.User;
 				var now = DateTimeUtil.GetUnixTime();
 
