@@ -358,7 +358,11 @@ namespace State
             }
             else
             {
-                DateTime dateTimeDataLastUpdated = Convert.ToDateTime(dataLastUpdated);
+                DateTime dateTimeDataLastUpdated;
+                if (!DateTime.TryParse(dataLastUpdated, out dateTimeDataLastUpdated))
+                {
+                    dateTimeDataLastUpdated = DateTime.UtcNow.Date;
+                }
                 oldDate = dateTimeDataLastUpdated.Date;
             }
 
