@@ -55,6 +55,7 @@ namespace Store.Payment {
         public void OnPurchaseFail(StorekitProduct product, StorekitPurchaseFailure failureReason, string error) {
             if (Initialized) {
                 LastTransactionID = string.Empty;
+                LastErrorMessage = error;
                 HideLoadingPopup(() => OnFailure.Invoke(failureReason));
             }
         }
