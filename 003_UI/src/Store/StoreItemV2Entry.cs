@@ -104,7 +104,7 @@ namespace Store
 					// This is integer division, so 5400 gives an hourCount of 1 and anything under
 					// 3600 gives 0.
 					int hourCount = item.quantity / 3600;
-					storeElement.SetQuantity(item.quantity * hourCount);
+					storeElement.SetQuantity(hourCount);
 				}
 				else
 				{
