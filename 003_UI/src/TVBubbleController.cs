@@ -136,6 +136,7 @@ public class TVBubbleController : BubbleModelBehaviour, Registry.Blockade
             // Clears any earlier value so that a finished reaction cannot dispatch the change
             // before this hit animation ends.
             hitAnimationFinished = false;
+            reactionsFinished = false;
 
             Sound.PlaySoundEvent.Dispatch(staticSound);
 
