@@ -22,7 +22,7 @@ public sealed class TextEffectController : MonoBehaviour
     {
         // Either may be missing, and SetEnabled skips null. Outline derives from Shadow, so one
         // setter serves both.
-        shadow = GetComponent<Shadow>();
+        shadow = System.Array.Find(GetComponents<Shadow>(), s => s.GetType() == typeof(Shadow));
         outline = GetComponent<Outline>();
     }
     
