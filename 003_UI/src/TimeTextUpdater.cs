@@ -68,9 +68,9 @@ public abstract class TimeTextUpdater : MonoBehaviour
         string result = string.Empty;
         // Hours show only when enabled and at least one. Otherwise total minutes are used; for
         // example, 3725 s gives 62:05.
-        if (showHours && span.Hours > 0)
+        if (showHours && span.TotalHours >= 1)
         {
-            result = string.Format("{0}:{1:D2}:{2:D2}", span.Hours, span.Minutes, span.Seconds);
+            result = string.Format("{0}:{1:D2}:{2:D2}", (int) span.TotalHours, span.Minutes, span.Seconds);
         }
         else
         {
