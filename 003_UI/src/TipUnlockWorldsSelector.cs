@@ -1,6 +1,6 @@
 /*
  * Picks at random one power-up whose unlock level is above the player's highest level, and shows
- * only the image at that index. It then fills the tip text with the power-up's translated name and
+ * only that power-up's image. It then fills the tip text with the power-up's translated name and
  * the world ID for its level.
  */
 using System;
@@ -25,12 +25,15 @@ public class TipUnlockWorldsSelector : MonoBehaviour
     private string tipTextKey;
     void OnEnable () {    
         var powerList = GlobalState.TutorialService.KidPowerUpsTutorials.Where(x => x.level > GlobalState.User.maxLevel).ToList();        
+        if (powerList.Count == 0)
+            return;
         // The integer Random.Range excludes its maximum, so n is a valid index into powerList.
-        // powerList and kidPowerUps are matched by position.
+        // The full tutorial list and kidPowerUps are matched by position.
         int n = UnityEngine.Random.Range(0,powerList.Count);
-        for (int i = 0; i < powerList.Count; i++)
+        int m = GlobalState.TutorialService.KidPowerUpsTutorials.ToList().IndexOf(powerList[n]);
+        for (int i = 0; i < kidPowerUps.Length; i++)
         {
-            kidPowerUps[i].image.gameObject.SetActive(i==n);
+            kidPowerUps[i].image.gameObject.SetActive(i==m);
         }
         tipText.SetLocalizedText(powerList[n].nameKidPowerUp);
         // The first call only resolves the name. Its translated text is kept here and passed as
