@@ -264,6 +264,7 @@ public class TopBar : MonoBehaviour
     GlobalState.EventService.RemoveEventHandler<AllPopupsClosedEvent>(ShowTopBar);
     GlobalState.EventService.RemoveEventHandler<PopupDisplayedEvent>(CheckPopup);
     GlobalState.EventService.RemoveEventHandler<AnimatorChangeStateEvent>(ShowTopBar);
+    GlobalState.EventService.RemoveEventHandler<AnimatorChangeStateEvent>(FinishAnimations);
     GlobalState.EventService.RemoveEventHandler<CoinSpendEvent>(CoinsSpent);
     GlobalState.EventService.RemoveEventHandler<DeviceOrientation.DeviceRotationEvent>(SetLayoutByOrientation);
     GlobalState.EventService.RemoveEventHandler<ReceiveCoinsEvent>(CoinsReceived);
