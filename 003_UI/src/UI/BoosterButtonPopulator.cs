@@ -187,6 +187,7 @@ namespace UI
 		private void InitializeHints()
 		{
 			//If we have 0 boosters, ignore cost and take the cheapest one. If not, of the affordable one take the most expensive.
+			if (definitions.Count == 0) return;
 			bool haveNoBoosters = definitions.All((b) => b.Quantity <= 0);
 			if (haveNoBoosters)
 			{
@@ -212,7 +213,7 @@ namespace UI
                 LevelData data = LevelData.FromJSON(sceneService.LevelNumber, sceneService.NextLevelData);
 
                 bool umbrellaBooster = false;
-                for (int i = 0; i < data.Boosters.Length; i++)
+                for (int i = 0; data.Boosters != null && i < data.Boosters.Length; i++)
                 {
                     for (int j = 0; j < data.Boosters[i].boosters.Length; j++)
                     {
@@ -267,6 +268,8 @@ namespace UI
         private void OnDestroy()
         {
             GlobalState.EventService.RemoveEventHandler<DeviceRotationEvent>(OnDeviceRotated);
+            GlobalState.EventService.RemoveEventHandler<LevelIntroCompleteEvent>(CheckHintConditions);
+            GlobalState.EventService.RemoveEventHandler<SlideoutCompleteEvent>(ShowHintPopup);
         }
 
         private void OnDeviceRotated(DeviceRotationEvent rotationEvent)
