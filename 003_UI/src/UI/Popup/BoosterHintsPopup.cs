@@ -172,6 +172,7 @@ namespace UI.Popup
         private void OnDestroy()
         {
             GlobalState.EventService.RemoveEventHandler<Booster.BoosterTappedEvent>(OnBoosterToogled);
+            GlobalState.EventService.RemoveEventHandler<DeviceRotationEvent>(SetLayoutByOrientation);
         }
     }
 }
