@@ -268,9 +268,17 @@ namespace UI.Popup
                     queueAux.Remove(config);
                     if (queueAux.Count == 0)
                     {
-                        // currentPopup is set directly, without showing anything. The main queue
-                        // stays blocked from ShowNextIfNoneVisible until it is cleared.
-                        currentPopup = queue.Count > 0 ? queue[0] : null;
+                        // A main popup that is still on screen becomes current again; otherwise the
+                        // main queue is shown from its head.
+                        Popup mainPopup;
+                        if (queue.Count > 0 && popups.TryGetValue(queue[0], out mainPopup) && mainPopup.gameObject.activeSelf)
+                        {
+                            currentPopup = queue[0];
+                        }
+                        else
+                        {
+                            ShowNextIfNoneVisible();
+                        }
                     }
                     else  // If we are here it means that there are more Aux popups to show 
                     {
@@ -392,7 +400,7 @@ namespace UI.Popup
                 Action <string> callback = error =>
                 {
                     // make sure the current config hasn't changed, since the network delay
-                    if (config == queue[0])
+                    if (queue.Count > 0 && config == queue[0])
                     {
                         if (!String.IsNullOrEmpty(error))
                         {
@@ -402,6 +410,11 @@ namespace UI.Popup
                         }
 
                         CreateAndShow(currentPopup);
+                    }
+                    else if (currentPopup == config)
+                    {
+                        currentPopup = null;
+                        ShowNextIfNoneVisible();
                     }
                 };
 
@@ -461,15 +474,14 @@ namespace UI.Popup
                 PopupConfig current = currentPopup;
                 Action<AbstractGoTween> doOnComplete = tween =>
                 {
-                    // If currentPopup changed during the tween, this completion does nothing, and
-                    // hiding stays true.
+                    // If currentPopup changed during the tween, this completion only ends the hide.
                     if (current == currentPopup)
                     {
                         currentPopup = null;
                         popup.gameObject.SetActive(false);
                         ShowNextIfNoneVisible();
-                        hiding = false;
                     }
+                    hiding = false;
                 };
 
                 popup.Hide(doOnComplete);
