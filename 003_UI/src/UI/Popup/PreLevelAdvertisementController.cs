@@ -10,13 +10,12 @@ namespace UI.Popup
             // Eligibility needs the player to have lost this level at least timesMustLost times.
             var timesLost = GlobalState.User.levels[GetLevelNumber()].timesLost;
             bool timesMustLostRequirement = timesLost >= config.timesMustLost;
-            // This value is computed but never included in the returned result, so timesToShow has
-            // no effect here.
+            // This value is included in the returned result, so timesToShow caps the total views.
             bool timesToShowRequirement = GlobalState.User.timesShowed < config.timesToShow || config.timesToShow == -1;
             bool timesPerLevelRequirement = GlobalState.User.levels[GetLevelNumber()].pgb_timesPerLevel < config.timesPerLevel || config.timesPerLevel == -1;
 
             // Return
-            return base.PlayerIsEligible() && timesMustLostRequirement && timesPerLevelRequirement;
+            return base.PlayerIsEligible() && timesMustLostRequirement && timesToShowRequirement && timesPerLevelRequirement;
         }
 
         protected override int GetLevelNumber()
