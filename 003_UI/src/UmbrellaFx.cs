@@ -13,6 +13,11 @@ public class UmbrellaFx : MonoBehaviour
         gravity = GetComponent<GravityWellParticleMutator>();
     }
 
+    void OnDestroy()
+    {
+        GlobalState.EventService.RemoveEventHandler<UmbrellaActiveEvent>(OnUmbrellaActive);
+    }
+
     /// <summary>
     /// Plays the impact animation on every UmbrellaActiveEvent dispatch.
     /// </summary>
