@@ -49,6 +49,16 @@ namespace UnityCore.Util.UI
             }
         }
 
+        void OnDisable()
+        {
+            // Unity ends coroutines when the object is deactivated (not when only this component is
+            // disabled), so the handle is then no longer live.
+            if (!gameObject.activeInHierarchy)
+            {
+                activeCoroutine = null;
+            }
+        }
+
         void Awake()
         {
             if (playOnAwake)
