@@ -18,6 +18,8 @@ namespace UnityCore.VFX
 
         private bool hasEmittedSomeParticles = false;
 
+        private readonly List<ParticleMutator> registeredMutators = new List<ParticleMutator>();
+
         /// <summary>
         /// One static buffer is shared by all listeners. It is sized to the largest maxParticles of
         /// any listener that has run Awake.
@@ -35,6 +37,7 @@ namespace UnityCore.VFX
         public void AddMutator(ParticleMutator mutator) 
         {
             mutator.AddListener(this);
+            registeredMutators.TryAdd(mutator);
 
             // Inactive mutators still get this listener registered, so they can add themselves
             // through OnMutatorChanged once enabled.
@@ -64,6 +67,7 @@ namespace UnityCore.VFX
             for(var i = mutators.Count - 1; i > -1; --i) 
             {
                 mutators[i].AddListener(this);
+                registeredMutators.TryAdd(mutators[i]);
                 
                 if(!mutators[i].isActiveAndEnabled)
                     mutators.RemoveAt(i);
@@ -111,8 +115,9 @@ namespace UnityCore.VFX
                     if(particleCount == 0)
                     {
                         // [NOTE]: Just airquote removing the listener since its capacity is going to be super small... O(N) removal honestly ain't bad.
-                        foreach(var mutator in mutators) 
+                        foreach(var mutator in registeredMutators) 
                             mutator.RemoveListener(this);
+                        registeredMutators.Clear();
                         mutators.Clear();
 
                         hasEmittedSomeParticles = false;
