@@ -13,17 +13,22 @@ public abstract class UserStateUITextUpdater : UITextUpdater
     {
         base.Start();
         SetTarget();
-        // During a user-state swap this detaches through OnDestroy, then reattaches to the new
+        // During a user-state swap this detaches through the base OnDestroy, then reattaches to the new
         // StateHandler when the swap finishes.
-        GlobalState.EventService.AddEventHandler<StartUserStateChangeEvent>(OnDestroy);
+        GlobalState.EventService.AddEventHandler<StartUserStateChangeEvent>(OnStartUserStateChange);
         GlobalState.EventService.AddEventHandler<FinishUserStateChangeEvent>(SetTarget);
     }
 
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        GlobalState.EventService.RemoveEventHandler<StartUserStateChangeEvent>(OnDestroy);
+        GlobalState.EventService.RemoveEventHandler<StartUserStateChangeEvent>(OnStartUserStateChange);
         GlobalState.EventService.RemoveEventHandler<FinishUserStateChangeEvent>(SetTarget);
+    }
+
+    private void OnStartUserStateChange()
+    {
+        base.OnDestroy();
     }
 
     protected virtual void SetTarget()
