@@ -37,7 +37,7 @@ namespace Util
 			// single result.
 			target = target ?? new Collider2D[1];
 			int count = Physics2D.OverlapBoxNonAlloc (center, size, 0, target, layers);
-			if (count > scanResults.Length) {
+			if (count >= scanResults.Length) {
 				// double the size of the result set and try again
 				// this should only take one or maybe two passes
 				scanResults = new Collider2D[scanResults.Length * 2];
