@@ -41,7 +41,7 @@ namespace Util
     }
 
     public static bool IsToday(long timestamp) {
-      return timestamp >= DateTimeUtil.GetUnixTimeOf(DateTime.Today);
+      return timestamp >= DateTimeUtil.GetUnixTimeOf(DateTime.UtcNow.Date);
     }
 
     public static bool IsNowInRange(long startDate, long endDate)
