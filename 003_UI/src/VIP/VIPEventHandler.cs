@@ -184,7 +184,7 @@ namespace VIP
             List<LevelInfo> levels = this.hardLevels;
 
             // After the last shuffled level, a new pass starts at index 0 with a new seed.
-            if (randomHardLevels.Count != 0 && (GlobalState.User.vip.currentLevel >= randomHardLevels.Count))
+            if (GlobalState.User.vip.currentLevel >= levels.Count)
             {
                 randomHardLevels.Clear();
                 GlobalState.User.vip.currentLevel = 0;
