@@ -135,6 +135,7 @@ namespace VIP
     private void PopulateLeaderboard()
     {
       ClearEntries();
+      localUserEntry = null;
       var users = service.CurrentLeaderboardPositions.users;
       foreach (var user in users)
       {
@@ -170,6 +171,7 @@ namespace VIP
         // The reparent keeps the world transform, so the scale is reset to fit the new parent.
         innerPanel.localScale = Vector3.one;
         createdEntries.Add(innerPanel.gameObject);
+        localUserEntry = innerPanel.gameObject;
       }
     }
 
