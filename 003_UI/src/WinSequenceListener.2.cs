@@ -11,13 +11,17 @@ public class WinSequenceListener : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Unsubscribes only when an Animator was found. Without one, the handler stays registered.
+    /// Unsubscribes only when an Animator was found. Without one, the handler stays registered until the object is destroyed.
     /// </summary>
     private void OnStartWinAnimations() {
 		if (animator != null) {
         	animator.SetBool("WonLevel", true);
 			GlobalState.EventService.RemoveEventHandler<StartWinAnimationsEvent>(OnStartWinAnimations);
 		}
+    }
+
+    protected void OnDestroy () {
+		GlobalState.EventService.RemoveEventHandler<StartWinAnimationsEvent>(OnStartWinAnimations);
     }
 
 }
