@@ -69,9 +69,11 @@ namespace WinStreak.UI {
 			// Stops the fade-in so two fades do not fight over alpha, then fades out and closes
 			// without the animator.
 			if(!GlobalState.Blockade.PopupInputBlocked) {
-				// fadeCoroutine is set only one frame after Display, so closing before then passes
-				// null.
-				StopCoroutine(this.fadeCoroutine);
+				// fadeCoroutine is set only one frame after Display, so it may still be null when
+				// closing before then.
+				if(this.fadeCoroutine != null) {
+					StopCoroutine(this.fadeCoroutine);
+				}
 				StartCoroutine(Fade(
 					(a) => 1-a,
 					() => {
@@ -88,7 +90,9 @@ namespace WinStreak.UI {
 
         public override void Affirmative() {
             if(!GlobalState.Blockade.PopupInputBlocked) {
-				StopCoroutine(this.fadeCoroutine);
+				if(this.fadeCoroutine != null) {
+					StopCoroutine(this.fadeCoroutine);
+				}
 				StartCoroutine(Fade(
 					(a) => 1-a,
 					() => {
