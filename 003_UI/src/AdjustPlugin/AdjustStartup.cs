@@ -37,7 +37,11 @@ namespace AdjustPlugin
 				// Class of Secure
 				AndroidJavaClass clsSecure = new AndroidJavaClass("android.provider.Settings$Secure");
 				Adjust.addSessionCallbackParameter("jc_android_id", clsSecure.CallStatic<string>("getString", new object[] { objResolver, "android_id" }));
+				clsSecure.Dispose();
+				objResolver.Dispose();
+				objActivity.Dispose();
 			}
+			clsUnityPlayer.Dispose();
 
 			// Adding AppCd
 			string applicationCd = "APPLICATION_CODE";
