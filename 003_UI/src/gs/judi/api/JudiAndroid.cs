@@ -21,6 +21,8 @@ namespace gs.judi.api {
 			AndroidJavaObject jp = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
 
 			string id = getJavaObject().Call<string>("getID", jp);
+			jp.Dispose();
+			jc.Dispose();
 
 			return id;
 		}
