@@ -222,7 +222,7 @@ namespace Leaderboard
                 profilePictures[userId] = Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f), 100);
                 callback(profilePictures[userId]);
             }
-
+            www.Dispose();
         }
     }
 }
