@@ -14,8 +14,8 @@ namespace Collectables.UI {
 		protected override float CreateSets(List<SetInfo> sets, float delay) {
 			float fireTime = base.CreateSets(sets, delay);
 			// Pads the last page with placeholder entries; 7 sets at 4 per page add 1. A full last
-			// page still adds a whole page of placeholders.
-			int count = this.entriesPerPage - (sets.Count % this.entriesPerPage);
+			// page adds none.
+			int count = (this.entriesPerPage - (sets.Count % this.entriesPerPage)) % this.entriesPerPage;
 			fireTime = CreateFakeSets(count, fireTime);
 			return fireTime;
 		}
