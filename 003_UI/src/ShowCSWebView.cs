@@ -12,8 +12,8 @@ public class ShowCSWebView : MonoBehaviour
 	//Required to refresh the setting popup
 	public void ShowPage() { 
 		var app_version = "version=" + Application.version;
-		// The social id loses its first two characters, and a null id is sent as Guest.
-		var platform_id = "fbid=" + (gs.GS.Api.SocialId == null ? "Guest" : gs.GS.Api.SocialId.Remove (0, 2));
+		// The social id loses its first two characters, and a null or empty id is sent as Guest.
+		var platform_id = "fbid=" + (string.IsNullOrEmpty(gs.GS.Api.SocialId) ? "Guest" : gs.GS.Api.SocialId.Remove (0, 2));
 		var user_id = "clientId=" + gs.GS.Api.ClientId;
 		var device = "device=" + System.Uri.EscapeDataString (SystemInfo.deviceModel);
 		var os = "os=" + System.Uri.EscapeDataString (SystemInfo.operatingSystem);
