@@ -265,14 +265,14 @@ namespace VIP
                 {
                     PreloadHardLevels();
 
-                    if (GlobalState.LeaderboardService.Events != null)
+                    if (GlobalState.LeaderboardService.Events != null && GlobalState.LeaderboardService.Events.leaderboards.Keys.Count > 0)
                     {
                         ParseEvents(GlobalState.LeaderboardService.Events);
                     }
                     else
                     {
-                        // Events are not loaded yet. ParseEvents unsubscribes itself once a
-                        // non-empty list arrives.
+                        // Events are not loaded yet or hold no leaderboards. ParseEvents unsubscribes
+                        // itself once a non-empty list arrives.
                         GlobalState.LeaderboardService.OnUpdateEvents += ParseEvents;
                     }
                 }
