@@ -120,8 +120,11 @@ namespace Ropes
 
                 GameObject gameObject = bubble.gameObject;
 
-                RopeMatcher matcher = gameObject.GetComponent<RopeMatcher>() ??
-                                      gameObject.AddComponent<RopeMatcher>();
+                RopeMatcher matcher = gameObject.GetComponent<RopeMatcher>();
+                if (matcher == null)
+                {
+                    matcher = gameObject.AddComponent<RopeMatcher>();
+                }
                 matcher.AddActiveRope(this);
 
                 canTraverse = !bubble.rope.stopper;
