@@ -21,7 +21,11 @@ public class EndOfRoundSequence : MonoBehaviour
 
     protected void Awake()
     {
-        this.animator = this.GetComponent<Animator>() ?? this.gameObject.AddComponent<Animator>();
+        this.animator = this.GetComponent<Animator>();
+        if (this.animator == null)
+        {
+            this.animator = this.gameObject.AddComponent<Animator>();
+        }
         if (this.states == null || this.states.Length == 0)
         {
             this.states = new StateMachineBehaviour[]
