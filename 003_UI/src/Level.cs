@@ -74,11 +74,19 @@ public class Level : MonoBehaviour
         }
         if (this.loader == null)
         {
-            this.loader = this.GetComponent<LevelLoader>() ?? this.gameObject.AddComponent<LevelLoader>();
+            this.loader = this.GetComponent<LevelLoader>();
+            if (this.loader == null)
+            {
+                this.loader = this.gameObject.AddComponent<LevelLoader>();
+            }
         }
         if (this.endOfRound == null)
         {
-            this.endOfRound = this.GetComponent<EndOfRoundSequence>() ?? this.gameObject.AddComponent<EndOfRoundSequence>();
+            this.endOfRound = this.GetComponent<EndOfRoundSequence>();
+            if (this.endOfRound == null)
+            {
+                this.endOfRound = this.gameObject.AddComponent<EndOfRoundSequence>();
+            }
         }
         GlobalState.Instance.Services.SetInstance<Level>(this);
         levelState = new LevelState();
