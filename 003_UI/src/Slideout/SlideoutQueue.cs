@@ -43,7 +43,11 @@ namespace Slideout
 		{
 			GameObject instance = Instantiate( prefabs.Dequeue(), transform, false );
 			instance.SetActive( true );
-			shown = instance.GetComponent<SlideoutInstance>() ?? instance.AddComponent<SlideoutInstance>();
+			shown = instance.GetComponent<SlideoutInstance>();
+			if( shown == null )
+			{
+				shown = instance.AddComponent<SlideoutInstance>();
+			}
 			shown.OnComplete += OnSlideoutComplete;
 			GlobalState.EventService.Dispatch( new SlideoutStartEvent( instance ) );
 		}
