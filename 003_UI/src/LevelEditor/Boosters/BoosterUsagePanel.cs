@@ -48,6 +48,11 @@ namespace LevelEditor.Boosters
 			this.OnLevelModified();
 		}
 
+		private void OnDestroy()
+		{
+			GlobalState.EventService.RemoveEventHandler<LevelModifiedEvent>(this.OnLevelModified);
+		}
+
 		private void OnLevelModified()
 		{
 			BoosterData data = this.GetBoosterData();
