@@ -104,6 +104,11 @@ namespace LevelEditor
 			});
 		}
 
+		private void OnDestroy()
+		{
+			GlobalState.EventService.RemoveEventHandler<LevelEditorLoadEvent>(SwitchToBossPanelIfNecessary);
+		}
+
 		private void SwitchToBossPanelIfNecessary()
 		{
 			if(manipulator.NumberOfPuzzles > 1)
