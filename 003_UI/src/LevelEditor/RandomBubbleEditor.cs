@@ -708,6 +708,7 @@ namespace LevelEditor
             if (randomEditor != null)
             {
                 randomEditor.RemoveEventHandlers();
+                GlobalState.EventService.RemoveEventHandler<RandomBubblesChangedEvent>(rollEditor.RebuildGroups);
             }
         }
     }
