@@ -49,6 +49,7 @@ public class BubbleBoardChangeable : BubbleBoardSuper
         EventService eventService = GlobalState.EventService;
         eventService.RemoveEventHandler<BubbleFiredEvent>(OnBubbleFiredEvent);
         eventService.RemoveEventHandler<EndOfRoundPhaseEvent>(OnEndOfRoundPhase);
+        eventService.RemoveEventHandler<LevelIntroCompleteEvent>(OnBossLevelStepChanged);
     }
 
     private void OnBubbleFiredEvent()
