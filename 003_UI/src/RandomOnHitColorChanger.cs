@@ -126,6 +126,7 @@ public sealed class RandomOnHitColorChanger : BaseColorChangeObstacle {
         base.RemoveListeners();
         Model.OnSnap -= OnSnap;
 		GlobalState.EventService.RemoveEventHandler<EndOfRoundPhaseEvent>(OnEndOfRoundPhase);
+		GlobalState.EventService.RemoveEventHandler<LevelIntroCompleteEvent>(OnLevelLoaded);
 		RemoveMatchHandlers();
         animator.enabled = false;
     }
