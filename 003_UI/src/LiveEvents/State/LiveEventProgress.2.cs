@@ -48,14 +48,14 @@ namespace LiveEvents.State {
 
         public long progress {
             get { return GetValue(PROGRESS, (long)0); }
-            // The stored value is clamped at 0. For a global event, the unclamped change is added
+            // The stored value is clamped at 0. For a global event, the stored change is added
             // to offlineProgress before syncing. For example, going from 3 to a set of -2 stores 0
-            // but records -5.
+            // and records -3.
             set {
                 long oldValue = progress;
                 SetValue(PROGRESS, Math.Max((long)0, value));
                 if(global) {
-                    offlineProgress += (value - oldValue);
+                    offlineProgress += (Math.Max((long)0, value) - oldValue);
                     UpdateGlobalCounter();
                 }
             }
