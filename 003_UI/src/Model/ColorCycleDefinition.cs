@@ -116,6 +116,9 @@ namespace Model
             if (colors[i] == eliminatedColor)
                colors[i] = -1;
          }
+
+         if (colors.Length > 0 && colors[index] < 0)
+            Advance();
       }
    }
 }
