@@ -41,6 +41,11 @@ namespace PVP
 			Initialize();
 		}
 
+		private void OnClaimedFinalReward()
+		{
+			gameObject.SetActive(false);
+		}
+
         #endregion
 
 		private void Initialize()
@@ -58,7 +63,7 @@ namespace PVP
 						if (MapUtil.WorldForLevel(userLevel + (int)user.ProgressDifference) > userWorld) {
 							// Trigger any events provided in this behaviour
 							eventsOnTrigger.Invoke();
-                            GlobalState.EventService.AddEventHandler<ClaimedFinalRewardEvent>(() => { gameObject.SetActive(false); });
+                            GlobalState.EventService.AddEventHandler<ClaimedFinalRewardEvent>(OnClaimedFinalReward);
                             break;
 						}
 					}
@@ -73,6 +78,7 @@ namespace PVP
 		void OnDestroy()
 		{
 			GlobalState.EventService.RemoveEventHandler<GroupAssignedEvent>(OnGroupAssigned);
+			GlobalState.EventService.RemoveEventHandler<ClaimedFinalRewardEvent>(OnClaimedFinalReward);
 		}
 
 
