@@ -102,11 +102,11 @@ namespace PowerUps {
           GlobalState.EventService.Dispatch(new ActivatePowerUpEvent(color, definition));
           appearance.SetActivated();
 
-          // A reward cast skips Reset, so the logic keeps its progress and the full flag stays
-          // set.
+          // A reward cast skips Reset, so the logic keeps its progress; the full flag is cleared.
           if (rewardFill)
           {
             rewardFill = false;
+            full = false;
           }
           else 
           {
