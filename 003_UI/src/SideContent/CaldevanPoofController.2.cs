@@ -23,6 +23,11 @@ namespace SideContent {
             GlobalState.EventService.AddEventHandler<MapProgressLostEvent>(Play);
         }
 
+        private void OnDestroy() {
+            GlobalState.EventService.RemoveEventHandler<MapProgressLostEvent>(Play);
+            GlobalState.Blockade.Remove(this);
+        }
+
         private void Play() {
             GlobalState.Blockade.Add(this);
             poof.SetActive(true);
