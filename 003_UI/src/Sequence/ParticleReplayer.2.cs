@@ -65,7 +65,7 @@ namespace Sequence
 
 		protected override ParticleSystem[] GetParticleSystems()
 		{
-			return particleObject.GetComponentsInChildren<ParticleSystem>();
+			return particleObject.GetComponentsInChildren<ParticleSystem>(true);
 		}
 	}
 }
