@@ -63,6 +63,7 @@ namespace Store.Payment
             if (Initialized)
             {
                 LastTransactionID = string.Empty;
+                LastErrorMessage = failure.DebugMessage;
                 // Failure is reported only after the loading popup has closed.
                 HideLoadingPopup(() => Util.ActionUtil.Invoke(OnFailure, failure.Reason));
             }
