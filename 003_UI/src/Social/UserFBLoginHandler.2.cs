@@ -56,6 +56,7 @@ namespace Social
         private void OnDestroy()
         {
             GlobalState.EventService.RemoveEventHandler<FBLoginEvent>(OnFacebookLogin);
+            GlobalState.EventService.RemoveEventHandler<FinishUserStateChangeEvent>(OnFinishUserStateChange);
         }
     }
 }
