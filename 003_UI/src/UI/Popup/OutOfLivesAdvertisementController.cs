@@ -13,8 +13,8 @@ namespace UI.Popup
             // player must have lost there at least timesMustLost times.
             var levelState = GlobalState.User.levels[this.GetLevelNumber()];
             bool lostTimesExceeded = levelState.timesLost >= config.timesMustLost;
-            bool timesShowedExceeded = GlobalState.User.timesShowed < config.timesToShow;
-            return base.PlayerIsEligible() && lostTimesExceeded;
+            bool timesShowedExceeded = GlobalState.User.timesShowed < config.timesToShow || config.timesToShow == -1;
+            return base.PlayerIsEligible() && lostTimesExceeded && timesShowedExceeded;
         }
     }
 }
