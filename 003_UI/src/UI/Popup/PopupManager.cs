@@ -506,8 +506,8 @@ namespace UI.Popup
                         currentPopup = null;
                         popup.gameObject.SetActive(false);
                         ShowNext();
-                        hiding = false;
                     }
+                    hiding = false;
                 };
 
                 popup.Hide(doOnComplete);
