@@ -18,4 +18,8 @@ public class WinSequenceListener : MonoBehaviour {
 		}
 
 	}
+
+	protected void OnDestroy() {
+		GlobalState.EventService.RemoveEventHandler<Sequence.StartWinAnimationsEvent>(this.OnStartWinAnimations);
+	}
 }
