@@ -38,7 +38,7 @@ namespace Modifiers {
         {
             // Expects "x,y" floats. Values past the second are ignored and z is always 0.
             var offset = data.Split(new[]{','})
-                .Select(float.Parse)
+                .Select(value => float.Parse(value, System.Globalization.CultureInfo.InvariantCulture))
                 .ToArray();
             return new Vector3(offset[0], offset[1]);
         }
