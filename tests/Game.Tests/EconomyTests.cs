@@ -548,6 +548,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AResetTutorialQuestThatWasCompleteSendsNoQuestCompleteTutorialWhenTheAvatarArrivesAgain()
+        {
+            StartGame();
+            GlobalState.QuestService.ForceTutorialQuests();
+            Quest bronze = GlobalState.QuestService.Quests.Values.Single(quest => quest.Type == QuestType.Win);
+            int completes = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<FTUE.TutorialProgressEvent>(e => completes += e.trigger == FTUE.TutorialTrigger.QuestComplete && e.identifier == bronze.ID ? 1 : 0);
+            int arrivals = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<AvatarDoneMovingEvent>(() => arrivals++);
+
+            // Level 1 won and its win popup left: on the map the avatar walks on and the quest is complete.
+            TestEngine.BuildMapOnLoad();
+            var level = TestEngine.BuildLevelScene();
+            TestEngine.GiveLoadingScreen();
+            WinLevelOne(level);
+            Assert.True(Player.RunUntil(() => GlobalState.PopupService.CurrentPopup is UI.Popup.Popup shown && shown.Config.Type == PopupType.WinLevel, 300));
+            GlobalState.PopupService.CurrentPopup.Affirmative();
+            Assert.True(Player.RunUntil(() => arrivals == 1, 600));
+            Assert.True(bronze.Complete);
+            Assert.Equal(1, completes);
+
+            // New quests; then a level left for the map again, where the avatar arrives again.
+            GlobalState.QuestService.ForceReset();
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.LEVEL);
+            Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == StringConstants.Scenes.LEVEL_NAME, 600));
+            GlobalState.SceneService.TransitionToScene(StringConstants.Scenes.MAP);
+            Assert.True(Player.RunUntil(() => arrivals == 2, 600));
+            Assert.Equal(1, completes);
+        }
+
+        [Fact]
         public void TutorialQuestsAreTheSameWhateverQuestsRanBefore()
         {
             StartGame();

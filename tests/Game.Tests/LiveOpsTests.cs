@@ -500,6 +500,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ResumedLevelUpChallengeKeepsItsStartLevelWhenAFacebookLoginSwapsInTheSameState()
+        {
+            long end = Now + 3600;
+            var definition = new { type = (int)Questing.QuestType.Win, restrictions = new string[0], eventPopupType = (int)PopupType.LevelUpChallengeEvent };
+            var schedule = new { eventID = "levelup", startDate = Now - 60, endDate = end, minimumLevel = 0, maximumLevel = 10000, thresholds = new[] { new { amount = 5 } } };
+            string key = "levelup_" + end;
+            // Started at level 8 in an earlier session; the player has reached level 10 since.
+            var saved = new { maxLevel = 10, liveEvents = new { activeEvents = new Dictionary<string, object> { [key] = new { eventID = "levelup", eventKey = key, endDate = end, startedAtLevel = 8 } } } };
+            StartWithServer(EventSeed("levelup", definition, new object[] { schedule }), saved);
+            GoToMap();
+            var service = GlobalState.LiveEventService;
+            Assert.Equal(8, service.CurrentLevelUpChallenge.StartedAtLevel);
+
+            int stateChanges = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<FinishUserStateChangeEvent>(() => stateChanges++);
+            GlobalState.Instance.Services.Get<Service.FBService>().LoginWithReadPermissions();
+            Assert.True(Player.RunUntil(() => stateChanges == 1, 60));
+            Assert.Equal(10, GlobalState.User.maxLevel);
+            Assert.Equal(8, service.CurrentLevelUpChallenge.StartedAtLevel);
+        }
+
+        [Fact]
         public void LockedRewardsBannerShowsTheFirstChallengeRewardInALaterWorldAndOpensItsDetails()
         {
             StartWithLevelUpChallenge(
@@ -977,6 +999,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DailyChallengeClaimTheServerAlreadyAcknowledgedIsMarkedClaimedOnce()
+        {
+            StartWithServer(new
+            {
+                pvp = new Dictionary<string, object>
+                {
+                    ["dc1"] = new
+                    {
+                        type = "tournament",
+                        minLevel = 0,
+                        endTime = NowMs + 3600000,
+                        levels = new Dictionary<string, string> { ["1"] = "Level_DC_1", ["2"] = "Level_DC_2", ["3"] = "Level_DC_3" },
+                        finalRewards = new Dictionary<string, object> { ["1"] = Rewards(50) },
+                        scoreKey = "dailyChallenge.{event}.levelScores.{level}"
+                    }
+                }
+            });
+            // The reward was claimed on another device: the server holds the group as acknowledged.
+            ((IDictionary<string, object>)gs.GS.Api.Server.Groups["dc1"])["ackedAt"] = NowMs;
+            int claims = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<DailyChallengeRewardsClaimedEvent>(() => claims++);
+
+            GlobalState.DailyChallengeService.CalculateFinalRewards();
+            Assert.Equal(1, claims);
+            Assert.True(GlobalState.User.dailyChallengeHandler.current.claimedFinalReward);
+        }
+
+        [Fact]
         public void PvpRaceEnrolsANewPlayerWhoseFirstWonLevelCountsOnceAndPaysRewardsOnce()
         {
             StartWithServer(new
@@ -1147,6 +1197,21 @@ namespace Game.Tests
             Assert.Equal("weekly-global-1", GlobalState.User.globalLeaderboard.eventID);
             Assert.Equal(new[] { "b", "c", "a", gs.GS.Api.ClientId }, service.CurrentLeaderboardPositions.users.Select(u => u.id).ToArray());
             Assert.Equal(gs.GS.Api.ClientId, service.User.id);
+        }
+
+        [Fact]
+        public void GlobalLeaderboardStartedWithNoLeaderboardsTakesUpAWeeklyGlobalBoardAddedLater()
+        {
+            StartWithServer(new { leaderboards = new Dictionary<string, object>() });
+            Player.Run(5);
+            var service = GlobalState.GlobalLeaderboardService;
+            Assert.False(service.Enabled);
+
+            gs.GS.Api.Server.Leaderboards["weekly-global-1"] = new Dictionary<string, object> { ["rewardTime"] = NowMs + 3600000, ["scoreKey"] = "globalLevels" };
+            GlobalState.LeaderboardService.ForceUpdateEvents();
+            Player.Run(5);
+            Assert.True(service.Enabled);
+            Assert.Equal("weekly-global-1", GlobalState.User.globalLeaderboard.eventID);
         }
     }
 }

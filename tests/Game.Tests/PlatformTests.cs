@@ -119,6 +119,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AConfigAchievementNotRegisteredYetIsStillReportedAtItsLevel()
+        {
+            SocialPlatform.SignInSucceeds = true;
+            try
+            {
+                SocialPlatform.Achievements.Clear();
+                StartGame();
+                // The config gains an entry after sign-in registered the others.
+                var config = GlobalState.Instance.Config.googlePlayAchievements;
+                var added = new GameConfig.GooglePlayAchievementsConfig.AchievementEntry { id = "new", unlockLevel = config.achievementEntries.Max(a => a.unlockLevel) + 5 };
+                config.achievementEntries = config.achievementEntries.Append(added).ToArray();
+                Assert.False(SocialPlatform.Achievements.ContainsKey("new"));
+
+                GlobalState.User.maxLevel = added.unlockLevel + 1;
+                GlobalState.EventService.Dispatch(new MaxLevelIncreasedEvent());
+                Assert.Equal(100.0, SocialPlatform.Achievements["new"]);
+            }
+            finally
+            {
+                SocialPlatform.SignInSucceeds = false;
+            }
+        }
+
+        [Fact]
         public void TheRatingPromptIsAskedOnTheMapAfterAQualifyingWin()
         {
             StartGame(SplashScene.Build);
@@ -206,6 +230,32 @@ namespace Game.Tests
             GlobalState.EventService.Dispatch(new Advertisements.Events.DisplayAdvertisementEvent("outOfMoves", request));
             Assert.True(succeeded);
             Assert.Equal(coins + 50, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
+        public void RewardedCallbackAfterTheAdClosedStillPaysTheReward()
+        {
+            IronSourceEvents.RemoveAllHandlers();
+            StartGame(SplashScene.Build);
+            GlobalState.Instance.Config.advertisements.preLevel.rewards = new List<Rewards.RewardData> { new Rewards.RewardData { name = "coins", quantity = 50, weight = 1 } };
+            var controller = new GameObject("PreLevelAd").AddComponent<UI.Popup.AdvertisementController>();
+            TestEngine.SetField(controller, "button", new GameObject("Button"));
+            Player.Frame();
+            long coins = GlobalState.User.purchasables.coins.quantity;
+
+            IronSource.Agent.ViewerSkips = true;
+            try
+            {
+                // The SDK sends the close first; its rewarded callback comes after.
+                controller.ShowAdvertisement();
+                Assert.Equal(coins, GlobalState.User.purchasables.coins.quantity);
+                IronSourceEvents.Rewarded("preLevel");
+                Assert.Equal(coins + 50, GlobalState.User.purchasables.coins.quantity);
+            }
+            finally
+            {
+                IronSource.Agent.ViewerSkips = false;
+            }
         }
 
         [Fact]

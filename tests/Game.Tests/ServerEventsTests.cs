@@ -278,6 +278,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterARestartPastTheLastVipLevelTheNextLevelStartsANewPass()
+        {
+            // Saved after winning the last level of a pass (the data holds one hard level);
+            // this session has shuffled nothing yet.
+            StartAtTheEndOfContent(NowMs + 3600000, new { eventID = "vip-1", currentLevel = 1, currentLevelSeed = 5 });
+            Model.LevelInfo level = GlobalState.VIPService.GetNextLevel();
+            Assert.Equal(1, level.Number);
+            Assert.Equal(0, GlobalState.User.vip.currentLevel);
+            Assert.Equal(15, GlobalState.User.vip.currentLevelSeed);
+        }
+
+        [Fact]
         public void VipFinalRewardGoesToTheRanksOfItsRangeBeforeTheEndAndIsClaimedOnce()
         {
             // Enrolled before; the event has ended and pays until its reward time.

@@ -62,6 +62,22 @@ namespace Game.Tests
             Assert.Equal(1, unblocked);
         }
 
+        [Fact]
+        public void AMainPopupEnqueuedWhileAnAuxPopupShowsIsShownWhenTheAuxCloses()
+        {
+            StartWithUser();
+            Service.PopupService popups = GlobalState.PopupService;
+            popups.EnqueueAux(new UI.Popup.GenericPopupConfig { title = "aux" });
+            Player.Run(2);
+            Assert.Equal("aux", popups.CurrentPopup.Config.title);
+            popups.Enqueue(new UI.Popup.GenericPopupConfig { title = "main" });
+
+            popups.CurrentPopup.Close();
+            Player.Run(2);
+            Assert.Equal("main", popups.CurrentPopup?.Config.title);
+            Assert.True(popups.CurrentPopup.gameObject.activeInHierarchy);
+        }
+
         private sealed class Step : InitializableBehaviour
         {
             public static readonly List<string> Calls = new List<string>();

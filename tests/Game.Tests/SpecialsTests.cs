@@ -481,6 +481,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AShotSettlingLeavesTheFireworksLoadedOnTheNextBubbleAlone()
+        {
+            Level level = TestEngine.EnterLevel();
+            // The fireworks overlay and display prefabs, under an inactive holder (see above).
+            var scan = ScriptableObject.CreateInstance<Model.Scan.PowerUpScanDefinition>();
+            TestEngine.SetField(scan, "scanGroups", new[] { new Model.Scan.ScanGroup(0) { BubbleLocations = new List<Model.Scan.ScanBubbleLocation>() } });
+            var fireworks = ScriptableObject.CreateInstance<PowerUpComboDefinition>();
+            TestEngine.SetField(fireworks, "powerupScanDefinition", scan);
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var display = new GameObject("FireworksDisplay");
+            display.transform.SetParent(prefabs.transform, false);
+            var overlay = new GameObject("FireworksOverlay");
+            overlay.transform.SetParent(prefabs.transform, false);
+            var trigger = overlay.AddComponent<Booster.FireworksTrigger>();
+            TestEngine.SetField(trigger, "fireworksDisplay", display);
+            TestEngine.SetField(trigger, "definition", fireworks);
+            var button = CreateShotBooster<Booster.InGameBoosterButton>(Model.Boosters.BoosterType.Fireworks, StringConstants.Boosters.FIREWORKS,
+                ShotModifierType.FireworksBooster, BubbleType.Fireworks, overlay);
+            button.gameObject.SetActive(true);
+            GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS] = 1;
+            Player.Frame();
+
+            // A shot fired; while it flies the player turns the fireworks on for the next bubble.
+            Bubble fired = FireNextShot(level);
+            Object.Destroy(level.GetComponent<AutoPlayer>());
+            button.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            GameObject loaded = button.boosterButtonPopulator.aimLine.shooterBubble;
+            Assert.NotNull(loaded.GetComponentInChildren<Booster.FireworksTrigger>());
+
+            Assert.True(Player.RunUntil(() => fired.gameObject.GetComponent<BubbleSnap>() == null, 300));
+            Player.Run(10);
+            Assert.True(loaded.GetComponent<BubbleModelBehaviour>().Model.IsAlive);
+        }
+
+        [Fact]
         public void AnAimLineBoosterConfirmedInTheLevelLengthensTheAimLineAndIsSpentByTheShot()
         {
             Level level = TestEngine.EnterLevel();

@@ -121,5 +121,23 @@ namespace Game.Tests
             Assert.Equal("low", user.bank.GetBankThreshold(next).offerName);
             Assert.Equal(30, user.bank.GetCoins(3, false));
         }
+
+        [Fact]
+        public void BankWithNoMatchingThresholdForANewEventGivesNoneNotTheOldOne()
+        {
+            var user = Start();
+            GlobalState.Instance.Config.liveEvent.piggyBankConfig.bankThreshold = new[]
+            {
+                new PiggyBankThreshold { offerName = "low", minUserLevel = 1, maxUserLevel = 10 },
+            };
+            user.maxLevel = 5;
+            var piggy = new LiveEvents.Model.ScheduleData { eventID = "piggy", endDate = 100 };
+            Assert.Equal("low", user.bank.GetBankThreshold(piggy).offerName);
+
+            user.maxLevel = 500;
+            var next = new LiveEvents.Model.ScheduleData { eventID = "piggy", endDate = 200 };
+            Assert.Null(user.bank.GetBankThreshold(next));
+            Assert.Equal(string.Empty, user.bank.offerName);
+        }
     }
 }
