@@ -23,8 +23,6 @@ namespace GlobalLeaderboard
 		const string EVENT_SUFFIX = "global-";
 		const int LEADERBOARD_DEFAULT_SIZE = 50;
     	
-		private static Action boh;
-	
 		public GlobalLeaderboardHandler()
 		{
 			GlobalState.EventService.Persistent.AddEventHandler<GSInitializedEvent>(OnGSInitialized);

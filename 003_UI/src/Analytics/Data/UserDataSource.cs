@@ -18,10 +18,6 @@ namespace Analytics.Data
         private const string REGULAR_CURRENCY_BALANCE = "regular_curr_balance";
         private const string COLLECTIONS_PIECES = "collections_pieces";
 
-	    /// <summary>
-	    /// Never assigned or read in the shown code.
-	    /// </summary>
-	    private static Func<string, string> uq;
         /// <summary>
         /// Order and count fix the jitem_bal keys; jsize reports this length, here 6.
         /// </summary>

@@ -31,8 +31,6 @@ namespace Questing.UI.Rewards
 		private List<ClaimedReward> rewardEntries = new List<ClaimedReward>();
 		private List<ChestReward> rewards;
 
-		private static Action<ClaimedReward> akt;
-
 		public void Start()
 		{
 			claimButton.SetActive(false);
