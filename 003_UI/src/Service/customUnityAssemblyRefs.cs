@@ -21,11 +21,11 @@ namespace Service
     /// </summary>
     System.Collections.Generic.Dictionary<UI.Popup.PopupConfig, UI.Popup.Popup> PopupObjects { get; }
 
-    void EnqueueIfNotExist(UI.Popup.PopupConfig popupType);
+    void EnqueueIfNotExist(UI.Popup.PopupConfig config);
 
-    void Enqueue(UI.Popup.PopupConfig popupType);
+    void Enqueue(UI.Popup.PopupConfig config);
 
-    void EnqueueAux(UI.Popup.PopupConfig popupType);
+    void EnqueueAux(UI.Popup.PopupConfig config);
 
     void EnqueueInFront(UI.Popup.PopupConfig config);
 
