@@ -43,17 +43,17 @@ namespace Localization
             }
         }
 
-        public void SetTargetKeyIndex(bool targetKeyIndex, StyleDefinition styleDefintion, params object[] formatArgs)
+        public void SetTargetKeyIndex(bool isOn, StyleDefinition styleDefintion, params object[] formatArgs)
         {
             font = styleDefintion.GetFont();
-            SetTargetKeyIndex(targetKeyIndex, formatArgs);
+            SetTargetKeyIndex(isOn, formatArgs);
         }
 
-        public void SetTargetKeyIndex(bool targetKeyIndex, params object[] formatArgs)
+        public void SetTargetKeyIndex(bool isOn, params object[] formatArgs)
         {
             // Convert.ToInt32 turns false into 0 and true into 1, so the first two keys act as the
             // off and on labels.
-            SetTargetKeyIndex(Convert.ToInt32(targetKeyIndex), formatArgs);
+            SetTargetKeyIndex(Convert.ToInt32(isOn), formatArgs);
         }
 
         public void SetTargetKeyIndex(int targetKeyIndex, StyleDefinition styleDefintion, params object[] formatArgs)
