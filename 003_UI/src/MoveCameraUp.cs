@@ -21,21 +21,21 @@ public class MoveCameraUp : BaseMoveCamera {
         GameObjectUtil.SetActive(disableOnMove, false);
         yield return new WaitForSeconds(startDelay);
 
-        Transform transform = gameView.transform;
+        Transform view = gameView.transform;
 
         float maxY = viewBoundary.position.y;
-        while (!IsTouchingBubbles() && transform.position.y < maxY) {
+        while (!IsTouchingBubbles() && view.position.y < maxY) {
             // panSpeed is in units per second, so the step scales with frame time: a speed of 4 at
             // 0.02 s per frame moves 0.08 units.
-            float yTransform = transform.position.y + Time.deltaTime * panSpeed;
-            transform.position = new Vector3(transform.position.x, yTransform, transform.position.z);
+            float yTransform = view.position.y + Time.deltaTime * panSpeed;
+            view.position = new Vector3(view.position.x, yTransform, view.position.z);
             yield return null;
         }
 
         // A little clean up. With a high enough speed, we can overshoot our target
-        if (transform.position.y > maxY) {
+        if (view.position.y > maxY) {
             // The view is clamped to maxY so the final position never exceeds the boundary.
-            transform.position = new Vector3(transform.position.x, maxY, transform.position.z);
+            view.position = new Vector3(view.position.x, maxY, view.position.z);
         }
         GameObjectUtil.SetActive(disableOnMove, true);
         GlobalState.EventService.Dispatch<MoveCameraCompleteEvent>(new MoveCameraCompleteEvent(true));
