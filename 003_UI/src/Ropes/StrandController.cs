@@ -78,11 +78,11 @@ namespace Ropes
 			// and free of duplicate IDs.
 			if (strandIndex == this.strands.Count || this.strands[strandIndex].ID != strandID)
 			{
-				GameObject gameObject = this.connectionPool.Get(this.connectionPrefab);
+				GameObject connection = this.connectionPool.Get(this.connectionPrefab);
 
-				gameObject.transform.parent = this.transform;
+				connection.transform.parent = this.transform;
 
-				var strand = new Strand(joint.anchored, joint.anchor, gameObject, strandID);
+				var strand = new Strand(joint.anchored, joint.anchor, connection, strandID);
 
 				// Connections come from a pool, so the particle is reset before reuse.
 				strand.Particle.Reset();
