@@ -79,14 +79,14 @@ namespace Store
             string localzitionMultiplier = GlobalState.TranslationService.GetTranslationForKey(MULTIPLIER_MORE_KEY);
             multiplierMoreText.text = localzitionMultiplier.ToUpper();
 
-			GameObject StoreItemContainerPrefab = this.StoreItemContainerPrefab;
+			GameObject containerPrefab = this.StoreItemContainerPrefab;
 			Transform container = verticalContainer;
 
 			// More than three bundled items switch to the small prefab in the group container.
 			// Three or fewer use the vertical list.
 			if(storeItem.bundledItems.Length > 3)
 			{
-				StoreItemContainerPrefab = this.StoreItemContainerSmallPrefab;
+				containerPrefab = this.StoreItemContainerSmallPrefab;
 				container = groupContainer;
 			}
 
@@ -94,7 +94,7 @@ namespace Store
 			{
 				// worldPositionStays is false, so each element takes its layout from the
 				// container.
-				GameObject obj = (GameObject)Instantiate(StoreItemContainerPrefab, container, false);
+				GameObject obj = (GameObject)Instantiate(containerPrefab, container, false);
 
 				StoreSingleItemContainer storeElement = obj.GetComponent<StoreSingleItemContainer>();
 				storeElement.SetIconImage(item.itemID);
