@@ -47,16 +47,16 @@ namespace Modifiers
 		{
 			// Highest bubble Y across all puzzles. With no bubbles it is 0, which still gives one
 			// row.
-			int num = (from p in data.Puzzles.SelectMany((PuzzleData p) => p.Bubbles)
-				select p.Y).Aggregate(0, (int acc, int b) => Mathf.Max(acc, b));
-			Transform transform = new GameObject("Row Numbers").transform;
+			int maxRow = (from p in data.Puzzles.SelectMany((PuzzleData p) => p.Bubbles)
+				select p.Y).Aggregate(0, (int acc, int y) => Mathf.Max(acc, y));
+			Transform rowNumbers = new GameObject("Row Numbers").transform;
 			// Columns -1 and numPerRow lie just outside the grid, so labels appear on both sides.
-			float x = BubbleData.GetWorldPosition(-1, 0).x;
-			float x2 = BubbleData.GetWorldPosition(SingletonBehaviour<GlobalState>.Instance.Config.bubbles.numPerRow, 0).x;
-			for (int i = 0; i <= num; i++)
+			float leftX = BubbleData.GetWorldPosition(-1, 0).x;
+			float rightX = BubbleData.GetWorldPosition(SingletonBehaviour<GlobalState>.Instance.Config.bubbles.numPerRow, 0).x;
+			for (int i = 0; i <= maxRow; i++)
 			{
-				CreateRowNumber(i, x, transform);
-				CreateRowNumber(i, x2, transform);
+				CreateRowNumber(i, leftX, rowNumbers);
+				CreateRowNumber(i, rightX, rowNumbers);
 			}
 		}
 
@@ -64,16 +64,16 @@ namespace Modifiers
 		{
 			float y = BubbleData.GetWorldPosition(0, row).y;
 			// Labels are 1-based: row 0 shows "1".
-			GameObject gameObject = new GameObject(string.Format("Row {0}", row + 1), types);
-			gameObject.transform.SetParent(parent, false);
-			gameObject.transform.position = new Vector3(x + bubbleContainer.x, y + bubbleContainer.y);
-			TextMesh component = gameObject.GetComponent<TextMesh>();
-			component.text = (row + 1).ToString();
-			component.fontSize = 32;
-			component.characterSize = 0.05f;
-			component.alignment = TextAlignment.Center;
-			component.anchor = TextAnchor.MiddleCenter;
-			component.color = Color.black;
+			GameObject label = new GameObject(string.Format("Row {0}", row + 1), types);
+			label.transform.SetParent(parent, false);
+			label.transform.position = new Vector3(x + bubbleContainer.x, y + bubbleContainer.y);
+			TextMesh textMesh = label.GetComponent<TextMesh>();
+			textMesh.text = (row + 1).ToString();
+			textMesh.fontSize = 32;
+			textMesh.characterSize = 0.05f;
+			textMesh.alignment = TextAlignment.Center;
+			textMesh.anchor = TextAnchor.MiddleCenter;
+			textMesh.color = Color.black;
 		}
 	}
 }
