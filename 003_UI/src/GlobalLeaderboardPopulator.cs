@@ -127,11 +127,11 @@ public class GlobalLeaderboardPopulator : Popup
     {
         friendsEntries = new List<GameObject>();
 
-        Service.FBService sc = GlobalState.Instance.Services.Get<Service.FBService>();
+        Service.FBService fbService = GlobalState.Instance.Services.Get<Service.FBService>();
 
         // When logged in, the friends data must already be loaded; if it is null, an error is
         // logged and the tab stays empty.
-        if (sc.LoggedIn)
+        if (fbService.LoggedIn)
         {
             if (service.CurrentLeaderboardFriendsPositions != null)
             {

@@ -38,8 +38,8 @@ public class SimulationLevelLoader : LevelLoader
 			{
 				// Offset is the simulated local position minus the authored position, stored as
 				// "x,y" on the rope modifier.
-				Vector3 vector = bubbleData.model.gameObject.transform.localPosition - bubble.WorldPosition;
-				modifierData.data = $"{vector.x},{vector.y}";
+				Vector3 offset = bubbleData.model.gameObject.transform.localPosition - bubble.WorldPosition;
+				modifierData.data = $"{offset.x},{offset.y}";
 			}
 		}
 	}
@@ -64,10 +64,10 @@ public class SimulationLevelLoader : LevelLoader
 		foreach (GameObject bubble in bubbles)
 		{
 			Bubble model = bubble.GetComponent<BubbleModelBehaviour>().Model;
-			BubblePerformanceManager component = bubble.GetComponent<BubblePerformanceManager>();
-			if (component != null && model.IsRope)
+			BubblePerformanceManager performanceManager = bubble.GetComponent<BubblePerformanceManager>();
+			if (performanceManager != null && model.IsRope)
 			{
-				component.ForceActive();
+				performanceManager.ForceActive();
 			}
 		}
 	}

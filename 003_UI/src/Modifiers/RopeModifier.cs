@@ -18,12 +18,12 @@ namespace Modifiers {
         protected override void ModifyGameObject(GameObject target, BubbleData.ModifierData data, BubbleData bubbleData)
         {
             // Reuses an existing Rope component instead of adding a second one.
-            Rope component = target.GetComponent<Rope>();
-            if (component == null)
+            Rope rope = target.GetComponent<Rope>();
+            if (rope == null)
             {
-                component = target.AddComponent<Rope>();
+                rope = target.AddComponent<Rope>();
             }
-            component.SetOffset(ParseVector3(data.data));
+            rope.SetOffset(ParseVector3(data.data));
         }
 
         protected override void ModifyEditorObject(GameObject target, BubbleData.ModifierData data, BubbleData bubbleData)

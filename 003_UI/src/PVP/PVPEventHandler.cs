@@ -207,17 +207,17 @@ namespace PVP
             var events = (Dictionary<string, object>)data["events"];
             Dictionary<string, object> evt;
 
-            Dictionary<string, object> rc = new Dictionary<string, object>();
-            Dictionary<string, object> rt = new Dictionary<string, object>();
+            Dictionary<string, object> nonTournamentEvents = new Dictionary<string, object>();
+            Dictionary<string, object> filteredResponse = new Dictionary<string, object>();
             foreach (var i in events) {
                 evt = (Dictionary<string, object>)i.Value;
                 if (!evt.ContainsKey("type") || (string)evt["type"] != "tournament") {
-                    rc.Add(i.Key, i.Value);
+                    nonTournamentEvents.Add(i.Key, i.Value);
                 } 
             }
-            rt.Add("events", rc);
+            filteredResponse.Add("events", nonTournamentEvents);
 
-            latestEventResponse = SerializeUtil.FromGenericObject<PVPEventResponse>(rt);
+            latestEventResponse = SerializeUtil.FromGenericObject<PVPEventResponse>(filteredResponse);
 
             if ((GlobalState.User.pvp.claimedFinalReward || !Events.ContainsKey(GlobalState.User.pvp.eventID))) {
                 GlobalState.User.pvp.ResetData();

@@ -75,9 +75,9 @@ namespace UnityEngine
         {
             Vector3 lo = min;
             Vector3 hi = max;
-            Vector3 olo = other.min;
-            Vector3 ohi = other.max;
-            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
+            Vector3 otherMin = other.min;
+            Vector3 otherMax = other.max;
+            return lo.x <= otherMax.x && hi.x >= otherMin.x && lo.y <= otherMax.y && hi.y >= otherMin.y && lo.z <= otherMax.z && hi.z >= otherMin.z;
         }
 
         public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extent == b.m_Extent;

@@ -44,10 +44,10 @@ namespace Caldevan.Model
 			buckets = new List<Bucket>();
 			foreach (Bucket bucket in queue.buckets)
 			{
-				Bucket bucket2 = new Bucket((int[])bucket.counts.Clone());
-				bucket2.length = bucket.length;
-				bucket2.mandatory = bucket.mandatory;
-				buckets.Add(bucket2);
+				Bucket copy = new Bucket((int[])bucket.counts.Clone());
+				copy.length = bucket.length;
+				copy.mandatory = bucket.mandatory;
+				buckets.Add(copy);
 			}
 			reserve = new Bucket((int[])queue.reserve.counts.Clone());
 			reserve.length = queue.reserve.length;

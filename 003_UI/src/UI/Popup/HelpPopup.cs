@@ -181,28 +181,28 @@ namespace UI.Popup
 
 		private GameObject CreateTogglesPanel()
 		{
-			GameObject temp = Instantiate(togglesPanelPrefab, togglesContainer, false);
+			GameObject panel = Instantiate(togglesPanelPrefab, togglesContainer, false);
 			
-			Vector3 position = (temp.transform as RectTransform).localPosition;
+			Vector3 position = (panel.transform as RectTransform).localPosition;
 			// Every panel is assumed to be as wide as the first one created.
 			if (togglesPanelWidth == 0)
 			{
-				togglesPanelWidth = (temp.transform as RectTransform).rect.width;
+				togglesPanelWidth = (panel.transform as RectTransform).rect.width;
 			}
 			// lastPanelIndex starts at -1, so the first panel gets index 0 and sits at offset 0.
 			lastPanelIndex++;
 			position.x += togglesPanelWidth * lastPanelIndex;
-			temp.transform.localPosition = position;
+			panel.transform.localPosition = position;
 			
-			return temp;
+			return panel;
 		}
 
 		private ObstacleHelpToggle CreateToggle(GameObject obstacleHelpAnimationPrefab, GameObject parent)
 		{
-			ObstacleHelpToggle ret = Instantiate(obstacleHelpAnimationPrefab, parent.transform, false).GetComponent<ObstacleHelpToggle>();
-			ret.ToggleComponent.group = toggleGroup;
-			ret.OnToggleCallback = ShowHelp;
-			return ret;
+			ObstacleHelpToggle toggle = Instantiate(obstacleHelpAnimationPrefab, parent.transform, false).GetComponent<ObstacleHelpToggle>();
+			toggle.ToggleComponent.group = toggleGroup;
+			toggle.OnToggleCallback = ShowHelp;
+			return toggle;
 		}
 
 		public void ShowHelp(GameObject obstacleHelpAnimationPrefab, string titleKey, string descriptionKey)

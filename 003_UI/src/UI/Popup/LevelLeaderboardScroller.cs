@@ -80,24 +80,24 @@ namespace UI.Popup
 				// array.
 				if(friend.LevelScores[currentLevel] >= userScore && !usedUserScore)
 				{
-					GameObject temp = Instantiate(leaderboardEntryPrefab, scrollArea, false);
-					temp.GetComponent<LeaderboardEntry>().SetupUser(userScore, userRank);
+					GameObject userEntry = Instantiate(leaderboardEntryPrefab, scrollArea, false);
+					userEntry.GetComponent<LeaderboardEntry>().SetupUser(userScore, userRank);
 					usedUserScore = true;
 					userRank--;
-					temp.transform.SetAsFirstSibling();
+					userEntry.transform.SetAsFirstSibling();
 				}
 
-				GameObject temp2 = Instantiate(leaderboardEntryPrefab, scrollArea, false);
-				temp2.GetComponent<LeaderboardEntry>().Setup(friend, currentLevel, userRank);
+				GameObject friendEntry = Instantiate(leaderboardEntryPrefab, scrollArea, false);
+				friendEntry.GetComponent<LeaderboardEntry>().Setup(friend, currentLevel, userRank);
 				userRank--;
-				temp2.transform.SetAsFirstSibling();
+				friendEntry.transform.SetAsFirstSibling();
 			}
 
 			if(!usedUserScore)
 			{
-				GameObject temp = Instantiate(leaderboardEntryPrefab, scrollArea, false);
-				temp.GetComponent<LeaderboardEntry>().SetupUser(userScore, userRank);
-				temp.transform.SetAsFirstSibling();
+				GameObject userEntry = Instantiate(leaderboardEntryPrefab, scrollArea, false);
+				userEntry.GetComponent<LeaderboardEntry>().SetupUser(userScore, userRank);
+				userEntry.transform.SetAsFirstSibling();
 			}
 
 			smallConnectButton.SetActive(true);

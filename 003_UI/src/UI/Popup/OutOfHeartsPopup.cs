@@ -65,10 +65,10 @@ namespace UI.Popup
 		private void BuyHeartsRefill()
 		{
 			State.Purchasables purchasables = GlobalState.User.purchasables;
-			GameConfig.PurchasableConfig purchasables2 = Util.SingletonBehaviour<GlobalState>.Instance.Config.purchasables;
+			GameConfig.PurchasableConfig purchasableConfig = Util.SingletonBehaviour<GlobalState>.Instance.Config.purchasables;
 			// Short of coins: nothing is deducted. The store opens with high priority, and this
 			// popup reopens after it through Next.
-			if (purchasables.coins.quantity < purchasables2.heartBuyCost)
+			if (purchasables.coins.quantity < purchasableConfig.heartBuyCost)
 			{
 				PlacementEvent.Dispatch(BasicPlacementType.OutOfCurrency);
 				NextPopup = new GenericPopupConfig
@@ -83,11 +83,11 @@ namespace UI.Popup
 			}
 			else
 			{
-				purchasables.coins.quantity -= purchasables2.heartBuyCost;
+				purchasables.coins.quantity -= purchasableConfig.heartBuyCost;
 				// Adds maxHearts to the current count rather than setting it, e.g. 2 hearts plus
 				// maxHearts 5 gives 7.
-				purchasables.hearts.quantity += purchasables2.maxHearts;
-				GlobalState.EventService.Dispatch<GameItemBuyEvent>(new GameItemBuyEvent("hearts", "coins", purchasables2.heartBuyCost, purchasables2.maxHearts));
+				purchasables.hearts.quantity += purchasableConfig.maxHearts;
+				GlobalState.EventService.Dispatch<GameItemBuyEvent>(new GameItemBuyEvent("hearts", "coins", purchasableConfig.heartBuyCost, purchasableConfig.maxHearts));
 			}
 		}
 	}

@@ -93,14 +93,14 @@ namespace LiveEvents.DailyChallenge.UI
             }
             
             TextAsset level = GlobalState.AssetService.LoadAsset<TextAsset>(key);
-            Service.SceneService ss = GlobalState.SceneService;
+            Service.SceneService sceneService = GlobalState.SceneService;
 
             // If no asset is found, NextLevelData keeps its previous value.
             if (level != null) {
-                ss.NextLevelData = level.text;
+                sceneService.NextLevelData = level.text;
             }
 
-            ss.ReturnScene = "Scenes/Map";
+            sceneService.ReturnScene = "Scenes/Map";
 
             // Only the close action restores the GUI layer. Confirming closes the parent popup
             // instead.
