@@ -94,7 +94,7 @@ namespace Store
 			{
 				// worldPositionStays is false, so each element takes its layout from the
 				// container.
-				GameObject obj = (GameObject)Instantiate(containerPrefab, container, false);
+				GameObject obj = Instantiate(containerPrefab, container, false);
 
 				StoreSingleItemContainer storeElement = obj.GetComponent<StoreSingleItemContainer>();
 				storeElement.SetIconImage(item.itemID);

@@ -13,7 +13,7 @@ namespace Util
     {
         public override GameObject CreateByType(BaseType type)
         {
-            return (GameObject)UnityEngine.Object.Instantiate( GetDefinitionByType(type).Prefab );
+            return UnityEngine.Object.Instantiate( GetDefinitionByType(type).Prefab );
         }
 
         protected override BaseType GetKeyForDefinition(DefinitionType definition)

@@ -34,7 +34,7 @@ namespace Event.Dynamic
                     }
                     eventMap[type].Add(el);
                     // Registered on the Persistent handlers under the resolved type.
-                    eventService.Persistent.AddEventHandler(type, (Action<GameEvent>)OnEvent);
+                    eventService.Persistent.AddEventHandler(type, OnEvent);
                 }
                 else
                 {

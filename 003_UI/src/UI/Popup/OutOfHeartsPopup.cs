@@ -27,7 +27,7 @@ namespace UI.Popup
 			AddAction(ref genericConfig.affirmativeActions, BuyHeartsRefill);
 			// Fires the OutOfLives placement only if hearts are still zero when the popup closes,
 			// so closing after a refill does not fire it.
-			AddAction(ref genericConfig.closeActions, (Action)delegate
+			AddAction(ref genericConfig.closeActions, delegate
 			{
 				if (GlobalState.User.purchasables.hearts.quantity == 0)
 				{
