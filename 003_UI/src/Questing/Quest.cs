@@ -300,7 +300,7 @@ public class Quest
 	}
 
 	private static void DispatchFinalPaidChestAnalytics ( string itemID, int quantity, int cost, string bundleID, string taskID ) {
-		GlobalState.EventService.Dispatch ( new GameItemBuyEvent ( string.Format ( "coins_chest_{0}", itemID ), "coins", cost, quantity, -1, bundleID, taskID ) );
+		GlobalState.EventService.Dispatch ( new GameItemBuyEvent ( string.Format ( "coins_chest_{0}", itemID ), "coins", cost, quantity, GameItemBuyEvent.NO_LEVEL_INCLUDED, bundleID, taskID ) );
 	}
 
 	private static List<RewardData> GatherRewardData ( List<ChestReward> rewards ) {

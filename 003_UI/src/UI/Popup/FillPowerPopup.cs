@@ -172,7 +172,7 @@ namespace UI.Popup
 					GlobalState.EventService.Dispatch<GameItemBuyEvent>(
 						new GameItemBuyEvent(
 							string.Format( string.Format("coins_{0}_power", color)), "coins",
-							specificConfig.cost, 1, -1));
+							specificConfig.cost, 1, GameItemBuyEvent.NO_LEVEL_INCLUDED));
 
 					// The popup confirms only after the top bar reports that its coin animation
 					// has finished; the handler removes itself there.
