@@ -25,10 +25,7 @@ namespace Animation {
     	public void Preload(AnimationType type, int count) {
 
     		var definition = GetDefinitionByType(type);
-    		animationPool.Allocate(definition.Prefab, count, prefab => {
-    			var instance = animationPool.DefaultAllocator(prefab);
-                return instance;
-    		});
+    		animationPool.Allocate(definition.Prefab, count, prefab => animationPool.DefaultAllocator(prefab));
     	}
 
         public override GameObject CreateByType(AnimationType type) {

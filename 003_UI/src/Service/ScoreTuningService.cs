@@ -168,8 +168,7 @@ namespace Service {
 		/// </summary>
 		private T LoadJsonFromAsset<T>(string path) {
 			TextAsset json = GlobalState.AssetService.LoadAsset<TextAsset> (path);
-			T jsonDict = JsonConvert.DeserializeObject<T>(json.text);
-			return jsonDict;
+			return JsonConvert.DeserializeObject<T>(json.text);
 		}
 
 		#endregion

@@ -76,8 +76,7 @@ namespace Store
 			// A badge count of 2 shows "2X".
 			multiplierText.text = storeItem.multiplierCountBadge.ToString() + "X";
 
-            string localzitionMultiplier = GlobalState.TranslationService.GetTranslationForKey(MULTIPLIER_MORE_KEY);
-            multiplierMoreText.text = localzitionMultiplier.ToUpper();
+            multiplierMoreText.text = GlobalState.TranslationService.GetTranslationForKey(MULTIPLIER_MORE_KEY).ToUpper();
 
 			GameObject containerPrefab = this.StoreItemContainerPrefab;
 			Transform container = verticalContainer;
@@ -112,8 +111,7 @@ namespace Store
 				}
 			}
 			
-			var buttonObj = button;
-            var buttonComp = buttonObj.GetComponent<Button>();
+            var buttonComp = button.GetComponent<Button>();
 
             // Each Initialize call adds another listener. Blocked popup input drops the click;
             // otherwise the callback runs before the input block and the purchase.

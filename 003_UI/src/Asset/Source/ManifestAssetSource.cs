@@ -130,9 +130,7 @@ namespace Asset.Source
         public bool CheckIfBundleExistsForImage(string assetPath)
         {
             AssetManifest.BundleManifest manifest = GetManifestForAsset(assetPath);
-            bool bundleExists = CheckIfBundleExistsLocally(manifest);
-
-            return bundleExists;
+            return CheckIfBundleExistsLocally(manifest);
         }
 
         /// <summary>

@@ -25,9 +25,7 @@ namespace Geometry.BSP
                 return new List<Polygon> {Root.Polygon};
             }
             // The recursion adds to this list and returns it.
-            var dummy = new List<Polygon>();
-            var leaves = GetFrontLeaves(dummy, Root);
-            return leaves;
+            return GetFrontLeaves(new List<Polygon>(), Root);
         }
 
         public void Subtract(Polygon polygon)

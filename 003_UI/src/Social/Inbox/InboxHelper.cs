@@ -53,8 +53,7 @@ namespace Social.Inbox
 		{
 			string translation = GlobalState.TranslationService.GetTranslationForKey(messageKey);
 			var fbService = SingletonBehaviour<GlobalState>.Instance.Services.Get<FBService>();
-			string setTranslationWithUserName = string.Format(translation, fbService.UserName);
-			return setTranslationWithUserName;
+			return string.Format(translation, fbService.UserName);
 		}
 
 		private static void SendGift(string giftType, int quantity, string subject, string[] ids, string requestID, System.Action<bool> callback)

@@ -28,8 +28,7 @@ namespace UI.Mailbox
             if (GlobalState.InboxService.MessageCount >= MAX_MESSAGE_COUNT)
             {
                 TranslationService ts = GlobalState.TranslationService;
-                float inboxFullDelayTime = FULL_INBOX_DELAY;
-                PopupHelper.EnqueueWithDelay(inboxFullDelayTime, new GenericPopupConfig()
+                PopupHelper.EnqueueWithDelay(FULL_INBOX_DELAY, new GenericPopupConfig()
                 {
                     title = ts.GetTranslationForKey("popup_inbox_title"),
                     mainText = ts.GetTranslationForKey("popup_inbox_full"),

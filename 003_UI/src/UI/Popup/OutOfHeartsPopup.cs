@@ -37,8 +37,7 @@ namespace UI.Popup
 
 			if (buttonCost != null)
 			{
-				int num = Util.SingletonBehaviour<GlobalState>.Instance.Config.purchasables.heartBuyCost;
-				buttonCost.text = num.ToString();
+				buttonCost.text = Util.SingletonBehaviour<GlobalState>.Instance.Config.purchasables.heartBuyCost.ToString();
 			}
 		}
 
