@@ -51,9 +51,6 @@ namespace UnityEngine
 
         public void ResetTrigger(int id) { bools[id] = false; }
 
-        /// <summary>Found by name through reflection by the game: clears a trigger.</summary>
-        public void ClearTrigger(string name) { ResetTrigger(name); }
-
         public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
 
         public void SetBool(int id, bool value) { bools[id] = value; }
