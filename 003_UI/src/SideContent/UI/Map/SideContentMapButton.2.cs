@@ -69,8 +69,8 @@ namespace SideContent.UI.Map {
         }
 
         private void OnSetEventProgress(SetMapProgressEvent gameEvent) {
-			// Steps at or below the current progress are shown. Only the current step, or every
-			// step once the event is complete, is clickable.
+			// Steps at or below the current progress are shown. Only the current step is clickable,
+			// and no step once the event is complete: the completion check below turns it off again.
 			if(gameEvent.progress >= eventProgressID) {
 				buttonIcon.enabled = true;
                 button.interactable = false;
