@@ -950,8 +950,11 @@ namespace Game.Tests
             return new[] { new { from = 1, to = 1, rewards = new[] { new { type = "coins", amount = coins } } } };
         }
 
-        [Fact]
-        public void DailyChallengeEnrolsSendsWonLevelScoreRanksTheGroupAndPaysOnce()
+        /// <summary>
+        /// Starts with the daily challenge "dc1" open for an hour, three levels, 50 coins for first
+        /// place and a rival who has played level 1.
+        /// </summary>
+        private static void StartWithDailyChallenge()
         {
             StartWithServer(new
             {
@@ -970,6 +973,12 @@ namespace Game.Tests
                     }
                 }
             });
+        }
+
+        [Fact]
+        public void DailyChallengeEnrolsSendsWonLevelScoreRanksTheGroupAndPaysOnce()
+        {
+            StartWithDailyChallenge();
             var service = GlobalState.DailyChallengeService;
             Assert.Equal("dc1", GlobalState.User.dailyChallengeAuxHandler.currentEventID);
             Assert.True(service.Enabled);
@@ -1001,21 +1010,7 @@ namespace Game.Tests
         [Fact]
         public void DailyChallengeClaimTheServerAlreadyAcknowledgedIsMarkedClaimedOnce()
         {
-            StartWithServer(new
-            {
-                pvp = new Dictionary<string, object>
-                {
-                    ["dc1"] = new
-                    {
-                        type = "tournament",
-                        minLevel = 0,
-                        endTime = NowMs + 3600000,
-                        levels = new Dictionary<string, string> { ["1"] = "Level_DC_1", ["2"] = "Level_DC_2", ["3"] = "Level_DC_3" },
-                        finalRewards = new Dictionary<string, object> { ["1"] = Rewards(50) },
-                        scoreKey = "dailyChallenge.{event}.levelScores.{level}"
-                    }
-                }
-            });
+            StartWithDailyChallenge();
             // The reward was claimed on another device: the server holds the group as acknowledged.
             ((IDictionary<string, object>)gs.GS.Api.Server.Groups["dc1"])["ackedAt"] = NowMs;
             int claims = 0;

@@ -166,6 +166,28 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The fireworks booster's button, with its overlay and display prefabs under an inactive
+        /// holder, as assets that never run themselves.
+        /// </summary>
+        private static Booster.InGameBoosterButton CreateFireworksButton(PowerUpComboDefinition fireworks)
+        {
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var display = new GameObject("FireworksDisplay");
+            display.transform.SetParent(prefabs.transform, false);
+            display.AddComponent<Animator>();
+            var overlay = new GameObject("FireworksOverlay");
+            overlay.transform.SetParent(prefabs.transform, false);
+            var trigger = overlay.AddComponent<Booster.FireworksTrigger>();
+            TestEngine.SetField(trigger, "fireworksDisplay", display);
+            TestEngine.SetField(trigger, "definition", fireworks);
+            var button = CreateShotBooster<Booster.InGameBoosterButton>(Model.Boosters.BoosterType.Fireworks, StringConstants.Boosters.FIREWORKS,
+                ShotModifierType.FireworksBooster, BubbleType.Fireworks, overlay);
+            button.gameObject.SetActive(true);
+            return button;
+        }
+
+        /// <summary>
         /// The popup that confirms using a booster in the level, as its prefab holds it.
         /// </summary>
         private static void GiveActivateBoosterPrefab()
@@ -429,21 +451,7 @@ namespace Game.Tests
             TestEngine.SetField(fireworks, "explosionEffectType", Animation.AnimationType.None);
             TestEngine.SetField(fireworks, "deathEffectType", Animation.AnimationType.None);
 
-            // The prefabs sit under an inactive holder, as assets that never run themselves.
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            var display = new GameObject("FireworksDisplay");
-            display.transform.SetParent(prefabs.transform, false);
-            display.AddComponent<Animator>();
-            var overlay = new GameObject("FireworksOverlay");
-            overlay.transform.SetParent(prefabs.transform, false);
-            var trigger = overlay.AddComponent<Booster.FireworksTrigger>();
-            TestEngine.SetField(trigger, "fireworksDisplay", display);
-            TestEngine.SetField(trigger, "definition", fireworks);
-
-            var button = CreateShotBooster<Booster.InGameBoosterButton>(Model.Boosters.BoosterType.Fireworks, StringConstants.Boosters.FIREWORKS,
-                ShotModifierType.FireworksBooster, BubbleType.Fireworks, overlay);
-            button.gameObject.SetActive(true);
+            var button = CreateFireworksButton(fireworks);
             GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS] = 2;
             Player.Frame();
 
@@ -484,23 +492,12 @@ namespace Game.Tests
         public void AShotSettlingLeavesTheFireworksLoadedOnTheNextBubbleAlone()
         {
             Level level = TestEngine.EnterLevel();
-            // The fireworks overlay and display prefabs, under an inactive holder (see above).
+            // A fireworks definition whose pattern reaches no cell.
             var scan = ScriptableObject.CreateInstance<Model.Scan.PowerUpScanDefinition>();
             TestEngine.SetField(scan, "scanGroups", new[] { new Model.Scan.ScanGroup(0) { BubbleLocations = new List<Model.Scan.ScanBubbleLocation>() } });
             var fireworks = ScriptableObject.CreateInstance<PowerUpComboDefinition>();
             TestEngine.SetField(fireworks, "powerupScanDefinition", scan);
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            var display = new GameObject("FireworksDisplay");
-            display.transform.SetParent(prefabs.transform, false);
-            var overlay = new GameObject("FireworksOverlay");
-            overlay.transform.SetParent(prefabs.transform, false);
-            var trigger = overlay.AddComponent<Booster.FireworksTrigger>();
-            TestEngine.SetField(trigger, "fireworksDisplay", display);
-            TestEngine.SetField(trigger, "definition", fireworks);
-            var button = CreateShotBooster<Booster.InGameBoosterButton>(Model.Boosters.BoosterType.Fireworks, StringConstants.Boosters.FIREWORKS,
-                ShotModifierType.FireworksBooster, BubbleType.Fireworks, overlay);
-            button.gameObject.SetActive(true);
+            var button = CreateFireworksButton(fireworks);
             GlobalState.User.purchasables.boosters[StringConstants.Boosters.FIREWORKS] = 1;
             Player.Frame();
 
