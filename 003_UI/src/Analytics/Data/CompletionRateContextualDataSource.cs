@@ -53,7 +53,8 @@ namespace Analytics.Data
 			PVP.Event pvpEvent = GlobalState.PVPService.Event;
 			// Until the final reward is claimed the rate is scaled by 99 rather than 100.
 			float modifier = !GlobalState.User.pvp.claimedFinalReward ? 99f : 100f;
-			float eventProgress = DateTimeUtil.GetUnixTimeInMilliseconds() / pvpEvent.endTime * modifier;
+			// The share of the event's time that has passed since it started.
+			float eventProgress = (float)(DateTimeUtil.GetUnixTimeInMilliseconds() - pvpEvent.startTime) / (pvpEvent.endTime - pvpEvent.startTime) * modifier;
             // Clamped to 0..100.
             return Mathf.Min(100f, Mathf.Max(0f, eventProgress));
 		}
