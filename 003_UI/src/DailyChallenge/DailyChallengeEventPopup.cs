@@ -301,10 +301,10 @@ namespace DailyChallenge {
         }
 
         public void OnSpeedUpButtonClick() {
-            // noClose blocks Close while the speed-up popup is open; both its actions clear it.
-            noClose = true;
-            woodstockController.gameObject.SetLayer(0);
             if (GlobalState.DailyChallengeService.IsOnCooldown) {
+                // noClose blocks Close while the speed-up popup is open; both its actions clear it.
+                noClose = true;
+                woodstockController.gameObject.SetLayer(0);
                 GlobalState.PopupService.EnqueueInFrontAux(new GenericPopupConfig {
                     Type = PopupType.DailyChallengeLunchBreak,
                     affirmativeActions = new List<System.Action> {() => {
