@@ -65,9 +65,8 @@ namespace LiveEvents.UI
 					adjustmentX -= bubbleTailOffset;
 						}
 
-				// This subtracts from the current offset rather than setting it, so each position
-				// change adds onto earlier shifts.
-				this.offsetContainer.localPosition -= new Vector3(adjustmentX, 0, 0);
+				// The offset is set, not added onto earlier shifts.
+				this.offsetContainer.localPosition = new Vector3(-adjustmentX, this.offsetContainer.localPosition.y, this.offsetContainer.localPosition.z);
 		}
 	
 				private string GetFormattedProgress(int currentProgress, int threshold)

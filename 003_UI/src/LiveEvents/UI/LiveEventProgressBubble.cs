@@ -37,8 +37,7 @@ namespace LiveEvents.UI {
       progressText.text = GetFormattedProgress(currentProgress, threshold);
 
       Vector3 newLocalPosition = new Vector3(Mathf.Lerp(progressStartPosition.localPosition.x, progressEndPosition.localPosition.x, overallProgress), 0, 0);
-      // offsetContainer is shifted relative to where it already is, so skipping an unchanged
-      // position avoids shifting it again.
+      // An unchanged position needs no new layout.
       if (newLocalPosition == transform.localPosition) {
         return;
       }
@@ -60,7 +59,7 @@ namespace LiveEvents.UI {
         containerOffset -= bubbleTailOffset;
       }
 
-      offsetContainer.localPosition -= new Vector3(containerOffset, 0, 0);
+      offsetContainer.localPosition = new Vector3(-containerOffset, offsetContainer.localPosition.y, offsetContainer.localPosition.z);
     }
 
     private string GetFormattedProgress(int currentProgress, int threshold) {
