@@ -11,14 +11,18 @@ public abstract class GSDependentBehaviour : MonoBehaviour
     
     private void Start()
     {
-        // Any exception from Initialize, not only an uninitialized GlobalState, defers it until
-        // GSInitializedEvent.
+        // An exception from Initialize before gs has started defers it until GSInitializedEvent;
+        // one after that is thrown on, as the event has already gone out.
         try
         {
             Initialize();
         }
         catch
         {
+            if (gs.GS.Api.Initialized)
+            {
+                throw;
+            }
             GlobalState.EventService.AddEventHandler<GSInitializedEvent>(OnGSInitialized);
         }
     }
