@@ -139,7 +139,9 @@ namespace Advertisements
         private void OnDisplayAdvertisement(DisplayAdvertisementEvent gameEvent)
         {
             // Ads are shown one at a time. Only the first queued request starts playback, and
-            // later ones are started by CompleteRequest.
+            // later ones are started by CompleteRequest. A reward cached for an earlier, skipped ad
+            // is dropped, so it is not paid for this one.
+            this.cachedReward = null;
             this.requests.Enqueue(gameEvent);
 
             if(this.requests.Count == 1)
@@ -184,8 +186,8 @@ namespace Advertisements
             // head request.
             this.SendGameBonusAnalytics("success");
 
-            // A reward cached by an earlier close takes precedence over the head request's reward
-            // and is consumed once.
+            // A reward cached by a close since this ad was asked for takes precedence over the head
+            // request's reward and is consumed once.
             RewardData reward = this.cachedReward;
 
             if (this.cachedReward != null)
