@@ -10,7 +10,7 @@ namespace SideContent
         /// Each time the animator enters this state it sets the map progress to the value set in
         /// the inspector.
         /// </summary>
-        private void OnStateEnter(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
         {
             GlobalState.EventService.Dispatch(new SetMapProgressEvent(progress));
         }
