@@ -297,7 +297,8 @@ namespace PVP
                 intermediateRewards = latestPVPResponse.rewards;
             }
 
-            if (latestPVPResponse.ackedAt != default(long)) {
+            // Acted on once: the replies that follow carry the acknowledgment too.
+            if (latestPVPResponse.ackedAt != default(long) && !GlobalState.User.pvp.claimedFinalReward) {
                 GlobalState.User.pvp.claimedFinalReward = true;
                 GlobalState.EventService.Dispatch(new ClaimedFinalRewardEvent());
                 SendTaskUpdate();
