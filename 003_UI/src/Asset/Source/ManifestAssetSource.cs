@@ -381,8 +381,8 @@ namespace Asset.Source
 
                 AssetOperation operation = CreateLoadBundleOperation(bundleManifest, onComplete);
 
-                // The load is chained after each dependency that had no entry yet. Dependencies
-                // already known, including those still loading, are not waited on.
+                // The load is chained after each dependency that had no entry yet or is still
+                // loading. Dependencies already loaded are not waited on.
                 int dependencies = LoadDependenciesForBundle(bundleManifest, operation);
 
                 AssetOperation download = DownloadBundleIfNeeded(bundleManifest);
@@ -469,7 +469,7 @@ namespace Asset.Source
 
             foreach (string dependency in bundleManifest.Dependencies)
             {
-                if (!bundles.ContainsKey(dependency))
+                if (!bundles.ContainsKey(dependency) || bundles[dependency].loadOperation != null)
                 {
                     AssetOperation dependencyOperation = GetBundleAsync(Manifest.GetBundleByName(dependency), null);
                     dependencyOperation.Add(operation);
