@@ -21,9 +21,10 @@ namespace Game.Tests
         /// Starts the game with a server seed, waits for gs and goes to the map, which makes the
         /// live event tracker surface the scheduled events. A saved state is the player's from an earlier session.
         /// </summary>
-        private static void StartWithServer(object seed, object savedState = null)
+        private static void StartWithServer(object seed, object savedState = null, System.Action sceneObjects = null)
         {
             TestEngine.Start();
+            sceneObjects?.Invoke();
             File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-server.json"), JsonConvert.SerializeObject(seed));
             if (savedState != null)
             {
@@ -1031,6 +1032,7 @@ namespace Game.Tests
                     ["race"] = new
                     {
                         minLevel = 0,
+                        startTime = NowMs - 3600000,
                         endTime = NowMs + 3600000,
                         groupSize = 3,
                         scoreKey = "maxLevel",
@@ -1043,7 +1045,7 @@ namespace Game.Tests
                         players = new { a = new { initialVal = 10, currentVal = 10 }, b = new { initialVal = 3, currentVal = 3 } }
                     }
                 }
-            });
+            }, sceneObjects: SplashScene.Build);
             var service = GlobalState.PVPService;
             Assert.Equal("race", service.EventID);
             Assert.Equal(0, service.User.Progress);
@@ -1052,6 +1054,9 @@ namespace Game.Tests
             new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 1 });
             Assert.Equal(1, service.User.Progress);
             Assert.Equal(service.User, service.Positions[0]);
+            // Half the race's time has passed; the rate is scaled by 99 until the final reward is claimed.
+            var progress = (IDictionary<string, object>)gs.GS.Api.Analytics.Recorded.Last(r => (string)r["id"] == "TASK_PROGRESS")["values"];
+            Assert.InRange(System.Convert.ToDouble(progress["comp_rate"]), 49, 50);
 
             long coins = GlobalState.User.purchasables.coins.quantity;
             GlobalState.EventService.Dispatch(new AvatarDoneMovingEvent(null));
