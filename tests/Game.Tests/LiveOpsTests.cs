@@ -1101,6 +1101,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PvpFinalRewardTheServerAcknowledgesIsTakenOnceAndEndsTheRace()
+        {
+            StartWithServer(new
+            {
+                pvp = new Dictionary<string, object>
+                {
+                    ["race"] = new { minLevel = 0, endTime = NowMs + 3600000, endAssignmentTime = NowMs - 1000, scoreKey = "maxLevel", finalRewards = Rewards(100) }
+                }
+            }, new { maxLevel = 5, PVPState = new { eventID = "race" } });
+            int claims = 0;
+            GlobalState.EventService.Persistent.AddEventHandler<PVP.ClaimedFinalRewardEvent>(() => claims++);
+
+            // The server holds the claim as acknowledged (made on another device); every group reply now carries it.
+            ((IDictionary<string, object>)gs.GS.Api.Server.Groups["race"])["ackedAt"] = NowMs;
+            new UnityEngine.GameObject("GameView").AddComponent<Sequence.WinLevel>().Begin(new LevelState { levelNumber = 5 });
+            Assert.Equal(1, claims);
+            Player.Run(2);
+            Assert.False(GlobalState.PVPService.Enabled);
+        }
+
+        [Fact]
         public void PvpFinalRewardClaimedInTheRacesLastSecondIsPaidOnceAndEnrolsNoMore()
         {
             // Enrolled in an earlier session; the race still takes players.
