@@ -259,6 +259,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkippedAdsRewardIsNotPaidForTheNextAdWatched()
+        {
+            IronSourceEvents.RemoveAllHandlers();
+            StartGame(SplashScene.Build);
+            var preLevel = GlobalState.Instance.Config.advertisements.preLevel;
+            var controllers = new List<UI.Popup.AdvertisementController>();
+            foreach (int quantity in new[] { 50, 20 })
+            {
+                preLevel.rewards = new List<Rewards.RewardData> { new Rewards.RewardData { name = "coins", quantity = quantity, weight = 1 } };
+                controllers.Add(new GameObject("PreLevelAd").AddComponent<UI.Popup.AdvertisementController>());
+                TestEngine.SetField(controllers.Last(), "button", new GameObject("Button"));
+                Player.Frame();
+            }
+            long coins = GlobalState.User.purchasables.coins.quantity;
+
+            // The first ad is skipped: only its close comes. The second is watched to the end.
+            IronSource.Agent.ViewerSkips = true;
+            controllers[0].ShowAdvertisement();
+            IronSource.Agent.ViewerSkips = false;
+            controllers[1].ShowAdvertisement();
+            Assert.Equal(coins + 20, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        [Fact]
         public void AWatchedUnityAdPaysItsRewardAndNoAdFails()
         {
             StartGame();
