@@ -1023,6 +1023,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DailyChallengePopupClosesAfterItsSpeedUpButtonIsPressedWithNoCooldownRunning()
+        {
+            StartWithDailyChallenge();
+            GoToMap();
+            // What the event popup's prefab holds: per level an animator, a score and containers
+            // for the user's and the others' avatars; the avatar prefabs (UI objects, kept inactive
+            // as prefabs are), the character with its two skeletons and the cooldown timer.
+            var popup = TestEngine.GivePopupPrefab<DailyChallengeEventPopup>(PopupType.DailyChallengeEvent);
+            var levels = Enumerable.Range(1, 3).Select(i => Child(popup.gameObject, "Level" + i)).ToList();
+            TestEngine.SetField(popup, "levelsAnimators", levels.Select(l => l.AddComponent<UnityEngine.Animator>()).ToList());
+            TestEngine.SetField(popup, "userScores", levels.Select(l => Child(l, "Score").AddComponent<UnityEngine.UI.Text>()).ToList());
+            TestEngine.SetField(popup, "UserAvatarContainers", levels.Select(l => (UnityEngine.RectTransform)Child(l, "User").transform).ToList());
+            TestEngine.SetField(popup, "otherPlayersAvatarsContainers", levels.Select(l => (UnityEngine.RectTransform)Child(l, "Others").transform).ToList());
+            foreach (string field in new[] { "userAvatarPrefab", "otherPlayerAvatarPrefab" })
+            {
+                var avatar = new UnityEngine.GameObject(field, typeof(UnityEngine.RectTransform)).AddComponent<DailyChallengeAvatar>();
+                avatar.gameObject.SetActive(false);
+                TestEngine.SetField(avatar, "portrait", Child(avatar.gameObject, "Portrait").AddComponent<UnityEngine.UI.Image>());
+                TestEngine.SetField(avatar, "border", Child(avatar.gameObject, "Border").AddComponent<UnityEngine.UI.Image>());
+                TestEngine.SetField(popup, field, avatar.gameObject);
+            }
+            popup.woodstockController = Child(popup.gameObject, "Woodstock").AddComponent<DailyChallengeWoodstockController>();
+            foreach (string skeleton in new[] { "woodstockAnimController", "hammerAnimController" })
+            {
+                TestEngine.SetField(popup.woodstockController, skeleton, Child(popup.woodstockController.gameObject, skeleton).AddComponent<Spine.Unity.SkeletonAnimation>());
+            }
+            TestEngine.SetField(popup, "cooldownTimer", Child(popup.gameObject, "Cooldown"));
+
+            // The daily challenge badge launches the popup.
+            new UnityEngine.GameObject("Badge").AddComponent<DailyChallengeBadge>().LaunchEventPopup();
+            Player.Run(3);
+            var shown = Assert.IsType<DailyChallengeEventPopup>(GlobalState.PopupService.CurrentPopup);
+            Assert.False(GlobalState.DailyChallengeService.IsOnCooldown);
+
+            // Speed-up has nothing to speed up, and the close button then closes the popup.
+            shown.OnSpeedUpButtonClick();
+            Player.Run(2);
+            shown.Close();
+            Player.Run(5);
+            Assert.Null(GlobalState.PopupService.CurrentPopup);
+        }
+
+        [Fact]
         public void PvpRaceEnrolsANewPlayerWhoseFirstWonLevelCountsOnceAndPaysRewardsOnce()
         {
             StartWithServer(new
