@@ -192,5 +192,20 @@ namespace Game.Tests
             Assert.Equal(buttons[1].transform.position, avatar.transform.position);
             Assert.Contains(GlobalState.PopupService.Queue, c => c is PreLevelPopupConfig && ((PreLevelPopupConfig)c).level == level + 1);
         }
+
+        [Fact]
+        public void ASideMapAnimatorStateSendsTheMapProgressSetOnIt()
+        {
+            TestEngine.StartWithUser();
+            var sent = new List<int>();
+            GlobalState.EventService.AddEventHandler<SetMapProgressEvent>(e => sent.Add(e.progress));
+
+            // What the animator state holds: the behaviour with the progress set in the inspector.
+            // The engine calls it as a StateMachineBehaviour when the state is entered.
+            StateMachineBehaviour state = ScriptableObject.CreateInstance<DispatchProgressEvent>();
+            TestEngine.SetField(state, "progress", 3);
+            state.OnStateEnter(new GameObject("SideMap").AddComponent<Animator>(), default(AnimatorStateInfo), 0);
+            Assert.Equal(new[] { 3 }, sent);
+        }
     }
 }
