@@ -70,7 +70,13 @@ namespace Asset.Source
      
         public DownloadAssetBundleOperation DownloadImmediately(AssetManifest.BundleManifest bundleManifest)
         {
-            DownloadAssetBundleOperation downloadOperation = Download(bundleManifest);
+            // A download already queued or running for this manifest is the one returned, so a load
+            // chained after it waits for the file.
+            DownloadAssetBundleOperation downloadOperation;
+            if (!bundles.TryGetValue(bundleManifest, out downloadOperation))
+            {
+                downloadOperation = Download(bundleManifest);
+            }
 
             // If Download returned null, IndexOf gives -1, which is below activeCount, so nothing
             // moves and null is returned.

@@ -40,8 +40,8 @@ namespace Asset.Source
 
         /// <summary>
         /// Returns null when the exact version is already stored locally, so the load does not
-        /// wait. The downloader itself can also return null, for a pending or repeatedly failed
-        /// URL, and then the load is not chained either.
+        /// wait. The downloader itself can also return null, for a repeatedly failed URL, and then
+        /// the load is not chained either.
         /// </summary>
         protected override AssetOperation DownloadBundleIfNeeded(AssetManifest.BundleManifest bundleManifest)
         {
