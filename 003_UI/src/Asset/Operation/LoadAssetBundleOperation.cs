@@ -13,9 +13,11 @@ namespace Asset.Operation
 	{
 		private AssetBundleCreateRequest	request;
 		private Action<AssetBundle>			callback;
-		private string						bundlePath;
+		private Func<string>				bundlePath;
 
-		public LoadAssetBundleOperation( string path, Action<AssetBundle> callback )
+		/// The path is asked for when the load begins, so a download chained before it has stored
+		/// the file by then.
+		public LoadAssetBundleOperation( Func<string> path, Action<AssetBundle> callback )
 		{
 			bundlePath = path;
 			this.callback = callback;
@@ -23,7 +25,7 @@ namespace Asset.Operation
 
 		protected override void BeginOperation()
 		{
-			request = AssetBundle.LoadFromFileAsync( bundlePath );
+			request = AssetBundle.LoadFromFileAsync( bundlePath() );
 		} // BeginOperation
 
 		protected override bool UpdateOperation()

@@ -35,7 +35,7 @@ namespace Asset.Source
         protected override AssetOperation LoadBundleAsync(AssetManifest.BundleManifest bundleManifest,
             Action<AssetBundle> onComplete)
         {
-            return new LoadAssetBundleOperation(GetAssetBundlePath(bundleManifest), onComplete);
+            return new LoadAssetBundleOperation(() => GetAssetBundlePath(bundleManifest), onComplete);
         }
 
         /// <summary>
