@@ -154,8 +154,9 @@ namespace Asset.Source
             try
             {
                 AssetManifest.BundleManifest bundleManifest = bundleLookup[name];
-                // The reference is taken only once the bundle has finished loading.
-                Action action = () => { AddReference(name); };
+                // The reference is taken only once the bundle has finished loading, and only if it
+                // loaded: a failed load has removed the entry.
+                Action action = () => { if (bundles.ContainsKey(name)) AddReference(name); };
 
                 AssetOperation operation = GetBundleAsync(bundleManifest, action);
 
