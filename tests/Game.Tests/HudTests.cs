@@ -35,13 +35,7 @@ namespace Game.Tests
                 context.Response.OutputStream.Write(body, 0, body.Length);
             }, address =>
             {
-                TestEngine.Start();
-                GlobalState.Instance.Config.asset.contentDownloadURL = address;
-                var delta = new[] { new { path = "bundles/dlc", value = new { name = "dlc", dependencies = new string[0], assets = new[] { "dlc/star" }, file_hash = BundleHash } } };
-                var seed = new { config = new Dictionary<string, object> { ["assetManifest"] = new Dictionary<string, object> { ["1"] = delta } } };
-                File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-server.json"), JsonConvert.SerializeObject(seed));
-                string stored = Path.Combine(Player.PersistentDataPath, "AssetBundles", "dlc_" + BundleHash);
-                Assert.True(Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return File.Exists(stored) && GlobalState.User != null; }, 600));
+                StartWithBundles(address, "dlc", Bundle("dlc"));
                 Assert.Equal(new[] { "/v1.0.0/android/dlc." + BundleHash }, requested);
                 Player.Run(2);
 
@@ -62,6 +56,76 @@ namespace Game.Tests
                 Assert.Null(assets.GetBundle("dlc"));
                 Assert.True(bundle == null);
             });
+        }
+
+        [Fact]
+        public void AnAsyncLoadOfABundleStillDownloadingWaitsForItsFileAndABundleNeedingItWaitsForIt()
+        {
+            // The content server (on this machine) holds dep's download until released; main,
+            // which depends on dep, comes first in the manifest and is stored.
+            var release = new System.Threading.ManualResetEvent(false);
+            TestEngine.WithLocalServer(context =>
+            {
+                if (context.Request.Url.AbsolutePath.Contains("/dep."))
+                {
+                    release.WaitOne(10000);
+                }
+                context.Response.OutputStream.Write(new byte[] { 1, 2, 3 }, 0, 3);
+            }, address =>
+            {
+                StartWithBundles(address, "main", Bundle("main", "dep"), Bundle("dep"));
+                Service.AssetService assets = GlobalState.AssetService;
+                assets.LoadBundleAsync("dep");
+                assets.LoadBundleAsync("main");
+                Player.Run(5);
+                Assert.Null(assets.GetBundle("main"));
+
+                release.Set();
+                Assert.True(Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return assets.GetBundle("main") != null; }, 600));
+                Assert.NotNull(assets.GetBundle("dep"));
+            });
+        }
+
+        [Fact]
+        public void AnAsyncLoadOfABundleWhoseDownloadFailsEndsAndLaterLoadsStillRun()
+        {
+            // The content server (on this machine) has no file for "gone".
+            TestEngine.WithLocalServer(context =>
+            {
+                context.Response.StatusCode = context.Request.Url.AbsolutePath.Contains("/gone.") ? 404 : 200;
+            }, address =>
+            {
+                StartWithBundles(address, "dlc", Bundle("gone"), Bundle("dlc"));
+                Service.AssetService assets = GlobalState.AssetService;
+                assets.LoadBundleAsync("gone");
+                Assert.True(Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return !assets.IsLoading; }, 600));
+                Assert.Null(assets.GetBundle("gone"));
+                assets.LoadBundleAsync("dlc");
+                Assert.True(Player.RunUntil(() => assets.GetBundle("dlc") != null, 10));
+            });
+        }
+
+        /// <summary>
+        /// A manifest entry that the remote config adds: the bundle, its dependencies and one asset.
+        /// </summary>
+        private static object Bundle(string name, params string[] dependencies)
+        {
+            return new { path = "bundles/" + name, value = new { name, dependencies, assets = new[] { name + "/star" }, file_hash = BundleHash } };
+        }
+
+        /// <summary>
+        /// Starts the game with the content server at address and the remote config adding the
+        /// bundles to the built-in manifest, so the game downloads them once gs is up; runs until
+        /// the stored bundle's file is there and the user is loaded.
+        /// </summary>
+        private static void StartWithBundles(string address, string stored, params object[] delta)
+        {
+            TestEngine.Start();
+            GlobalState.Instance.Config.asset.contentDownloadURL = address;
+            var seed = new { config = new Dictionary<string, object> { ["assetManifest"] = new Dictionary<string, object> { ["1"] = delta } } };
+            File.WriteAllText(Path.Combine(Player.PersistentDataPath, "gs-server.json"), JsonConvert.SerializeObject(seed));
+            string file = Path.Combine(Player.PersistentDataPath, "AssetBundles", stored + "_" + BundleHash);
+            Assert.True(Player.RunUntil(() => { System.Threading.Thread.Sleep(1); return File.Exists(file) && GlobalState.User != null; }, 600));
         }
 
         [Fact]
