@@ -55,11 +55,6 @@ namespace LiveEvents.State
         /// </summary>
         private long sendingProgress = 0L;
 
-        /// <summary>
-        /// Amount confirmed by the latest successful counter reply; held only in memory.
-        /// </summary>
-        private long confirmedProgress = 0L;
-
         public bool Completed
         {
             get { return completed; }
@@ -212,22 +207,23 @@ namespace LiveEvents.State
             }
         }
 
-        private void GlobalCounterResponseCallback(string id)
+        private void GlobalCounterResponseCallback(string id, long sent)
         {
             if (!string.IsNullOrEmpty(id))
             {
                 // Any non-empty id counts as success, and the pushed offline amount is then
                 // cleared so it is not counted twice.
-                offlineProgress -= confirmedProgress;
+                offlineProgress -= sent;
             }
         }
 
         public void UpdateGlobalCounter(Action callback = null)
         {
             // Sends the accumulated offlineProgress that is not already awaiting a reply.
-            UpdateGlobalCounter(offlineProgress - sendingProgress, s =>
+            long sent = offlineProgress - sendingProgress;
+            UpdateGlobalCounter(sent, s =>
             {
-                GlobalCounterResponseCallback(s);
+                GlobalCounterResponseCallback(s, sent);
                 if (callback != null)
                 {
                     callback();
@@ -248,7 +244,6 @@ namespace LiveEvents.State
                     // Nothing runs on a response that is not ok.
                     SetValue(PROGRESS, Convert.ToInt64(((IDictionary<string, object>)response.result)["a"]));
                     NotifyListenersCallback(null);
-                    confirmedProgress = score;
                     if (callback != null)
                     {
                         callback(eventKey);
