@@ -209,14 +209,14 @@ namespace PowerUps {
 
     private void OnPowerUpDrain(PowerUpDrainEvent powerUpDrainEvent)
     {
-      //Only allow one drain event at a time
-      //If we just reset a power with a drain event NEVER GET THAT AGAIN, it could fire for every enemy
-      GlobalState.EventService.RemoveEventHandler<PowerUpDrainEvent>(OnPowerUpDrain);
-
       // The drain colour is a bit mask; a drain applies when it shares any bit with this button's
       // colour.
       if ((powerUpDrainEvent.Color & color) > 0)
       {
+        //Only allow one drain event at a time
+        //If we just reset a power with a drain event NEVER GET THAT AGAIN, it could fire for every enemy
+        GlobalState.EventService.RemoveEventHandler<PowerUpDrainEvent>(OnPowerUpDrain);
+
         if (GlobalState.Level.IsUmbrellaActive())
         {
           // With an umbrella the meter still drains visibly now, then the saved progress is
@@ -239,10 +239,6 @@ namespace PowerUps {
         appearance.Drain(powerUpDrainEvent.ParticleMutator);
         
         logic.Progress = 0;
-      }
-      else
-      {
-        GlobalState.EventService.AddEventHandler<PowerUpDrainEvent>(OnPowerUpDrain);
       }
     }
 
