@@ -237,10 +237,7 @@ namespace Game.Tests
         {
             IronSourceEvents.RemoveAllHandlers();
             StartGame(SplashScene.Build);
-            GlobalState.Instance.Config.advertisements.preLevel.rewards = new List<Rewards.RewardData> { new Rewards.RewardData { name = "coins", quantity = 50, weight = 1 } };
-            var controller = new GameObject("PreLevelAd").AddComponent<UI.Popup.AdvertisementController>();
-            TestEngine.SetField(controller, "button", new GameObject("Button"));
-            Player.Frame();
+            var controller = PreLevelAd(50);
             long coins = GlobalState.User.purchasables.coins.quantity;
 
             IronSource.Agent.ViewerSkips = true;
@@ -263,23 +260,29 @@ namespace Game.Tests
         {
             IronSourceEvents.RemoveAllHandlers();
             StartGame(SplashScene.Build);
-            var preLevel = GlobalState.Instance.Config.advertisements.preLevel;
-            var controllers = new List<UI.Popup.AdvertisementController>();
-            foreach (int quantity in new[] { 50, 20 })
-            {
-                preLevel.rewards = new List<Rewards.RewardData> { new Rewards.RewardData { name = "coins", quantity = quantity, weight = 1 } };
-                controllers.Add(new GameObject("PreLevelAd").AddComponent<UI.Popup.AdvertisementController>());
-                TestEngine.SetField(controllers.Last(), "button", new GameObject("Button"));
-                Player.Frame();
-            }
+            var skipped = PreLevelAd(50);
+            var watched = PreLevelAd(20);
             long coins = GlobalState.User.purchasables.coins.quantity;
 
             // The first ad is skipped: only its close comes. The second is watched to the end.
             IronSource.Agent.ViewerSkips = true;
-            controllers[0].ShowAdvertisement();
+            skipped.ShowAdvertisement();
             IronSource.Agent.ViewerSkips = false;
-            controllers[1].ShowAdvertisement();
+            watched.ShowAdvertisement();
             Assert.Equal(coins + 20, GlobalState.User.purchasables.coins.quantity);
+        }
+
+        /// <summary>
+        /// What a pre-level popup's ad offer holds: its controller, which draws its reward from the
+        /// config (here that many coins) when it starts, and its button.
+        /// </summary>
+        private static UI.Popup.AdvertisementController PreLevelAd(int coins)
+        {
+            GlobalState.Instance.Config.advertisements.preLevel.rewards = new List<Rewards.RewardData> { new Rewards.RewardData { name = "coins", quantity = coins, weight = 1 } };
+            var controller = new GameObject("PreLevelAd").AddComponent<UI.Popup.AdvertisementController>();
+            TestEngine.SetField(controller, "button", new GameObject("Button"));
+            Player.Frame();
+            return controller;
         }
 
         [Fact]
