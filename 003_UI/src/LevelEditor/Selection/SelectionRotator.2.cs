@@ -34,7 +34,8 @@ namespace LevelEditor.Selection {
 
 			foreach (var bubble in buffer) {
 				var dx = (float)bubble.X + 0.5f * (bubble.Y & 1) - centerX;
-				var dy = (float)bubble.Y - centerY;
+				// Rows lie sqrt(3)/2 apart, so the row offset is scaled before the rotation.
+				var dy = ((float)bubble.Y - centerY) * (Mathf.Sqrt(3f) * 0.5f);
 
 				var result = rotation * new Vector3(dx, dy);
 				var y = Mathf.RoundToInt(centerY + result.y / (Mathf.Sqrt(3f) * 0.5f));

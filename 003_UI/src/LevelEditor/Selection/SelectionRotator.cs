@@ -32,10 +32,11 @@ namespace LevelEditor.Selection
 
       foreach (var data in buffer)
       {
-        // Odd rows are shifted half a column to place all cells on a common axis. After rotation,
-        // the row is rounded first, then the column is rounded after removing the half shift for
-        // the new row's parity. The pivot has zero offset and stays in place.
-        var center = new Vector3(data.X + 0.5f * ( data.Y & 1 ) - rotationCenterX, data.Y - rotationCenterY);
+        // Odd rows are shifted half a column, and rows lie 0.8660254 apart, to place all cells on
+        // common axes. After rotation, the row is rounded first, then the column is rounded after
+        // removing the half shift for the new row's parity. The pivot has zero offset and stays in
+        // place.
+        var center = new Vector3(data.X + 0.5f * ( data.Y & 1 ) - rotationCenterX, ( data.Y - rotationCenterY ) * 0.8660254f);
         var rotated = rotation * center;
 
         int rotatedY = Mathf.RoundToInt(rotationCenterY + rotated.y / 0.8660254f);
