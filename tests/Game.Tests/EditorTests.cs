@@ -78,6 +78,16 @@ namespace Game.Tests
             Assert.Equal(BubbleType.Blue, manipulator.Models[BubbleData.GetKey(2, 2)].Type);
             Assert.Equal(BubbleType.Red, manipulator.Models[BubbleData.GetKey(2, 3)].Type);
             Assert.False(manipulator.Models.ContainsKey(BubbleData.GetKey(3, 2)));
+
+            // Rows lie 0.866 of a bubble apart, so a bubble six rows below the pivot (8, 0) turns
+            // to (3, 3), on the line through the pivot at 60 degrees.
+            selection.Clear();
+            Paint(manipulator, BubbleType.Yellow, 8, 0);
+            Paint(manipulator, BubbleType.Green, 8, 6);
+            selection.Add(8, 0);
+            selection.Add(8, 6);
+            rotator.RotateClockwise();
+            Assert.Equal(BubbleType.Green, manipulator.Models[BubbleData.GetKey(3, 3)].Type);
         }
 
         [Fact]
