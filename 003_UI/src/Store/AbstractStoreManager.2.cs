@@ -121,9 +121,10 @@ namespace Store
             stateService.totalPurchases++;
 
             //We don't actually know currency type, so assume base is Dollars
-            float price = float.Parse(Regex.Replace(storeItem.costText, "[^0-9,\\.]", string.Empty));
-            // Only digits, commas and dots are kept before parsing. For example, "$4.99" becomes
-            // "4.99", which gives 4.99.
+            float price = float.Parse(Regex.Replace(storeItem.costText, "[^0-9,\\.]", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            // Only digits, commas and dots are kept before parsing, and the dot is read as the
+            // decimal point whatever the device's language. For example, "$4.99" becomes "4.99",
+            // which gives 4.99.
             stateService.lastSpendValue = price;
             stateService.totalGrossRevenue += price;
 

@@ -87,7 +87,7 @@ namespace Store {
             user.totalPurchases += 1;
 
             var costText = Regex.Replace(item.costText, "[^0-9,\\.]", string.Empty);
-            var value = float.Parse(costText);
+            var value = float.Parse(costText, System.Globalization.CultureInfo.InvariantCulture);
             user.lastSpendValue = value;
             user.totalGrossRevenue += value;
 
