@@ -92,8 +92,11 @@ namespace Game.Tests
             StartGame();
             GivePrefab<LoadingPopup>(PopupType.GenericLoading);
             NativeStorekit.Paid = true;
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
             try
             {
+                // A device set to German, where the dot groups thousands.
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
                 long before = Coins;
                 int successes = 0;
                 GlobalState.EventService.Persistent.AddEventHandler<PurchaseSuccessEvent>(() => successes++);
@@ -104,9 +107,12 @@ namespace Game.Tests
                 Assert.Equal(before + 6000, Coins);
                 // The bundle's hour of unlimited lives, given once.
                 Assert.InRange(GlobalState.User.purchasables.hearts.UnlimitedLifeSecondsRemaining, 3500, 3600);
+                // The $4.99 price is kept as 4.99.
+                Assert.Equal(4.99f, GlobalState.User.lastSpendValue);
             }
             finally
             {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
                 NativeStorekit.Paid = false;
             }
         }
